@@ -1,0 +1,1404 @@
+using System.Collections;
+using System.Collections.Generic;
+using DarkTonic.MasterAudio;
+using DG.Tweening;
+using Spine;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Base enemy that picks a hero, walks onto its lane, attacks on a timer, takes damage and status
+/// effects, and drops loot on death. Subclasses override the virtual hooks.
+/// </summary>
+public class EnemyController : MonoBehaviour
+{
+	[SerializeField]
+	public SkeletonAnimation skeletonEnemy;
+
+	[SerializeField]
+	public Rigidbody2D rigi;
+
+	public Image clipHpBig;
+
+	public Image clipAfterBig;
+
+	protected Vector3 pointTarget;
+
+	public float speed = 1.5f;
+
+	protected GameObject _target;
+
+	protected GameObject _mark;
+
+	public GameObject systemBlood;
+
+	public GameObject bloodCrit;
+
+	public GameObject effHit;
+
+	public GameObject effHit2;
+
+	public GameObject effHitFinal;
+
+	private GameObject _bomb;
+
+	private PlayerController _objbomb;
+
+	private PlayerController _obj;
+
+	public Transform pointText;
+
+	public float hpMaxEnemy;
+
+	public float curHpEnemy;
+
+	protected float armor;
+
+	protected float curArmor;
+
+	protected float curspeed;
+
+	protected float curTime = 6f;
+
+	protected float timeChangeTarget;
+
+	protected float timeAtk;
+
+	protected float percentRun;
+
+	protected float distance;
+
+	public float distanceAttack;
+
+	private float pointx;
+
+	private float pointy;
+
+	public int typeEnemy;
+
+	public int lvEnemy;
+
+	protected int damageEnemy;
+
+	private int countFire;
+
+	protected int idHrKill;
+
+	public bool notRune;
+
+	public bool isRun;
+
+	public bool isBoss;
+
+	public bool isDeath;
+
+	protected bool isattack;
+
+	protected bool isAttacking;
+
+	public bool isRight;
+
+	protected bool isHurt;
+
+	protected bool isMove;
+
+	protected bool isCrazy;
+
+	protected bool isSpecial;
+
+	protected bool isUltimate;
+
+	protected bool isRope;
+
+	protected bool isMoveStart;
+
+	protected bool isHowling;
+
+	public bool isHaveSpeed;
+
+	public bool isMark;
+
+	public bool isGhost;
+
+	protected bool isbombEx;
+
+	protected bool isFire;
+
+	public bool isChild;
+
+	public EnemiesStat _statEnemy;
+
+	private Tween _tween;
+
+	private Tween _tween2;
+
+	private float _size;
+
+	private float _HpBig;
+
+	private int _dmgBomb;
+
+	private bool isSlow;
+
+	protected bool isSock;
+
+	private int _dmgFire;
+
+	private float _timeFire;
+
+	public virtual void Start()
+	{
+		// Spawning at or beyond x = ±6 starts in the walk-in state, and RunWhenGoOutCamera brings
+		// the enemy back toward the centre.
+		if (((Component)this).transform.position.x <= -6f || ((Component)this).transform.position.x >= 6f)
+		{
+			isMoveStart = true;
+		}
+		skeletonEnemy.state.Complete += AnimationComplete;
+		skeletonEnemy.state.Event += ActiveSkill;
+		SetDataEnemy();
+	}
+
+	private void SetDataEnemy()
+	{
+		_statEnemy = DataController.GetStatEnemiesByID(typeEnemy);
+		timeAtk = _statEnemy.TimeAtk;
+		percentRun = _statEnemy.percentMove;
+		// Stats grow linearly from the level-1 values. Health growth also gains 10 per difficulty
+		// step, while attack and armour gain 1. Example: curHP 100, iHP 20, difficulty casting to
+		// 2, level 3 gives 100 + (20 + 20) * 2 = 180.
+		hpMaxEnemy = (int)(_statEnemy.curHP + (float)((_statEnemy.iHP + 10 * (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
+		damageEnemy = (int)(_statEnemy.curAtk + (float)((_statEnemy.iAtk + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
+		armor = (int)(_statEnemy.curArmor + (float)((_statEnemy.iArmor + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
+		curArmor = armor;
+		curHpEnemy = hpMaxEnemy;
+		curspeed = speed;
+	}
+
+	public virtual void Update()
+	{
+		// isStop 2 removes the enemy, while isStop 1 holds it in idle.
+		if (GameManager.isStop == 2)
+		{
+			Object.Destroy(((Component)this).gameObject);
+		}
+		if (!isDeath && !GameManager.isLose && GameManager.isStop != 1)
+		{
+			curTime += Time.deltaTime;
+			timeChangeTarget += Time.deltaTime;
+			((Component)this).transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+			if (!isMoveStart)
+			{
+				if (_target == null)
+				{
+					FindPlayer();
+				}
+				else
+				{
+					distance = Mathf.Abs(((Component)this).transform.position.x - _target.transform.position.x);
+					if (!isRope)
+					{
+						Enemy();
+					}
+					else
+					{
+						Idle();
+					}
+					// Snowed or dead targets are dropped and attack state is cleared, so
+					// FindPlayer runs on the next frame.
+					if (_target.GetComponent<PlayerController>().isSnow || _target.GetComponent<PlayerController>().isDeath)
+					{
+						_target = null;
+						Finish();
+					}
+				}
+			}
+			else
+			{
+				RunWhenGoOutCamera();
+			}
+			// Beyond ±6 the enemy is forced to walk back in. While isSpecial is set, this flag is
+			// left as it is.
+			if (!isSpecial)
+			{
+				if (!(((Component)this).transform.position.x < 6f))
+				{
+					isMoveStart = true;
+				}
+				else if (!(((Component)this).transform.position.x > -6f))
+				{
+					isMoveStart = true;
+				}
+				else
+				{
+					isMoveStart = false;
+				}
+			}
+		}
+		else if (GameManager.isLose && !isAttacking)
+		{
+			if (typeEnemy != 28)
+			{
+				SetAnimEnemy("victory", true);
+			}
+			rigi.velocity = Vector2.zero;
+		}
+		else if (GameManager.isStop == 1)
+		{
+			SetAnimEnemy("idle", true);
+		}
+	}
+
+	public virtual void RunWhenGoOutCamera()
+	{
+		SetAnimEnemy("run", true);
+		if (((Component)this).transform.position.x > 5.6f)
+		{
+			rigi.velocity = -Vector2.right * speed;
+			skeletonEnemy.skeleton.FlipX = false;
+		}
+		else if (((Component)this).transform.position.x < -5.6f)
+		{
+			rigi.velocity = Vector2.right * speed;
+			skeletonEnemy.skeleton.FlipX = true;
+		}
+	}
+
+	protected void Idle()
+	{
+		rigi.velocity = Vector2.zero;
+		if (isCrazy)
+		{
+			SetAnimEnemy("idleagry", true);
+		}
+		else
+		{
+			SetAnimEnemy("idle", true);
+		}
+	}
+
+	public virtual void Enemy()
+	{
+		// isMove marks a reposition walk. It lasts only until curTime reaches timeAtk, then normal
+		// chasing resumes.
+		if (!isMove)
+		{
+			Running();
+			Attack();
+		}
+		else if (curTime < timeAtk)
+		{
+			MoveToPoint();
+		}
+		else
+		{
+			isMove = false;
+		}
+	}
+
+	protected void MoveToPoint()
+	{
+		float num = Vector2.Distance(((Component)this).transform.position, pointTarget);
+		// On arrival a new point is chosen only while still within 1.8 of the target, so the enemy
+		// keeps circling a close target.
+		if (num > 0.1f)
+		{
+			if (!isHurt && !isSock)
+			{
+				((Component)this).transform.position = Vector3.MoveTowards(((Component)this).transform.position, pointTarget, speed * Time.deltaTime);
+				AnimRun();
+				if (((Component)this).transform.position.x < pointTarget.x)
+				{
+					skeletonEnemy.skeleton.FlipX = true;
+				}
+				else
+				{
+					skeletonEnemy.skeleton.FlipX = false;
+				}
+			}
+		}
+		else if (distance <= 1.8f)
+		{
+			randomPoint();
+			isMove = true;
+		}
+		else
+		{
+			isMove = false;
+		}
+	}
+
+	public virtual void Running()
+	{
+		if (!isattack && !isAttacking && !isHurt && !isSock)
+		{
+			if (!isCrazy && !isHowling)
+			{
+				if (curTime >= timeAtk && _target != null)
+				{
+					Run();
+				}
+				else
+				{
+					Idle();
+				}
+			}
+			else
+			{
+				Run();
+			}
+		}
+	}
+
+	protected void Run()
+	{
+		if (((Component)this).transform.position.x < _target.transform.position.x)
+		{
+			checkUpdown(0);
+		}
+		else
+		{
+			checkUpdown(1);
+		}
+		AnimRun();
+	}
+
+	protected void AnimRun()
+	{
+		if (isCrazy)
+		{
+			SetAnimEnemy("runagry", true);
+		}
+		else
+		{
+			SetAnimEnemy("run", true);
+		}
+	}
+
+	protected void checkUpdown(int type)
+	{
+		float num;
+		int num2;
+		if (type == 0)
+		{
+			num = speed;
+			num2 = 1;
+		}
+		else
+		{
+			num = 0f - speed;
+			num2 = -1;
+		}
+		if (((Component)this).transform.position.y < _target.transform.position.y)
+		{
+			if (Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f)
+			{
+				checkConditionMove(0.55f, num, num2, type);
+				return;
+			}
+		}
+		else if (((Component)this).transform.position.y > _target.transform.position.y && Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f)
+		{
+			checkConditionMove(-0.55f, num, num2, type);
+			return;
+		}
+		rigi.velocity = Vector2.right * num;
+		FlipType(type);
+	}
+
+	private void checkConditionMove(float numberY, float spd, int ad, int _type)
+	{
+		// In attack range but off the lane, or very close near a screen edge, the enemy moves only
+		// vertically. Closer than 0.8 elsewhere, it backs away and faces its walk direction;
+		// otherwise it closes in diagonally. The vertical part is always 0.55 * speed toward the
+		// target's y, since ad carries the sign of spd.
+		if ((distance < distanceAttack && distance > 0.8f) || (distance < 0.8f && (((Component)this).transform.position.x > 5f || ((Component)this).transform.position.x < -5f)))
+		{
+			rigi.velocity = new Vector2(0f, numberY * speed);
+			FlipType(_type);
+		}
+		else if (distance <= 0.8f)
+		{
+			rigi.velocity = new Vector2(-0.6f, numberY * (float)ad) * spd;
+			FlipType2(_type);
+		}
+		else
+		{
+			rigi.velocity = new Vector2(0.6f, numberY * (float)ad) * spd;
+			FlipType(_type);
+		}
+	}
+
+	public virtual void Attack()
+	{
+		if (distance < distanceAttack && _target != null)
+		{
+			// Attacks need the same lane within 0.2 vertically. The facing flip is skipped
+			// mid-swing so the clip is not turned around.
+			if (Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) <= 0.2f && !isHurt && !isSock)
+			{
+				isattack = true;
+				rigi.velocity = Vector2.zero;
+				if (!isAttacking)
+				{
+					FlipEnemy();
+				}
+				// curTime is reset when an attack clip completes, so timeAtk is the gap between
+				// attacks.
+				if (curTime >= timeAtk)
+				{
+					isAttacking = true;
+					SetAnimEnemy("attack", false);
+				}
+				else if (curTime < timeAtk)
+				{
+					SetAnimEnemy("idle", true);
+				}
+			}
+		}
+		// Flags are reset only when out of range and not mid-swing, so a started swing always
+		// finishes.
+		if (_target != null && (distance >= distanceAttack || Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f) && !isAttacking)
+		{
+			isattack = false;
+			isAttacking = false;
+		}
+	}
+
+	protected void SetAnimEnemy(string name, bool loop)
+	{
+		// A request for the clip already playing is ignored, so calling this every frame does not
+		// restart it. A non-looping clip can replay only after another name was set.
+		if (skeletonEnemy.AnimationName != name)
+		{
+			skeletonEnemy.state.SetAnimation(0, name, loop);
+		}
+	}
+
+	public virtual void AnimationComplete(TrackEntry entry)
+	{
+		// Looping clips are ignored here. Any other finished clip clears attack and hurt state
+		// through Finish. After a plain attack, with a percentRun percent chance, the enemy walks
+		// to a random point.
+		if (!(entry.Animation.Name == "run") && !(entry.Animation.Name == "idle") && !(entry.Animation.Name == "idleagry") && !(entry.Animation.Name == "runagry"))
+		{
+			if (entry.Animation.Name == "attack" || entry.Animation.Name == "attackagry")
+			{
+				curTime = 0f;
+				if (!isHowling && entry.Animation.Name == "attack" && UnityEngine.Random.Range(0f, 100f) < percentRun)
+				{
+					randomPoint();
+					isMove = true;
+				}
+			}
+			else if (entry.Animation.Name == "die1" || entry.Animation.Name == "die2")
+			{
+				AfterDie();
+			}
+			Finish();
+		}
+	}
+
+	public virtual void checkEventDie()
+	{
+	}
+
+	protected void AfterDie()
+	{
+		// The enemy leaves the shared list before it is destroyed. The event carries the killer id
+		// stored at death.
+		GameManager.AllEnemies.Remove(((Component)this).gameObject);
+		EventManager.TriggerEvent("EnemyKiller", idHrKill, 1);
+		Object.Destroy(((Component)this).gameObject);
+	}
+
+	private void Finish()
+	{
+		isattack = false;
+		isAttacking = false;
+		isHurt = false;
+		rigi.velocity = Vector2.zero;
+	}
+
+	public virtual void ActiveSkill(TrackEntry entry, Spine.Event e)
+	{
+	}
+
+	public float Size
+	{
+		get
+		{
+			return _size;
+		}
+		set
+		{
+			_size = value;
+		}
+	}
+
+	public float HPBig
+	{
+		get
+		{
+			return _HpBig;
+		}
+		set
+		{
+			_HpBig = value;
+			clipAfterBig.fillAmount = _HpBig;
+		}
+	}
+
+	public void Miss()
+	{
+		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/Miss"), ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f)), Quaternion.identity) as GameObject;
+		gameObject.transform.DOMoveY(gameObject.transform.position.y + 0.8f, 0.5f).SetEase(Ease.Linear);
+		Object.Destroy(gameObject, 0.5f);
+	}
+
+	public bool checkCrit()
+	{
+		bool result = false;
+		if (UnityEngine.Random.Range(0f, 100f) < _statEnemy.curCrit)
+		{
+			result = true;
+		}
+		return result;
+	}
+
+	public void getHitWhiteGhost(Vector3 pos)
+	{
+		// This hit is a fixed 1% of max health, truncated and ignoring armour: 250 max gives 2.
+		int num = (int)((float)hpMaxEnemy / 100f);
+		curHpEnemy -= num;
+		ShowClipHpAndTextBlood(num, isCr: false, pos, -1, _isEf: false);
+	}
+
+	public virtual void get_hitPlayer(int damage, PlayerController _Object, int isSkill, bool isCrit, float critDmg, bool isPeneArmor, float peneArmor, bool isEff, int isAfter)
+	{
+		float num = 0f;
+		float num2 = 0f;
+		// Every hit rolls 90% to 130% of the base damage, truncated. A base of 50 gives 45 to 64.
+		num = (int)((float)damage * UnityEngine.Random.Range(0.9f, 1.3f));
+		if (isSkill == 0)
+		{
+			if (isAfter > 0 && isSkill == 0)
+			{
+				if (_Object.isright)
+				{
+					if (isRight)
+					{
+						// This bonus applies only when the hero's isright equals this enemy's
+						// isRight. It uses integer maths: damage 50 with isAfter 30 gives 1500 /
+						// 100 = 15.
+						num += (float)(damage * isAfter / 100);
+					}
+				}
+				else if (!isRight)
+				{
+					num += (float)(damage * isAfter / 100);
+				}
+			}
+			if (_Object != null && !isEff && !isDeath)
+			{
+				_Object.StealHp();
+			}
+			if (curHpEnemy < hpMaxEnemy * 3f / 10f)
+			{
+				// Talent slot 10 adds 5% per level against enemies below 30% health, and slot 11
+				// does the same against bosses. They compound, because the second multiplies the
+				// already raised value.
+				num += num * GameManager.levelTalentAtkFake[10] * 5f / 100f;
+			}
+			if (isBoss)
+			{
+				num += num * GameManager.levelTalentAtkFake[11] * 5f / 100f;
+			}
+			if (isCrit)
+			{
+				// The critical multiplier is 150% plus critDmg points, so critDmg 20 turns 100
+				// into 170.
+				num = num * (float)(150 + (int)critDmg) / 100f;
+			}
+			// The penetration flag halves armour first. peneArmor then removes that percent of
+			// what is left, truncated to whole points.
+			curArmor = ((!isPeneArmor) ? armor : (armor - armor / 2f));
+			float num3 = (float)(int)(curArmor * peneArmor / 100f);
+			// Armour scales damage by num / (num + effective armour * 0.2), so big hits lose
+			// proportionally less. Example: num 100, armour 50, no penetration gives 100 * 100 /
+			// 110 = 90.9, stored as 90.
+			num2 = (int)(num * (num / (num + (curArmor - num3) * 0.2f)));
+		}
+		else
+		{
+			// Any non-zero isSkill skips armour, crit and the random roll. Support talent slot 10
+			// adds 5% per level in integer maths, then curAntiMagic takes off its percent.
+			num = (float)(damage + damage * GameManager.levelTalentSupportFake[10] * 5 / 100);
+			num2 = num - num * _statEnemy.curAntiMagic / 100f;
+		}
+		// Every hit removes at least 1 health, even after full armour or anti-magic.
+		if (num2 < 1f)
+		{
+			num2 = 1f;
+		}
+		curHpEnemy -= num2;
+		// A hit can turn the enemy onto its attacker at most once every 4 seconds, and never while
+		// a howl fixes the target.
+		if (timeChangeTarget > 4f && !isHowling)
+		{
+			if (_Object != null)
+			{
+				_target = ((Component)_Object).gameObject;
+			}
+			timeChangeTarget = 0f;
+		}
+		// isDeath makes this branch run once. The number is shown before isDeath is set because
+		// ShowClipHpAndTextBlood draws numbers only while alive; type 2 selects the final-hit
+		// effect.
+		if (curHpEnemy <= 0f && !isDeath)
+		{
+			MasterAudio.FireCustomEvent("EnemyDie", ((Component)this).transform);
+			ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 2, isEff);
+			isDeath = true;
+			if (typeEnemy < 100)
+			{
+				SetAnimEnemy("die1", false);
+			}
+			else
+			{
+				SetAnimEnemy("die", false);
+			}
+			checkDropWhenDie();
+			rigi.velocity = Vector2.zero;
+			((Behaviour)((Component)this).GetComponent<BoxCollider2D>()).enabled = false;
+			// A pending bomb goes off at once on death. Its scheduled call is cancelled so it
+			// cannot explode twice, and the self-hit inside it finds isDeath already set.
+			if (isbombEx)
+			{
+				CancelInvoke("BombExplode");
+				BombExplode();
+			}
+			if (_Object != null)
+			{
+				idHrKill = _Object.idHr;
+				if (_Object.idHr == GameManager.heroesBattle[0])
+				{
+					checkEventDeathByLeader();
+				}
+				if (!isBoss)
+				{
+					checkEventDeathByHero(_Object.idHr, isSkill);
+				}
+				if (_Object.idHr == 3)
+				{
+					((Component)_Object).GetComponent<Assassin>().AssassinKillEnemy();
+				}
+				EventManager.TriggerEvent("TimeEnemyKiller", _Object.idHr);
+				EventManager.TriggerEvent("HeroEnemyKiller", _Object.idHr);
+				EventManager.TriggerEvent("LeaderEnemyKiller", _Object.idHr);
+				if (isSkill == 1 && _Object.idHr == 0)
+				{
+					EventManager.TriggerEvent("RotateKillEnemy");
+				}
+				if (isSkill > 0)
+				{
+					EventManager.TriggerEvent("SkillEnemyKiller", _Object.idHr);
+				}
+				EventManager.TriggerEvent("Mission", _Object.idHr, typeEnemy);
+				if (isMark)
+				{
+					if (_Object.idHr == 3)
+					{
+						_Object.CoolDownSkill();
+					}
+					if (_mark != null)
+					{
+						Object.Destroy(_mark);
+					}
+				}
+			}
+		}
+		// After death this call only refreshes the boss bar, since numbers and effects are skipped
+		// once isDeath is true.
+		if (_Object != null)
+		{
+			if (_Object.idHr == 1)
+			{
+				ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 1, isEff);
+			}
+			else
+			{
+				ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 0, isEff);
+			}
+		}
+		// The flinch chance is 50% plus 5% per level of talent slot 6. Range(0, 100) yields 0 to
+		// 99, so 10 or more levels always flinch. Bosses, effect damage and busy states never
+		// flinch.
+		if (!(isDeath || isAttacking || isHurt || isUltimate || isSpecial || isBoss || isEff))
+		{
+			int num4 = UnityEngine.Random.Range(0, 100);
+			int num5 = 50 + (int)GameManager.levelTalentAtkFake[6] * 5;
+			if (num4 < num5)
+			{
+				isHurt = true;
+				if (!isCrazy)
+				{
+					// hit2 plays when the hero's isright equals isRight, hit1 otherwise. The angry
+					// clips follow the same rule.
+					if (_Object.isright)
+					{
+						if (isRight)
+						{
+							SetAnimEnemy("hit2", false);
+						}
+						else
+						{
+							SetAnimEnemy("hit1", false);
+						}
+					}
+					else if (isRight)
+					{
+						SetAnimEnemy("hit1", false);
+					}
+					else
+					{
+						SetAnimEnemy("hit2", false);
+					}
+				}
+				else if (_Object.isright)
+				{
+					if (isRight)
+					{
+						SetAnimEnemy("hitagry2", false);
+					}
+					else
+					{
+						SetAnimEnemy("hitagry1", false);
+					}
+				}
+				else if (isRight)
+				{
+					SetAnimEnemy("hitagry1", false);
+				}
+				else
+				{
+					SetAnimEnemy("hitagry2", false);
+				}
+				rigi.velocity = Vector2.zero;
+			}
+		}
+	}
+
+	public void DesArmor(int desarmor, float _time)
+	{
+		curArmor = (int)(armor - armor * (float)desarmor / 100f);
+		if (curArmor < 0f)
+		{
+			curArmor = 0f;
+		}
+		CancelInvoke("EndDesArmor");
+		Invoke("EndDesArmor", _time);
+	}
+
+	private void EndDesArmor()
+	{
+		curArmor = armor;
+	}
+
+	public virtual void checkDropWhenDie()
+	{
+		// Children, and games whose Tutorial is None, drop no gold or materials.
+		if (!isChild && GameManager.Tutorial != GameManager.TutorialStep.None)
+		{
+			float num = UnityEngine.Random.Range(0f, 100f);
+			// Small gold drops below 15 + 5 × difficulty percent, and big gold at or above 99 −
+			// difficulty. Difficulty 2 gives 25% small and 3% big.
+			if (num < (float)(15 + 5 * (int)GameManager.key_EasyHardHelll))
+			{
+				checkdropGold(0);
+			}
+			else if (num >= (float)(99 - (int)GameManager.key_EasyHardHelll))
+			{
+				checkdropGold(1);
+			}
+			if (typeEnemy < 26)
+			{
+				checkDropMaterial();
+			}
+			if (GameManager.key_EasyHardHelll > GameManager.Difficult.normal)
+			{
+				float num2 = UnityEngine.Random.Range(0f, 100f);
+				// The thresholds are cumulative. On hard, types 15, 16 and 17 get 0.7%, 1% and
+				// 0.7%; hell adds 18, 19 and 20 at 0.5%, 1.2% and 0.5%.
+				if (GameManager.key_EasyHardHelll == GameManager.Difficult.hard)
+				{
+					if (num2 < 0.7f)
+					{
+						checkDropMaterialUp(15);
+					}
+					else if (num2 < 1.7f)
+					{
+						checkDropMaterialUp(16);
+					}
+					else if (num2 < 2.4f)
+					{
+						checkDropMaterialUp(17);
+					}
+				}
+				else if (GameManager.key_EasyHardHelll == GameManager.Difficult.hell)
+				{
+					if (num2 < 0.7f)
+					{
+						checkDropMaterialUp(15);
+					}
+					else if (num2 < 1.7f)
+					{
+						checkDropMaterialUp(16);
+					}
+					else if (num2 < 2.4f)
+					{
+						checkDropMaterialUp(17);
+					}
+					else if (num2 < 2.9f)
+					{
+						checkDropMaterialUp(18);
+					}
+					else if (num2 < 4.1f)
+					{
+						checkDropMaterialUp(19);
+					}
+					else if (num2 < 4.6f)
+					{
+						checkDropMaterialUp(20);
+					}
+				}
+			}
+		}
+		// During the kill tutorial only the first kill drops an item, and no other item drops
+		// until that step ends.
+		if (GameManager.Tutorial == GameManager.TutorialStep.killEnemies && GameManager.countDropItem == 0)
+		{
+			DropItem(0);
+			GameManager.countDropItem++;
+		}
+		else if (GameManager.Tutorial != GameManager.TutorialStep.killEnemies && !isChild)
+		{
+			checkdropItem();
+		}
+	}
+
+	private void ShowClipHpAndTextBlood(float _dame, bool isCr, Vector3 posP, int type, bool _isEf)
+	{
+		if (isBoss && (Object)(object)clipHpBig != null)
+		{
+			((Graphic)clipHpBig).rectTransform.localScale = Vector3.one;
+			// The bar drops at once while the trailing bar catches up over 0.3 s. Completing the
+			// old tween first makes repeated hits start from the latest value.
+			clipHpBig.fillAmount = curHpEnemy / hpMaxEnemy;
+			if (_tween2 != null)
+			{
+				_tween2.Complete();
+			}
+			_tween2 = DOTween.To(() => HPBig, delegate(float x)
+			{
+				HPBig = x;
+			}, clipHpBig.fillAmount, 0.3f).SetEase(Ease.Linear);
+		}
+		if (_dame > 0f && !isDeath)
+		{
+			if (!_isEf)
+			{
+				GameObject gameObject;
+				if (type == 0)
+				{
+					gameObject = Object.Instantiate(effHit, ((Component)this).transform.position, Quaternion.identity);
+				}
+				else if (type == 1)
+				{
+					gameObject = Object.Instantiate(effHit2, ((Component)this).transform.position, Quaternion.identity);
+				}
+				else
+				{
+					gameObject = Object.Instantiate(effHitFinal, ((Component)this).transform.position, Quaternion.identity);
+				}
+				// The hit effect is mirrored and offset toward the attacker's side.
+				if (((Component)this).transform.position.x < posP.x)
+				{
+					gameObject.transform.localScale = new Vector3(-1f, 1f, 1f);
+					gameObject.transform.position = ((Component)this).transform.position + new Vector3(-0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+				}
+				else
+				{
+					gameObject.transform.position = ((Component)this).transform.position + new Vector3(0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+				}
+				gameObject.SetActive(true);
+			}
+			GameObject gameObject2;
+			if (!isCr)
+			{
+				gameObject2 = Object.Instantiate(systemBlood, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+			}
+			else
+			{
+				gameObject2 = Object.Instantiate(bloodCrit, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+			}
+			gameObject2.transform.SetParent(pointText);
+			gameObject2.SetActive(true);
+			gameObject2.GetComponent<TextmeshBlood>().SetValue((int)_dame);
+		}
+	}
+
+	public virtual void checkEventDeathByLeader()
+	{
+	}
+
+	private void checkEventDeathByHero(int idHr, int id)
+	{
+		switch (idHr)
+		{
+		case 0:
+			if (id == 1)
+			{
+				EventManager.TriggerEvent("MissionSystem", 28, 1);
+			}
+			else if (id == 3)
+			{
+				EventManager.TriggerEvent("MissionSystem", 29, 1);
+			}
+			break;
+		case 1:
+			if (id == 3)
+			{
+				EventManager.TriggerEvent("MissionSystem", 30, 1);
+			}
+			break;
+		case 2:
+			if (id == 1)
+			{
+				EventManager.TriggerEvent("MissionSystem", 32, 1);
+			}
+			else if (id == 6)
+			{
+				EventManager.TriggerEvent("MissionSystem", 31, 1);
+			}
+			break;
+		case 3:
+			if (id == 3)
+			{
+				EventManager.TriggerEvent("MissionSystem", 33, 1);
+			}
+			break;
+		case 4:
+			if (id == 1)
+			{
+				EventManager.TriggerEvent("MissionSystem", 34, 1);
+			}
+			else if (id == 3)
+			{
+				EventManager.TriggerEvent("MissionSystem", 35, 1);
+			}
+			break;
+		}
+	}
+
+	private void checkDropMaterial()
+	{
+		if ((float)UnityEngine.Random.Range(0, 100) < (float)(10 + 5 * (int)GameManager.key_EasyHardHelll))
+		{
+			GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialDrop")) as GameObject;
+			gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+			gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+			gameObject.GetComponent<MaterialDrop>().type = typeEnemy;
+		}
+	}
+
+	private void checkDropMaterialUp(int _typeUp)
+	{
+		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialUpDrop")) as GameObject;
+		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+		gameObject.GetComponent<MaterialDrop>().type = _typeUp;
+	}
+
+	protected void checkdropItem()
+	{
+		float num = UnityEngine.Random.Range(0f, 100f);
+		float[] array = new float[3] { 0.4f, 0.6f, 1f };
+		float[] array2 = new float[3] { 0.1f, 0.2f, 0.4f };
+		// These arrays are indexed by difficulty, so its int value must stay within 0 to 2. Colour
+		// 0 takes the low end of the roll and colour 1 the top end; the last setting gives 1% and
+		// 0.4%.
+		if (num < array[(int)GameManager.key_EasyHardHelll])
+		{
+			DropItem(0);
+		}
+		else if (num >= 100f - array2[(int)GameManager.key_EasyHardHelll])
+		{
+			DropItem(1);
+		}
+	}
+
+	private void DropItem(int _idColor)
+	{
+		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/ItemDrop")) as GameObject;
+		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+		gameObject.GetComponent<ItemDrop>().idColor = _idColor;
+	}
+
+	protected void checkdropGold(int id)
+	{
+		GameObject gameObject;
+		if (id == 1)
+		{
+			gameObject = Object.Instantiate(Resources.Load("UIGP/GoldDrop")) as GameObject;
+			gameObject.GetComponent<AllDrop>().number = Mathf.RoundToInt((float)lvEnemy * 2f);
+		}
+		else
+		{
+			gameObject = Object.Instantiate(Resources.Load("UIGP/goldSmallDrop")) as GameObject;
+			// Level × 1.5 is rounded, then integer-divided by 4, with a minimum of 1. Level 6
+			// gives 2, and level 2 gives 1.
+			int num = Mathf.RoundToInt((float)lvEnemy * 1.5f) / 4;
+			if (num < 1)
+			{
+				num = 1;
+			}
+			gameObject.GetComponent<AllDrop>().number = num;
+		}
+		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+	}
+
+	protected void FlipEnemy()
+	{
+		if (_target != null)
+		{
+			if (((Component)this).transform.position.x < _target.transform.position.x)
+			{
+				isRight = true;
+				skeletonEnemy.skeleton.FlipX = true;
+			}
+			else
+			{
+				isRight = false;
+				skeletonEnemy.skeleton.FlipX = false;
+			}
+		}
+	}
+
+	protected void FlipType(int _type)
+	{
+		if (_type == 0)
+		{
+			skeletonEnemy.skeleton.FlipX = true;
+		}
+		else
+		{
+			skeletonEnemy.skeleton.FlipX = false;
+		}
+	}
+
+	protected void FlipType2(int _type)
+	{
+		if (_type == 1)
+		{
+			skeletonEnemy.skeleton.FlipX = true;
+		}
+		else
+		{
+			skeletonEnemy.skeleton.FlipX = false;
+		}
+	}
+
+	protected void FindPlayer()
+	{
+		_target = null;
+		for (int i = 0; i < GameManager.AllHeroes.Count; i++)
+		{
+			if (!GameManager.AllHeroes[i].GetComponent<PlayerController>().isSnow && !GameManager.AllHeroes[i].GetComponent<PlayerController>().isDeath)
+			{
+				// Distance is truncated before the 40 check. The pick is a random index from the
+				// whole list, so it need not be the hero that passed the checks; Update drops it
+				// if it is snowed or dead.
+				if (!((float)(int)Mathf.Abs(((Component)this).transform.position.x - GameManager.AllHeroes[i].transform.position.x) >= 40f))
+				{
+					_target = GameManager.AllHeroes[UnityEngine.Random.Range(0, GameManager.AllHeroes.Count)];
+				}
+			}
+		}
+	}
+
+	protected void attackPlayer(bool _isHurt)
+	{
+		// Hits land with 0.3 extra reach and 0.4 vertical slack, and only if the enemy faces the
+		// target.
+		if (_target != null && distance < distanceAttack + 0.3f && Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) <= 0.4f && ((_target.transform.position.x < ((Component)this).transform.position.x && !isRight) || (_target.transform.position.x >= ((Component)this).transform.position.x && isRight)))
+		{
+			_target.GetComponent<PlayerController>().get_hit(damageEnemy, ((Component)this).gameObject, isSkill: false, 0, isCrit: false, isTarget: true, _isHurt, isEff: false);
+		}
+	}
+
+	public void ChangeTarget(GameObject tar, float _time)
+	{
+		// During a howl the target is fixed, repositioning stops, and Running chases without
+		// waiting for timeAtk.
+		isHowling = true;
+		isMove = false;
+		_target = tar;
+		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffHowling")) as GameObject;
+		gameObject.transform.parent = ((Component)this).transform;
+		gameObject.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
+		Object.Destroy(gameObject, _time);
+		StartCoroutine(EndHowling(_time));
+		EventManager.TriggerEvent("MissionSystem", 66, 1);
+		EventManager.TriggerEvent("DuelEnemy");
+	}
+
+	private IEnumerator EndHowling(float _time)
+	{
+		yield return new WaitForSeconds(_time);
+		isHowling = false;
+	}
+
+	protected void randomPoint()
+	{
+		checkPoint();
+		pointTarget = new Vector3(pointx, pointy, pointy);
+	}
+
+	private void checkPoint()
+	{
+		if (UnityEngine.Random.value > 0.5f)
+		{
+			// Integer Range excludes its max, so this step is 3 or 4 units. x stays within ±5.4
+			// and y within -4.3 to 1.5.
+			pointx = Mathf.Clamp(((Component)this).transform.position.x + (float)UnityEngine.Random.Range(3, 5), -5.4f, 5.4f);
+		}
+		else
+		{
+			pointx = Mathf.Clamp(((Component)this).transform.position.x + (float)UnityEngine.Random.Range(-3, -5), -5.4f, 5.4f);
+		}
+		if (UnityEngine.Random.value > 0.5f)
+		{
+			pointy = Mathf.Clamp(((Component)this).transform.position.y + UnityEngine.Random.Range(0.5f, 2f), -4.3f, 1.5f);
+		}
+		else
+		{
+			pointy = Mathf.Clamp(((Component)this).transform.position.y + UnityEngine.Random.Range(-2f, -0.5f), -4.3f, 1.5f);
+		}
+	}
+
+	/// <summary>
+	/// Marks last 10 seconds. Killing a marked enemy with hero 3 resets that hero's cooldown.
+	/// </summary>
+	public void AssassinMark()
+	{
+		isMark = true;
+		_mark = Object.Instantiate(Resources.Load("Mark")) as GameObject;
+		_mark.transform.parent = ((Component)this).transform;
+		_mark.transform.localPosition = new Vector3(0f, 1.3f, 0f);
+		StartCoroutine(DestroyMark());
+	}
+
+	private IEnumerator DestroyMark()
+	{
+		yield return new WaitForSeconds(10f);
+		isMark = false;
+		if (_mark != null)
+		{
+			Object.Destroy(_mark);
+		}
+	}
+
+	public void Bomb(PlayerController _tar, int _dmg)
+	{
+		// A second bomb is ignored while one is pending. The pending bomb explodes after 2
+		// seconds.
+		if (!isbombEx)
+		{
+			_objbomb = _tar;
+			_dmgBomb = _dmg;
+			isbombEx = true;
+			_bomb = Object.Instantiate(Resources.Load("EffGP/EffBombBow"), ((Component)this).transform.position, Quaternion.identity) as GameObject;
+			_bomb.transform.parent = ((Component)this).transform;
+			_bomb.transform.localPosition = new Vector3(0f, 0.3f, -0.5f);
+			Invoke("BombExplode", 2f);
+		}
+	}
+
+	private void BombExplode()
+	{
+		isbombEx = false;
+		_bomb.GetComponent<ShieldController>().Explode();
+		// isSkill 1 sends bomb damage through anti-magic instead of armour. Others within 1.8 take
+		// 80% in integer maths (37 gives 29) and a 15% slow for 2 seconds.
+		get_hitPlayer(_dmgBomb, _objbomb, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
+		Slow(1.5f, 15);
+		for (int i = 0; i < GameManager.AllEnemies.Count; i++)
+		{
+			if (GameManager.AllEnemies[i] != ((Component)this).gameObject && !(Vector2.Distance(((Component)this).transform.position, GameManager.AllEnemies[i].transform.position) >= 1.8f))
+			{
+				if (GameManager.AllEnemies[i].CompareTag("Enemy"))
+				{
+					GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(_dmgBomb * 80 / 100, _objbomb, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
+					GameManager.AllEnemies[i].GetComponent<EnemyController>().Slow(2f, 15);
+				}
+				else if (GameManager.AllEnemies[i].CompareTag("Cot"))
+				{
+					GameManager.AllEnemies[i].GetComponent<CotController>().getHit(_dmgBomb * 80 / 100);
+				}
+			}
+		}
+	}
+
+	public virtual void Rope(float _time)
+	{
+		// Bosses ignore bind. Speed 0 holds the enemy in place and is restored at the end unless
+		// slow or stun still holds.
+		if (!isDeath && !isRope && !isBoss)
+		{
+			isRope = true;
+			Idle();
+			speed = 0f;
+			Invoke("EndRope", _time);
+			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffRope")) as GameObject;
+			gameObject.transform.SetParent(((Component)this).transform);
+			gameObject.transform.localPosition = new Vector3(0f, 0.1f, 0f);
+			Object.Destroy(gameObject, _time);
+			EventManager.TriggerEvent("DisableEnemy");
+			EventManager.TriggerEvent("MissionSystem", 65, 1);
+			EventManager.TriggerEvent("RopeEnemy");
+		}
+	}
+
+	public virtual void EndRope()
+	{
+		Finish();
+		isRope = false;
+		if (!isSlow && !isSock)
+		{
+			speed = curspeed;
+		}
+	}
+
+	public void Slow(float _time, int percent)
+	{
+		// A running slow blocks new ones, so the first percent stands until it ends. While bound,
+		// speed stays 0.
+		if (!isDeath && !isSlow)
+		{
+			isSlow = true;
+			if (!isRope)
+			{
+				speed = curspeed * (float)(100 - percent) / 100f;
+			}
+			Invoke("EndSlow", _time);
+		}
+	}
+
+	public void SlowAtkSpeed(float _time)
+	{
+		if (!isDeath)
+		{
+			skeletonEnemy.timeScale = 0.8f;
+			Invoke("EndSlowAtkSpeed", _time);
+		}
+	}
+
+	private void EndSlowAtkSpeed()
+	{
+		// 1.2 is also the rate the attack-speed buff returns to.
+		skeletonEnemy.timeScale = 1.2f;
+	}
+
+	public virtual void Sock(float _time)
+	{
+		// Bosses ignore stun.
+		if (!isDeath && !isSock && !isBoss)
+		{
+			isSock = true;
+			Idle();
+			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffSock")) as GameObject;
+			gameObject.transform.SetParent(((Component)this).transform);
+			gameObject.transform.localPosition = new Vector3(0f, 1.2f, -0.3f);
+			Object.Destroy(gameObject, _time);
+			speed = 0f;
+			Invoke("Endsock", _time);
+			EventManager.TriggerEvent("DisableEnemy");
+		}
+	}
+
+	protected void Endsock()
+	{
+		Finish();
+		isSock = false;
+		if (!isSlow && !isRope)
+		{
+			speed = curspeed;
+		}
+		else if (isSlow)
+		{
+			speed = curspeed / 2f;
+		}
+	}
+
+	private void EndSlow()
+	{
+		isSlow = false;
+		if (!isRope)
+		{
+			speed = curspeed;
+		}
+	}
+
+	public void Fire(PlayerController _tar, int damageF, float _time)
+	{
+		if (!isDeath && !isFire)
+		{
+			isFire = true;
+			_dmgFire = damageF;
+			_timeFire = _time;
+			_obj = _tar;
+			Firerun();
+		}
+	}
+
+	private void Firerun()
+	{
+		// _timeFire counts ticks one second apart, with the first at once: 3 gives hits at 0, 1
+		// and 2 seconds. isEff stops life steal, hit effects and flinching, but armour still
+		// applies.
+		countFire++;
+		get_hitPlayer(_dmgFire, _obj, 0, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: true, 0);
+		if ((float)countFire < _timeFire)
+		{
+			Invoke("Firerun", 1f);
+			return;
+		}
+		isFire = false;
+		_obj = null;
+		countFire = 0;
+		CancelInvoke("Firerun");
+	}
+
+	public void BuffAntiMagic()
+	{
+		Debug.Log(((Object)((Component)this).gameObject).name + "Anti Magic");
+	}
+
+	public void buffSpeedAtk()
+	{
+		isHaveSpeed = true;
+		skeletonEnemy.timeScale = 1.4f;
+		StartCoroutine(afterSpeedAtk());
+	}
+
+	private IEnumerator afterSpeedAtk()
+	{
+		yield return new WaitForSeconds(8f);
+		skeletonEnemy.timeScale = 1.2f;
+		isHaveSpeed = false;
+	}
+}

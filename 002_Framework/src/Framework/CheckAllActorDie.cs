@@ -1,0 +1,44 @@
+using Framework.Character;
+using LanrarixGames.EventSystem;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Framework
+{
+    public class CheckAllActorDie : MonoBehaviour
+    {
+        [SerializeField] private Actor[] _actors;
+        [SerializeField] private UnityEvent _onAllDie;
+        private bool _invoke;
+
+        private void OnEnable()
+        {
+            Messenger.AddListener<int>("endieanim", OnHealthZero);
+        }
+
+        private void OnDisable()
+        {
+            Messenger.RemoveListener<int>("endieanim", OnHealthZero);
+        }
+
+        private void OnHealthZero(int id)
+        {
+            // Once every actor is dead the flag stays true, so the callback fires at most once.
+            if (_invoke) return;
+            _invoke = true;
+            // Any death event triggers a full recheck whatever the id. Null slots count as dead,
+            // so an empty or all-null array fires on the first event.
+            for (int i = 0; i < _actors.Length; i++)
+            {
+                var actor = _actors[i];
+                if (actor != null && !actor.Die)
+                {
+                    _invoke = false;
+                    break;
+                }
+            }
+
+            if (_invoke) _onAllDie.Invoke();
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using Framework.Character;
+using Framework.Damage;
+using UnityEngine;
+
+namespace Framework.Status
+{
+    /// <summary>
+    /// While active, the holder is immune to MAGIC damage and ignores negative statuses.
+    /// </summary>
+    public class MagicResistance : BaseStatus
+    {
+        private Actor _actor;
+
+        public override void StartStatus()
+        {
+            base.StartStatus();
+            _actor = GetComponentInParent<Actor>();
+            if (_actor != null)
+            {
+                _actor.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, true);
+                _actor.StatusEngine.IgnoreNegativeStatus = true;
+            }
+        }
+
+        protected override void End()
+        {
+            base.End();
+            if (_actor != null)
+            {
+                // Both flags go back to false, not to their values before StartStatus.
+                _actor.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, false);
+                _actor.StatusEngine.IgnoreNegativeStatus = false;
+            }
+        }
+    }
+}

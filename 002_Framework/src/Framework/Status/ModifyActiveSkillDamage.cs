@@ -1,0 +1,36 @@
+using LanrarixGames.Attributes;
+using LanrarixGames.Core;
+using Framework.Character;
+using Framework.Damage;
+using Framework.Skill;
+using UnityEngine;
+
+namespace Framework.Status
+{
+    public class ModifyActiveSkillDamage : BaseStatus
+    {
+        [SerializeField] private AttributeModifier _mod;
+
+        private Actor _actor;
+
+        public override void StartStatus()
+        {
+            base.StartStatus();
+
+            _actor = GetComponentInParent<Actor>();
+            if (_actor != null)
+            {
+                // Visits skill IDs 0, 1 and 2 inclusive. A skill with no DamageDealer among its
+                // children is skipped.
+                for (int count = 0; count <= 2; count++)
+                {
+                    var damageDealer = _actor.SkillEngine.GetSkillById(count).GetComponentInChildren<DamageDealer>();
+                    if (damageDealer != null)
+                    {
+                        damageDealer.DamageSource.AddModifier(_mod);
+                    }
+                }
+            }
+        }
+    }
+}

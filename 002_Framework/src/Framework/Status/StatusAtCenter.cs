@@ -1,0 +1,39 @@
+using Framework.Character;
+using UnityEngine;
+
+namespace Framework.Status
+{
+    // the position is based on actor's center 
+    // and looking at the facing direction
+    public class StatusAtCenter : BaseStatusPlacement
+    {
+        [SerializeField]
+        private Vector3 _offset;
+
+        private IMovementEngine _movementEngine;
+
+        public override void Place()
+        {
+            // Placement is in local space relative to the actor's centre, so the offset moves with
+            // the actor.
+            var actor = GetComponentInParent<Actor>();
+            if (actor != null)
+            {
+                _movementEngine = actor.MovementEngine;
+                Vector3 wpn_position = actor.CenterTransform.localPosition;
+                wpn_position += _offset;
+                CachedTransform.localPosition = wpn_position;
+            }
+        }
+
+        private void Update()
+        {
+            if (_movementEngine != null)
+            {
+                // Each frame the marker turns to face the actor's facing direction; until Place
+                // has found an actor, the engine is null and no turning happens.
+                CachedTransform.LookAt2D((Vector2)(CachedTransform.position + _movementEngine.FacingDirection), Vector3.up);
+            }
+        }
+    }
+}
