@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>Physics and other per-step systems of the stand-ins hook in here (run before Update).</summary>
         public static event Action FixedStep;
 
+        /// <summary>Runs right after the scripts' Update (tweens and other per-frame systems of the stand-ins).</summary>
+        public static event Action Updated;
+
         /// <summary>Runs after each frame (scene loads requested during the frame happen here).</summary>
         public static event Action EndOfFrame;
 
@@ -51,6 +54,7 @@ namespace UnityEngine
             FixedStep?.Invoke();
             Broadcast("FixedUpdate");
             Broadcast("Update");
+            Updated?.Invoke();
             RunCoroutines(false);
             RunInvokes();
             Broadcast("LateUpdate");
