@@ -15,7 +15,7 @@ namespace Spine
         readonly Dictionary<string, EventData> events = new Dictionary<string, EventData>();
         internal readonly List<string> bones = new List<string>();
 
-        public static SkeletonData FromJson(string json)
+        internal static SkeletonData FromJson(string json)
         {
             var data = new SkeletonData();
             using JsonDocument doc = JsonDocument.Parse(json);
