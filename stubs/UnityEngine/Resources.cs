@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources, TextAsset, JsonUtility and the art asset types.
 // Resources.Load reads the data folder (UNITY_RESOURCES, else Resources/ beside the program):
 // "<path>.prefab" is a prefab file (JSON: name, tag, layer, active, position, rotation, scale,
-// components [{type, enabled, fields}], children); ".json", ".txt" or ".bytes" is a TextAsset.
+// components [{type, enabled, fields}], children); "<path>.asset" is a ScriptableObject (JSON: its
+// "type" and its fields); ".json", ".txt" or ".bytes" is a TextAsset.
 // Art (Sprite, Texture2D, AudioClip, Material, ...) is never shipped: it loads as a blank placeholder.
 using System;
 using System.Collections;
@@ -78,16 +79,19 @@ namespace UnityEngine
                 if (type == typeof(Object) || type == typeof(GameObject)) return go;
                 return go.GetComponent(type);
             }
-            string text = textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);
-            if (text != null && (type == typeof(Object) || type == typeof(TextAsset)))
-                return new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
-            if (text != null && typeof(ScriptableObject).IsAssignableFrom(type))
+            if (File.Exists(file + ".asset"))
             {
-                ScriptableObject so = ScriptableObject.CreateInstance(type);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(text), so);
+                string json = File.ReadAllText(file + ".asset");
+                Type assetType = JsonDocument.Parse(json).RootElement.TryGetProperty("type", out JsonElement t) ? TypeFinder.Find(t.GetString()) : type;
+                if (!type.IsAssignableFrom(assetType)) return null;
+                ScriptableObject so = ScriptableObject.CreateInstance(assetType);
+                JsonUtility.FromJsonOverwrite(json, so);
                 so.name = Path.GetFileName(path);
                 return so;
             }
+            string text = textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);
+            if (text != null && (type == typeof(Object) || type == typeof(TextAsset)))
+                return new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
             if (wantsPrefab || type == typeof(TextAsset) || typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
             var placeholder = (Object)Activator.CreateInstance(type, true);
             placeholder.name = Path.GetFileName(path);
