@@ -15,9 +15,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
+        internal float distance;
 
         /// <summary>True when something was hit.</summary>
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -85,7 +83,7 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders(layerMask))
             {
                 float? t = Geometry.Ray(origin, dir, distance, c.WorldShape());
-                if (t.HasValue) hits.Add(new RaycastHit2D { collider = c, distance = t.Value, point = origin + dir * t.Value });
+                if (t.HasValue) hits.Add(new RaycastHit2D { collider = c, distance = t.Value });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -98,6 +96,7 @@ namespace UnityEngine
         static void Step()
         {
             float dt = Time.deltaTime;
+            if (dt <= 0f) return; // time stopped (timeScale 0): no physics step, as in the engine
             foreach (Rigidbody2D rb in EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToArray())
                 if (!rb.destroyed) rb.Integrate(dt);
 
