@@ -1,0 +1,34 @@
+// Stand-in for the UniRate plugin (the "rate this app" prompt). There is no store or native
+// prompt here: the host plays the player's tap on "Rate" with RateIt(), which raises
+// OnUserAttemptToRate as the plugin does.
+using System;
+using UnityEngine;
+
+public class UniRate : MonoBehaviour
+{
+    static UniRate instance;
+
+    public event Action OnUserAttemptToRate;
+
+    /// <summary>The plugin's object, created on first use as the plugin does.</summary>
+    public static UniRate Instance
+    {
+        get
+        {
+            if (instance == null) instance = FindObjectOfType<UniRate>();
+            if (instance == null)
+            {
+                instance = new GameObject("UniRateManager").AddComponent<UniRate>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>The player chose to rate: the listeners hear of it.</summary>
+    public void RateIt()
+    {
+        Debug.Log("UniRate: the user goes to rate the app");
+        OnUserAttemptToRate?.Invoke();
+    }
+}
