@@ -119,6 +119,13 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
+        /// <summary>Turns by angle degrees around axis, taken in the object's own frame (Self) or the world's.</summary>
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+
         public void Translate(Vector3 translation) => position += rotation * translation;
 
         public void LookAt(Transform target) => LookAt(target.position);
@@ -139,4 +146,6 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
+
+    public enum Space { World, Self }
 }
