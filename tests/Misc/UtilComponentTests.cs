@@ -6,13 +6,14 @@ namespace Tests.Misc
 {
     public class UtilComponentTests : EngineTest
     {
-        static GameObject Spawn(string prefabJson) =>
-            Object.Instantiate(PrefabBuilder.Build(JsonDocument.Parse(prefabJson).RootElement));
+        // The prefab names its script by type; naming it through typeof also loads the game assembly.
+        static GameObject Spawn(System.Type script, string fields) => Object.Instantiate(PrefabBuilder.Build(JsonDocument.Parse(
+            "{\"name\": \"" + script.Name + "\", \"components\": [{\"type\": \"" + script.FullName + "\", \"fields\": " + fields + "}]}").RootElement));
 
         [Fact]
         public void RotateAxisTurnsAtItsSpeedAroundItsAxis()
         {
-            GameObject saw = Spawn("{\"name\": \"Saw\", \"components\": [{\"type\": \"Framework.Util.RotateAxis\", \"fields\": {\"_axis\": {\"x\": 0, \"y\": 0, \"z\": 1}, \"_speed\": 90}}]}");
+            GameObject saw = Spawn(typeof(Framework.Util.RotateAxis), "{\"_axis\": {\"x\": 0, \"y\": 0, \"z\": 1}, \"_speed\": 90}");
             EngineLoop.Step(30, 1f / 60f);
             Assert.Equal(45f, saw.transform.localEulerAngles.z, 2);
             Time.timeScale = 0f;
@@ -24,7 +25,7 @@ namespace Tests.Misc
         public void SetActiveDebugLogKeepsTheScreenAwake()
         {
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
-            Spawn("{\"name\": \"Debug\", \"components\": [{\"type\": \"Framework.Util.SetActiveDebugLog\", \"fields\": {\"_active\": false}}]}");
+            Spawn(typeof(Framework.Util.SetActiveDebugLog), "{\"_active\": false}");
             Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         }
     }
