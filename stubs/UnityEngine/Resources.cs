@@ -150,6 +150,11 @@ namespace UnityEngine
                 Component added = typeof(Transform).IsAssignableFrom(t) ? go.transform
                     : go.GetComponents<Component>().FirstOrDefault(x => t.IsInstanceOfType(x) && !claimed.Contains(x)) ?? go.AddComponent(t);
                 claimed.Add(added);
+                // The serializer creates every [Serializable] class field a prefab leaves out.
+                foreach (FieldInfo f in Cloner.SerializedFields(t))
+                    if (f.GetValue(added) == null && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType != typeof(string)
+                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !f.FieldType.IsAbstract)
+                        f.SetValue(added, Activator.CreateInstance(f.FieldType, true));
                 if (added is Behaviour b && comp.TryGetProperty("enabled", out JsonElement en)) b.enabled = en.GetBoolean();
                 if (comp.TryGetProperty("fields", out JsonElement fields)) fills.Add((added, fields));
             }
@@ -168,9 +173,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Finds a type by full or short name across the loaded assemblies.</summary>
+    /// <summary>Finds a type by full or short name across the loaded assemblies (the game's included).</summary>
     public static class TypeFinder
     {
+        static void LoadGameAssembly()
+        {
+            try { System.Reflection.Assembly.Load("Game"); } catch (IOException) { }
+        }
+
         static readonly Dictionary<string, Type> cache = new Dictionary<string, Type>();
 
         public static Type Find(string name)
@@ -178,6 +188,7 @@ namespace UnityEngine
             lock (cache)
             {
                 if (cache.TryGetValue(name, out Type t)) return t;
+                if (cache.Count == 0) LoadGameAssembly();
                 t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null)
                     ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                         .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } })
