@@ -1,0 +1,48 @@
+using TelraNor.StateMachine;
+using UnityEngine;
+
+namespace Framework.Character
+{
+    /// <summary>
+    /// Plays the death animation and, after _despawnDelay seconds, returns the actor to its pool
+    /// unless DespawnOnDeath is off.
+    /// </summary>
+    public class ActorDeathState : State<Actor>
+    {
+        [SerializeField]
+        private string _deathAnimation = "die";
+
+        [SerializeField]
+        private float _despawnDelay = 1f;
+
+        [HideInInspector]
+        public bool DespawnOnDeath = true;
+
+        private float _timer;
+
+        public override void Enter()
+        {
+            base.Enter();
+            _timer = 0f;
+            machine.SetActiveHealthBar(false);
+            machine.PlayAnimation(_deathAnimation, false);
+        }
+
+        public override void Execute()
+        {
+            base.Execute();
+            _timer += Time.deltaTime;
+            if (DespawnOnDeath && _timer >= _despawnDelay)
+            {
+                machine.ChangeToEmptyState();
+                PoolFactory.Despawn(machine.gameObject);
+            }
+        }
+
+        public override void Exit()
+        {
+            base.Exit();
+            machine.SetActiveHealthBar(true);
+        }
+    }
+}
