@@ -1,6 +1,5 @@
-// Stand-in for the TypeReferences package: ClassTypeReference keeps a class by its name (the
-// serialized field "_classRef", a full or assembly-qualified type name, as a prefab stores it)
-// and gives the Type back; ClassExtends only limits the editor's type picker.
+// Stand-in for the TypeReferences package (ClassTypeReference, ClassExtendsAttribute): a
+// serializable reference to a class, kept as the class's name and resolved to its Type.
 using System;
 using UnityEngine;
 
@@ -9,19 +8,53 @@ namespace TypeReferences
     [Serializable]
     public sealed class ClassTypeReference
     {
-        [SerializeField] string _classRef;
+        [SerializeField]
+        private string _classRef;
 
-        /// <summary>The named class, or null when no name is set or no loaded class has it.</summary>
-        public Type Type => string.IsNullOrEmpty(_classRef) ? null : Type.GetType(_classRef) ?? TypeFinder.Find(_classRef);
+        private Type _type;
+
+        public ClassTypeReference()
+        {
+        }
+
+        public ClassTypeReference(Type type)
+        {
+            Type = type;
+        }
+
+        public Type Type
+        {
+            get
+            {
+                if (_type == null && !string.IsNullOrEmpty(_classRef))
+                {
+                    _type = Type.GetType(_classRef) ?? TypeFinder.Find(_classRef);
+                }
+                return _type;
+            }
+            set
+            {
+                _type = value;
+                _classRef = value == null ? "" : value.FullName;
+            }
+        }
 
         public static implicit operator Type(ClassTypeReference reference) => reference?.Type;
 
-        public override string ToString() => _classRef ?? "(None)";
+        public static implicit operator ClassTypeReference(Type type) => new ClassTypeReference(type);
+
+        public override string ToString() => Type == null ? "(None)" : Type.FullName;
     }
 
+    /// <summary>Limits the inspector's class picker to subclasses of a type.</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ClassExtendsAttribute : PropertyAttribute
     {
-        public ClassExtendsAttribute(Type baseType) { }
+        public Type ConstraintType { get; }
+
+        public ClassExtendsAttribute(Type baseType)
+        {
+            ConstraintType = baseType;
+        }
     }
 }
