@@ -13,7 +13,7 @@ namespace Tests.Misc
         [Fact]
         public void RotateAxisTurnsAtItsSpeedAroundItsAxis()
         {
-            GameObject saw = Spawn(typeof(Framework.Util.RotateAxis), "{\"_axis\": {\"x\": 0, \"y\": 0, \"z\": 1}, \"_speed\": 90}");
+            GameObject saw = Spawn(typeof(global::Framework.Util.RotateAxis), "{\"_axis\": {\"x\": 0, \"y\": 0, \"z\": 1}, \"_speed\": 90}");
             EngineLoop.Step(30, 1f / 60f);
             Assert.Equal(45f, saw.transform.localEulerAngles.z, 2);
             Time.timeScale = 0f;
@@ -25,7 +25,7 @@ namespace Tests.Misc
         public void SetActiveDebugLogKeepsTheScreenAwake()
         {
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
-            Spawn(typeof(Framework.Util.SetActiveDebugLog), "{\"_active\": false}");
+            Spawn(typeof(global::Framework.Util.SetActiveDebugLog), "{\"_active\": false}");
             Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         }
     }
