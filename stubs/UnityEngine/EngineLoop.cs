@@ -36,6 +36,9 @@ namespace UnityEngine
         /// <summary>Runs after each frame (scene loads requested during the frame happen here).</summary>
         public static event Action EndOfFrame;
 
+        /// <summary>Runs when Clear(true) resets the engine (stand-ins drop their per-run state, e.g. running tweens).</summary>
+        public static event Action Cleared;
+
         internal static void Register(GameObject go) => objects.Add(go);
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o.destroyed && !o.isAsset).ToArray();
@@ -315,6 +318,7 @@ namespace UnityEngine
                 pendingDestroy.Clear();
                 invokes.Clear();
                 Time.Reset();
+                Cleared?.Invoke();
             }
         }
     }
