@@ -10,10 +10,6 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public delegate T DOGetter<out T>();
-
-    public delegate void DOSetter<in T>(T pNewValue);
-
     public enum Ease { Linear, InQuad, OutSine, OutCirc, InBack, OutBack, OutBounce }
 
     public enum LoopType { Restart, Yoyo }
@@ -192,10 +188,10 @@ namespace DG.Tweening
     public static class DOTween
     {
         /// <summary>Tweens a value through its getter and setter.</summary>
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
             var t = new Tweener();
-            t.Init(null, duration, () => Motion.Line(getter(), endValue, x => setter(x)));
+            t.Init(null, duration, () => Motion.Line(getter(), endValue, setter));
             return t;
         }
     }
