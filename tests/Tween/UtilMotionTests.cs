@@ -7,20 +7,21 @@ namespace Tests.Tween
 {
     public class UtilMotionTests : EngineTest
     {
-        static GameObject Spawn(string prefab) =>
-            Object.Instantiate(PrefabBuilder.Build(JsonDocument.Parse(prefab).RootElement));
+        /// <summary>Instantiates a prefab description and returns its T (naming T loads the game's assembly for the prefab's type lookup).</summary>
+        static T Spawn<T>(string prefab) where T : Component =>
+            Object.Instantiate(PrefabBuilder.Build(JsonDocument.Parse(prefab).RootElement)).GetComponent<T>();
 
         static void AssertNear(float expected, float actual) => Assert.True(System.Math.Abs(expected - actual) < 0.02f, $"expected {expected}, got {actual}");
 
         [Fact]
         public void FloatingBobsGraphicAndShadowBackAndForthAndDisablingStopsOnlyItsOwnTweens()
         {
-            GameObject pet = Spawn(@"{""name"": ""Pet"", ""components"": [{""type"": ""AutoFloating"", ""fields"":
+            var floating = Spawn<AutoFloating>(@"{""name"": ""Pet"", ""components"": [{""type"": ""AutoFloating"", ""fields"":
                 {""_targetY"": 1.5, ""_graphic"": {""ref"": ""Graphic""}, ""_shadow"": {""ref"": ""Shadow""}}}],
                 ""children"": [{""name"": ""Graphic"", ""position"": [0, 0.5, 0]}, {""name"": ""Shadow"", ""scale"": [1, 0.5, 1]}]}");
+            GameObject pet = floating.gameObject;
             Transform graphic = pet.transform.Find("Graphic"), shadow = pet.transform.Find("Shadow");
             graphic.localPosition = new Vector3(0f, 3f, 0f);
-            var floating = pet.GetComponent<AutoFloating>();
 
             floating.StartFloating();
             Assert.Equal(0.5f, graphic.localPosition.y);
@@ -42,10 +43,10 @@ namespace Tests.Tween
         [Fact]
         public void EachPeriodEveryTransformTakesTheNextOnesPlace()
         {
-            GameObject row = Spawn(@"{""name"": ""Row"", ""components"": [{""type"": ""SwapPositionPeriodically"", ""fields"":
+            Transform row = Spawn<SwapPositionPeriodically>(@"{""name"": ""Row"", ""components"": [{""type"": ""SwapPositionPeriodically"", ""fields"":
                 {""_period"": 1, ""_transforms"": [{""ref"": ""A""}, {""ref"": ""B""}, {""ref"": ""C""}]}}],
-                ""children"": [{""name"": ""A"", ""position"": [1, 0, 0]}, {""name"": ""B"", ""position"": [2, 0, 0]}, {""name"": ""C"", ""position"": [3, 0, 0]}]}");
-            Transform a = row.transform.Find("A"), b = row.transform.Find("B"), c = row.transform.Find("C");
+                ""children"": [{""name"": ""A"", ""position"": [1, 0, 0]}, {""name"": ""B"", ""position"": [2, 0, 0]}, {""name"": ""C"", ""position"": [3, 0, 0]}]}").transform;
+            Transform a = row.Find("A"), b = row.Find("B"), c = row.Find("C");
 
             EngineLoop.Step(55);
             Assert.Equal(1f, a.position.x);
