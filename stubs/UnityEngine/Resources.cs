@@ -32,7 +32,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture { }
 
-    public class Sprite : Object { }
+    public partial class Sprite : Object { }
 
     public class Material : Object { }
 
