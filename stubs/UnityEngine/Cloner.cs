@@ -85,6 +85,15 @@ namespace UnityEngine
                         yield return f;
         }
 
+        /// <summary>The serializer creates every [Serializable] class field (UnityEvent, ...) that is left null.</summary>
+        public static void FillSerializableDefaults(object target)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+                if (f.GetValue(target) == null && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType != typeof(string) && !f.FieldType.IsAbstract
+                    && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false))
+                    f.SetValue(target, Activator.CreateInstance(f.FieldType, true));
+        }
+
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, Type stopAt = null)
         {
             foreach (FieldInfo f in SerializedFields(from.GetType(), stopAt))

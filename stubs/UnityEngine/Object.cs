@@ -141,6 +141,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
+            Cloner.FillSerializableDefaults(c);
             components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })

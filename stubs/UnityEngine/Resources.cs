@@ -150,11 +150,6 @@ namespace UnityEngine
                 Component added = typeof(Transform).IsAssignableFrom(t) ? go.transform
                     : go.GetComponents<Component>().FirstOrDefault(x => t.IsInstanceOfType(x) && !claimed.Contains(x)) ?? go.AddComponent(t);
                 claimed.Add(added);
-                // The serializer creates every [Serializable] class field a prefab leaves out.
-                foreach (FieldInfo f in Cloner.SerializedFields(t))
-                    if (f.GetValue(added) == null && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType != typeof(string)
-                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !f.FieldType.IsAbstract)
-                        f.SetValue(added, Activator.CreateInstance(f.FieldType, true));
                 if (added is Behaviour b && comp.TryGetProperty("enabled", out JsonElement en)) b.enabled = en.GetBoolean();
                 if (comp.TryGetProperty("fields", out JsonElement fields)) fills.Add((added, fields));
             }

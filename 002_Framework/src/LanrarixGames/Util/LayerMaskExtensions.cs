@@ -5,6 +5,6 @@ public static class ExtensionLayerMask
 {
     public static bool Contains(this LayerMask mask, GameObject gameObject)
     {
-        return (mask.value & (1 << gameObject.layer)) != 0;
+        return (mask & (1 << gameObject.layer)) != 0;
     }
 }
