@@ -187,6 +187,12 @@ namespace UnityEngine
     /// <summary>Unity's serialization rules over JSON: public or [SerializeField] fields, arrays, lists, [Serializable] classes.</summary>
     internal static class SerializedData
     {
+        /// <summary>A class with no parameterless constructor is built without one, as Unity's serializer does.</summary>
+        internal static object NewSerialized(Type type) =>
+            type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+
         public static void Fill(object target, JsonElement json, Transform prefabRoot)
         {
             if (json.ValueKind != JsonValueKind.Object) return;
@@ -219,7 +225,7 @@ namespace UnityEngine
                 foreach (JsonElement x in v.EnumerateArray()) list.Add(Convert(x, type.GetGenericArguments()[0], prefabRoot));
                 return list;
             }
-            object obj = current ?? Activator.CreateInstance(type, true);
+            object obj = current ?? NewSerialized(type);
             Fill(obj, v, prefabRoot);
             return obj;
         }
@@ -313,7 +319,7 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             using JsonDocument doc = Parse(json);
             if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-            object obj = Activator.CreateInstance(type, true);
+            object obj = SerializedData.NewSerialized(type);
             SerializedData.Fill(obj, doc.RootElement, null);
             return obj;
         }
