@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The "Loading" scene's root: on the first start it loads the data tables and the save, then goes
+/// on to the scene that GameManager.indexLoading names (0 the main menu).
+/// </summary>
+public class LoadingController : MonoBehaviour
+{
+    static readonly string[] scenes = { "Main", null, null, "DeadCity", null, "GoldDungeon", null, "WorldBoss" };
+    static bool loaded;
+
+    void Start()
+    {
+        if (!loaded)
+        {
+            loaded = true;
+            Debug.Log(GameManager.LoadGame() ? "Save loaded" : "New game");
+        }
+        SceneManager.LoadScene(scenes[GameManager.indexLoading]);
+    }
+}

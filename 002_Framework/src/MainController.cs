@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The main menu, root of the "Main" scene: the currency bar, the red dots of the daily reward and
+/// of the playtime gifts, and the buttons that open each mode's screen. Each new day unlocks the
+/// next day of the daily reward.
+/// </summary>
+public class MainController : MonoBehaviour
+{
+    public Transform pointMid;
+    public Text textGold, textGem, textEnergy, textLevelTeam;
+    public GameObject pointRedDailyReward, pointRedGift;
+    public GameObject selectMap, inventory, arena, deadCity, chaoGate, goldDungeon, summoner, craft;
+    public GameObject[] craftTabs;
+
+    void Start()
+    {
+        CheckNewDay();
+        SetUIExpGold();
+        SetPointRedDailyReward();
+        SetPointRedGift();
+        GameManager.SaveGame();
+        Debug.Log("Main menu: level " + GameManager.levelTeam + ", gold " + GameManager.totalCoin + ", gem " + GameManager.totalGem);
+    }
+
+    /// <summary>On the first start of a day, the first locked day of the daily reward becomes claimable.</summary>
+    void CheckNewDay()
+    {
+        int today = System.DateTime.Now.DayOfYear;
+        if (GameManager._saveDay == today)
+            return;
+        GameManager._saveDay = today;
+        for (int i = 0; i < GameManager.BonusDailyRewards.Length; i++)
+        {
+            if (GameManager.BonusDailyRewards[i] == 0)
+            {
+                GameManager.BonusDailyRewards[i] = 1;
+                Debug.Log("New day: daily reward day " + (i + 1) + " can be collected");
+                break;
+            }
+        }
+    }
+
+    public void SetUIExpGold()
+    {
+        textGold.text = GameManager.totalCoin.ToString();
+        textGem.text = GameManager.totalGem.ToString();
+        textEnergy.text = GameManager.totalEnergy.ToString();
+        textLevelTeam.text = GameManager.levelTeam.ToString();
+    }
+
+    public void SetPointRedDailyReward()
+    {
+        bool claimable = false;
+        for (int i = 0; i < GameManager.BonusDailyRewards.Length; i++)
+            claimable |= GameManager.BonusDailyRewards[i] == 1;
+        pointRedDailyReward.SetActive(claimable);
+    }
+
+    public void SetPointRedGift()
+    {
+        bool ready = false;
+        for (int i = 0; i < DailyCollectDialog.timeCanReceive.Length; i++)
+            ready |= GameManager.dailyCollect[i] == 0 && GameManager.countDailyCollect >= DailyCollectDialog.timeCanReceive[i];
+        pointRedGift.SetActive(ready);
+    }
+
+    public void ShowCraft(int tab)
+    {
+        craft.SetActive(true);
+        for (int i = 0; i < craftTabs.Length; i++)
+            craftTabs[i].SetActive(i == tab);
+    }
+
+    public void OnclickStart() { selectMap.SetActive(true); }
+
+    public void OnclickInventory() { inventory.SetActive(true); }
+
+    public void OnclickArena() { arena.SetActive(true); }
+
+    public void OnclickDeadCity() { deadCity.SetActive(true); }
+
+    public void OnclickChaoGate() { chaoGate.SetActive(true); }
+
+    public void OnclickGoldDungeon() { goldDungeon.SetActive(true); }
+
+    public void OnclickSummoner() { summoner.SetActive(true); }
+}
