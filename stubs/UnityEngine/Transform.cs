@@ -54,7 +54,19 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
+        /// <summary>Setting it turns the x axis onto the value (by the shortest rotation).</summary>
+        public Vector3 right
+        {
+            get => rotation * Vector3.right;
+            set
+            {
+                Vector3 d = value.normalized;
+                Vector3 axis = Vector3.Cross(Vector3.right, d);
+                float angle = (float)(System.Math.Acos(System.Math.Clamp(d.x, -1f, 1f)) * 180.0 / System.Math.PI);
+                rotation = axis.sqrMagnitude > 1e-12f ? Quaternion.AngleAxis(angle, axis)
+                    : d.x < 0 ? Quaternion.AngleAxis(180f, Vector3.up) : Quaternion.identity;
+            }
+        }
 
         public Vector3 up => rotation * Vector3.up;
 

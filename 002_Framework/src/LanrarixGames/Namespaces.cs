@@ -26,10 +26,3 @@ namespace LanrarixGames.CollectionHelper
     {
     }
 }
-
-namespace LanrarixGames.Bullet2D
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

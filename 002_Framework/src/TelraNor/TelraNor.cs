@@ -34,7 +34,7 @@ namespace TelraNor.Attributes
 
 namespace TelraNor.Bullet2D
 {
-    internal static class NamespaceMarker
+    public class Bullet2D : LanrarixGames.Bullet2D.Bullet2D
     {
     }
 }

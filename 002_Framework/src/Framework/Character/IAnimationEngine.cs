@@ -64,13 +64,15 @@ namespace Framework.Character
 
         bool IsPlaying(string name);
 
-        void ChangeAnimation(string name, bool loop);
+        /// <summary>Without a loop flag the animation loops (a held pose or idle).</summary>
+        void ChangeAnimation(string name, bool loop = true);
         void ForceChangeAnimation(string name, bool loop);
 
         /// <summary>
-        /// These return bool, so callers can tell whether the animation was actually set.
+        /// These return bool, so callers can tell whether the animation was actually set. Without
+        /// a loop flag the animation plays once (a casting animation that completes).
         /// </summary>
-        bool EnsureSetAnimation(string name, bool loop);
+        bool EnsureSetAnimation(string name, bool loop = false);
         bool ForceEnsureSetAnimation(string name, bool loop);
     }
 }

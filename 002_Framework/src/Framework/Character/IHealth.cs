@@ -2,6 +2,8 @@ namespace Framework.Character
 {
     public interface IHealth
     {
+        UnityEngine.GameObject gameObject { get; }
+
         float MaxHealth { get; set; }
 
         /// <summary>Clamped between MinHP and MaxHealth; reaching 0 kills the actor.</summary>

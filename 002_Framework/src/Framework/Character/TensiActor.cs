@@ -4,7 +4,7 @@ using LanrarixGames.EventSystem;
 using LanrarixGames.Pooling;
 using LanrarixGames.UI;
 using LanrarixGames.Util;
-using Framework.Skill.Summon;
+using static Framework.Skill.Summon;
 
 namespace Framework.Character
 {

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices.ComTypes;
 using TelraNor.EventSystem;
 using TelraNor.StateMachine;
 using Framework.Character;
-using Summon;
+using static Framework.Skill.Summon;
 using UnityEngine;
 
 namespace Framework.Skill

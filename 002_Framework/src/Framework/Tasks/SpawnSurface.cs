@@ -2,7 +2,7 @@ using LanrarixGames.Util;
 using Framework;
 using UnityEngine;
 using Framework.Character;
-using Framework.Skill.Summon;
+using static Framework.Skill.Summon;
 using LanrarixGames.Inspector;
 using Spine;
 using Event = Spine.Event;

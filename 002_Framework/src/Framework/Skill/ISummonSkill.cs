@@ -1,0 +1,7 @@
+namespace Framework.Skill
+{
+    /// <summary>Marks a skill that summons minions.</summary>
+    public interface ISummonSkill
+    {
+    }
+}
