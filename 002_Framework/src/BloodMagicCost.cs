@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class BloodMagicCost : Framework.Skill.BaseSkillCost
 {
-	[SerializeField] private IHealth _health;
+	private IHealth _health => GetComponentInParent<IHealth>();
 	[SerializeField, Range( 0, 1 )] private float _percentage;
 	[SerializeField] private float _flatHealth;
 	

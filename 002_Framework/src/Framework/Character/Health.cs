@@ -5,8 +5,8 @@ namespace Framework.Character
 {
     /// <summary>
     /// The actor's health. MaxHealth follows the "hp" attribute. Answers "hchange" (instance id,
-    /// amount: heal or, negative, harm), "buffh" (game object, amount healed) and "sachealth"
-    /// (instance id, health paid). Reaching 0 kills the actor and broadcasts "hzero" with its
+    /// amount: heal or, negative, harm) and "buffh" (game object, amount healed); "sachealth" only
+    /// tells that health is paid (the payer lowers it). Reaching 0 kills the actor and broadcasts "hzero" with its
     /// instance id.
     /// </summary>
     public class Health : MonoBehaviour, IHealth
@@ -91,14 +91,12 @@ namespace Framework.Character
         {
             Messenger.AddListener<int, float>("hchange", OnHealthChange);
             Messenger.AddListener<GameObject, float>("buffh", OnBuffHealth);
-            Messenger.AddListener<int, float>("sachealth", OnSacrificeHealth);
         }
 
         private void OnDisable()
         {
             Messenger.RemoveListener<int, float>("hchange", OnHealthChange);
             Messenger.RemoveListener<GameObject, float>("buffh", OnBuffHealth);
-            Messenger.RemoveListener<int, float>("sachealth", OnSacrificeHealth);
         }
 
         private void OnHealthChange(int id, float amount)
@@ -114,14 +112,6 @@ namespace Framework.Character
             if (target == gameObject)
             {
                 CurrentHealth += amount;
-            }
-        }
-
-        private void OnSacrificeHealth(int id, float amount)
-        {
-            if (id == gameObject.GetInstanceID())
-            {
-                CurrentHealth -= amount;
             }
         }
     }

@@ -146,8 +146,8 @@ namespace Framework.Skill
             IsRunning = true;
             IsExecuting = true;
             OnCasting();
-            _onCastingEvent.Invoke();
             Messenger.Broadcast("cast", Caster, this);
+            _onCastingEvent.Invoke();
             if (!IsExecuting)
             {
                 Exit();
