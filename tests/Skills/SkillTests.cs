@@ -89,5 +89,27 @@ namespace Tests.Skills
             Messenger.RemoveListener("cast", onCast);
             Assert.Equal(new[] { 5, 6, 7 }, casts);
         }
+
+        [Fact]
+        public void SilenceLeavesOnlyTheNormalAttackAndALockedEngineCastsNothing()
+        {
+            var hero = Object.Instantiate(Prefab(Hero(@"{""ref"":""normal""},{""ref"":""big""}",
+                Instant("normal", -1, 1) + "," + Instant("big", 1, 1)))).GetComponent<Actor>();
+            var casts = new List<int>();
+            System.Action<Actor, BaseSkill> onCast = (a, s) => casts.Add(s.Id);
+            Messenger.AddListener("cast", onCast);
+
+            hero.SkillEngine.SetSilence(true);
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(new[] { -1 }, casts);
+            hero.SkillEngine.SetSilence(false);
+            hero.SkillEngine.IsLocked = true;
+            EngineLoop.Step(15, 0.1f);
+            Assert.Single(casts);
+            hero.SkillEngine.IsLocked = false;
+            EngineLoop.Step(1, 0.1f);
+            Messenger.RemoveListener("cast", onCast);
+            Assert.Equal(new[] { -1, -1, 1 }, casts);
+        }
     }
 }
