@@ -67,10 +67,16 @@ namespace Tests.Skills
                 var monster = UnityEngine.Object.Instantiate(Prefab(Monster)).GetComponent<Actor>();
                 EngineLoop.Step(1, 0.1f);
 
-                var manager = LanrarixGames.Util.SingletonMonoBehaviour<TalentManager>.Instance;
-                manager.AddTalent((int)Die.TalentType.Atk, 3, 1);
-                manager.AddTalent(1, (int)Die.TalentType.Atk, 3, 0);
-                manager.AddTalent((int)Die.TalentType.Support, 5, 0);
+                // The arena hands the player's unlocked levels (stored one above the talent level) to
+                // team 0 and the opponent's to team 1; a level of 0 is locked.
+                Array.Clear(GameManager.levelTalentAtkFake);
+                Array.Clear(GameManager.levelTalentDefFake);
+                Array.Clear(GameManager.levelTalentSupportFake);
+                GameManager.levelTalentAtkFake[3] = 2;
+                GameManager.levelTalentSupportFake[5] = 1;
+                var opponentAtk = new int[14];
+                opponentAtk[3] = 1;
+                new GameObject("SetTalent").AddComponent<SetTalent>().SetTalentHeroesArena(opponentAtk, new int[14], new int[14]);
                 Assert.Equal(28f, hurt.Attribute.GetAttributeValue("attack"));
                 Assert.Equal(28f, well.Attribute.GetAttributeValue("attack"));
                 Assert.Equal(25f, monster.Attribute.GetAttributeValue("attack"));
@@ -84,6 +90,21 @@ namespace Tests.Skills
             {
                 Environment.SetEnvironmentVariable("UNITY_RESOURCES", null);
             }
+        }
+
+        [Fact]
+        public void ExpItemAddsItsShareOfGainedExpToItsOwnHeroOnly()
+        {
+            var hero = UnityEngine.Object.Instantiate(Prefab(Hero("", ""))).GetComponent<Actor>();
+            var other = UnityEngine.Object.Instantiate(Prefab(Hero("", ""))).GetComponent<Actor>();
+            hero.Id = 2;
+            var item = UnityEngine.Object.Instantiate(Prefab(@"{""name"":""Book"",""components"":[{""type"":""Framework.Item.ModifyExpItem"",""fields"":{""_buffPercentage"":0.25}}]}"))
+                .GetComponent<global::Framework.Item.ModifyExpItem>();
+            item.Actor = hero;
+            GameManager.expHero[2] = 100;
+            LanrarixGames.EventSystem.Messenger.Broadcast("gexp", hero.gameObject.GetInstanceID(), 50);
+            LanrarixGames.EventSystem.Messenger.Broadcast("gexp", other.gameObject.GetInstanceID(), 50);
+            Assert.Equal(112, (int)GameManager.expHero[2]);
         }
     }
 }
