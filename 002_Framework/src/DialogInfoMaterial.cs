@@ -82,7 +82,7 @@ public class DialogInfoMaterial : MonoBehaviour
     /// 2999 are equipment and index the arrays at idMat - 1000, so only 1000 up to 1000 plus the
     /// array length minus one are in range.
     /// </summary>
-    public void ShowDialog(int idMat , int count ,bool isClickable)
+    public void ShowDialog(int idMat , int count = 0, bool isClickable = false)
     {
         if (idMat < 1000 || idMat >=3000)
         {

@@ -3,11 +3,12 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The "Loading" scene's root: on the first start it loads the data tables and the save, then goes
-/// on to the scene that GameManager.indexLoading names (0 the main menu).
+/// on to the scene that GameManager.indexLoading names (0 the main menu, 1 a campaign stage).
+/// The first start also makes the ad wrapper, which lives across scenes.
 /// </summary>
 public class LoadingController : MonoBehaviour
 {
-    static readonly string[] scenes = { "Main", null, null, "DeadCity", null, "GoldDungeon", null, "WorldBoss" };
+    static readonly string[] scenes = { "Main", "GamePlay", null, "DeadCity", null, "GoldDungeon", null, "WorldBoss" };
     static bool loaded;
 
     void Start()
@@ -16,6 +17,7 @@ public class LoadingController : MonoBehaviour
         {
             loaded = true;
             Debug.Log(GameManager.LoadGame() ? "Save loaded" : "New game");
+            new GameObject("AdsVideoController").AddComponent<AdsVideoController>();
         }
         SceneManager.LoadScene(scenes[GameManager.indexLoading]);
     }
