@@ -37,6 +37,9 @@ namespace Spine
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
 
+        /// <summary>Stops every track: nothing plays until the next SetAnimation.</summary>
+        public void ClearTracks() => tracks.Clear();
+
         /// <summary>Advances every track by delta seconds, raising the events passed and the loops completed.</summary>
         public void Update(float delta)
         {
@@ -76,6 +79,9 @@ namespace Spine
         internal int completions;
 
         public Animation Animation => animation;
+
+        /// <summary>True once the clip has played to its end at least once.</summary>
+        public bool IsComplete => completions > 0;
     }
 
     /// <summary>A clip of the skeleton's data file: its length and its event keys (sorted by time).</summary>

@@ -43,6 +43,8 @@ namespace Spine
             return data;
         }
 
+        public IEnumerable<Animation> Animations => animations.Values;
+
         public Animation FindAnimation(string animationName) => animations.TryGetValue(animationName, out Animation a) ? a : null;
 
         public EventData FindEvent(string eventDataName) => events.TryGetValue(eventDataName, out EventData e) ? e : null;
@@ -52,7 +54,7 @@ namespace Spine
     public class Skeleton
     {
         readonly Dictionary<string, Bone> bones;
-        public bool flipX;
+        public bool flipX, flipY;
         public float r = 1f, g = 1f, b = 1f, a = 1f;
 
         public Skeleton(SkeletonData data)
@@ -61,6 +63,11 @@ namespace Spine
         }
 
         public bool FlipX { get => flipX; set => flipX = value; }
+
+        public bool FlipY { get => flipY; set => flipY = value; }
+
+        /// <summary>Puts bones and slots back to the setup pose; this stand-in keeps no bone pose.</summary>
+        public void SetToSetupPose() { }
 
         public float A { get => a; set => a = value; }
 

@@ -30,6 +30,11 @@ namespace Framework.Attributes
             return _attributes.Find(a => a.Key == key);
         }
 
+        public IEnumerable<string> Keys
+        {
+            get { return _attributes.ConvertAll(a => a.Key); }
+        }
+
         public bool HasAttribute(string key)
         {
             return Find(key) != null;

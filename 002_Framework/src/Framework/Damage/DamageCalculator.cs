@@ -21,6 +21,7 @@ namespace Framework.Damage
         private readonly Actor _actor;
         private readonly HashSet<DamageType> _immuneTypes = new HashSet<DamageType>();
         private readonly List<KeyValuePair<string, AttributeModifier>> _attackerTemp = new List<KeyValuePair<string, AttributeModifier>>();
+        private readonly List<KeyValuePair<string, AttributeModifier>> _defenderTemp = new List<KeyValuePair<string, AttributeModifier>>();
 
         public DamageCalculator(Actor actor)
         {
@@ -44,6 +45,12 @@ namespace Framework.Damage
             _attackerTemp.Add(new KeyValuePair<string, AttributeModifier>(key, modifier));
         }
 
+        /// <summary>A modifier on this calculator's actor, for the next calculation only.</summary>
+        public void AddDefenderTemporaryModifier(string key, AttributeModifier modifier)
+        {
+            _defenderTemp.Add(new KeyValuePair<string, AttributeModifier>(key, modifier));
+        }
+
         private static float Attribute(AttributeGroup group, string key, float fallback)
         {
             return group != null && group.HasAttribute(key) ? group.GetAttributeValue(key) : fallback;
@@ -56,10 +63,14 @@ namespace Framework.Damage
             var attackerGroup = attacker != null ? attacker.Attribute : null;
             var temp = _attackerTemp.ToArray();
             _attackerTemp.Clear();
+            var defenderTemp = _defenderTemp.ToArray();
+            _defenderTemp.Clear();
             if (attackerGroup != null)
             {
                 foreach (var pair in temp) attackerGroup.AddModifier(pair.Key, pair.Value);
             }
+
+            foreach (var pair in defenderTemp) defender.Attribute.AddModifier(pair.Key, pair.Value);
 
             try
             {
@@ -116,6 +127,8 @@ namespace Framework.Damage
                 {
                     foreach (var pair in temp) attackerGroup.RemoveModifier(pair.Key, pair.Value);
                 }
+
+                foreach (var pair in defenderTemp) defender.Attribute.RemoveModifier(pair.Key, pair.Value);
             }
         }
     }
