@@ -1,3 +1,4 @@
+using LanrarixGames.EventSystem;
 using TelraNor.StateMachine;
 using UnityEngine;
 
@@ -31,8 +32,20 @@ namespace Framework.Character
         public override void Execute()
         {
             base.Execute();
+            if (_timer >= _despawnDelay)
+            {
+                return;
+            }
+
             _timer += Time.deltaTime;
-            if (DespawnOnDeath && _timer >= _despawnDelay)
+            if (_timer < _despawnDelay)
+            {
+                return;
+            }
+
+            // The death animation is over: "endieanim" (instance id) tells who waits for the dead.
+            Messenger.Broadcast("endieanim", machine.gameObject.GetInstanceID());
+            if (DespawnOnDeath)
             {
                 machine.ChangeToEmptyState();
                 PoolFactory.Despawn(machine.gameObject);

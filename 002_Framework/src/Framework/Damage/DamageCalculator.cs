@@ -11,7 +11,7 @@ namespace Framework.Damage
     /// Turns a damage source into lost health on its actor. The attacker's temporary modifiers
     /// (added by damage effects before the hit) count for the next calculation only.
     /// Broadcasts "crit" (attacker, defender), "dtd" (attacker, defender, damage, source),
-    /// "damresult" (attacker, defender, damage, skill id) and, on the killing hit, "killby"
+    /// "damresult" (attacker, defender, damage, skill id), "hit" (attacker, defender's instance id, skill id) and, on the killing hit, "killby"
     /// (defender, attacker, skill id).
     /// </summary>
     public class DamageCalculator
@@ -109,6 +109,7 @@ namespace Framework.Damage
                 Messenger.Broadcast("dtd", attacker, defender, damage, source);
                 defender.Health.CurrentHealth -= damage;
                 Messenger.Broadcast("damresult", attacker, defender, damage, skillId);
+                Messenger.Broadcast("hit", attacker, defender.gameObject.GetInstanceID(), skillId);
                 if (defender.Die)
                 {
                     lastHit = true;

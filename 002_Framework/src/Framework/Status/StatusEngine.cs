@@ -65,6 +65,11 @@ namespace Framework.Status
             status.Engine = this;
             status.DurationMultiplier = status.IsNegative ? NegativeStatusDurationMul : 1f;
             _statuses.Add(status);
+            foreach (var placement in status.GetComponents<BaseStatusPlacement>())
+            {
+                placement.Place();
+            }
+
             status.StartStatus();
             Messenger.Broadcast("ast", _actor.gameObject, status);
             return status;
