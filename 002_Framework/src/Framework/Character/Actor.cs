@@ -114,7 +114,11 @@ namespace Framework.Character
             Health = GetComponent<IHealth>();
             SkillEngine = GetComponent<ISkillEngine>();
             StatusEngine = new StatusEngine(this);
-            DamageCalculator = new DamageCalculator(this);
+            DamageCalculator = GetComponent<DamageCalculator>();
+            if (DamageCalculator == null)
+            {
+                DamageCalculator = gameObject.AddComponent<DamageCalculator>();
+            }
             if (Health != null)
             {
                 Health.Initialize(this);

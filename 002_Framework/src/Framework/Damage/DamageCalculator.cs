@@ -8,25 +8,19 @@ using LanrarixGames.Util;
 namespace Framework.Damage
 {
     /// <summary>
-    /// Turns a damage source into lost health on its actor. The attacker's temporary modifiers
+    /// Turns a damage source into lost health on its actor (a component beside it). The attacker's temporary modifiers
     /// (added by damage effects before the hit) count for the next calculation only.
     /// Broadcasts "crit" (attacker, defender), "dtd" (attacker, defender, damage, source),
     /// "damresult" (attacker, defender, damage, skill id), "hit" (attacker, defender's instance id, skill id) and, on the killing hit, "killby"
     /// (defender, attacker, skill id).
     /// </summary>
-    public class DamageCalculator
+    public class DamageCalculator : UnityEngine.MonoBehaviour
     {
         private const float CritMultiplier = 2f;
 
-        private readonly Actor _actor;
         private readonly HashSet<DamageType> _immuneTypes = new HashSet<DamageType>();
         private readonly List<KeyValuePair<string, AttributeModifier>> _attackerTemp = new List<KeyValuePair<string, AttributeModifier>>();
         private readonly List<KeyValuePair<string, AttributeModifier>> _defenderTemp = new List<KeyValuePair<string, AttributeModifier>>();
-
-        public DamageCalculator(Actor actor)
-        {
-            _actor = actor;
-        }
 
         public void SetImmuneDamageType(DamageType type, bool immune)
         {
