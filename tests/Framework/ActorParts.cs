@@ -31,6 +31,7 @@ namespace Tests.Framework
               {""type"":""Framework.Character.BaseMovementEngine"",""fields"":{""_usingObstacleDetection"":false,
                   ""_movementBound"":{""XLow"":-5,""XHigh"":5,""YLow"":-5,""YHigh"":5}}},
               {""type"":""Tests.Framework.TestSkillEngine""},
+              {""type"":""Framework.Character.BasePlayerInput""},
               {""type"":""" + actorType + @""",""fields"":" + actorFields + "}" + extra;
     }
 

@@ -19,11 +19,17 @@ namespace Framework.Character
         [SerializeField]
         private float _period = 0.5f;
 
+        [SerializeField]
+        private bool _usingCustomMask;
+
+        [SerializeField]
+        private LayerMask _customMask;
+
         private float _timer;
 
-        public bool UsingCustomMask { get; set; }
+        public bool UsingCustomMask { get { return _usingCustomMask; } set { _usingCustomMask = value; } }
 
-        public LayerMask CustomMask { get; set; }
+        public LayerMask CustomMask { get { return _customMask; } set { _customMask = value; } }
 
         public GameObject StatusPrefab { get { return _statusPrefab; } }
 
@@ -43,7 +49,7 @@ namespace Framework.Character
             }
 
             _timer = 0f;
-            int mask = UsingCustomMask ? (int)CustomMask : (int)machine.EnemyLayerMask;
+            int mask = _usingCustomMask ? (int)_customMask : (int)machine.EnemyLayerMask;
             var source = machine.gameObject;
             foreach (var c in Physics2D.OverlapCircleAll(machine.CachedTransform.position, _radius, mask))
             {
