@@ -26,7 +26,13 @@ public static class PoolFactory
 
     private static GameObject Create(GameObject prefab)
     {
-        var go = Object.Instantiate(prefab);
+        return Create(prefab, prefab.transform.position, prefab.transform.rotation);
+    }
+
+    /// <summary>A new instance wakes (Awake, OnEnable) where it is spawned.</summary>
+    private static GameObject Create(GameObject prefab, Vector3 position, Quaternion rotation)
+    {
+        var go = Object.Instantiate(prefab, position, rotation);
         go.name = prefab.name;
         Pool(prefab).Add(go);
         _prefabOf[go] = prefab;
@@ -48,7 +54,7 @@ public static class PoolFactory
         bool reused = go != null;
         if (!reused)
         {
-            go = Create(prefab);
+            go = Create(prefab, position, rotation);
         }
 
         go.transform.SetParent(parent, false);
