@@ -8,24 +8,19 @@ using LanrarixGames.Util;
 namespace Framework.Damage
 {
     /// <summary>
-    /// Turns a damage source into lost health on its actor. The attacker's temporary modifiers
+    /// Turns a damage source into lost health on its actor (a component beside it). The attacker's temporary modifiers
     /// (added by damage effects before the hit) count for the next calculation only.
     /// Broadcasts "crit" (attacker, defender), "dtd" (attacker, defender, damage, source),
-    /// "damresult" (attacker, defender, damage, skill id) and, on the killing hit, "killby"
+    /// "damresult" (attacker, defender, damage, skill id), "hit" (attacker, defender's instance id, skill id) and, on the killing hit, "killby"
     /// (defender, attacker, skill id).
     /// </summary>
-    public class DamageCalculator
+    public class DamageCalculator : UnityEngine.MonoBehaviour
     {
         private const float CritMultiplier = 2f;
 
-        private readonly Actor _actor;
         private readonly HashSet<DamageType> _immuneTypes = new HashSet<DamageType>();
         private readonly List<KeyValuePair<string, AttributeModifier>> _attackerTemp = new List<KeyValuePair<string, AttributeModifier>>();
-
-        public DamageCalculator(Actor actor)
-        {
-            _actor = actor;
-        }
+        private readonly List<KeyValuePair<string, AttributeModifier>> _defenderTemp = new List<KeyValuePair<string, AttributeModifier>>();
 
         public void SetImmuneDamageType(DamageType type, bool immune)
         {
@@ -44,6 +39,12 @@ namespace Framework.Damage
             _attackerTemp.Add(new KeyValuePair<string, AttributeModifier>(key, modifier));
         }
 
+        /// <summary>A modifier on this calculator's actor, for the next calculation only.</summary>
+        public void AddDefenderTemporaryModifier(string key, AttributeModifier modifier)
+        {
+            _defenderTemp.Add(new KeyValuePair<string, AttributeModifier>(key, modifier));
+        }
+
         private static float Attribute(AttributeGroup group, string key, float fallback)
         {
             return group != null && group.HasAttribute(key) ? group.GetAttributeValue(key) : fallback;
@@ -56,10 +57,14 @@ namespace Framework.Damage
             var attackerGroup = attacker != null ? attacker.Attribute : null;
             var temp = _attackerTemp.ToArray();
             _attackerTemp.Clear();
+            var defenderTemp = _defenderTemp.ToArray();
+            _defenderTemp.Clear();
             if (attackerGroup != null)
             {
                 foreach (var pair in temp) attackerGroup.AddModifier(pair.Key, pair.Value);
             }
+
+            foreach (var pair in defenderTemp) defender.Attribute.AddModifier(pair.Key, pair.Value);
 
             try
             {
@@ -98,6 +103,7 @@ namespace Framework.Damage
                 Messenger.Broadcast("dtd", attacker, defender, damage, source);
                 defender.Health.CurrentHealth -= damage;
                 Messenger.Broadcast("damresult", attacker, defender, damage, skillId);
+                Messenger.Broadcast("hit", attacker, defender.gameObject.GetInstanceID(), skillId);
                 if (defender.Die)
                 {
                     lastHit = true;
@@ -116,6 +122,8 @@ namespace Framework.Damage
                 {
                     foreach (var pair in temp) attackerGroup.RemoveModifier(pair.Key, pair.Value);
                 }
+
+                foreach (var pair in defenderTemp) defender.Attribute.RemoveModifier(pair.Key, pair.Value);
             }
         }
     }
