@@ -220,7 +220,7 @@ public class DialogSocial : MonoBehaviour
                             }
                         }
                         int[] _id = new int[1] { 1 };
-                        int[] _count = new int[1] { _listNew.Count };
+                        int[] _count = new int[1] { num };
                         GameManager.GetYourReward(_id, _count,transform.root);
 
                         for (int i = 0; i < _listNew.Count; i++)
@@ -298,12 +298,7 @@ public class DialogSocial : MonoBehaviour
             {
                 GiftCode _data = JsonUtility.FromJson<GiftCode>(w.text);
                 _inputCode.text = string.Empty;
-                GameObject _notifice;
-                _notifice = Instantiate(Resources.Load("NotificeRewardEvent")) as GameObject;
-                _notifice.GetComponent<NotificeRewardGeneral>().SetBonusMulti(_data._id, _data._count);
-                _notifice.transform.SetParent(transform);
-                _notifice.transform.localScale = Vector3.one;
-                _notifice.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
+                GameManager.GetYourReward(_data._id, _data._count, transform);
 
             }
 

@@ -68,7 +68,8 @@ namespace Tests.Online
             dialog.transform.Find("_notiSave").gameObject.SetActive(false);
             dialog.DownloadDataUser();
             dialog.ClickChoiceGoogleLoad();
-            Assert.Contains("Notification: Login Failed! Please check your connection and try again!", Log);
+            dialog.ClickChoiceFacebookLoad();
+            Assert.Equal(2, Log.Count(l => l == "Notification: Login Failed! Please check your connection and try again!"));
             Assert.Equal((0, ""), (GameManager.isLogin, GameManager.userId));
 
             Environment.SetEnvironmentVariable("SIGNIN_USER_ID", "gg-5");

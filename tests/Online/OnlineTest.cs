@@ -30,14 +30,15 @@ namespace Tests.Online
         }
 
         /// <summary>Builds a screen as its scene holds it: the component's fields refer to children of
-        /// the same names; a child whose name is in <paramref name="texts"/> carries a Text.</summary>
-        protected static T Screen<T>(string[] objects, string[] texts, string extra = "") where T : Component
+        /// the same names; a child whose name is in <paramref name="texts"/> carries a Text. More fields
+        /// and children may be given as prefab JSON.</summary>
+        protected static T Screen<T>(string[] objects, string[] texts, string fields = "", string children = "") where T : Component
         {
             string refs = string.Join(",", objects.Concat(texts).Select(n => $"\"{n}\": {{\"ref\": \"{n}\"}}"));
-            string children = string.Join(",", objects.Select(n => $"{{\"name\": \"{n}\"}}")
+            string kids = string.Join(",", objects.Select(n => $"{{\"name\": \"{n}\"}}")
                 .Concat(texts.Select(n => $"{{\"name\": \"{n}\", \"components\": [{{\"type\": \"UnityEngine.UI.Text\"}}]}}")));
             string json = $"{{\"name\": \"{typeof(T).Name}\", \"components\": [{{\"type\": \"UnityEngine.RectTransform\"}}, "
-                + $"{{\"type\": \"{typeof(T).Name}\", \"fields\": {{{refs}{extra}}}}}], \"children\": [{children}]}}";
+                + $"{{\"type\": \"{typeof(T).Name}\", \"fields\": {{{refs}{fields}}}}}], \"children\": [{kids}{children}]}}";
             return UI.UiPrefab.Spawn(json).GetComponent<T>();
         }
 
