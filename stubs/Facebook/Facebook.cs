@@ -28,7 +28,7 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public AccessToken(string userId) { UserId = userId; }
+        internal AccessToken(string userId) { UserId = userId; }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
 

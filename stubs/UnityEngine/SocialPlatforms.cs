@@ -13,7 +13,7 @@ namespace UnityEngine.SocialPlatforms
 
     class LocalUser : ILocalUser
     {
-        public string id { get; private set; } = "0";
+        public string id { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
