@@ -1,0 +1,69 @@
+using System.Linq;
+using System.Text.Json;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Menu.MenuUi;
+
+namespace Tests.Menu
+{
+    public class InfoMaterialTests : EngineTest
+    {
+        static DialogInfoMaterial Dialog(Transform parent) =>
+            Object.Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, parent).GetComponent<DialogInfoMaterial>();
+
+        static string[] Shown(DialogInfoMaterial d) =>
+            new[] { d._nameMatTxt.text, d._desMatTxt.text, d.GetComponentInChildren<IconMaterial>().textNumber.text };
+
+        [Fact]
+        public void MaterialScreenListsOwnedMaterialsAndShowsTheirInfo()
+        {
+            Fill(GameManager.NumberMaterial, (ObscuredInt)0);
+            Fill(GameManager.MaterialUpgrade, (ObscuredInt)0);
+            Fill(GameManager.MaterialCondition, (ObscuredInt)0);
+            GameManager.MaterialUpgrade[0] = 2;
+            GameManager.MaterialCondition[0] = 1;
+            GameManager.NumberMaterial[0] = 4;
+
+            Transform canvas = Panel("Canvas", null).transform;
+            var craft = Ui<SystemCraftAndUpgrade>("Craft", canvas);
+            GameObject go = Panel("Materials", craft.transform);
+            go.SetActive(false);
+            var system = go.AddComponent<SystemMaterial>();
+            system._systemCraftAndUpgrade = craft;
+            system.posBg = System.Array.ConvertAll(Panels(4, "Slot", go.transform), p => p.transform);
+            system._Material = PrefabBuilder.Build(JsonDocument.Parse(@"{""name"": ""Material"", ""components"": [{""type"": ""UnityEngine.RectTransform""},
+                {""type"": ""MaterialShow"", ""fields"": {""textNumber"": {""ref"": ""Number""}}}],
+                ""children"": [{""name"": ""Number"", ""components"": [{""type"": ""UnityEngine.RectTransform""}, {""type"": ""UnityEngine.UI.Text""}]}]}").RootElement);
+            go.SetActive(true);
+            EngineLoop.Step();
+
+            MaterialShow[] shown = System.Array.ConvertAll(system.posBg, s => s.childCount > 0 ? s.GetChild(0).GetComponent<MaterialShow>() : null);
+            Assert.Equal(new[] { "1:0:2", "2:0:1", "0:0:4" }, new[] { 0, 1, 2 }.Select(i => shown[i].typeMaterial + ":" + shown[i].type + ":" + shown[i].textNumber.text));
+            Assert.Null(shown[3]);
+
+            shown[2].OnclickMaterial();
+            Assert.Equal(new[] { "Iron Ore", "Used to craft weapons.", "4" }, Shown(craft.GetComponentInChildren<DialogInfoMaterial>()));
+
+            DialogInfoMaterial item = Dialog(canvas);
+            item.ShowDialog(1000);
+            Assert.Equal(new[] { "Dragon Wing", "A blade light as a feather.", "" }, Shown(item));
+            DialogInfoMaterial named = Dialog(canvas);
+            named.ShowDialogItemShow("WpWasp", 1, false);
+            Assert.Equal(new[] { "Wasp", "Stings twice.", "1" }, Shown(named));
+        }
+
+        [Fact]
+        public void HeroSoulsShareOneIconWithTheHerosPicture()
+        {
+            DialogInfoMaterial soul = Dialog(Panel("Canvas", null).transform);
+            soul.ShowDialog(503, 2);
+            IconMaterial icon = soul.GetComponentInChildren<IconMaterial>();
+            Assert.Equal("icon500(Clone)", icon.name);
+            Assert.Equal("Hero Soul", soul._nameMatTxt.text);
+            Assert.Same(Resources.Load<Sprite>("IconHero/iconHero-3"), icon.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite);
+            Assert.Equal(503, icon.idMat);
+        }
+    }
+}
