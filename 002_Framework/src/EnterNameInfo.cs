@@ -69,7 +69,7 @@ public class EnterNameInfo : MonoBehaviour
                 {
                     AdsVideoController.singleton.ShowNotifice(I2.Loc.ScriptLocalization.Get("UIText/txt_dialog_noti_textError"), 0, 0, this.transform);
                 }
-                textName.text = string.Empty;
+                if (!Notifice.activeSelf) textName.text = string.Empty;
 
             }
             else
