@@ -46,9 +46,12 @@ namespace Tests.Menu
             shown[2].OnclickMaterial();
             Assert.Equal(new[] { "Iron Ore", "Used to craft weapons.", "4" }, Shown(craft.GetComponentInChildren<DialogInfoMaterial>()));
 
-            DialogInfoMaterial item = Dialog(canvas);
-            item.ShowDialog(1000);
-            Assert.Equal(new[] { "Dragon Wing", "A blade light as a feather.", "" }, Shown(item));
+            // The first-purchase screen shows an item's info with the id alone.
+            var firstPurchase = Ui<FirstPurchase>("FirstPurchase", canvas);
+            firstPurchase.btnGet = Panel("Get", firstPurchase.transform);
+            firstPurchase.textReward = Panel("Reward", firstPurchase.transform);
+            firstPurchase.ShowInfoItem(1000);
+            Assert.Equal(new[] { "Dragon Wing", "A blade light as a feather.", "" }, Shown(firstPurchase.GetComponentInChildren<DialogInfoMaterial>()));
             DialogInfoMaterial named = Dialog(canvas);
             named.ShowDialogItemShow("WpWasp", 1, false);
             Assert.Equal(new[] { "Wasp", "Stings twice.", "1" }, Shown(named));
