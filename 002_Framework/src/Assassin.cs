@@ -125,7 +125,7 @@ public class Assassin : PlayerController {
             }else if(entry.animation.name == "skill3") {
                 if (tarAssassin != null) {
                     if (tarAssassin.CompareTag("Enemy")) {
-                        tarAssassin.GetComponent<EnemyController>().get_hitPlayer(100, GetComponent<PlayerController>(), 3, false, _dataHr.critDamage, false, _StatHr.armorPene, false, _dataHr.percentAtkAfter);
+                        tarAssassin.GetComponent<EnemyController>().get_hitPlayer(100, GetComponent<PlayerController>(), 3, false, _dataHr.critDamage, false, _StatHr.armorPene, false, (int)_dataHr.percentAtkAfter);
                     }else {
                         tarAssassin.GetComponent<CotController>().getHit(50);
                     }

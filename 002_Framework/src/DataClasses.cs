@@ -12,7 +12,7 @@ public class HeroInfo
     public int levelQuality;
     public int skin;
     /// <summary>Skill levels, by skill slot.</summary>
-    public int[] lvlSk = new int[4];
+    public int[] lvlSk = new int[6];
 }
 
 /// <summary>A hero's base stats and their growth per level (hero stat table).</summary>
@@ -21,7 +21,7 @@ public class HeroStat
 {
     public int idHero;
     public float hp;
-    public float attack;
+    public int attack;
     public float armor;
     public float antiMagic;
     public float speed;
@@ -38,6 +38,7 @@ public class HeroStat
     public float curDodge;
     public float curTimecd;
     public float iTimecd;
+    public float armorPene;
 }
 
 /// <summary>A hero's attribute row (hero attribute table).</summary>

@@ -466,7 +466,7 @@ public class EnemyController : MonoBehaviour
 		}
 	}
 
-	protected void SetAnimEnemy(string name, bool loop)
+	protected void SetAnimEnemy(string name, bool loop = false)
 	{
 		// A request for the clip already playing is ignored, so calling this every frame does not
 		// restart it. A non-looping clip can replay only after another name was set.

@@ -20,7 +20,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
     private ObscuredFloat curHP, curAtk, curArmor;
     public int idChangeSkin = 1;
     public int idRedItem = -1;
-    public UIGamePlayTest _UIGamePlay;
+    public UIGamePlayController _UIGamePlay;
     private int[] dem = new int[13];
     private int[] capCritRate = { 100, 400, 800, 2000, 3000, 4000 };
     private int[] capEvasion = { 100, 400, 700, 1500, 2500, 3500 };

@@ -130,7 +130,7 @@ public class Tank : PlayerController
             float dis = Vector2.Distance(transform.position, GameManager.AllEnemies[i].transform.position);
             if (dis < 2f && GameManager.AllEnemies[i].CompareTag("Enemy"))
             {
-                GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer((int)(dmg * percentReturnDmg[_InfoHr.lvlSk[3]] / 100), GetComponent<PlayerController>(), 0, false, _dataHr.critDamage, false, 0f, true, _dataHr.percentAtkAfter);
+                GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer((int)(dmg * percentReturnDmg[_InfoHr.lvlSk[3]] / 100), GetComponent<PlayerController>(), 0, false, _dataHr.critDamage, false, 0f, true, (int)_dataHr.percentAtkAfter);
             }
         }
     }

@@ -59,7 +59,11 @@ public class UIGamePlayController : MonoBehaviour
     public float curTimeBattle, timeBattle = 300;
     float timeGhostBlack, timeGhostWhite, timeBlink;
     bool isAuto, isCompleteWave, isStop,
-    isChallengeCDSkill, isSkill2Assassin, isDesHpPerWave, NotRecoverHpWave;
+    isSkill2Assassin, isDesHpPerWave, NotRecoverHpWave;
+    // The stage challenges that SetDataHeroesGamePlay reads when it computes a hero's stats.
+    public bool isChallengeCDSkill, isChallengeSkillPassive, isChallengeHp, isChallengeAtkSpd, isChallengeAtk, isChallengeSpd,
+    isChallengeArmor, isChallengeCrit, isChallengeDodge, isChallengeItem;
+    public int percentDesHp, percentDesAtkSpd, percentDesAtk, percentDesSpd, percentDesArmor, percentDesCrit, percentDesDodge, percentDesItem;
     public bool isWinLose, NextWave;
     bool isNotGhost;
     public Com.LuisPedroFonseca.ProCamera2D.ProCamera2D _cam1;

@@ -73,7 +73,7 @@ public class Unit1 : PlayerController {
                 float distan = Vector2.Distance(transform.position, GameManager.AllEnemies[i].transform.position);
                 if (distan < 1.6f && GameManager.AllEnemies[i].CompareTag("Enemy")) {
                     // Damage is credited to the witch rather than to this unit.
-                    GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(3, _Witch.GetComponent<PlayerController>(), 2,false, _dataHr.critDamage, false, _StatHr.armorPene);
+                    GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(3, _Witch.GetComponent<PlayerController>(), 2,false, _dataHr.critDamage, false, _StatHr.armorPene, true, 0);
                 }
             }
             Invoke("FireArmor", 0.4f);

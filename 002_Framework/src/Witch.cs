@@ -221,7 +221,7 @@ public class Witch : PlayerController
                 {
                     if (GameManager.AllEnemies[i].CompareTag("Enemy"))
                     {
-                        GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(3, GetComponent<PlayerController>(), 2, false, _dataHr.critDamage, false, _StatHr.armorPene, true, _dataHr.percentAtkAfter);
+                        GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(3, GetComponent<PlayerController>(), 2, false, _dataHr.critDamage, false, _StatHr.armorPene, true, (int)_dataHr.percentAtkAfter);
                     }
                 }
             }
