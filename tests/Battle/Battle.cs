@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Tests.Battle
+{
+    /// <summary>
+    /// A small campaign battle: heroes and enemies placed from their prefabs the way the stage HUD
+    /// and the spawner place them (no HUD: _UIGamePlay stays null, as for the witch's summons).
+    /// </summary>
+    public abstract class BattleTest : EngineTest
+    {
+        protected readonly List<object[]> Events = new List<object[]>();
+        readonly List<(string, System.Action<EventParam>)> listeners = new List<(string, System.Action<EventParam>)>();
+
+        protected BattleTest()
+        {
+            Random.InitState(7);
+            DataController.LoadData();
+            GameManager.Tutorial = 8;
+            GameManager.stage = 3;
+            GameManager.key_EasyHardHelll = 0;
+            GameManager.isLose = false;
+            GameManager.NextWave = false;
+            GameManager.isStop = 0;
+            GameManager.heroesBattle = new[] { 0, -1, -1 };
+            GameManager.AllHeroes.Clear();
+            GameManager.AllEnemies.Clear();
+            for (int i = 0; i < 5; i++) GameManager.levelHero[i] = 1;
+        }
+
+        /// <summary>Records the named event's values.</summary>
+        protected void Listen(string name)
+        {
+            System.Action<EventParam> l = p => Events.Add(new[] { name, p.data, p.data2 });
+            EventManager.RegisterListener(name, l);
+            listeners.Add((name, l));
+        }
+
+        protected static T Hero<T>(int id, float x, float y, bool ai = true) where T : PlayerController
+        {
+            var go = (GameObject)Object.Instantiate(Resources.Load("PlayerGP/" + id), new Vector3(x, y, 0), Quaternion.identity);
+            go.GetComponent<PlayerController>().isPlayerCom = ai;
+            GameManager.AllHeroes.Add(go);
+            return go.GetComponent<T>();
+        }
+
+        protected static T Enemy<T>(string path, float x, float y, int level = 1) where T : EnemyController
+        {
+            var go = (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
+            go.GetComponent<EnemyController>().lvEnemy = level;
+            GameManager.AllEnemies.Add(go);
+            return go.GetComponent<T>();
+        }
+
+        /// <summary>Steps the battle in 0.02 s frames.</summary>
+        protected static void Run(float seconds) => EngineLoop.Step(Mathf.RoundToInt(seconds / 0.02f), 0.02f);
+
+        public override void Dispose()
+        {
+            foreach (var (n, l) in listeners) EventManager.RemoveListener(n, l);
+            base.Dispose();
+        }
+    }
+}
