@@ -5,15 +5,23 @@ namespace Tests.Battle
 {
     /// <summary>
     /// A small campaign battle: heroes and enemies placed from their prefabs the way the stage HUD
-    /// and the spawner place them (no HUD: _UIGamePlay stays null, as for the witch's summons).
+    /// and the spawner place them. The HUD (issue 8) is there but not started: an inactive
+    /// UIGamePlayController with the land and the blink button, which keeps the skill cooldowns.
     /// </summary>
     public abstract class BattleTest : EngineTest
     {
         protected readonly List<object[]> Events = new List<object[]>();
         readonly List<(string, System.Action<EventParam>)> listeners = new List<(string, System.Action<EventParam>)>();
 
+        protected readonly UIGamePlayController Hud;
+
         protected BattleTest()
         {
+            var hud = new GameObject("HUD");
+            hud.SetActive(false);
+            Hud = hud.AddComponent<UIGamePlayController>();
+            Hud.Land = new GameObject("Land").transform;
+            Hud.BtnBlink = new GameObject("Blink").AddComponent<UnityEngine.UI.Image>();
             Random.InitState(7);
             DataController.LoadData();
             GameManager.Tutorial = 8;
@@ -36,10 +44,13 @@ namespace Tests.Battle
             listeners.Add((name, l));
         }
 
-        protected static T Hero<T>(int id, float x, float y, bool ai = true) where T : PlayerController
+        protected T Hero<T>(int id, float x, float y, bool ai = true) where T : PlayerController
         {
             var go = (GameObject)Object.Instantiate(Resources.Load("PlayerGP/" + id), new Vector3(x, y, 0), Quaternion.identity);
             go.GetComponent<PlayerController>().isPlayerCom = ai;
+            go.GetComponent<PlayerController>()._UIGamePlay = Hud;
+            go.GetComponent<PlayerController>().idPos = GameManager.AllHeroes.Count;
+            go.transform.SetParent(Hud.Land);
             GameManager.AllHeroes.Add(go);
             return go.GetComponent<T>();
         }
@@ -58,7 +69,9 @@ namespace Tests.Battle
         public override void Dispose()
         {
             foreach (var (n, l) in listeners) EventManager.RemoveListener(n, l);
+            string[] errors = Log.FindAll(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();
             base.Dispose();
+            Xunit.Assert.Empty(errors);
         }
     }
 }
