@@ -15,6 +15,8 @@ static class Program
 {
     static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
     {
+        { "Loading", "LoadingController" },
+        { "Main", "MainController" },
     };
 
     static int Main(string[] args)
@@ -49,7 +51,7 @@ static class Program
     {
         for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                     yield return f;
     }
 
