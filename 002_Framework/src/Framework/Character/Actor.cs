@@ -51,7 +51,7 @@ namespace Framework.Character
 
         public int Id { get { return _id; } set { _id = value; } }
 
-        public int TeamId { get { return _teamId; } }
+        public int TeamId { get { return _teamId; } set { ChangeTeam(value); } }
 
         public Sprite HPBarSprite { get; set; }
 
