@@ -11,7 +11,7 @@ namespace Tests.Skills
         static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
 
-        static string Stats(float hp) => @"{""Key"":""hp"",""BaseValue"":" + hp + @"},{""Key"":""attack"",""BaseValue"":40},{""Key"":""armor"",""BaseValue"":0},{""Key"":""dmg receive mul"",""BaseValue"":1}";
+        static string Stats(float hp) => @"{""Key"":""hp"",""BaseValue"":" + hp + @"},{""Key"":""attack"",""BaseValue"":40},{""Key"":""armor"",""BaseValue"":0},{""Key"":""dmg receive mul"",""BaseValue"":1},{""Key"":""speed"",""BaseValue"":2}";
 
         // A caster on team 0 hunting layer Unit; its skills are children.
         static string Caster(string skills) => @"{""name"":""Caster"",""components"":[" + Body("Framework.Character.Actor",
@@ -70,6 +70,61 @@ namespace Tests.Skills
             Assert.True(last.Die);
             Assert.Empty(summon.Minions);
             Assert.Empty(Object.FindObjectsOfType<Chains>());
+        }
+    
+        static Actor Beast() => System.Array.Find(Object.FindObjectsOfType<Actor>(), a => a.name.StartsWith("Beast"));
+
+        [Fact]
+        public void LegsRegroupIntoABeastOrDieWithTheHeadAndAHordeComesBackUnlessAllDie()
+        {
+            // One head and two legs; after 1 s the legs walk back to the head and, all arrived,
+            // a beast with the caster's attributes (health split between the legs) takes their place.
+            var caster = Prefab(Caster(@"
+                {""name"":""legs"",""components"":[{""type"":""Framework.Skill.SpawnHeadLegRebirth"",""fields"":{""_id"":4,""_headPrefab"":{""Amount"":1},""_legPrefab"":{""Amount"":2}}}]},
+                {""name"":""horde"",""components"":[{""type"":""Framework.Skill.KillAllMaster"",""fields"":{""_id"":5,""_duration"":1,""_monsterPrefabs"":[{""Amount"":2}]}}]}"));
+            var head = Creature("Head", @",{""type"":""Framework.Skill.TogetherDie"",""fields"":{""_twoWay"":true}},{""type"":""Framework.Skill.RebirthMaster"",""fields"":{""_duration"":1}}");
+            Set(head.GetComponent<RebirthMaster>(), "_rebirthPrefab", Creature("Beast"));
+            var spawner = caster.GetComponentInChildren<SpawnHeadLegRebirth>();
+            Set(spawner, "_headPrefab", new Summon.MinionPrefab { Prefab = head, Amount = 1 });
+            Set(spawner, "_legPrefab", new Summon.MinionPrefab { Prefab = Creature("Leg", @",{""type"":""Framework.Skill.RebirthMinion""},{""type"":""Framework.Character.ActorRebirthState"",""fields"":{""_minDist"":0.01}}"), Amount = 2 });
+            Set(caster.GetComponentInChildren<KillAllMaster>(), "_monsterPrefabs", new[] { new Summon.MinionPrefab { Prefab = Creature("Grunt", @",{""type"":""Framework.Character.ActorPooling""}"), Amount = 2 } });
+            var master = Object.Instantiate(WithSkeleton(caster)).GetComponent<Actor>();
+            EngineLoop.Step(1, 0.1f);
+
+            master.SkillEngine.ForceCastSkillById(4);
+            Actor headActor = Object.FindObjectOfType<RebirthMaster>().GetComponent<Actor>();
+            Actor[] legs = System.Array.ConvertAll(Object.FindObjectsOfType<RebirthMinion>(), m => m.GetComponent<Actor>());
+            Assert.Equal(2, legs.Length);
+            Assert.All(legs, leg => Assert.Equal(0, leg.TeamId));
+            headActor.MovementEngine.Teleport(new Vector3(1, 0, 0));
+            EngineLoop.Step(11, 0.1f);
+            Assert.Null(Beast());
+            Assert.All(legs, leg => Assert.True(leg.IsCurrentState(typeof(ActorRebirthState))));
+            EngineLoop.Step(8, 0.1f);
+            Assert.Equal(50f, Beast().Attribute.GetAttributeBaseValue("hp"));
+            Assert.True(headActor.Die);
+            Assert.All(legs, leg => Assert.True(leg.Die));
+
+            // A new head killed before the ritual takes its legs with it, invincible or not.
+            master.SkillEngine.ForceCastSkillById(4);
+            headActor = System.Array.Find(Object.FindObjectsOfType<RebirthMaster>(), h => !h.GetComponent<Actor>().Die).GetComponent<Actor>();
+            legs = System.Array.FindAll(System.Array.ConvertAll(Object.FindObjectsOfType<RebirthMinion>(), m => m.GetComponent<Actor>()), leg => !leg.Die);
+            legs[0].Health.Invincible = true;
+            headActor.Health.CurrentHealth = 0f;
+            Assert.All(legs, leg => Assert.True(leg.Die));
+
+            // Of a horde of two, the one killed is back 1 s later; when both die nobody comes back.
+            master.SkillEngine.ForceCastSkillById(5);
+            var horde = master.GetComponentInChildren<KillAllMaster>();
+            Actor first = horde.Minions[0], second = horde.Minions[1];
+            first.Health.CurrentHealth = 0f;
+            EngineLoop.Step(11, 0.1f);
+            Assert.False(first.Die);
+            Assert.Equal(10f, first.Health.CurrentHealth);
+            first.Health.CurrentHealth = 0f;
+            second.Health.CurrentHealth = 0f;
+            EngineLoop.Step(11, 0.1f);
+            Assert.True(first.Die && second.Die);
         }
     }
 }
