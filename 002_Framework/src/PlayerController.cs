@@ -802,6 +802,10 @@ public class PlayerController : MonoBehaviour
             rigi.velocity = Vector2.zero;
             SetAnim("idle", true, 0f);
             GameManager.AllHeroes.Remove(gameObject);
+            // The ice is a big snowman (type 1) over the hero: tapped or hit to pieces, it frees it.
+            GameObject ice = Instantiate(Resources.Load("EnemyOther/BigSnowman"), transform.position, Quaternion.identity) as GameObject;
+            ice.GetComponent<Snowman>()._PlayerIsSnow = gameObject;
+            GameManager.AllEnemies.Add(ice);
         }
     }
 

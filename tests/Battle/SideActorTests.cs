@@ -1,0 +1,54 @@
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Battle
+{
+    public class SideActorTests : BattleTest
+    {
+        [Fact]
+        public void WhiteGhostStrikesEnemiesThenDiesSadOrLeavesItsRewardWhenTheWaveEnds()
+        {
+            var enemy = Enemy<MonsterLight1>("Enemy/0", 0f, -1f);
+            var helper = ((GameObject)Object.Instantiate(Resources.Load("WhiteGhost/1"))).GetComponent<WhiteGhost>();
+            Run(12f);
+            // Each strike takes 1% of the 300 health, armour ignored.
+            Assert.True(enemy.curHpEnemy < 300f && enemy.curHpEnemy % 3 == 0);
+            var wanderer = ((GameObject)Object.Instantiate(Resources.Load("WhiteGhost/0"))).GetComponent<WhiteGhost>();
+            Run(9f);
+            Assert.True(helper == null);
+            Assert.Empty(Object.FindObjectsOfType<AllDrop>());
+            GameManager.NextWave = true;
+            Run(1f);
+            Assert.True(wanderer == null);
+            AllDrop reward = Assert.Single(Object.FindObjectsOfType<AllDrop>());
+            Assert.Contains(reward.number, new[] { 2, 5 });
+        }
+
+        [Fact]
+        public void SnowmanFreezesTheHeroItReachesAndTappingTheIceToPiecesFreesIt()
+        {
+            var sword = Hero<SwordHero>(0, 0f, -1f, ai: false);
+            var snowman = (GameObject)Object.Instantiate(Resources.Load("EnemyOther/Snowman"), new Vector3(3f, -1f, 0f), Quaternion.identity);
+            GameManager.AllEnemies.Add(snowman);
+            Run(4f);
+            Assert.True(sword.isSnow);
+            Assert.Empty(GameManager.AllHeroes);
+            Assert.True(snowman == null);
+            sword.OnclickAttack();
+            Assert.False(sword.isAttacking);
+            GameObject ice = Assert.Single(GameManager.AllEnemies);
+            // Five hit points: the sixth tap breaks it.
+            for (int i = 0; i < 6; i++)
+            {
+                EasyTouch.Tap(new Vector2(0f, -0.2f));
+                Run(0.1f);
+            }
+            Assert.False(sword.isSnow);
+            Assert.Contains(sword.gameObject, GameManager.AllHeroes);
+            Run(1f);
+            Assert.True(ice == null);
+            Assert.Empty(GameManager.AllEnemies);
+        }
+    }
+}
