@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Battle
+{
+    public class MonsterTests : BattleTest
+    {
+        [Fact]
+        public void ArcherKeepsItsDistanceAndItsArrowsHitTheHero()
+        {
+            var sword = Hero<SwordHero>(0, -2f, -1f, ai: false);
+            var archer = Enemy<MonsterLight4>("Enemy/3", 5f, -0.5f);
+            Run(3f);
+            Assert.InRange(archer.transform.position.x - sword.transform.position.x, 2.2f, 4.5f);
+            Assert.True(sword.curHealth < sword.hpMax);
+            Run(1.2f);
+            Assert.Empty(Object.FindObjectsOfType<BulletController>());
+        }
+
+        [Fact]
+        public void SummonerCallsItsKinAndTheIceGiantFallsApartIntoHeadAndLeg()
+        {
+            var sword = Hero<SwordHero>(0, -4f, -1f, ai: false);
+            var summoner = Enemy<MonsterSwamp5>("Enemy/14", 4f, -1f, level: 3);
+            Run(4.5f);
+            var kin = Assert.IsType<MonsterSwamp1>(GameManager.AllEnemies[1].GetComponent<EnemyController>());
+            Assert.True(kin.isChild);
+            Assert.Equal(summoner.lvEnemy, kin.lvEnemy);
+
+            var giant = Enemy<MonsterIce2>("Enemy/16", 0f, -1f);
+            Run(0.1f);
+            giant.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(1.5f);
+            Assert.True(giant == null);
+            var head = Object.FindObjectOfType<HeadIce2>();
+            var leg = GameManager.AllEnemies[2].GetComponent<LegIce2>();
+            Assert.Same(head.gameObject, leg.Head);
+            leg.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(1f);
+            Assert.True(leg == null && head == null);
+        }
+    }
+}
