@@ -39,5 +39,26 @@ namespace Tests.Battle
             Run(1f);
             Assert.True(leg == null && head == null);
         }
+
+        [Fact]
+        public void ChargerKnocksTheHeroBackAndCallsMinionsWhileTheIceAuraSlowsHeroesNearIt()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            Enemy<MonsterIce3>("Enemy/17", 3f, -1f);
+            Enemy<MonsterIce1>("Enemy/15", -1f, -1f);
+            Run(0.1f);
+            float normal = tank.BaseSpeed(), lastX = tank.transform.position.x;
+            bool pushed = false, slowed = false;
+            for (int i = 0; i < 250 && !(pushed && slowed); i++)
+            {
+                Run(0.1f);
+                pushed |= tank.transform.position.x < lastX - 0.1f;
+                lastX = tank.transform.position.x;
+                slowed |= tank.BaseSpeed() < normal;
+            }
+            Assert.True(pushed && slowed);
+            Assert.Equal(4, GameManager.AllEnemies.Count);
+            Assert.All(GameManager.AllEnemies.GetRange(2, 2), m => Assert.IsType<MinionTanker>(m.GetComponent<EnemyController>()));
+        }
     }
 }
