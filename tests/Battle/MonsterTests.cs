@@ -1,0 +1,64 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Battle
+{
+    public class MonsterTests : BattleTest
+    {
+        [Fact]
+        public void ArcherKeepsItsDistanceAndItsArrowsHitTheHero()
+        {
+            var sword = Hero<SwordHero>(0, -2f, -1f, ai: false);
+            var archer = Enemy<MonsterLight4>("Enemy/3", 5f, -0.5f);
+            Run(3f);
+            Assert.InRange(archer.transform.position.x - sword.transform.position.x, 2.2f, 4.5f);
+            Assert.True(sword.curHealth < sword.hpMax);
+            Run(1.2f);
+            Assert.Empty(Object.FindObjectsOfType<BulletController>());
+        }
+
+        [Fact]
+        public void SummonerCallsItsKinAndTheIceGiantFallsApartIntoHeadAndLeg()
+        {
+            var sword = Hero<SwordHero>(0, -4f, -1f, ai: false);
+            var summoner = Enemy<MonsterSwamp5>("Enemy/14", 4f, -1f, level: 3);
+            Run(4.5f);
+            var kin = Assert.IsType<MonsterSwamp1>(GameManager.AllEnemies[1].GetComponent<EnemyController>());
+            Assert.True(kin.isChild);
+            Assert.Equal(summoner.lvEnemy, kin.lvEnemy);
+
+            var giant = Enemy<MonsterIce2>("Enemy/16", 0f, -1f);
+            Run(0.1f);
+            giant.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(1.5f);
+            Assert.True(giant == null);
+            var head = Object.FindObjectOfType<HeadIce2>();
+            var leg = GameManager.AllEnemies[2].GetComponent<LegIce2>();
+            Assert.Same(head.gameObject, leg.Head);
+            leg.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(1f);
+            Assert.True(leg == null && head == null);
+        }
+
+        [Fact]
+        public void ChargerKnocksTheHeroBackAndCallsMinionsWhileTheIceAuraSlowsHeroesNearIt()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            Enemy<MonsterIce3>("Enemy/17", 3f, -1f);
+            Enemy<MonsterIce1>("Enemy/15", -1f, -1f);
+            Run(0.1f);
+            float normal = tank.BaseSpeed(), lastX = tank.transform.position.x;
+            bool pushed = false, slowed = false;
+            for (int i = 0; i < 250 && !(pushed && slowed); i++)
+            {
+                Run(0.1f);
+                pushed |= tank.transform.position.x < lastX - 0.1f;
+                lastX = tank.transform.position.x;
+                slowed |= tank.BaseSpeed() < normal;
+            }
+            Assert.True(pushed && slowed);
+            Assert.Equal(4, GameManager.AllEnemies.Count);
+            Assert.All(GameManager.AllEnemies.GetRange(2, 2), m => Assert.IsType<MinionTanker>(m.GetComponent<EnemyController>()));
+        }
+    }
+}
