@@ -44,9 +44,9 @@ public static class DataController
         ItemBags = new List<ItemController>();
         ItemDropShow = new List<ItemController>();
         ListHeroInfo = LoadTable<HeroInfo>("HeroInfo");
-        ListMissionSystem = new List<MissionMain>();
-        ListMissionDaily = new List<MissionMain>();
-        ListMissionEvent = new List<MissionMain>();
+        ListMissionSystem = LoadTable<MissionMain>("MissionSystem");
+        ListMissionDaily = LoadTable<MissionMain>("MissionDaily");
+        ListMissionEvent = LoadTable<MissionMain>("MissionEvent");
         ListItemRefresh = new List<ItemsRefresh>();
         ListNewMonster = new List<int>();
     }

@@ -191,7 +191,7 @@ public static partial class GameManager
     public static int[] idMissionDaily = new int[5];
     public static int[] idMissionEvent = new int[5];
     /// <summary>Goal of each event mission, by idMission.</summary>
-    public static ObscuredInt[] maxprogressEvent = new ObscuredInt[20];
+    public static ObscuredInt[] maxprogressEvent = { 5, 100, 3, 3, 3, 1, 3, 2, 3, 2, 1, 3, 1 };
     #endregion
 
     #region account and settings
