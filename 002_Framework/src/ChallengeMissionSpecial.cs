@@ -82,7 +82,7 @@ public class ChallengeMissionSpecial : MonoBehaviour
                 case 2:
                     GameManager.totalAncientToken += 400;
                     GameManager.totalTicket +=  200;
-                    int[] ln2 = new int[] { 500, 200 };
+                    int[] ln2 = new int[] { 400, 200 };
                     int[] ms2 = new int[] { 9, 2 };
                     _systemEvent.ShowNotificeRewardMulti(ms2, ln2);
                     break;

@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Menu.MenuUi;
+
+namespace Tests.Events
+{
+    public class EventPanelTests : EventScreen
+    {
+        [Fact]
+        public void SummonMilestonesAndTheSummonHeroGiftAreCollected()
+        {
+            GameManager.progressSummonEvent = 35;
+            GameManager.BonusHeroSummonEvent = 1;
+            GameManager.idHeroSummonEvent = 2;
+            var summon = Milestones<SummonEvent>();
+            var gift = Ui<GiftSummonEvent>("GiftSummon", Events.transform);
+            gift.IconHero = Ui<Image>("Icon", gift.transform);
+            gift.btnCollect = Panel("Collect", gift.transform);
+            gift._systemEvent = Events;
+            EngineLoop.Step();
+
+            Assert.Equal(new[] { true, true, false, false, false }, Shown(summon.btnCollect));
+            Assert.Equal("35/60", summon.textProgress[2].text);
+            Assert.Equal(35f / 60f, summon.clipProgress[2].fillAmount, 4);
+            Assert.Equal("Summon heroes 30 times", summon.textName[1].text);
+            Assert.True(gift.btnCollect.activeSelf);
+            Assert.True(Events.pointRedWeek.activeSelf);
+
+            int coin = GameManager.totalCoin, raid = GameManager.totalTicketRaid;
+            summon.OnclickCollect(1);
+            Assert.Equal(new[] { 15000, 20 }, new[] { GameManager.totalCoin - coin, GameManager.totalTicketRaid - raid });
+            Assert.Contains("Reward: 0 x15000, 14 x20", Log);
+            Assert.Equal(new[] { true, false, false, false, false }, Shown(summon.btnCollect));
+
+            int gem = GameManager.totalGem, leaf = GameManager.totalLeafSpecial, pearl = GameManager.totalBlackPearl;
+            gift.OnclickCollect();
+            Assert.Equal(new[] { 300, 3, 100 }, new[] { GameManager.totalGem - gem, GameManager.totalLeafSpecial - leaf, GameManager.totalBlackPearl - pearl });
+            Assert.False(gift.btnCollect.activeSelf);
+            Assert.True(Events.pointRedWeek.activeSelf);
+
+            summon.OnclickCollect(0);
+            Assert.False(Events.pointRedWeek.activeSelf);
+        }
+
+        [Fact]
+        public void IngotAndSpecialMissionMilestonesAreCollected()
+        {
+            GameManager.progressCollectIngotEvent = 30;
+            GameManager.progressMissionSpecialEvent = 60;
+            var ingot = Milestones<CollectIngotEvent>();
+            var special = Milestones<ChallengeMissionSpecial>();
+            EngineLoop.Step();
+
+            Assert.Equal(new[] { true, true, false, false, false }, Shown(ingot.btnCollect));
+            Assert.Equal(new[] { true, true, true, false, false }, Shown(special.btnCollect));
+            Assert.Equal("Collect 60 ingots", ingot.textName[2].text);
+            Assert.Equal("60/100", special.textProgress[3].text);
+
+            int coin = GameManager.totalCoin, cond = GameManager.MaterialCondition[1], leaf = GameManager.totalLeafSpecial;
+            ingot.OnclickCollect(1);
+            Assert.Equal(new[] { 40000, 1, 1 }, new[] { GameManager.totalCoin - coin, GameManager.MaterialCondition[1] - cond, GameManager.totalLeafSpecial - leaf });
+            Assert.Contains("Reward: 0 x40000, 4 x1, 4000 x1", Log);
+            Assert.False(ingot.btnCollect[1].activeSelf);
+
+            int token = GameManager.totalAncientToken, ticket = GameManager.totalTicket;
+            special.OnclickCollect(2);
+            Assert.Equal(new[] { 400, 200 }, new[] { GameManager.totalAncientToken - token, GameManager.totalTicket - ticket });
+            Assert.Contains("Reward: 9 x400, 2 x200", Log);
+            Assert.True(Events.pointRedMonth.activeSelf);
+
+            ingot.OnclickCollect(0);
+            special.OnclickCollect(0);
+            special.OnclickCollect(1);
+            Assert.False(Events.pointRedMonth.activeSelf);
+        }
+    }
+}
