@@ -74,5 +74,45 @@ namespace Tests.Events
             special.OnclickCollect(1);
             Assert.False(Events.pointRedMonth.activeSelf);
         }
+    
+
+        [Fact]
+        public void EventMissionsAreListedReceivedOnceAndGoOpensTheirScreen()
+        {
+            DataController.LoadData();
+            GameManager.idMissionEvent = new[] { 9, 7, 12, 2, 10 };
+            DataController.ListMissionEvent[7].progress = 2;
+            DataController.ListMissionEvent[9].progress = 1;
+            DataController.ListMissionEvent[12].starMission = 1;
+            GameObject list = Panel("ChallengeEvent", Events.transform);
+            list.SetActive(false);
+            var challenge = list.AddComponent<ChallengeEventController>();
+            challenge._missionEvent = Many<MissionEvent>(5, "Mission", list.transform);
+            foreach (MissionEvent row in challenge._missionEvent)
+            {
+                Transform t = row.transform;
+                (row.btnReceive, row.Received, row.btnGo) = (Panel("Receive", t), Panel("Received", t), Panel("Go", t));
+                (row.clipProgress, row.textDesMission, row.textProgress) = (Ui<Image>("Bar", t), Ui<Text>("Des", t), Ui<Text>("Progress", t));
+                row._systemEvent = Events;
+            }
+            list.SetActive(true);
+            MissionEvent[] rows = challenge._missionEvent;
+
+            Assert.Equal(new[] { 1, 0, 4 }, new[] { rows[0].transform.GetSiblingIndex(), rows[1].transform.GetSiblingIndex(), rows[2].transform.GetSiblingIndex() });
+            Assert.Equal("Clear the Gold Dungeon 2 times", rows[0].textDesMission.text);
+            Assert.Equal(("1/2", 0.5f, true, false), (rows[0].textProgress.text, rows[0].clipProgress.fillAmount, rows[0].btnGo.activeSelf, rows[0].btnReceive.activeSelf));
+            Assert.Equal(("2/2", true, false), (rows[1].textProgress.text, rows[1].btnReceive.activeSelf, rows[1].btnGo.activeSelf));
+            Assert.True(rows[2].Received.activeSelf);
+
+            int snowman = GameManager.numberSnowman;
+            rows[1].OnclickReceive();
+            Assert.Equal(1, GameManager.numberSnowman - snowman);
+            Assert.Equal((1, true, false), (DataController.ListMissionEvent[7].starMission, rows[1].Received.activeSelf, rows[1].btnReceive.activeSelf));
+
+            rows[0].OnclickGo();
+            EngineLoop.Step();
+            Assert.True(Main.goldDungeon.activeSelf);
+            Assert.True(Events == null);
+        }
     }
 }
