@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The "Loading" scene's root: on the first start it loads the data tables and the save, then goes
 /// on to the scene that GameManager.indexLoading names (0 the main menu, 1 a campaign stage).
-/// The first start also makes the ad wrapper, which lives across scenes.
+/// The first start also makes the ad wrapper and the purchases (InappController), which live across scenes.
 /// </summary>
 public class LoadingController : MonoBehaviour
 {
@@ -18,6 +18,7 @@ public class LoadingController : MonoBehaviour
             loaded = true;
             Debug.Log(GameManager.LoadGame() ? "Save loaded" : "New game");
             new GameObject("AdsVideoController").AddComponent<AdsVideoController>();
+            new GameObject("InappController").AddComponent<InappController>();
         }
         SceneManager.LoadScene(scenes[GameManager.indexLoading]);
     }
