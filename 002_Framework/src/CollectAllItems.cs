@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CollectAllItems : MonoBehaviour
 {
-    public UIGamePlayTest _UIGamePlay;
+    public UIGamePlayController _UIGamePlay;
     public UIGoldDungeon _UIGoldDungeon;
     public float percentGold;
 

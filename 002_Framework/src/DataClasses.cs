@@ -104,6 +104,10 @@ public class StageInfo
     public int energy;
     public int energyHard;
     public int energyHell;
+    /// <summary>Gold the win panel grants, per difficulty.</summary>
+    public int gold;
+    public int goldHard;
+    public int goldHell;
 }
 
 /// <summary>A stage's enemy spawns (spawn table).</summary>

@@ -101,6 +101,13 @@ public class PlayerController : MonoBehaviour
         speed = _dataHr.speedTrust;
         isComplete = true;
         ShowHp();
+        CollectAllItems collect = GetComponent<CollectAllItems>();
+        if (collect != null)
+        {
+            // The hero picks up loot for the HUD, with its own gold bonus.
+            collect._UIGamePlay = _UIGamePlay;
+            collect.percentGold = _dataHr.percentGold;
+        }
         if (_UIGamePlay != null)
         {
             // The HUD's cooldown rows are cut by the hero's cooldown reduction.

@@ -18,6 +18,8 @@ public class UIGamePlayController : MonoBehaviour
     public Image ImageAutoMode;
     public Sprite[] spriteBtnAtk, spriteHero, spriteAvarBoss, spriteAutoMode;
     public Text[] TextTimeSkill, TextLevelHero, TextHpHero;
+    // The stage's gold, gem and soul counters that the pickups (CollectAllItems) add to.
+    public Text[] textGoldGemSoul;
     public Text TextNameMap, TextStage, TextTime, textBlink;
     public TextMissionGamePlay textMission;
     public GameObject[] iconSkills, bgIconHero, silentSkills, _allheroes = new GameObject[3];
@@ -1260,6 +1262,17 @@ public class UIGamePlayController : MonoBehaviour
         AfterMove();
         // Between waves every living hero regains 8%, unless challenge 6 blocks it.
         BuffHpAllHero(0, 0, true);
+    }
+    /// <summary>A pickup: the counter adds number and "+number" floats up from the collector.</summary>
+    public void InstanceText(Transform point, Text counter, int number)
+    {
+        int.TryParse(counter.text, out int shown);
+        counter.text = (shown + number).ToString();
+        GameObject label = new GameObject("+" + number);
+        label.AddComponent<Text>().text = "+" + number;
+        label.transform.SetParent(pointCanvasText);
+        label.transform.position = point.position + new Vector3(0, 1, 0);
+        label.transform.DOMoveY(label.transform.position.y + 1, 1).SetEase(Ease.Linear).OnComplete(() => Destroy(label));
     }
     public void AddHpMax(float hpmax)
     {

@@ -22,6 +22,7 @@ namespace Tests.Battle
             Hud = hud.AddComponent<UIGamePlayController>();
             Hud.Land = new GameObject("Land").transform;
             Hud.BtnBlink = new GameObject("Blink").AddComponent<UnityEngine.UI.Image>();
+            Hud.textGoldGemSoul = new[] { new GameObject("Gold").AddComponent<UnityEngine.UI.Text>(), new GameObject("Gem").AddComponent<UnityEngine.UI.Text>(), new GameObject("Soul").AddComponent<UnityEngine.UI.Text>() };
             Random.InitState(7);
             DataController.LoadData();
             GameManager.Tutorial = 8;
