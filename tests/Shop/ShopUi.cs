@@ -67,13 +67,56 @@ namespace Tests.Shop
             return shown;
         }
 
+        /// <summary>The shop screen (inactive until the test has filled its pages).</summary>
         protected SystemShopController Shop()
         {
-            var shop = Ui<SystemShopController>("Shop", canvas);
+            GameObject go = Panel("Shop", canvas);
+            go.SetActive(false);
+            var shop = go.AddComponent<SystemShopController>();
             shop._Main = main;
-            shop.pointParent = Panel("PointParent", shop.transform).transform;
-            shop.btnBuyItems = Panels(3, "BtnBuy", shop.transform);
+            shop.pointParent = Panel("PointParent", go.transform).transform;
+            shop.btnBuyItems = Panels(3, "BtnBuy", go.transform);
             return shop;
+        }
+
+        protected static ShopBundle Bundles(SystemShopController shop)
+        {
+            var bundle = Ui<ShopBundle>("Bundles", shop.transform);
+            bundle._ShopCon = shop;
+            bundle.PackFishBone = Panel("PackFishBone", bundle.transform);
+            bundle.NotificeBuy = Panel("NotificeBuy", bundle.transform);
+            bundle.NotificeBuy.SetActive(false);
+            bundle._txtPriceKarma = Ui<Text>("PriceKarma", bundle.transform);
+            bundle._txtPriceBundle1 = Ui<Text>("PriceBundle1", bundle.transform);
+            bundle._txtPriceBundle2 = Ui<Text>("PriceBundle2", bundle.transform);
+            return bundle;
+        }
+
+        protected static ShopChest Chests(SystemShopController shop)
+        {
+            var chest = Ui<ShopChest>("Chests", shop.transform);
+            Transform t = chest.transform;
+            chest._ShopCon = shop;
+            chest.InfoChest = Panel("InfoChest", t);
+            chest.btnOneTen = Panel("OneTen", t);
+            chest.btnRedItem = Panel("RedItem", t);
+            chest.nameChest = Ui<Text>("Name", t);
+            chest.textPriceChestOne = Ui<Text>("PriceOne", t);
+            chest.textPriceChestTen = Ui<Text>("PriceTen", t);
+            chest.DesChest = Ui<Text>("Des", t);
+            chest.BonusChest = Ui<Text>("Bonus", t);
+            chest._skeletonChest = Ui<global::Spine.Unity.SkeletonGraphic>("Chest", t);
+            chest._skeletonChest.skeletonDataAsset = Resources.Load<global::Spine.Unity.SkeletonDataAsset>("Spine/Chest_SkeletonData");
+            chest._skeletonChest.startingAnimation = "close1";
+            chest._skeletonChest.startingLoop = true;
+            return chest;
+        }
+
+        /// <summary>The toast the shop shows last, or -1.</summary>
+        protected static int NoticeShown(Transform parent)
+        {
+            NotificeController[] shown = parent.GetComponentsInChildren<NotificeController>();
+            return shown.Length == 0 ? -1 : shown[shown.Length - 1].typeNotifice;
         }
 
         /// <summary>The daily reward screen with its 30 day boxes, 9 tabs and the offer buttons (not started).</summary>

@@ -1,0 +1,55 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Shop
+{
+    public class ShopTests : ShopTest
+    {
+        [Fact]
+        public void ShopSellsARowAGemBundleAfterConfirmingAndTenChests()
+        {
+            GameManager.totalCoin = 300;
+            GameManager.totalGem = 1000;
+            DataController.ItemBags.Clear();
+            DataController.ListItemRefresh.Add(new ItemsRefresh { typeShop = 5, type = 3, numberShop = 4, idPrice = 0, valuePrice = 300 });
+            DataController.ListItemRefresh.Add(new ItemsRefresh { typeShop = 1, numberShop = 50, idPrice = 1, valuePrice = 20 });
+            SystemShopController shop = Shop();
+            ShopBundle bundle = Bundles(shop);
+            ShopChest chest = Chests(shop);
+            shop.gameObject.SetActive(true);
+            EngineLoop.Step();
+            Assert.Equal(new[] { true, true, false }, shop.btnBuyItems.Select(b => b.activeSelf));
+
+            shop.OnclickBuyItem(0);
+            EngineLoop.Step();
+            InfoBuyItem info = shop.pointParent.GetComponentInChildren<InfoBuyItem>();
+            Assert.Equal("x4", info.textNumberOther.text);
+            info.OnclickOk();
+            EngineLoop.Step();
+            Assert.Equal(new[] { 0, 4 }, new int[] { GameManager.totalCoin, GameManager.MaterialUpgrade[3] });
+            Assert.Equal(1, DataController.ListItemRefresh[0].soldOut);
+            Assert.False(shop.btnBuyItems[0].activeSelf);
+            Assert.True(info == null);
+
+            bundle.OnclickBuyMaterial(1);
+            Assert.True(bundle.NotificeBuy.activeSelf);
+            bundle.OnclickOK();
+            Assert.Equal(new[] { 300, 5000, 9, 5, 5 }, new int[] { GameManager.totalGem, GameManager.totalCoin, GameManager.MaterialUpgrade[3], GameManager.MaterialUpgrade[4], GameManager.MaterialUpgrade[5] });
+            Assert.False(bundle.NotificeBuy.activeSelf);
+            NotificeReward board = shop.pointParent.GetComponentInChildren<NotificeReward>();
+            Assert.True(board.groups[3].GetChild(1).gameObject.activeSelf);
+            Assert.False(board.groups[3].GetChild(0).gameObject.activeSelf);
+
+            chest.OnclickOpenChest(1);
+            Assert.Equal(new[] { "20", "180" }, new[] { chest.textPriceChestOne.text, chest.textPriceChestTen.text });
+            chest.OnclickOpenTen();
+            EngineLoop.Step();
+            Assert.Equal(120, (int)GameManager.totalGem);
+            OpenChest opened = shop.pointParent.GetComponentInChildren<OpenChest>();
+            Assert.Equal(10, opened.itemsOpened.Count);
+            Assert.Equal(10, DataController.ItemBags.Count(i => i.type == 2 && i.levelID == 1 && i.isUse == -1));
+        }
+    }
+}
