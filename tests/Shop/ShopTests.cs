@@ -51,5 +51,32 @@ namespace Tests.Shop
             Assert.Equal(10, opened.itemsOpened.Count);
             Assert.Equal(10, DataController.ItemBags.Count(i => i.type == 2 && i.levelID == 1 && i.isUse == -1));
         }
+
+        [Fact]
+        public void HeroBundleForGemsAndThePaidSoulGuardianBundle()
+        {
+            GameManager.totalGem = 200;
+            GameManager.totalAncientToken = 0;
+            Tests.Menu.MenuUi.Fill(GameManager.MaterialFragment, (ObscuredInt)0);
+            OpenStore(InappController.bundleSoulGuardian);
+            SystemShopController shop = Shop();
+            var hero = Tests.Menu.MenuUi.Ui<ShopBundleHero>("Heroes", shop.transform);
+            hero._ShopCon = shop;
+            hero.InfoBuyBundle = Tests.Menu.MenuUi.Panel("InfoBuyBundle", hero.transform);
+            hero._txtPriceBundle = Tests.Menu.MenuUi.Ui<UnityEngine.UI.Text>("Price", hero.transform);
+            shop.gameObject.SetActive(true);
+            EngineLoop.Step();
+            Assert.Equal("4,99 €", hero._txtPriceBundle.text);
+
+            hero.OnclickBuyBundle(1);
+            hero.OnclickOK();
+            Assert.Equal(new[] { 0, 30, 15, 8000, 5 }, new int[] { GameManager.totalGem, GameManager.totalAncientToken, GameManager.MaterialFragment[0], GameManager.totalCoin, GameManager.totalEnergy });
+            hero.OnclickBuyBundle(3);
+            hero.OnclickOK();
+            UnityEngine.Purchasing.StoreStandIn.PayPending();
+            Assert.Equal(new[] { 130, 30, 15 }, new int[] { GameManager.totalAncientToken, GameManager.MaterialFragment[0], GameManager.MaterialFragment[2] });
+            NotificeReward[] boards = shop.pointParent.GetComponentsInChildren<NotificeReward>();
+            Assert.Equal(new[] { 1, 3 }, boards.Select(b => Enumerable.Range(0, 4).First(i => b.groups[2].GetChild(i).gameObject.activeSelf)));
+        }
     }
 }
