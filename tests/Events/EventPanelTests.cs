@@ -79,23 +79,12 @@ namespace Tests.Events
         [Fact]
         public void EventMissionsAreListedReceivedOnceAndGoOpensTheirScreen()
         {
-            DataController.LoadData();
             GameManager.idMissionEvent = new[] { 9, 7, 12, 2, 10 };
             DataController.ListMissionEvent[7].progress = 2;
             DataController.ListMissionEvent[9].progress = 1;
             DataController.ListMissionEvent[12].starMission = 1;
-            GameObject list = Panel("ChallengeEvent", Events.transform);
-            list.SetActive(false);
-            var challenge = list.AddComponent<ChallengeEventController>();
-            challenge._missionEvent = Many<MissionEvent>(5, "Mission", list.transform);
-            foreach (MissionEvent row in challenge._missionEvent)
-            {
-                Transform t = row.transform;
-                (row.btnReceive, row.Received, row.btnGo) = (Panel("Receive", t), Panel("Received", t), Panel("Go", t));
-                (row.clipProgress, row.textDesMission, row.textProgress) = (Ui<Image>("Bar", t), Ui<Text>("Des", t), Ui<Text>("Progress", t));
-                row._systemEvent = Events;
-            }
-            list.SetActive(true);
+            var challenge = MissionList();
+            challenge.gameObject.SetActive(true);
             MissionEvent[] rows = challenge._missionEvent;
 
             Assert.Equal(new[] { 1, 0, 4 }, new[] { rows[0].transform.GetSiblingIndex(), rows[1].transform.GetSiblingIndex(), rows[2].transform.GetSiblingIndex() });
