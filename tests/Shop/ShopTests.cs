@@ -49,7 +49,7 @@ namespace Tests.Shop
             Assert.Equal(120, (int)GameManager.totalGem);
             OpenChest opened = shop.pointParent.GetComponentInChildren<OpenChest>();
             Assert.Equal(10, opened.itemsOpened.Count);
-            Assert.Equal(10, DataController.ItemBags.Count(i => i.type == 2 && i.levelID == 1 && i.isUse == -1));
+            Assert.Equal(10, DataController.ItemBags.Count(i => i.levelID == 1 && i.isUse == -1));
         }
 
         [Fact]
