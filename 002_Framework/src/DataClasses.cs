@@ -89,6 +89,8 @@ public class EnemiesStat
     public float curArmor;
     public float curAntiMagic;
     public float curCrit;
+    public float curDodge;
+    public float curSpeed;
     public float iHP;
     public float iAtk;
     public float iArmor;
