@@ -21,6 +21,12 @@ public class MainController : MonoBehaviour
         SetPointRedDailyReward();
         SetPointRedGift();
         GameManager.SaveGame();
+        // Replay on the Dead City result board (SystemClearDeadCity) comes back to its lobby.
+        if (GameManager.indexMain == 2)
+        {
+            GameManager.indexMain = 0;
+            OnclickDeadCity();
+        }
         Debug.Log("Main menu: level " + GameManager.levelTeam + ", gold " + GameManager.totalCoin + ", gem " + GameManager.totalGem);
     }
 
