@@ -1,0 +1,142 @@
+using System;
+using Framework.Attributes;
+using Framework.Character;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Menu.MenuUi;
+
+namespace Tests.Modes
+{
+    public class DeadCityTests : LobbyTest
+    {
+        [Fact]
+        public void LobbyShowsTheWeekdayBonusOfTheModeAndStartsWithAKey()
+        {
+            GameManager.levelTeam = 30;
+            GameManager.key_dailyDungeon = 2;
+            DeadCityController city = DeadCity();
+            EngineLoop.Step();
+
+            city.OnclickBtnNormalHardHell(1);
+            city.OnclickBtnAllDay(2);
+            // Tuesday: the second material only, seven of it in hard mode; tab 1 lit.
+            Assert.Equal(new[] { false, true, false }, Array.ConvertAll(city.bonusMaterial, b => b.activeSelf));
+            Assert.Equal("x7", city._textNumberMaterial[1].text);
+            Assert.Same(city.spriteBtnDay[0], city.imageBgDay[1].sprite);
+            Assert.Same(city.spriteBtnDay[1], city.imageBgDay[0].sprite);
+            city.OnclickBtnAllDay(0);
+            Assert.Equal(new[] { true, true, true }, Array.ConvertAll(city.bonusMaterial, b => b.activeSelf));
+            Assert.Same(city.spriteBtnDay[0], city.imageBgDay[6].sprite);
+
+            city.OnclickStart();
+            Assert.Equal(1, (int)GameManager.key_dailyDungeon);
+            Assert.Equal(new object[] { (int)MISSTION_ID.DAILYDUNGEON }, Missions);
+            EngineLoop.Step();
+            RunLoading();
+            Assert.Equal(new[] { "Loading", "DeadCity" }, Scenes);
+        }
+
+        [Fact]
+        public void WavesSpawnMonsterActorsWithTheModesStatsInsideTheArena()
+        {
+            UnityEngine.Random.InitState(3);
+            GameManager.key_EasyHardHelllOtherMode = 1;
+            GameManager.AllEnemies.Clear();
+            GameObject scene = Panel("SpawnEnemies", null);
+            scene.SetActive(false);
+            var spawner = scene.AddComponent<SpawnEnemiesDeadCity>();
+            spawner._startPanel = Ui<Image>("StartPanel", scene.transform);
+            spawner._setDataEnemies = scene.AddComponent<SetDataEnemiesGamePlay>();
+            spawner._UIGamePlay = scene.AddComponent<DeadCityGamePlay>();
+            spawner.AllPrefab = new GameObject[4];
+            for (int i = 0; i < 4; i++) spawner.AllPrefab[i] = Resources.Load<GameObject>("DeadCity/Monster" + (500 + i));
+            spawner.Elite = Resources.Load<GameObject>("DeadCity/Monster504");
+            scene.SetActive(true);
+            EngineLoop.Step();
+
+            spawner.RunReadyGo();
+            EngineLoop.Step(270, 1f / 60f);
+            Assert.Equal(8, GameManager.AllEnemies.Count);
+            foreach (GameObject enemy in GameManager.AllEnemies)
+            {
+                Actor actor = enemy.GetComponent<Actor>();
+                Assert.Equal((int)TeamManager.Team.monster, actor.TeamId);
+                Assert.Equal(7f, actor.MovementEngine.MovementBound.XHigh);
+                Assert.Equal(-4f, actor.MovementEngine.MovementBound.YLow);
+                Assert.Equal(9f, Mathf.Abs(enemy.transform.position.x));
+            }
+            // Hard mode: hp level 40, attack level 3, armour level 5 on the 500 row.
+            Actor first = GameManager.AllEnemies[0].GetComponent<Actor>();
+            AttributeGroup att = first.Attribute;
+            Assert.Equal(200f + 39 * 30, first.Health.MaxHealth);
+            Assert.Equal(30f + 2 * 4, att.GetAttributeValue("attack"));
+            Assert.Equal(5f + 4 * 1, att.GetAttributeValue("armor"));
+            Assert.Equal(0.05f, att.GetAttributeValue("crit"), 4);
+            Assert.Equal(0.3f, att.GetAttributeValue("moving_chance"), 4);
+
+            spawner.SpawnElite();
+            GameObject elite = GameManager.AllEnemies[8];
+            Assert.Equal(new Vector3(9, -1, 0), elite.transform.position);
+            Assert.Equal(1500f + 7 * 200, elite.GetComponent<Actor>().Health.MaxHealth);
+
+            // Stopped, the next wave (20 s after the first) never comes.
+            spawner.StopSpawn();
+            EngineLoop.Step(1260, 1f / 60f);
+            Assert.Equal(9, GameManager.AllEnemies.Count);
+        }
+
+        SystemClearDeadCity Board(bool win)
+        {
+            GameObject root = Panel("ClearDeadCity", Canvas);
+            root.SetActive(false);
+            var clear = root.AddComponent<SystemClearDeadCity>();
+            Transform t = root.transform;
+            clear.isWin = win;
+            clear._time = 45;
+            clear.textTime = Ui<Text>("Time", t);
+            clear.textNumberMaterial = Many<Text>(3, "Number", t);
+            clear.bonusMaterial = Panels(3, "Bonus", t);
+            clear.ImageMaterial = Many<Image>(3, "Material", t);
+            clear.effects = Panel("Firework", null);
+            clear.Board = (RectTransform)Panel("Board", t).transform;
+            clear.skeletonWin = Ui<SkeletonGraphic>("Banner", t);
+            clear.skeletonWin.skeletonDataAsset = Resources.Load<SkeletonDataAsset>("Spine/WinLose_SkeletonData");
+            clear.skeletonWin.startingAnimation = "idle";
+            root.SetActive(true);
+            return clear;
+        }
+
+        [Fact]
+        public void ClearBoardGrantsTodaysMaterialsThenReplayReturnsToTheLobby()
+        {
+            GameManager.key_EasyHardHelllOtherMode = 0;
+            GameManager.MaterialUpgrade = new CodeStage.AntiCheat.ObscuredTypes.ObscuredInt[6];
+            SystemClearDeadCity clear = Board(true);
+            EngineLoop.Step();
+
+            // A normal-mode win gives four of today's material (all three on Sunday).
+            DayOfWeek day = DateTime.Now.DayOfWeek;
+            for (int i = 0; i < 3; i++)
+            {
+                bool today = day == DayOfWeek.Sunday || i == ((int)day - 1) % 3;
+                Assert.Equal(today ? 4 : 0, (int)GameManager.MaterialUpgrade[i]);
+                Assert.Equal(today, clear.bonusMaterial[i].activeSelf);
+            }
+            Assert.Equal("01:15", clear.textTime.text);
+            Assert.False(clear.Board.gameObject.activeSelf);
+            EngineLoop.Step(150, 1f / 60f);
+            Assert.True(clear.Board.gameObject.activeSelf);
+
+            clear.OnclickReplay();
+            EngineLoop.Step();
+            RunLoading();
+            Assert.Equal(new[] { "Loading", "Main" }, Scenes);
+            MainController main = Main(Panel("Canvas", null).transform);
+            EngineLoop.Step();
+            Assert.True(main.deadCity.activeSelf);
+            Assert.Equal(0, GameManager.indexMain);
+        }
+    }
+}
