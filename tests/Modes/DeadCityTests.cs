@@ -112,7 +112,7 @@ namespace Tests.Modes
         public void ClearBoardGrantsTodaysMaterialsThenReplayReturnsToTheLobby()
         {
             GameManager.key_EasyHardHelllOtherMode = 0;
-            GameManager.MaterialUpgrade = new CodeStage.AntiCheat.ObscuredTypes.ObscuredInt[6];
+            Fill(GameManager.MaterialUpgrade, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0);
             SystemClearDeadCity clear = Board(true);
             EngineLoop.Step();
 
