@@ -17,6 +17,8 @@ static class Program
     {
         { "Loading", "LoadingController" },
         { "Main", "MainController" },
+        { "DeadCity", "DeadCityGamePlay" },
+        { "GoldDungeon", "UIGoldDungeon" },
     };
 
     static int Main(string[] args)
@@ -38,7 +40,12 @@ static class Program
     static void Load(string scene)
     {
         Console.WriteLine("[host] scene " + scene);
-        Type type = TypeFinder.Find(Scenes[scene]);
+        if (!Scenes.TryGetValue(scene, out string controller))
+        {
+            Console.WriteLine("[host] scene " + scene + " has no root controller in this game: it stays empty");
+            return;
+        }
+        Type type = TypeFinder.Find(controller);
         var root = new GameObject(scene, typeof(RectTransform));
         root.SetActive(false);
         Component controller = root.AddComponent(type);
