@@ -40,12 +40,12 @@ static class Program
     static void Load(string scene)
     {
         Console.WriteLine("[host] scene " + scene);
-        if (!Scenes.TryGetValue(scene, out string controller))
+        if (!Scenes.TryGetValue(scene, out string typeName))
         {
             Console.WriteLine("[host] scene " + scene + " has no root controller in this game: it stays empty");
             return;
         }
-        Type type = TypeFinder.Find(controller);
+        Type type = TypeFinder.Find(typeName);
         var root = new GameObject(scene, typeof(RectTransform));
         root.SetActive(false);
         Component controller = root.AddComponent(type);
