@@ -25,14 +25,46 @@ namespace Tests.Stage
             Hud.EndWaitNextWave();
             RunUntil(() => GameManager.AllEnemies.Count > 0, 10);
             Assert.False(Hud.LetGo.activeSelf);
+            MissionGamePlayController.Complete(3, 0, 1);
+            MissionGamePlayController.Complete(4, 2, 1);
             RunUntil(() => Panel<SystemWinController>() != null, 120);
             var win = Panel<SystemWinController>();
             Assert.NotNull(win);
             Assert.Equal(2, Spawner.countWave);
             EngineLoop.Step();
             Assert.Equal(1, (int)GameManager.key_stageEasy);
+            Assert.Equal(2, (int)GameManager.key_starEasy[0]);
             Assert.Equal(100 + (int)GameManager.coinStage, (int)GameManager.totalCoin);
             Assert.Contains("Game saved", Log);
+        }
+    
+
+        /// <summary>A lone level-1 hero left standing (no auto mode) against level-8 monsters dies: the lose panel, nothing opened; replay needs the stage's energy.</summary>
+        [Fact]
+        public void TheLastHerosDeathLosesAndTheLosePanelReplaysTheStage()
+        {
+            Listen("MissionSystem");
+            GameManager.key_stageEasy = 1;
+            Play(1, 0, 0);
+            DataController.ListNewMonster.Add(0);
+            RunUntil(() => Panel<SystemLoseController>() != null, 120);
+            EngineLoop.Step();
+            Assert.Empty(GameManager.AllHeroes);
+            Assert.True(GameManager.isLose);
+            Assert.Equal("Stage 2", Panel<SystemLoseController>().textStage.text);
+            Assert.Contains(Events, e => (int)e[0] == 45);
+            Assert.Equal(1, (int)GameManager.key_stageEasy);
+            Assert.Null(Panel<SystemWinController>());
+            Assert.Contains("Game saved", Log);
+            Panel<SystemLoseController>().OnclickReplay();
+            EngineLoop.Step(3);
+            Assert.Contains("Notification: Not enough energy", Log);
+            Assert.Equal(2, Scenes.Count);
+            DataController.GetHeroByID(0).energy = 3;
+            Panel<SystemLoseController>().OnclickReplay();
+            EngineLoop.Step(3);
+            Assert.Equal(2, DataController.GetHeroByID(0).energy);
+            Assert.Equal(new[] { "Loading", "GamePlay", "Loading", "GamePlay" }, Scenes);
         }
     }
 }

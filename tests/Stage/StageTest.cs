@@ -19,6 +19,16 @@ namespace Tests.Stage
         protected UIGamePlayController Hud;
         protected SpawnEnemyController Spawner;
         protected readonly List<string> Scenes = new List<string>();
+        protected readonly List<object[]> Events = new List<object[]>();
+        readonly List<(string, Action<EventParam>)> listeners = new List<(string, Action<EventParam>)>();
+
+        /// <summary>Records the named event's values.</summary>
+        protected void Listen(string name)
+        {
+            Action<EventParam> l = p => Events.Add(new[] { p.data, p.data2 });
+            EventManager.RegisterListener(name, l);
+            listeners.Add((name, l));
+        }
 
         protected StageTest()
         {
@@ -112,6 +122,7 @@ namespace Tests.Stage
         public override void Dispose()
         {
             SceneManager.SceneLoader = null;
+            foreach (var (n, l) in listeners) EventManager.RemoveListener(n, l);
             string[] errors = Log.FindAll(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();
             base.Dispose();
             Xunit.Assert.Empty(errors);
