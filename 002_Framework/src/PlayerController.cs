@@ -81,24 +81,15 @@ public class PlayerController : MonoBehaviour
 
     private int countPoison, dmgPoison;
 
+    private bool statsLoaded;
+
     private GameObject _bomb, _objBomb, _effControl;
 
     public virtual void Start()
     {
         skeletonPlayer.state.Complete += AnimationComplete;
         skeletonPlayer.state.Event += ActiveSkill;
-        if (_dataHr == null)
-        {
-            _dataHr = GetComponent<SetDataHeroesGamePlay>();
-        }
-        _dataHr._UIGamePlay = _UIGamePlay;
-        _dataHr.SetDataInfo(idHr);
-        _StatHr = _dataHr._StatHr;
-        _InfoHr = _dataHr._InfoHr;
-        hpMax = _StatHr.hp;
-        curHealth = hpMax;
-        armor = _StatHr.armor;
-        speed = _dataHr.speedTrust;
+        LoadStats();
         isComplete = true;
         ShowHp();
         CollectAllItems collect = GetComponent<CollectAllItems>();
@@ -114,6 +105,31 @@ public class PlayerController : MonoBehaviour
             _UIGamePlay.SetMaxCoolDown(idHr, _StatHr.timecd);
         }
         SetAnim("idle", true, 1f);
+    }
+
+    /// <summary>
+    /// The hero's stats, once: at Start, or earlier when the HUD applies a stage challenge to the
+    /// hero it has just spawned (DesChallenge), so that Start keeps the cut.
+    /// </summary>
+    void LoadStats()
+    {
+        if (statsLoaded)
+        {
+            return;
+        }
+        statsLoaded = true;
+        if (_dataHr == null)
+        {
+            _dataHr = GetComponent<SetDataHeroesGamePlay>();
+        }
+        _dataHr._UIGamePlay = _UIGamePlay;
+        _dataHr.SetDataInfo(idHr);
+        _StatHr = _dataHr._StatHr;
+        _InfoHr = _dataHr._InfoHr;
+        hpMax = _StatHr.hp;
+        curHealth = hpMax;
+        armor = _StatHr.armor;
+        speed = _dataHr.speedTrust;
     }
 
     public virtual void Update()
@@ -975,6 +991,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void DesChallenge(int percentDes, int typeChallenge)
     {
+        LoadStats();
         switch (typeChallenge)
         {
             case 0:

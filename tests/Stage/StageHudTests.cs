@@ -79,6 +79,19 @@ namespace Tests.Stage
             GameManager.totalSlotBag = 40;
         }
 
+        /// <summary>Stage 1 on hard carries its first challenge: 20% less health for every hero.</summary>
+        [Fact]
+        public void AHardStagesChallengeCutsTheHeroesStats()
+        {
+            GameManager.key_stageHard = 0;
+            GameManager.idChallenge[0][0] = 0;
+            GameManager.conditionChallenge[0][0] = 20;
+            Play(0, 1, 0, 1);
+            EngineLoop.Step();
+            foreach (PlayerController hero in Heroes) Assert.Equal(hero._StatHr.hp * 0.8f, hero.hpMax);
+            Assert.Equal(3, Spawner.Monsterlevel);
+        }
+
         static GameObject Drop(string path, Vector3 at) => (GameObject)Object.Instantiate(Resources.Load(path), at, Quaternion.identity);
     }
 }
