@@ -28,6 +28,15 @@ namespace DG.Tweening
             new Motion { apply = e => set(from + (to - from) * e), length = (to - from).magnitude };
     }
 
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is, without OnComplete; a null tween (never started) is ignored.</summary>
+        public static void Kill(this Tween t)
+        {
+            if (t != null) t.Stop();
+        }
+    }
+
     public abstract class Tween
     {
         internal Object target;
@@ -65,8 +74,7 @@ namespace DG.Tweening
             Finish();
         }
 
-        /// <summary>Stops the tween where it is, without OnComplete.</summary>
-        public void Kill() => alive = false;
+        internal void Stop() => alive = false;
 
         internal bool Alive => alive;
 
