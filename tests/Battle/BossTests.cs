@@ -24,5 +24,33 @@ namespace Tests.Battle
             Run(20f);
             Assert.True(boss.isAura);
         }
+
+        [Fact]
+        public void LightBossThrowsDonutsAndCheeseThenRollsToAThirdDonutAndExplodesOnTheHero()
+        {
+            Hud.ImageAutoMode = new GameObject("Auto").AddComponent<UnityEngine.UI.Image>();
+            Hud.btnSetting = new GameObject("Setting");
+            Hud.BtnMission = new GameObject("Mission").AddComponent<UnityEngine.UI.Button>();
+            var tank = Hero<Tank>(2, -2f, -1f, ai: false);
+            var boss = Enemy<BossLight>("Enemy/26", 2f, -1f);
+            Run(6f);
+            // The donuts have hit the hero; the cheese and the poisoned cheese lie where they landed.
+            Assert.True(tank.curHealth < tank.hpMax);
+            TrapController[] traps = Object.FindObjectsOfType<TrapController>();
+            Assert.Equal(2, traps.Length);
+            Assert.All(traps, t => Assert.Same(boss.gameObject, t.parent));
+            bool rolled = false;
+            for (int i = 0; i < 600 && boss.skeletonEnemy.AnimationName != "boomB"; i++)
+            {
+                Run(0.1f);
+                rolled |= boss.skeletonEnemy.AnimationName == "runB";
+            }
+            // The second donut left the field; the boss went after it, rolled at the hero and blew up.
+            Assert.True(rolled);
+            Run(1f);
+            Assert.True(tank.isDeath);
+            Assert.Equal("victory", boss.skeletonEnemy.AnimationName);
+            Log.RemoveAll(l => l.Contains("Coroutine couldn't be started"));
+        }
     }
 }
