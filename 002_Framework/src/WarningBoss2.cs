@@ -1,13 +1,24 @@
 using UnityEngine;
 
-/// <summary>The mark where the tree boss's (obj) strike will land; it fades after its time.</summary>
+/// <summary>
+/// The mark where the tree boss's (obj) strike will land: after its time the root trap (trap)
+/// springs there, striking for obj, and the mark goes.
+/// </summary>
 public class WarningBoss2 : MonoBehaviour
 {
     public GameObject obj;
+    public GameObject trap;
     public float time = 1.5f;
 
     void Start()
     {
-        Destroy(gameObject, time);
+        Invoke("Strike", time);
+    }
+
+    void Strike()
+    {
+        GameObject t = Instantiate(trap, transform.position, Quaternion.identity);
+        t.GetComponent<TrapTreeBoss2>()._obj = obj;
+        Destroy(gameObject);
     }
 }

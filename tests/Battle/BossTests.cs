@@ -52,5 +52,38 @@ namespace Tests.Battle
             Assert.Equal("victory", boss.skeletonEnemy.AnimationName);
             Log.RemoveAll(l => l.Contains("Coroutine couldn't be started"));
         }
+
+        [Fact]
+        public void TreeBossRaisesCotsComesOutAtABrokenOneHealsFromItsUltimateCotsAndRootsTheHeroes()
+        {
+            var tank = Hero<Tank>(2, -2f, -1f, ai: false);
+            var boss = Enemy<BossTree>("Enemy/27", 2f, -1f);
+            Run(1f);
+            // Its first strike raises three cots; behind its shield it takes no damage.
+            Assert.Equal(4, GameManager.AllEnemies.Count);
+            boss.get_hitPlayer(100, tank, 1, false, 0f, false, 0f, false, 0);
+            Assert.Equal(5000f, boss.curHpEnemy);
+            // Ten hits break a cot: the boss comes out there without its shield and strikes around it.
+            var cot = GameManager.AllEnemies[1].GetComponent<CotController>();
+            Vector2 at = cot.transform.position;
+            for (int i = 0; i < 10; i++) cot.getHit(5);
+            Run(2f);
+            Assert.True(Vector2.Distance(at, boss.transform.position) < 0.05f);
+            Assert.False(boss.Shield.activeSelf);
+            Assert.Same(boss.gameObject, tank._target);
+            Assert.True(tank.curHealth < tank.hpMax);
+            // Under a quarter it rises mid-field and five cots heal it.
+            boss.get_hitPlayer(4000, tank, 1, false, 0f, false, 0f, false, 0);
+            Run(1.5f);
+            Assert.Equal(new Vector2(0f, -0.5f), (Vector2)boss.transform.position);
+            Assert.Equal(8, GameManager.AllEnemies.Count);
+            float hp = boss.curHpEnemy;
+            Run(2f);
+            Assert.True(boss.curHpEnemy > hp);
+            // Later its roots spring where the heroes stand, holding them.
+            for (int i = 0; i < 400 && !tank.isRope; i++) Run(0.1f);
+            Assert.True(tank.isRope);
+            Assert.NotNull(tank.GetComponentInChildren<TrapTreeBoss2>());
+        }
     }
 }
