@@ -36,6 +36,14 @@ namespace Tests.Battle
             for (int i = 0; i < 5; i++) GameManager.levelHero[i] = 1;
         }
 
+        /// <summary>The HUD parts a lost stage hides (a hero's death may end the battle).</summary>
+        protected void HudCanLose()
+        {
+            Hud.ImageAutoMode = new GameObject("Auto").AddComponent<UnityEngine.UI.Image>();
+            Hud.btnSetting = new GameObject("Setting");
+            Hud.BtnMission = new GameObject("Mission").AddComponent<UnityEngine.UI.Button>();
+        }
+
         /// <summary>Records the named event's values.</summary>
         protected void Listen(string name)
         {

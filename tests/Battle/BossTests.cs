@@ -28,9 +28,7 @@ namespace Tests.Battle
         [Fact]
         public void LightBossThrowsDonutsAndCheeseThenRollsToAThirdDonutAndExplodesOnTheHero()
         {
-            Hud.ImageAutoMode = new GameObject("Auto").AddComponent<UnityEngine.UI.Image>();
-            Hud.btnSetting = new GameObject("Setting");
-            Hud.BtnMission = new GameObject("Mission").AddComponent<UnityEngine.UI.Button>();
+            HudCanLose();
             var tank = Hero<Tank>(2, -2f, -1f, ai: false);
             var boss = Enemy<BossLight>("Enemy/26", 2f, -1f);
             Run(6f);
@@ -84,6 +82,29 @@ namespace Tests.Battle
             for (int i = 0; i < 400 && !tank.isRope; i++) Run(0.1f);
             Assert.True(tank.isRope);
             Assert.NotNull(tank.GetComponentInChildren<TrapTreeBoss2>());
+        }
+
+        [Fact]
+        public void DesertBossThrowsBagsThatStunAndChaseThenBouncesABallThatLetsOutSmallBags()
+        {
+            HudCanLose();
+            var tank = Hero<Tank>(2, -2f, -1f, ai: false);
+            var boss = Enemy<BossDesert>("Enemy/29", 2f, -1f);
+            Run(1f);
+            Assert.Equal(2, Object.FindObjectsOfType<TrapController>().Length);
+            // Below 80% its burrow ends with the ball rather than a grin.
+            boss.get_hitPlayer(1500, tank, 1, false, 0f, false, 0f, false, 0);
+            for (int i = 0; i < 150 && !tank.isSock; i++) Run(0.1f);
+            // The big bag burst on the hero: stunned, hurt, four more bags and a chaser let out.
+            Assert.True(tank.curHealth < tank.hpMax);
+            Assert.True(Object.FindObjectsOfType<TrapController>().Length >= 6);
+            Assert.NotEmpty(Object.FindObjectsOfType<Bag2>());
+            for (int i = 0; i < 150 && Object.FindObjectOfType<Bag5>() == null; i++) Run(0.1f);
+            Assert.Equal("skill6", boss.skeletonEnemy.AnimationName);
+            Run(16f);
+            Assert.Equal(4, GameManager.AllEnemies.Count);
+            Assert.All(GameManager.AllEnemies.GetRange(1, 3), b => Assert.True(b.GetComponent<Bag4>().isChild));
+            Log.RemoveAll(l => l.Contains("Coroutine couldn't be started"));
         }
     }
 }
