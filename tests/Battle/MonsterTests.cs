@@ -60,5 +60,30 @@ namespace Tests.Battle
             Assert.Equal(4, GameManager.AllEnemies.Count);
             Assert.All(GameManager.AllEnemies.GetRange(2, 2), m => Assert.IsType<MinionTanker>(m.GetComponent<EnemyController>()));
         }
+
+        [Fact]
+        public void TreeRagesBelowHalfHealthAndTheGhostLeavesAfterTwentySeconds()
+        {
+            Listen("EnemyKiller");
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var tree = Enemy<MonsterTree1>("Enemy/5", 1.2f, -1f);
+            var ghost = Enemy<Ghost1>("Enemy/21", -1.2f, -1f);
+            Run(0.1f);
+            tree.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            int swings = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                string before = tree.skeletonEnemy.AnimationName;
+                Run(0.1f);
+                if (before != "attackagry" && tree.skeletonEnemy.AnimationName == "attackagry") swings++;
+            }
+            // Enraged it swings about every 1.8 s (1 s rest, 0.8 s swing) instead of every 4 s.
+            Assert.True(swings >= 2);
+            // At 20 s the ghost runs off the field (2 a second) and is gone without a kill.
+            Run(20f);
+            Assert.True(ghost == null);
+            Assert.Single(GameManager.AllEnemies);
+            Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == -1);
+        }
     }
 }
