@@ -85,5 +85,27 @@ namespace Tests.Battle
             Assert.Single(GameManager.AllEnemies);
             Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == -1);
         }
+
+        [Fact]
+        public void EnemyArcherAndEnemyTankUseTheirSkillsOnTheHero()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var bow = Enemy<BowEnemy>("Enemy/101", 3.5f, -1f);
+            var foe = Enemy<TankEnemy>("Enemy/102", -1.5f, -1f);
+            float speed = 0f;
+            bool roped = false, slowed = false, taunted = false, raged = false;
+            for (int i = 0; i < 170; i++)
+            {
+                Run(0.1f);
+                if (i == 0) speed = tank.BaseSpeed();
+                roped |= tank.isRope;
+                slowed |= tank.BaseSpeed() < speed;
+                taunted |= tank.isHowling && tank._target == foe.gameObject;
+                raged |= foe.skeletonEnemy.timeScale > 1.5f;
+            }
+            // The archer's rope arrow, the tank's slowing slam, its taunt and (at 15 s) its rage.
+            Assert.True(roped && slowed && taunted && raged);
+            Assert.True(tank.curHealth < tank.hpMax);
+        }
     }
 }
