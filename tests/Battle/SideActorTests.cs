@@ -1,3 +1,4 @@
+using System.Linq;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using Xunit;
@@ -26,18 +27,18 @@ namespace Tests.Battle
         }
 
         [Fact]
-        public void SnowmanFreezesTheHeroItReachesAndTappingTheIceToPiecesFreesIt()
+        public void ThrownSnowmanFreezesTheHeroItReachesAndTappingTheIceToPiecesFreesIt()
         {
             var sword = Hero<SwordHero>(0, 0f, -1f, ai: false);
-            var snowman = (GameObject)Object.Instantiate(Resources.Load("EnemyOther/Snowman"), new Vector3(3f, -1f, 0f), Quaternion.identity);
-            GameManager.AllEnemies.Add(snowman);
-            Run(4f);
+            var thrower = Enemy<MonsterIce6>("Enemy/20", 3.5f, -1f);
+            Run(5f);
             Assert.True(sword.isSnow);
             Assert.Empty(GameManager.AllHeroes);
-            Assert.True(snowman == null);
+            Assert.Null(Object.FindObjectsOfType<Snowman>().FirstOrDefault(s => s.type == 0));
             sword.OnclickAttack();
             Assert.False(sword.isAttacking);
-            GameObject ice = Assert.Single(GameManager.AllEnemies);
+            Snowman ice = Assert.Single(Object.FindObjectsOfType<Snowman>());
+            Assert.Contains(ice.gameObject, GameManager.AllEnemies);
             // Five hit points: the sixth tap breaks it.
             for (int i = 0; i < 6; i++)
             {
@@ -48,7 +49,7 @@ namespace Tests.Battle
             Assert.Contains(sword.gameObject, GameManager.AllHeroes);
             Run(1f);
             Assert.True(ice == null);
-            Assert.Empty(GameManager.AllEnemies);
+            Assert.Equal(new[] { thrower.gameObject }, GameManager.AllEnemies);
         }
     }
 }
