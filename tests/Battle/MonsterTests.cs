@@ -107,5 +107,26 @@ namespace Tests.Battle
             Assert.True(roped && slowed && taunted && raged);
             Assert.True(tank.curHealth < tank.hpMax);
         }
+
+        [Fact]
+        public void EnemyAssassinGhostsThenBlinksToEachHeroStrikingThrice()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var sword = Hero<SwordHero>(0, -3f, 0f, ai: false);
+            var assassin = Enemy<AssassinEnemy>("Enemy/103", 1.5f, -1f);
+            bool ghosted = false;
+            var visited = new System.Collections.Generic.HashSet<PlayerController>();
+            for (int i = 0; i < 900 && visited.Count < 2; i++)
+            {
+                Run(0.02f);
+                ghosted |= assassin.GetComponent<global::Spine.Unity.Modules.SkeletonGhost>().ghostingEnabled;
+                foreach (var h in new PlayerController[] { tank, sword })
+                    if (assassin.skeletonEnemy.AnimationName == "skill3" && Vector2.Distance(h.transform.position, assassin.transform.position) < 0.01f) visited.Add(h);
+            }
+            Assert.True(ghosted);
+            Assert.Equal(2, visited.Count);
+            Run(1f);
+            Assert.True(sword.curHealth < sword.hpMax);
+        }
     }
 }
