@@ -128,5 +128,22 @@ namespace Tests.Battle
             Run(1f);
             Assert.True(sword.curHealth < sword.hpMax);
         }
+
+        [Fact]
+        public void LobbedMushroomBurstsWhereTheHeroStoodAndPoisonsIt()
+        {
+            var sword = Hero<SwordHero>(0, -1f, -1f, ai: false);
+            Enemy<MonsterSwamp4>("Enemy/13", 2.5f, -1f);
+            Run(0.02f);
+            float before = sword.curHealth;
+            for (int i = 0; i < 100 && sword.curHealth == before; i++) Run(0.02f);
+            // The burst, then poison: 20% of 500 over 2 s, 50 a second.
+            float burst = sword.curHealth;
+            Assert.True(burst < before);
+            Run(1.1f);
+            Assert.Equal(burst - 50f, sword.curHealth);
+            Run(1f);
+            Assert.Equal(burst - 100f, sword.curHealth);
+        }
     }
 }
