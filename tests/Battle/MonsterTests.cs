@@ -145,5 +145,25 @@ namespace Tests.Battle
             Run(1f);
             Assert.Equal(burst - 100f, sword.curHealth);
         }
+
+        [Fact]
+        public void IceCasterAlternatesItsShotWithSkillsAndItsFrostBurstHitsTheHeroWhereItStands()
+        {
+            var tank = Hero<Tank>(2, -1f, -1f, ai: false);
+            Enemy<MonsterIce5>("Enemy/19", 3f, -1f);
+            Run(1f);
+            // Its opening shot flies at the hero; the skills follow every 6 s.
+            float shot = tank.curHealth;
+            Assert.True(shot < tank.hpMax);
+            CompleteSkeletonAnim burst = null;
+            for (int i = 0; i < 300 && burst == null; i++)
+            {
+                Run(0.1f);
+                burst = Object.FindObjectOfType<CompleteSkeletonAnim>();
+            }
+            Assert.Equal((Vector2)tank.transform.position, (Vector2)burst.transform.position);
+            Run(1f);
+            Assert.True(tank.curHealth < shot);
+        }
     }
 }
