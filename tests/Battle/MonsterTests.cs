@@ -60,5 +60,110 @@ namespace Tests.Battle
             Assert.Equal(4, GameManager.AllEnemies.Count);
             Assert.All(GameManager.AllEnemies.GetRange(2, 2), m => Assert.IsType<MinionTanker>(m.GetComponent<EnemyController>()));
         }
+
+        [Fact]
+        public void TreeRagesBelowHalfHealthAndTheGhostLeavesAfterTwentySeconds()
+        {
+            Listen("EnemyKiller");
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var tree = Enemy<MonsterTree1>("Enemy/5", 1.2f, -1f);
+            var ghost = Enemy<Ghost1>("Enemy/21", -1.2f, -1f);
+            Run(0.1f);
+            tree.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            int swings = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                string before = tree.skeletonEnemy.AnimationName;
+                Run(0.1f);
+                if (before != "attackagry" && tree.skeletonEnemy.AnimationName == "attackagry") swings++;
+            }
+            // Enraged it swings about every 1.8 s (1 s rest, 0.8 s swing) instead of every 4 s.
+            Assert.True(swings >= 2);
+            // At 20 s the ghost runs off the field (2 a second) and is gone without a kill.
+            Run(20f);
+            Assert.True(ghost == null);
+            Assert.Single(GameManager.AllEnemies);
+            Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == -1);
+        }
+
+        [Fact]
+        public void EnemyArcherAndEnemyTankUseTheirSkillsOnTheHero()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var bow = Enemy<BowEnemy>("Enemy/101", 3.5f, -1f);
+            var foe = Enemy<TankEnemy>("Enemy/102", -1.5f, -1f);
+            float speed = 0f;
+            bool roped = false, slowed = false, taunted = false, raged = false;
+            for (int i = 0; i < 170; i++)
+            {
+                Run(0.1f);
+                if (i == 0) speed = tank.BaseSpeed();
+                roped |= tank.isRope;
+                slowed |= tank.BaseSpeed() < speed;
+                taunted |= tank.isHowling && tank._target == foe.gameObject;
+                raged |= foe.skeletonEnemy.timeScale > 1.5f;
+            }
+            // The archer's rope arrow, the tank's slowing slam, its taunt and (at 15 s) its rage.
+            Assert.True(roped && slowed && taunted && raged);
+            Assert.True(tank.curHealth < tank.hpMax);
+        }
+
+        [Fact]
+        public void EnemyAssassinGhostsThenBlinksToEachHeroStrikingThrice()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var sword = Hero<SwordHero>(0, -3f, 0f, ai: false);
+            var assassin = Enemy<AssassinEnemy>("Enemy/103", 1.5f, -1f);
+            bool ghosted = false;
+            var visited = new System.Collections.Generic.HashSet<PlayerController>();
+            for (int i = 0; i < 900 && visited.Count < 2; i++)
+            {
+                Run(0.02f);
+                ghosted |= assassin.GetComponent<global::Spine.Unity.Modules.SkeletonGhost>().ghostingEnabled;
+                foreach (var h in new PlayerController[] { tank, sword })
+                    if (assassin.skeletonEnemy.AnimationName == "skill3" && Vector2.Distance(h.transform.position, assassin.transform.position) < 0.01f) visited.Add(h);
+            }
+            Assert.True(ghosted);
+            Assert.Equal(2, visited.Count);
+            Run(1f);
+            Assert.True(sword.curHealth < sword.hpMax);
+        }
+
+        [Fact]
+        public void LobbedMushroomBurstsWhereTheHeroStoodAndPoisonsIt()
+        {
+            var sword = Hero<SwordHero>(0, -1f, -1f, ai: false);
+            Enemy<MonsterSwamp4>("Enemy/13", 2.5f, -1f);
+            Run(0.02f);
+            float before = sword.curHealth;
+            for (int i = 0; i < 100 && sword.curHealth == before; i++) Run(0.02f);
+            // The burst, then poison: 20% of 500 over 2 s, 50 a second.
+            float burst = sword.curHealth;
+            Assert.True(burst < before);
+            Run(1.1f);
+            Assert.Equal(burst - 50f, sword.curHealth);
+            Run(1f);
+            Assert.Equal(burst - 100f, sword.curHealth);
+        }
+
+        [Fact]
+        public void IceCasterAlternatesItsShotWithSkillsAndItsFrostBurstHitsTheHeroWhereItStands()
+        {
+            var tank = Hero<Tank>(2, -1f, -1f, ai: false);
+            Enemy<MonsterIce5>("Enemy/19", 3f, -1f);
+            Run(1f);
+            // Its opening shot flies at the hero; the skills follow every 6 s.
+            float shot = tank.curHealth;
+            Assert.True(shot < tank.hpMax);
+            CompleteSkeletonAnim burst = null;
+            for (int i = 0; i < 300 && burst == null; i++)
+            {
+                Run(0.1f);
+                burst = Object.FindObjectOfType<CompleteSkeletonAnim>();
+            }
+            Assert.Equal((Vector2)tank.transform.position, (Vector2)burst.transform.position);
+            Run(1f);
+            Assert.True(tank.curHealth < shot);
+        }
     }
 }
