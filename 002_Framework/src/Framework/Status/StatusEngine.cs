@@ -62,6 +62,16 @@ namespace Framework.Status
             status.Prefab = prefab;
             status.SourceGameObject = source;
             status.SourceId = sourceId;
+            // A status may mark itself negative when it wakes (Vulnerable), and its parts may read
+            // the source when enabled (StatusDamageAdapter): check again, and enable them again.
+            if (!forced && IgnoreNegativeStatus && status.IsNegative)
+            {
+                PoolFactory.Despawn(status.gameObject);
+                return null;
+            }
+
+            status.gameObject.SetActive(false);
+            status.gameObject.SetActive(true);
             status.Engine = this;
             status.DurationMultiplier = status.IsNegative ? NegativeStatusDurationMul : 1f;
             _statuses.Add(status);
