@@ -61,5 +61,45 @@ namespace Tests.Framework
             Assert.Equal(110f, defender.Health.CurrentHealth, 3);
             Assert.Equal(20f, attacker.Attribute.GetAttributeValue("attack"));
         }
+    
+        // A bullet on the Unit layer's trail: 10% more per metre from where it started, the target
+        // taking double while the bullet's skill hits, and enemies it overlaps pushed along it.
+        const string Bullet = @"{""name"":""Bullet"",""components"":[
+            {""type"":""TelraNor.Bullet2D.Bullet2D"",""fields"":{""_enemyLayer"":{""m_Bits"":256}}},
+            {""type"":""UnityEngine.BoxCollider2D"",""fields"":{""m_Size"":{""x"":1,""y"":1},""m_IsTrigger"":true}},
+            {""type"":""Framework.BulletPushBack"",""fields"":{""_speed"":5}},
+            {""type"":""Framework.Damage.DamageDealer"",""fields"":{""_source"":{""_value"":20,""CannotEvade"":true},""_damageEffects"":[{""ref"":""""}]}},
+            {""type"":""Framework.Damage.DamageOverDistanceEffect"",""fields"":{""_buffPercentagePerMeter"":0.1}},
+            {""type"":""Framework.Damage.AttributeDamageEffect"",""fields"":{""_defenderModData"":{""_attributeName"":{""Value"":""dmg receive mul""},""_mod"":{""Value"":1,""Type"":100}}}}]}";
+
+        [Fact]
+        public void BulletHitsHarderWithDistanceDoublesForItsSkillAndPushesOnlyEnemies()
+        {
+            var shooter = Object.Instantiate(WithSkeleton(Prefab(Fighter()))).GetComponent<Actor>();
+            var monster = Object.Instantiate(Prefab(Skills.SkillTests.Monster)).GetComponent<Actor>();
+            var friend = Object.Instantiate(Prefab(@"{""name"":""Friend"",""components"":[{""type"":""UnityEngine.BoxCollider2D"",""fields"":{""m_Size"":{""x"":1,""y"":1}}},{""type"":""UnityEngine.Rigidbody2D""}]}"));
+            var bullet = PoolFactory.Spawn(Prefab(Bullet), Vector3.zero);
+            bullet.GetComponent<TelraNor.Bullet2D.Bullet2D>().Owner = shooter;
+            var dealer = bullet.GetComponent<DamageDealer>();
+            var doubling = bullet.GetComponent<AttributeDamageEffect>();
+            doubling.Attacker = shooter;
+            doubling.SkillId = 5;
+            EngineLoop.Step(1, 0.1f);
+            dealer.BaseDamageAttribute = shooter.Attribute;
+
+            bullet.transform.position = new Vector3(2, 0, 0);
+            monster.CachedTransform.position = new Vector3(2, 0, 0);
+            friend.transform.position = new Vector3(2, 0.2f, 0);
+            EngineLoop.Step(2, 0.1f);
+            float x = monster.CachedTransform.position.x;
+            Assert.True(x > 2.4f);
+            Assert.Equal(2f, friend.transform.position.x);
+
+            Assert.True(dealer.DealDamage(shooter, monster, 5, out bool lastHit));
+            Assert.Equal(100f - 2f * 20f * (1f + 0.1f * x), monster.Health.CurrentHealth, 3);
+            Assert.Equal(1f, monster.Attribute.GetAttributeValue("dmg receive mul"));
+            Assert.True(dealer.DealDamage(shooter, monster, 4, out lastHit));
+            Assert.Equal(100f - 3f * 20f * (1f + 0.1f * x), monster.Health.CurrentHealth, 3);
+        }
     }
 }

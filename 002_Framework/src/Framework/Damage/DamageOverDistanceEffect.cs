@@ -27,7 +27,7 @@ namespace Framework.Damage
 	            // Bonus grows with distance from where the bullet started, e.g. 5 m at 0.02 per
 	            // meter gives 0.1.
 	            _mod.Value = dist * _buffPercentagePerMeter;
-                attacker.DamageCalculator.AddAttackerTemporaryModifier( "attack", _mod );
+                defender.DamageCalculator.AddAttackerTemporaryModifier( "attack", _mod );
             }
         }
     }   
