@@ -14,7 +14,8 @@ namespace Tests.Skills
         public void BulletSkillStepsSyncShakeSpawnAndLeaveASurfaceOnItsOwnersSide()
         {
             // A bullet carrying a detached task skill: it marks where it is, shakes the camera twice,
-            // drops a flare at (3, 0) and leaves a surface for 2 s on its owner's side.
+            // drops a flare at (3, 0) and leaves a surface for 2 s on its owner's side (back in its
+            // pool, the surface has its own 9 s again).
             var bullet = Prefab(@"{""name"":""Bullet"",""components"":[{""type"":""TelraNor.Bullet2D.Bullet2D""},
                 {""type"":""Framework.Skill.MultiTaskSkill"",""fields"":{""_id"":7}},
                 {""type"":""Framework.Util.SkillTaskBulletAdapter"",""fields"":{""_bullet"":{""ref"":""""},""_task"":{""ref"":""surface""}}}],""children"":[
@@ -29,7 +30,8 @@ namespace Tests.Skills
             var surfaceTask = bullet.GetComponentInChildren<SpawnSurface>();
             var surfaces = (Summon.MinionPrefab[])typeof(SpawnSurface).GetField("_monsterPrefabs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(surfaceTask);
             surfaces[0].Prefab = WithSkeleton(Prefab(@"{""name"":""Ice"",""components"":[" + Body("Framework.Character.LifeTimeActor",
-                @"{""_lifeTime"":9,""_defaultState"":{""_classRef"":""Framework.Character.StatusSurfaceIdleState""},""_endLifeTimeState"":{""_classRef"":""Framework.Character.ActorDeathState""}}", @"{""Key"":""hp"",""BaseValue"":1}") + "]}"));
+                @"{""_lifeTime"":9,""_defaultState"":{""_classRef"":""Framework.Character.StatusSurfaceIdleState""},""_endLifeTimeState"":{""_classRef"":""Framework.Character.ActorDeathState""}}", @"{""Key"":""hp"",""BaseValue"":1}",
+                @",{""type"":""Framework.Util.ResetActorLifeTime"",""fields"":{""_lifeTimeActor"":{""ref"":""""},""_lifeTime"":9}}") + "]}"));
             var quake = ScriptableObject.CreateInstance<ShakePreset>();
             quake.name = "quake";
             ProCamera2DShake.Instance.ShakePresets.Add(quake);
@@ -53,6 +55,9 @@ namespace Tests.Skills
             Assert.True(ice.IsCurrentState(typeof(StatusSurfaceIdleState)));
             EngineLoop.Step(8, 0.25f);
             Assert.True(ice.IsCurrentState(typeof(ActorDeathState)));
+            EngineLoop.Step(5, 0.25f);   // back in its pool with its own lifetime
+            Assert.False(ice.gameObject.activeSelf);
+            Assert.Equal(9f, ice.LifeTime);
         }
     }
 }
