@@ -126,5 +126,63 @@ namespace Tests.Skills
             EngineLoop.Step(11, 0.1f);
             Assert.True(first.Die && second.Die);
         }
+    
+        [Fact]
+        public void OnTheAttackKeyADiceIsThrownABrigandAreaLaidAndTheCasterBecomesAHero()
+        {
+            // A caster whose attack clip has its "attack" key at 0.25 s, seeing 3 around it.
+            var caster = Prefab(@"{""name"":""Trickster"",""components"":[" + Body("Framework.Character.Actor", @"{""_teamId"":1,""_enemyLayerMask"":{""m_Bits"":256}}", Stats(100)) + @"],""children"":[
+                {""name"":""los"",""layer"":10,""components"":[{""type"":""UnityEngine.CircleCollider2D"",""fields"":{""m_Radius"":3,""m_IsTrigger"":true}},{""type"":""UnityEngine.Rigidbody2D""},{""type"":""Framework.Character.TargetFinder""}]},
+                {""name"":""dice"",""components"":[{""type"":""Framework.Skill.RiskyDice"",""fields"":{""_id"":1,""_castingAnimation"":""attack"",""_eventName"":""attack"",""_targetNumber"":1,""_damageDealer"":{""ref"":""dice""}}},
+                    {""type"":""Framework.Damage.DamageDealer"",""fields"":{""_source"":{""_value"":30}}}]},
+                {""name"":""brigand"",""components"":[{""type"":""Framework.Skill.BrigandArea"",""fields"":{""_id"":2,""_castingAnimation"":""attack"",""_eventName"":""attack"",""_damageDealer"":{""ref"":""brigand""}}},
+                    {""type"":""Framework.Damage.DamageDealer"",""fields"":{""_source"":{""_value"":5,""CannotEvade"":true}}}]},
+                {""name"":""transform"",""components"":[{""type"":""Framework.Skill.TransformHero"",""fields"":{""_id"":3,""_castingAnimation"":""attack""}}]}]}");
+            caster.GetComponent<global::Spine.Unity.SkeletonAnimation>().skeletonDataAsset = Resources.Load<global::Spine.Unity.SkeletonDataAsset>("Spine/Unit_SkeletonData");
+            Set(caster.GetComponentInChildren<RiskyDice>(), "_diceStatus", Prefab(@"{""name"":""Dice"",""components"":[{""type"":""Framework.Status.RiskyDiceStatus"",""fields"":{""_duration"":1}},{""type"":""Framework.Damage.DamageDealer""}]}"));
+            Set(caster.GetComponentInChildren<BrigandArea>(), "_briganSurface", WithSkeleton(Prefab(@"{""name"":""Camp"",""components"":[" + Body("Framework.Character.LifeTimeActor",
+                @"{""_lifeTime"":10,""_defaultState"":{""_classRef"":""Framework.Skill.BrigandSurfaceState""}}", Stats(1), @",{""type"":""Framework.Skill.BrigandSurfaceState"",""fields"":{""_radius"":1,""_period"":0.5}}") + "]}")));
+            Set(caster.GetComponentInChildren<TransformHero>(), "_effect", Prefab(@"{""name"":""Smoke""}"));
+            var trickster = Object.Instantiate(caster).GetComponent<Actor>();
+            var hero = Object.Instantiate(Creature("Knight")).GetComponent<Actor>();
+            hero.Attribute.SetBaseValue("hp", 100f);
+            hero.tag = "Hero";
+            hero.gameObject.layer = 8;
+            hero.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+            hero.CachedTransform.position = new Vector3(1, 0, 0);
+            EngineLoop.Step(1, 0.05f);
+
+            // The dice goes off on the hero a second after the key, with the skill's 30.
+            trickster.SkillEngine.ForceCastSkillById(1);
+            EngineLoop.Step(10, 0.05f);
+            Assert.True(hero.StatusEngine.HasStatus<global::Framework.Status.RiskyDiceStatus>());
+            EngineLoop.Step(20, 0.05f);
+            Assert.Equal(70f, hero.Health.CurrentHealth, 3);
+
+            // The camp hits what stands within 1 every half second, for its master.
+            trickster.SkillEngine.ForceCastSkillById(2);
+            EngineLoop.Step(8, 0.05f);
+            Assert.Equal(65f, hero.Health.CurrentHealth, 3);
+            EngineLoop.Step(11, 0.05f);
+            Assert.Equal(60f, hero.Health.CurrentHealth, 3);
+
+            // On the key a copy of the hero takes the caster's side, health and attributes; when it
+            // dies, so does the caster.
+            trickster.CachedTransform.position = new Vector3(-5, 0, 0);
+            hero.CachedTransform.position = new Vector3(-4, 0, 0);
+            EngineLoop.Step(1, 0.05f);
+            trickster.Health.CurrentHealth = 90f;
+            trickster.AnimationEngine.ChangeAnimation("idle", true);   // back to idle between skills, as its AI does
+            trickster.SkillEngine.ForceCastSkillById(3);
+            EngineLoop.Step(8, 0.05f);
+            Assert.True(trickster.Health.Invincible);
+            var copy = System.Array.Find(Object.FindObjectsOfType<Actor>(), a => a.name.StartsWith("Knight") && a != hero);
+            Assert.Equal(1, copy.TeamId);
+            Assert.Equal(90f, copy.Health.CurrentHealth);
+            Assert.True(copy.SkillEngine.IsLocked);
+            copy.Health.CurrentHealth = 0f;
+            EngineLoop.Step(1, 0.05f);
+            Assert.True(trickster.Die);
+        }
     }
 }

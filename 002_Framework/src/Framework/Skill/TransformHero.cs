@@ -114,6 +114,7 @@ namespace Framework.Skill
             if (_minion == null || id != _minion.gameObject.GetInstanceID()) return;
 
             IsExecuting = false;
+            Caster.Health.Invincible = false;
             Caster.Health.CurrentHealth = 0;
         }
     }
