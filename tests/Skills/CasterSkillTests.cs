@@ -6,7 +6,7 @@ using static Tests.Framework.ActorParts;
 
 namespace Tests.Skills
 {
-    public class SummonTests : EngineTest
+    public class CasterSkillTests : EngineTest
     {
         static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
@@ -126,11 +126,11 @@ namespace Tests.Skills
             EngineLoop.Step(11, 0.1f);
             Assert.True(first.Die && second.Die);
         }
-    
+
         [Fact]
         public void OnTheAttackKeyADiceIsThrownABrigandAreaLaidAndTheCasterBecomesAHero()
         {
-            // A caster whose attack clip has its "attack" key at 0.25 s, seeing 3 around it.
+            // A caster whose attack clip has its "attack" key at 0.25 s, seeing what stands within 3.
             var caster = Prefab(@"{""name"":""Trickster"",""components"":[" + Body("Framework.Character.Actor", @"{""_teamId"":1,""_enemyLayerMask"":{""m_Bits"":256}}", Stats(100)) + @"],""children"":[
                 {""name"":""los"",""layer"":10,""components"":[{""type"":""UnityEngine.CircleCollider2D"",""fields"":{""m_Radius"":3,""m_IsTrigger"":true}},{""type"":""UnityEngine.Rigidbody2D""},{""type"":""Framework.Character.TargetFinder""}]},
                 {""name"":""dice"",""components"":[{""type"":""Framework.Skill.RiskyDice"",""fields"":{""_id"":1,""_castingAnimation"":""attack"",""_eventName"":""attack"",""_targetNumber"":1,""_damageDealer"":{""ref"":""dice""}}},
@@ -183,6 +183,40 @@ namespace Tests.Skills
             copy.Health.CurrentHealth = 0f;
             EngineLoop.Step(1, 0.05f);
             Assert.True(trickster.Die);
+        }
+    
+        [Fact]
+        public void AuraBuffsAlliesAndSlowsEnemiesWithinItWhileItsClipPlays()
+        {
+            var caster = WithSkeleton(Prefab(Caster(@"{""name"":""aura"",""components"":[{""type"":""UnityEngine.CircleCollider2D""},{""type"":""UnityEngine.Rigidbody2D""},
+                {""type"":""Framework.Skill.Aura"",""fields"":{""_id"":1,""_radius"":2,""_castingAnimation"":""victory""}}]}")));
+            string mod(string key, float value) => @"{""_ignoreDuration"":true,""_mod"":{""_attributeName"":{""Value"":""" + key + @"""},""_mod"":{""Value"":" + value + @",""Type"":200}}}";
+            Set(caster.GetComponentInChildren<Aura>(), "_allyStatusPrefabs", new[] { Prefab(@"{""name"":""Rally"",""components"":[{""type"":""Framework.Status.AttributeStatus"",""fields"":" + mod("attack", 1) + "}]}") });
+            Set(caster.GetComponentInChildren<Aura>(), "_enemyStatusPrefabs", new[] { Prefab(@"{""name"":""Mud"",""components"":[{""type"":""Framework.Status.AttributeStatus"",""fields"":" + mod("speed", -0.5f) + "}]}") });
+            var master = Object.Instantiate(caster).GetComponent<Actor>();
+            Actor Stand(string name, int team, float x)
+            {
+                var actor = Object.Instantiate(Creature(name, @",{""type"":""UnityEngine.BoxCollider2D"",""fields"":{""m_Size"":{""x"":1,""y"":1}}}")).GetComponent<Actor>();
+                actor.ChangeTeam(team);
+                actor.CachedTransform.position = new Vector3(x, 0, 0);
+                return actor;
+            }
+            Actor ally = Stand("Ally", 0, 1), enemy = Stand("Enemy", 3, 1.5f), far = Stand("Far", 3, 5);
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(2f, enemy.MovementEngine.Speed);
+
+            master.SkillEngine.ForceCastSkillById(1);
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(80f, master.Attribute.GetAttributeValue("attack"));
+            Assert.Equal(80f, ally.Attribute.GetAttributeValue("attack"));
+            Assert.Equal(1f, enemy.MovementEngine.Speed);
+            Assert.Equal(2f, far.MovementEngine.Speed);
+            enemy.CachedTransform.position = new Vector3(5, 1, 0);
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(2f, enemy.MovementEngine.Speed);
+            EngineLoop.Step(10, 0.1f);
+            Assert.Equal(40f, master.Attribute.GetAttributeValue("attack"));
+            Assert.Equal(40f, ally.Attribute.GetAttributeValue("attack"));
         }
     }
 }
