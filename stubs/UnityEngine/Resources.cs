@@ -87,6 +87,7 @@ namespace UnityEngine
                 ScriptableObject so = ScriptableObject.CreateInstance(assetType);
                 JsonUtility.FromJsonOverwrite(json, so);
                 so.name = Path.GetFileName(path);
+                Lifecycle.FindMethod(assetType, "OnEnable")?.Invoke(so, null);   // a loaded asset is enabled with its data
                 return so;
             }
             string text = textExtensions.Select(e => file + e).FirstOrDefault(File.Exists);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Framework.Character;
 using Framework.Damage;
 using Framework.Skill;
@@ -130,6 +131,32 @@ namespace Tests.Framework
             EngineLoop.Step(1, 0.25f);
             Assert.False(shield.IsRunning);
             Assert.Equal(1f, tank.Attribute.GetAttributeValue("dmg receive mul"));
+        }
+    
+        [Fact]
+        public void StatusImagesAreFoundByTheStatusTypeBeforeItsTags()
+        {
+            string res = Path.Combine(TempDir, "res");
+            Directory.CreateDirectory(Path.Combine(res, "UI"));
+            File.WriteAllText(Path.Combine(res, "UI", "StatusImages.asset"), @"{""type"":""Framework.UI.StatusImageLookup"",""_statusImages"":[
+                {""Types"":[],""Tags"":[1],""Image"":{""resource"":""Icons/slow""}},
+                {""Types"":[{""_classRef"":""Framework.Status.StunStopMotion""}],""Tags"":[],""Image"":{""resource"":""Icons/stun""}}]}");
+            System.Environment.SetEnvironmentVariable("UNITY_RESOURCES", res);
+            try
+            {
+                var lookup = Resources.Load<global::Framework.UI.StatusImageLookup>("UI/StatusImages");
+                var engine = Unit(1).StatusEngine;
+                var stun = engine.AddStatus(null, 1, Status("Framework.Status.StunStopMotion", @"{""_duration"":1,""_tags"":[1]}"));
+                var hurt = engine.AddStatus(null, 1, Status("Framework.Status.PeriodicHurt", @"{""_duration"":1,""_tags"":[1]}"));
+                var heal = engine.AddStatus(null, 1, Status("Framework.Status.Healing", @"{""_duration"":1}"));
+                Assert.Equal("stun", lookup.GetImage(stun).name);
+                Assert.Equal("slow", lookup.GetImage(hurt).name);
+                Assert.Null(lookup.GetImage(heal));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("UNITY_RESOURCES", null);
+            }
         }
     }
 }
