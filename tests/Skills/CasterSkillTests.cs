@@ -11,7 +11,7 @@ namespace Tests.Skills
         static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
 
-        static string Stats(float hp) => @"{""Key"":""hp"",""BaseValue"":" + hp + @"},{""Key"":""attack"",""BaseValue"":40},{""Key"":""armor"",""BaseValue"":0},{""Key"":""dmg receive mul"",""BaseValue"":1},{""Key"":""speed"",""BaseValue"":2}";
+        static string Stats(float hp) => @"{""Key"":""hp"",""BaseValue"":" + hp + @"},{""Key"":""attack"",""BaseValue"":40},{""Key"":""armor"",""BaseValue"":0},{""Key"":""dmg receive mul"",""BaseValue"":1},{""Key"":""speed"",""BaseValue"":2},{""Key"":""hurt chance"",""BaseValue"":0}";
 
         // A caster on team 0 hunting layer Unit; its skills are children.
         static string Caster(string skills) => @"{""name"":""Caster"",""components"":[" + Body("Framework.Character.Actor",
@@ -217,6 +217,59 @@ namespace Tests.Skills
             EngineLoop.Step(10, 0.1f);
             Assert.Equal(40f, master.Attribute.GetAttributeValue("attack"));
             Assert.Equal(40f, ally.Attribute.GetAttributeValue("attack"));
+        }
+    
+        [Fact]
+        public void PassivesBuffByHealthAndOnAttacksAndAKillOfAMarkedFoeShortensACooldown()
+        {
+            static string Mod(string key, float value, int type) => @"{""_attributeName"":{""Value"":""" + key + @"""},""_mod"":{""Value"":" + value + @",""Type"":" + type + "}}";
+            // +50% attack at half health and 50% more at a quarter; +10 armour per ally in sight at
+            // half health or less; double attack on vulnerable foes; kills of those take 3 s
+            // off the big skill; the sword hurts once the passive has given it the effect.
+            var hero = Object.Instantiate(WithSkeleton(Prefab(Caster(@"
+                {""name"":""los"",""layer"":10,""components"":[{""type"":""UnityEngine.CircleCollider2D"",""fields"":{""m_Radius"":3,""m_IsTrigger"":true}},{""type"":""UnityEngine.Rigidbody2D""},{""type"":""Framework.Character.TargetFinder""}]},
+                {""name"":""low"",""components"":[{""type"":""Framework.Skill.BuffOnHealthThreshold"",""fields"":{""_id"":1,""_buffThresholds"":[
+                    {""_healthThreshold"":0.5,""_modData"":" + Mod("attack", 0.5f, 200) + @"},{""_healthThreshold"":0.25,""_modData"":" + Mod("attack", 0.5f, 200) + @"}]}}]},
+                {""name"":""allies"",""components"":[{""type"":""Framework.Skill.BuffOnAlliesHealthThreshold"",""fields"":{""_id"":2,""_allyHealthThreshold"":0.5,""_modData"":[" + Mod("armor", 10, 100) + @"]}}]},
+                {""name"":""onattack"",""components"":[{""type"":""Framework.Skill.BuffOnAttack"",""fields"":{""_id"":3,""_requiredStatus"":{""_classRef"":""Framework.Status.Vulnerable""},""_buff"":" + Mod("attack", 1, 200) + @"}}]},
+                {""name"":""reduce"",""components"":[{""type"":""Framework.Skill.ReduceCooldownOnKill"",""fields"":{""_id"":4,""_skills"":[{""ref"":""big""}],""_reduction"":3,
+                    ""_requiredStatus"":{""_classRef"":""Framework.Status.Vulnerable""}}}]},
+                " + SkillTests.Instant("big", 5, 10) + @",
+                {""name"":""effect"",""components"":[{""type"":""Framework.Skill.AddDamageEffectPassive"",""fields"":{""_id"":6,""_cooldown"":100,""_damageDealers"":[{""ref"":""sword""}],""_damageEffect"":{""ref"":""sword""}}}]},
+                {""name"":""sword"",""components"":[{""type"":""Framework.Damage.DamageDealer"",""fields"":{""_source"":{""_value"":40,""CannotEvade"":true}}},{""type"":""Framework.Damage.DamageHurtEffect""}]}")))).GetComponent<Actor>();
+            var ally = Object.Instantiate(Creature("Ally", @",{""type"":""UnityEngine.BoxCollider2D"",""fields"":{""m_Size"":{""x"":1,""y"":1}}}")).GetComponent<Actor>();
+            ally.ChangeTeam(0);
+            ally.CachedTransform.position = new Vector3(1, 0, 0);
+            var foe = Object.Instantiate(Prefab(SkillTests.Monster)).GetComponent<Actor>();
+            foe.CachedTransform.position = new Vector3(2, 0, 0);
+            var sword = hero.transform.Find("sword").GetComponent<global::Framework.Damage.DamageDealer>();
+            EngineLoop.Step(1, 0.1f);
+            sword.BaseDamageAttribute = hero.Attribute;
+            foreach (int id in new[] { 1, 2, 5 }) hero.SkillEngine.ForceCastSkillById(id);
+
+            float[] health = { 40f, 20f, 60f };
+            float[] attack = { 60f, 80f, 40f };
+            for (int i = 0; i < 3; i++)
+            {
+                hero.Health.CurrentHealth = health[i];
+                EngineLoop.Step(1, 0.1f);
+                Assert.Equal(attack[i], hero.Attribute.GetAttributeValue("attack"), 3);
+            }
+            ally.Health.CurrentHealth = 5f;
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(10f, hero.Attribute.GetAttributeValue("armor"));
+            ally.Health.CurrentHealth = 10f;
+            EngineLoop.Step(1, 0.1f);
+            Assert.Equal(0f, hero.Attribute.GetAttributeValue("armor"));
+
+            Assert.True(sword.DealDamage(hero, foe, 0, out bool lastHit));
+            Assert.Equal(60f, foe.Health.CurrentHealth, 3);
+            Assert.True(foe.IsHurt);
+            foe.StatusEngine.AddStatus(null, 1, Prefab(@"{""name"":""Mark"",""components"":[{""type"":""Framework.Status.Vulnerable"",""fields"":{""_duration"":5}}]}"));
+            Assert.True(sword.DealDamage(hero, foe, 0, out lastHit));
+            Assert.True(lastHit);
+            EngineLoop.Step(66, 0.1f);   // 10 s of cooldown, less 3, from the cast
+            Assert.False(hero.SkillEngine.GetSkillById(5).IsCooldowning);
         }
     }
 }

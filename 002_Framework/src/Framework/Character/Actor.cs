@@ -83,7 +83,7 @@ namespace Framework.Character
 
         public float Width { get { return _width; } }
 
-        /// <summary>Setting it true kills the actor: skills stop, statuses clear, ActorDeathState begins.</summary>
+        /// <summary>Setting it true kills the actor: skills stop, ActorDeathState begins (and clears the statuses).</summary>
         public bool Die
         {
             get { return _die; }
@@ -179,7 +179,6 @@ namespace Framework.Character
                 SkillEngine.InterrupAllSkills();
             }
 
-            StatusEngine.ClearAllStatus();
             LockStateTransitions = false;
             ChangeState<ActorDeathState>();
         }

@@ -37,6 +37,13 @@ namespace Framework.Character
                 return;
             }
 
+            // Statuses go on the first frame of death, once the kill's listeners ("killby") have
+            // seen what the dead actor carried.
+            if (_timer == 0f)
+            {
+                machine.StatusEngine.ClearAllStatus();
+            }
+
             _timer += Time.deltaTime;
             if (_timer < _despawnDelay)
             {
