@@ -39,6 +39,7 @@ namespace Tests.Stage
             GameManager.key_stageEasy = 0;
             GameManager.key_starEasy[0] = 0;
             GameManager.totalCoin = 0;
+            GameManager._saveDayDoubleGold = 0;
             for (int i = 0; i < 5; i++) GameManager.levelHero[i] = 1;
             SceneManager.SceneLoader = Load;
         }
