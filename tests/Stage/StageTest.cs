@@ -90,6 +90,8 @@ namespace Tests.Stage
                     f.SetValue(Hud, Widget(t, f.Name, canvas.transform));
             }
             foreach (GameObject icon in Hud.iconSkills) { icon.AddComponent<Image>(); icon.AddComponent<Button>(); }
+            Hud.HandMove.AddComponent<Image>();
+            Hud.bgTutorial.AddComponent<Image>();
             Hud._MissionGP.AddComponent<TextMissionGamePlay>();
             Hud._MissionGP.AddComponent<UIMissionChallenge>();
             Hud.LetGo.SetActive(false);
