@@ -145,6 +145,42 @@ namespace Tests.Menu
             Assert.Equal(new[] { "Loading" }, scenes);
         }
 
+        /// <summary>
+        /// Tutorial step 1 (after the tutorial battle): no way back, a hint; once the first kingdom
+        /// has unlocked, the overlay lifts it above the next hint, and its tap clears the overlay
+        /// and opens its stages.
+        /// </summary>
+        [Fact]
+        public void AtTutorialStepOneTheFirstKingdomIsShownThroughTheOverlay()
+        {
+            GameManager.Tutorial = EnumThing.TutorialSweetDream.Tutorial_1;
+            GameManager.key_stageEasy = 0;
+            GameManager.key_mapExtension = 0;
+            GameManager.key_UnlockMap = 0;
+            Open();
+            maps[0].GetComponent<Button>().onClick.AddListener(() => select.OnclickMap(0));
+            Seconds(0.1f);
+            Assert.False(select.btnBack.activeSelf);
+            Assert.Equal("Your journey starts on the map.", select.pointParent.GetComponentInChildren<TutorialText>().text.text);
+
+            Seconds(3.1f);
+            var overlay = select.pointTut.GetComponentInChildren<TutorialController>();
+            Assert.Same(overlay.transform, maps[0].transform.parent);
+            Assert.False(overlay.hand.activeSelf);
+            TutorialText hint = select.pointParent.GetComponentInChildren<TutorialText>();
+            Assert.Equal("Tap the first kingdom.", hint.text.text);
+            Assert.Same(overlay.transform, hint.Condition.transform.parent);
+            Assert.False(hint.ImageBGCondition.activeSelf);
+
+            maps[0].GetComponent<Button>().onClick.Invoke();
+            Assert.False(overlay.Image.gameObject.activeSelf);
+            Seconds(0.1f);
+            select.pointParent.GetComponentInChildren<WindowStageController>().OnclickStage(0);
+            Seconds(0.1f);
+            Assert.Equal(0, (int)GameManager.stage);
+            Assert.Equal(new[] { "Loading" }, scenes);
+        }
+
         [Fact]
         public void WindowRefusesStagesBeyondTheKeyOfItsDifficulty()
         {
