@@ -39,6 +39,7 @@ namespace Tests.Stage
             GameManager.key_stageEasy = 0;
             GameManager.key_starEasy[0] = 0;
             GameManager.totalCoin = 0;
+            GameManager._saveDayDoubleGold = 0;
             for (int i = 0; i < 5; i++) GameManager.levelHero[i] = 1;
             SceneManager.SceneLoader = Load;
         }
@@ -89,6 +90,8 @@ namespace Tests.Stage
                     f.SetValue(Hud, Widget(t, f.Name, canvas.transform));
             }
             foreach (GameObject icon in Hud.iconSkills) { icon.AddComponent<Image>(); icon.AddComponent<Button>(); }
+            Hud.HandMove.AddComponent<Image>();
+            Hud.bgTutorial.AddComponent<Image>();
             Hud._MissionGP.AddComponent<TextMissionGamePlay>();
             Hud._MissionGP.AddComponent<UIMissionChallenge>();
             Hud.LetGo.SetActive(false);
