@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using Framework.Character;
+using Framework.Skill;
+using LanrarixGames.EventSystem;
+using UnityEngine;
+using Xunit;
+using static Tests.Skills.SkillTests;
+
+namespace Tests.Skills
+{
+    public class TriggerTests : EngineTest
+    {
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+
+        readonly List<int> _casts = new List<int>();
+
+        void OnCast(Actor caster, BaseSkill skill) => _casts.Add(skill.Id);
+
+        public TriggerTests() => Messenger.AddListener<Actor, BaseSkill>("cast", OnCast);
+
+        public override void Dispose()
+        {
+            Messenger.RemoveListener<Actor, BaseSkill>("cast", OnCast);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void AMarkAtHalfHealthSwapsInAFuryThatSkipsItsStepWhileTheMarkLasts()
+        {
+            // At half health the hero marks itself (vulnerable, 1 s); the mark puts the fury in the
+            // plain skill's slot and casts it once, its move step skipped while the mark lasts.
+            const string vulnerable = @"{""_classRef"":""Framework.Status.Vulnerable""}";
+            var prefab = Prefab(Hero(@"{""ref"":""plain""}", Instant("plain", 1, 100) + @",
+                {""name"":""fury"",""components"":[{""type"":""Framework.Skill.MultiTaskSkill"",""fields"":{""_id"":2,""_lockOtherSkill"":false}},
+                    {""type"":""Framework.Skill.CastOnStatus"",""fields"":{""_statusType"":" + vulnerable + @",""_originalSkill"":{""ref"":""plain""}}},
+                    {""type"":""Framework.Skill.IgnoreTaskOnStatus"",""fields"":{""_statusType"":" + vulnerable + @",""_task"":{""ref"":""fury/move""},""_listener"":{""ref"":""""}}}],
+                  ""children"":[{""name"":""move"",""components"":[{""type"":""Framework.Tasks.SetLocalPosition"",""fields"":{""_transform"":{""ref"":""marker""},""_localPosition"":{""x"":0,""y"":3,""z"":0}}}]}]},
+                {""name"":""below"",""components"":[{""type"":""Framework.Skill.StatusOnHealthBelow"",""fields"":{""_threshold"":0.5}}]},
+                {""name"":""marker""}"));
+            Set(prefab.GetComponentInChildren<StatusOnHealthBelow>(), "_statuses", new[] { Prefab(@"{""name"":""Mark"",""components"":[{""type"":""Framework.Status.Vulnerable"",""fields"":{""_duration"":1}}]}") });
+            var hero = Object.Instantiate(prefab).GetComponent<Actor>();
+            Transform marker = hero.transform.Find("marker");
+
+            EngineLoop.Step(2, 0.1f);
+            hero.Health.CurrentHealth = 60f;
+            EngineLoop.Step(2, 0.1f);
+            Assert.Equal(new[] { 1 }, _casts);
+            hero.Health.CurrentHealth = 50f;
+            EngineLoop.Step(5, 0.1f);
+            Assert.True(hero.StatusEngine.HasStatus<global::Framework.Status.Vulnerable>());
+            Assert.Equal(new[] { 1, 2 }, _casts);
+            Assert.Equal(Vector3.zero, marker.localPosition);
+            Assert.Equal(1, hero.SkillEngine.ActiveSkills[0].Id);
+
+            EngineLoop.Step(10, 0.1f);
+            Assert.False(hero.StatusEngine.HasStatus<global::Framework.Status.Vulnerable>());
+            hero.SkillEngine.ForceCastSkillById(2);
+            Assert.Equal(new Vector3(0, 3, 0), marker.localPosition);
+            Assert.Equal(new[] { 1, 2, 2 }, _casts);
+        }
+    }
+}
