@@ -59,5 +59,32 @@ namespace Tests.Skills
             Assert.Equal(new Vector3(0, 3, 0), marker.localPosition);
             Assert.Equal(new[] { 1, 2, 2 }, _casts);
         }
+
+        [Fact]
+        public void CastsSwapInOtherSkillsResetCooldownsAndLeaveAWindowForOneMoreCast()
+        {
+            // The strike's cast swaps the counter into its slot for one cast; each second the
+            // trick takes the slow skill's slot for one cast, which ends the strike's cooldown;
+            // the dash may be cast once more within 1 s before its cooldown starts.
+            static string Ref(string name) => @"{""ref"":""" + name + @"""}";
+            var hero = Object.Instantiate(Prefab(Hero(Ref("strike") + "," + Ref("slow"),
+                Instant("dash", 1, 10, @",{""type"":""Framework.Skill.CastOneMoreTime"",""fields"":{""_skill"":" + Ref("dash") + @",""_duration"":1}}") + "," +
+                Instant("strike", 2, 10) + "," +
+                Instant("counter", 3, 0, @",{""type"":""Framework.Skill.SwapSkillOnCasting"",""fields"":{""_targetSkill"":" + Ref("strike") + @",""_chance"":1}}") + "," +
+                Instant("slow", 4, 100) + "," +
+                Instant("trick", 5, 0, @",{""type"":""Framework.Skill.AutoSwap"",""fields"":{""_targetSkill"":" + Ref("slow") + @",""_period"":1}},
+                    {""type"":""Framework.Skill.ResetCooldownOnCast"",""fields"":{""_castSkill"":" + Ref("trick") + @",""_resetSkill"":" + Ref("strike") + @",""_chance"":1}}")))).GetComponent<Actor>();
+            var dash = hero.SkillEngine.GetSkillById(1);
+
+            EngineLoop.Step(2, 0.1f);
+            Assert.Equal(new[] { 2, 4, 3 }, _casts);
+            hero.SkillEngine.CastSkillById(1);
+            EngineLoop.Step(5, 0.1f);
+            Assert.False(dash.IsCooldowning);
+            EngineLoop.Step(8, 0.1f);
+            Assert.True(dash.IsCooldowning);
+            Assert.Equal(new[] { 2, 4, 3, 1, 5, 2, 3 }, _casts);
+            Assert.Equal(new[] { 2, 4 }, hero.SkillEngine.ActiveSkills.ConvertAll(s => s.Id));
+        }
     }
 }
