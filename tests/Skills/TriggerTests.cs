@@ -86,5 +86,60 @@ namespace Tests.Skills
             Assert.Equal(new[] { 2, 4, 3, 1, 5, 2, 3 }, _casts);
             Assert.Equal(new[] { 2, 4 }, hero.SkillEngine.ActiveSkills.ConvertAll(s => s.Id));
         }
+
+        [Fact]
+        public void AnIceHouseHealsAlliesOnColdFeetCastsAtItsEndAndABombGoesOffLateOrAtADeath()
+        {
+            // Standing on cold feet, the ice house heals the allies it sees by a tenth of their
+            // health every half second; at the end of its duration it drops a flare 2 to its right.
+            var prefab = Prefab(Hero("", @"
+                {""name"":""los"",""layer"":10,""components"":[{""type"":""UnityEngine.CircleCollider2D"",""fields"":{""m_Radius"":3,""m_IsTrigger"":true}},{""type"":""UnityEngine.Rigidbody2D""},{""type"":""Framework.Character.TargetFinder""}]},
+                {""name"":""heal"",""components"":[{""type"":""UnityEngine.CircleCollider2D"",""fields"":{""m_Radius"":0.5,""m_IsTrigger"":true}},{""type"":""UnityEngine.Rigidbody2D""},
+                    {""type"":""Framework.Skill.IceHouseHealing"",""fields"":{""_iceHouse"":{""ref"":""""},""_healthPercentage"":0.1,""_period"":0.5}}]},
+                {""name"":""end"",""position"":[2,0,0],""components"":[{""type"":""Framework.Skill.CastOnEndDuration""}]}"));
+            Set(prefab.GetComponentInChildren<CastOnEndDuration>(), "_prefabs", new[] { Prefab(@"{""name"":""Flare""}") });
+            var house = Object.Instantiate(prefab).GetComponent<Actor>();
+            var ally = Object.Instantiate(Prefab(Monster)).GetComponent<Actor>();
+            var foe = Object.Instantiate(Prefab(Monster)).GetComponent<Actor>();
+            ally.ChangeTeam(0);
+            ally.CachedTransform.position = new Vector3(2, 0, 0);
+            foe.CachedTransform.position = new Vector3(-2, 0, 0);
+            var ended = new List<GameObject>();
+            System.Action<GameObject> onEnd = go => ended.Add(go);
+            Messenger.AddListener("conend", onEnd);
+            EngineLoop.Step(1, 0.1f);
+
+            Messenger.Broadcast("hduend", foe.gameObject.GetInstanceID());
+            Messenger.Broadcast("hduend", house.gameObject.GetInstanceID());
+            Messenger.RemoveListener("conend", onEnd);
+            Assert.Equal(new[] { house.gameObject }, ended);
+            var flare = System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "Flare");
+            Assert.Equal(new Vector3(2, 0, 0), Assert.Single(flare).position);
+
+            ally.Health.CurrentHealth = foe.Health.CurrentHealth = 50f;
+            EngineLoop.Step(10, 0.1f);
+            Assert.Equal(50f, ally.Health.CurrentHealth);
+            var coldFeet = new GameObject("ColdFeet") { tag = "ColdFeet" };
+            coldFeet.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+            EngineLoop.Step(8, 0.1f);
+            Assert.Equal(60f, ally.Health.CurrentHealth, 3);
+            Assert.Equal(50f, foe.Health.CurrentHealth);
+            coldFeet.transform.position = new Vector3(10, 0, 0);
+            EngineLoop.Step(10, 0.1f);
+            Assert.Equal(60f, ally.Health.CurrentHealth, 3);
+
+            // A bomb on the house goes off after its delay, or at once when anything dies.
+            var bombPrefab = Prefab(@"{""name"":""Bomb"",""components"":[{""type"":""Framework.Skill.SecondaryEffect"",""fields"":{""_delay"":0.5,""_targetNumber"":1}}]}");
+            var bomb = PoolFactory.Spawn(bombPrefab, house.transform);
+            bomb.GetComponent<SecondaryEffect>().Activate();
+            EngineLoop.Step(4, 0.1f);
+            Assert.True(bomb.activeSelf);
+            EngineLoop.Step(2, 0.1f);
+            Assert.False(bomb.activeSelf);
+            bomb = PoolFactory.Spawn(bombPrefab, house.transform);
+            bomb.GetComponent<SecondaryEffect>().Activate();
+            foe.Health.CurrentHealth = 0f;
+            Assert.False(bomb.activeSelf);
+        }
     }
 }
