@@ -96,12 +96,11 @@ public class Ghost4 : EnemyController
         {
             curTime = 0;
         }
-        else if(entry.animation.name == "die")
+        else if(entry.animation.name == "die1")
         {
             // Removed from the shared enemy list before destruction so nothing in that list points
             // at a destroyed object.
-            GameManager.AllEnemies.Remove(gameObject);
-            Destroy(this.gameObject);
+            AfterDie();
         }
         isattack = false;
         isAttacking = false;

@@ -5,15 +5,26 @@ namespace Tests.Battle
 {
     public class MonsterTests : BattleTest
     {
-        [Fact]
-        public void ArcherKeepsItsDistanceAndItsArrowsHitTheHero()
+        [Theory]
+        [InlineData("Enemy/3")]  // archer
+        [InlineData("Enemy/4")]  // fire caster: its ball flies to where the hero stood and bursts
+        [InlineData("Enemy/8")]  // tree shooter
+        [InlineData("Enemy/9")]  // tree shooter that also calls trees
+        [InlineData("Enemy/18")] // ice shooter: aimed shots
+        [InlineData("Enemy/24")] // ghost shooter
+        public void ShooterKeepsItsDistanceHitsTheHeroAndLeavesTheFieldWhenKilled(string path)
         {
+            Listen("EnemyKiller");
             var sword = Hero<SwordHero>(0, -2f, -1f, ai: false);
-            var archer = Enemy<MonsterLight4>("Enemy/3", 5f, -0.5f);
-            Run(3f);
-            Assert.InRange(archer.transform.position.x - sword.transform.position.x, 2.2f, 4.5f);
+            var shooter = Enemy<EnemyController>(path, 5f, -0.5f);
+            Run(5f);
+            Assert.InRange(shooter.transform.position.x - sword.transform.position.x, 2f, 4.5f);
             Assert.True(sword.curHealth < sword.hpMax);
-            Run(1.2f);
+            shooter.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(4f);
+            Assert.True(shooter == null);
+            Assert.Empty(GameManager.AllEnemies);
+            Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == 0);
             Assert.Empty(Object.FindObjectsOfType<BulletController>());
         }
 
