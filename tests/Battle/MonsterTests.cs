@@ -176,5 +176,35 @@ namespace Tests.Battle
             Run(1f);
             Assert.True(tank.curHealth < shot);
         }
+
+        /// <summary>Game seconds until the condition holds (at most the limit).</summary>
+        static float Until(System.Func<bool> condition, float limit)
+        {
+            float t = 0f;
+            for (; t < limit && !condition(); t += 0.1f) Run(0.1f);
+            return t;
+        }
+
+        [Fact]
+        public void SlimeSlowsTheHeroAsItDiesAndTheSkillsThatComeAfterAWaitSlowIt()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var slime = Enemy<MonsterSwamp1>("Enemy/10", 0.6f, -1f);
+            Run(0.1f);
+            float speed = tank.BaseSpeed(), atkSpeed = tank.BaseAtkSpeed();
+            slime.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Assert.True(tank.BaseSpeed() < speed);
+            Run(4.1f);
+            Assert.Equal(speed, tank.BaseSpeed());
+            // The light monster's slowing swing comes only once 20 s have passed.
+            var light = Enemy<MonsterLight3>("Enemy/2", 1.2f, -1f);
+            Assert.InRange(Until(() => tank.BaseSpeed() < speed, 25f), 20f, 23f);
+            light.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Run(8f);
+            // The ice shooter's skill shot (after 8 s) slows both steps and swings.
+            Enemy<MonsterIce4>("Enemy/18", 3.5f, -1f);
+            Assert.InRange(Until(() => tank.BaseAtkSpeed() < atkSpeed, 15f), 8f, 11f);
+            Assert.True(tank.BaseSpeed() < speed);
+        }
     }
 }
