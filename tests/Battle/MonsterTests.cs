@@ -206,5 +206,39 @@ namespace Tests.Battle
             Assert.InRange(Until(() => tank.BaseAtkSpeed() < atkSpeed, 15f), 8f, 11f);
             Assert.True(tank.BaseSpeed() < speed);
         }
+
+        [Fact]
+        public void SwampLeaperLandsOnTheHeroAndPoisonsItsHitterAndTheStalkerStrikesJumpsOffAndLandsBehindTheHero()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var leaper = Enemy<MonsterSwamp3>("Enemy/12", 3f, 0f);
+            // One attack in three is a leap onto the hero.
+            Assert.True(Until(() => leaper.skeletonEnemy.AnimationName == "jump", 20f) < 20f);
+            Run(0.6f);
+            Assert.True(Vector2.Distance(leaper.transform.position, tank.transform.position) < 0.01f);
+            Assert.True(tank.curHealth < tank.hpMax);
+            // A hero that hits it is slowed and poisoned: 12% of its health over 4 s.
+            float atkSpeed = tank.BaseAtkSpeed(), hp = tank.curHealth;
+            leaper.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Assert.True(tank.BaseAtkSpeed() < atkSpeed);
+            Run(1.1f);
+            Assert.Equal(hp - (int)(tank.hpMax * 0.12f / 4f), tank.curHealth);
+            Run(4f);
+
+            var stalker = Enemy<MonsterSwamp2>("Enemy/11", 3f, 0f);
+            // Every 10 s a skill: a strike that poisons, then a jump off to a random point; then a
+            // leap that lands behind the hero.
+            bool struck = false, jumped = false, behind = false;
+            for (int i = 0; i < 300 && !behind; i++)
+            {
+                Run(0.1f);
+                string anim = stalker.skeletonEnemy.AnimationName;
+                struck |= anim == "skill1";
+                jumped |= struck && anim == "up";
+                float back = tank.transform.position.x + (tank.isright ? -0.8f : 0.8f);
+                behind |= jumped && anim == "skill2" && Vector2.Distance(stalker.transform.position, new Vector2(back, tank.transform.position.y)) < 0.01f;
+            }
+            Assert.True(behind);
+        }
     }
 }
