@@ -98,6 +98,21 @@ namespace Tests.Battle
         }
 
         [Fact]
+        public void EnragedTreeTurnsOnWhoeverHitsItAtOnce()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var tree = Enemy<MonsterTree3>("Enemy/7", 1.2f, -1f);
+            Run(5.2f);
+            Until(() => tree.skeletonEnemy.AnimationName == "idle", 5f);
+            Assert.False(tree.isRight);
+            var sword = Hero<SwordHero>(0, 4f, -1f, ai: false);
+            // The hit that takes it below half enrages it; it swings round at the hitter behind it.
+            tree.get_hitPlayer(300, sword, 1, false, 0f, false, 0f, false, 0);
+            Assert.Equal("attackagry2", tree.skeletonEnemy.AnimationName);
+            Assert.True(tree.isRight);
+        }
+
+        [Fact]
         public void EnemyArcherAndEnemyTankUseTheirSkillsOnTheHero()
         {
             var tank = Hero<Tank>(2, 0f, -1f, ai: false);
