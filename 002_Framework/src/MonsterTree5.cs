@@ -230,11 +230,11 @@ public class MonsterTree5 : EnemyController
     {
         if (e.Data.name == "attack")
         {
-            if (entry.animation.name == "attack")
+            if (entry.animation.name == "attack" || entry.animation.name == "attackagry")
             {
                 ShowBullet(new Vector3(0.75f,0.4f,0));
             }
-            else if(entry.animation.name == "attack2" || entry.animation.name == "attackagry")
+            else if(entry.animation.name == "attack2" || entry.animation.name == "attackagry2")
             {
                 GameObject go = Instantiate(Resources.Load("Enemy/5"), transform.position, Quaternion.identity) as GameObject;
                 // Helpers inherit level and text target, are marked as children, and are

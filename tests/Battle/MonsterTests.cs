@@ -113,6 +113,32 @@ namespace Tests.Battle
         }
 
         [Fact]
+        public void EnragedTreeShooterFiresThreeSeedsASwingAndTheCallerCallsATreeEveryFifteenSeconds()
+        {
+            var tank = Hero<Tank>(2, -2f, -1f, ai: false);
+            var shooter = Enemy<MonsterTree4>("Enemy/8", 2f, -1f);
+            Run(0.1f);
+            shooter.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            Until(() => shooter.skeletonEnemy.AnimationName == "attackagry", 5f);
+            Run(0.7f);
+            Assert.Equal(3, Object.FindObjectsOfType<BulletController>().Length);
+            shooter.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Run(2f);
+
+            // Enraged too, the caller keeps shooting; its call comes every 15 s.
+            var caller = Enemy<MonsterTree5>("Enemy/9", 2f, -1f);
+            Run(0.1f);
+            caller.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            float hp = tank.curHealth;
+            Run(13f);
+            Assert.True(tank.curHealth < hp);
+            Assert.Single(GameManager.AllEnemies);
+            Run(3f);
+            var called = Assert.IsType<MonsterTree1>(GameManager.AllEnemies[1].GetComponent<EnemyController>());
+            Assert.True(called.isChild);
+        }
+
+        [Fact]
         public void EnemyArcherAndEnemyTankUseTheirSkillsOnTheHero()
         {
             var tank = Hero<Tank>(2, 0f, -1f, ai: false);
