@@ -5,15 +5,26 @@ namespace Tests.Battle
 {
     public class MonsterTests : BattleTest
     {
-        [Fact]
-        public void ArcherKeepsItsDistanceAndItsArrowsHitTheHero()
+        [Theory]
+        [InlineData("Enemy/3")]  // archer
+        [InlineData("Enemy/4")]  // fire caster: its ball flies to where the hero stood and bursts
+        [InlineData("Enemy/8")]  // tree shooter
+        [InlineData("Enemy/9")]  // tree shooter that also calls trees
+        [InlineData("Enemy/18")] // ice shooter: aimed shots
+        [InlineData("Enemy/24")] // ghost shooter
+        public void ShooterKeepsItsDistanceHitsTheHeroAndLeavesTheFieldWhenKilled(string path)
         {
+            Listen("EnemyKiller");
             var sword = Hero<SwordHero>(0, -2f, -1f, ai: false);
-            var archer = Enemy<MonsterLight4>("Enemy/3", 5f, -0.5f);
-            Run(3f);
-            Assert.InRange(archer.transform.position.x - sword.transform.position.x, 2.2f, 4.5f);
+            var shooter = Enemy<EnemyController>(path, 5f, -0.5f);
+            Run(5f);
+            Assert.InRange(shooter.transform.position.x - sword.transform.position.x, 2f, 4.5f);
             Assert.True(sword.curHealth < sword.hpMax);
-            Run(1.2f);
+            shooter.get_hitPlayer(5000, sword, 1, false, 0f, false, 0f, false, 0);
+            Run(4f);
+            Assert.True(shooter == null);
+            Assert.Empty(GameManager.AllEnemies);
+            Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == 0);
             Assert.Empty(Object.FindObjectsOfType<BulletController>());
         }
 
@@ -84,6 +95,47 @@ namespace Tests.Battle
             Assert.True(ghost == null);
             Assert.Single(GameManager.AllEnemies);
             Assert.Contains(Events, e => (string)e[0] == "EnemyKiller" && (int)e[1] == -1);
+        }
+
+        [Fact]
+        public void EnragedTreeTurnsOnWhoeverHitsItAtOnce()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var tree = Enemy<MonsterTree3>("Enemy/7", 1.2f, -1f);
+            Run(5.2f);
+            Until(() => tree.skeletonEnemy.AnimationName == "idle", 5f);
+            Assert.False(tree.isRight);
+            var sword = Hero<SwordHero>(0, 4f, -1f, ai: false);
+            // The hit that takes it below half enrages it; it swings round at the hitter behind it.
+            tree.get_hitPlayer(300, sword, 1, false, 0f, false, 0f, false, 0);
+            Assert.Equal("attackagry2", tree.skeletonEnemy.AnimationName);
+            Assert.True(tree.isRight);
+        }
+
+        [Fact]
+        public void EnragedTreeShooterFiresThreeSeedsASwingAndTheCallerCallsATreeEveryFifteenSeconds()
+        {
+            var tank = Hero<Tank>(2, -2f, -1f, ai: false);
+            var shooter = Enemy<MonsterTree4>("Enemy/8", 2f, -1f);
+            Run(0.1f);
+            shooter.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            Until(() => shooter.skeletonEnemy.AnimationName == "attackagry", 5f);
+            Run(0.7f);
+            Assert.Equal(3, Object.FindObjectsOfType<BulletController>().Length);
+            shooter.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Run(2f);
+
+            // Enraged too, the caller keeps shooting; its call comes every 15 s.
+            var caller = Enemy<MonsterTree5>("Enemy/9", 2f, -1f);
+            Run(0.1f);
+            caller.get_hitPlayer(200, tank, 1, false, 0f, false, 0f, false, 0);
+            float hp = tank.curHealth;
+            Run(13f);
+            Assert.True(tank.curHealth < hp);
+            Assert.Single(GameManager.AllEnemies);
+            Run(3f);
+            var called = Assert.IsType<MonsterTree1>(GameManager.AllEnemies[1].GetComponent<EnemyController>());
+            Assert.True(called.isChild);
         }
 
         [Fact]
@@ -164,6 +216,70 @@ namespace Tests.Battle
             Assert.Equal((Vector2)tank.transform.position, (Vector2)burst.transform.position);
             Run(1f);
             Assert.True(tank.curHealth < shot);
+        }
+
+        /// <summary>Game seconds until the condition holds (at most the limit).</summary>
+        static float Until(System.Func<bool> condition, float limit)
+        {
+            float t = 0f;
+            for (; t < limit && !condition(); t += 0.1f) Run(0.1f);
+            return t;
+        }
+
+        [Fact]
+        public void SlimeSlowsTheHeroAsItDiesAndTheSkillsThatComeAfterAWaitSlowIt()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var slime = Enemy<MonsterSwamp1>("Enemy/10", 0.6f, -1f);
+            Run(0.1f);
+            float speed = tank.BaseSpeed(), atkSpeed = tank.BaseAtkSpeed();
+            slime.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Assert.True(tank.BaseSpeed() < speed);
+            Run(4.1f);
+            Assert.Equal(speed, tank.BaseSpeed());
+            // The light monster's slowing swing comes only once 20 s have passed.
+            var light = Enemy<MonsterLight3>("Enemy/2", 1.2f, -1f);
+            Assert.InRange(Until(() => tank.BaseSpeed() < speed, 25f), 20f, 23f);
+            light.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Run(8f);
+            // The ice shooter's skill shot (after 8 s) slows both steps and swings.
+            Enemy<MonsterIce4>("Enemy/18", 3.5f, -1f);
+            Assert.InRange(Until(() => tank.BaseAtkSpeed() < atkSpeed, 15f), 8f, 11f);
+            Assert.True(tank.BaseSpeed() < speed);
+        }
+
+        [Fact]
+        public void SwampLeaperLandsOnTheHeroAndPoisonsItsHitterAndTheStalkerStrikesJumpsOffAndLandsBehindTheHero()
+        {
+            var tank = Hero<Tank>(2, 0f, -1f, ai: false);
+            var leaper = Enemy<MonsterSwamp3>("Enemy/12", 3f, 0f);
+            // One attack in three is a leap onto the hero.
+            Assert.True(Until(() => leaper.skeletonEnemy.AnimationName == "jump", 20f) < 20f);
+            Run(0.6f);
+            Assert.True(Vector2.Distance(leaper.transform.position, tank.transform.position) < 0.01f);
+            Assert.True(tank.curHealth < tank.hpMax);
+            // A hero that hits it is slowed and poisoned: 12% of its health over 4 s.
+            float atkSpeed = tank.BaseAtkSpeed(), hp = tank.curHealth;
+            leaper.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
+            Assert.True(tank.BaseAtkSpeed() < atkSpeed);
+            Run(1.1f);
+            Assert.Equal(hp - (int)(tank.hpMax * 0.12f / 4f), tank.curHealth);
+            Run(4f);
+
+            var stalker = Enemy<MonsterSwamp2>("Enemy/11", 3f, 0f);
+            // Every 10 s a skill: a strike that poisons, then a jump off to a random point; then a
+            // leap that lands behind the hero.
+            bool struck = false, jumped = false, behind = false;
+            for (int i = 0; i < 300 && !behind; i++)
+            {
+                Run(0.1f);
+                string anim = stalker.skeletonEnemy.AnimationName;
+                struck |= anim == "skill1";
+                jumped |= struck && anim == "up";
+                float back = tank.transform.position.x + (tank.isright ? -0.8f : 0.8f);
+                behind |= jumped && anim == "skill2" && Vector2.Distance(stalker.transform.position, new Vector2(back, tank.transform.position.y)) < 0.01f;
+            }
+            Assert.True(behind);
         }
     }
 }
