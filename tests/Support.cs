@@ -19,6 +19,7 @@ namespace Tests
         protected EngineTest()
         {
             EngineLoop.Clear(true);
+            UnityEngine.Random.InitState(12345);
             Directory.CreateDirectory(TempDir);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(TempDir, "persistent"));
             Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS", Path.Combine(TempDir, "streaming"));
