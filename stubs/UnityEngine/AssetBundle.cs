@@ -51,8 +51,6 @@ namespace UnityEngine
         /// <summary>By full asset path or by file name without extension, case-insensitive.</summary>
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 
-        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-
         public Object LoadAsset(string name, Type type)
         {
             if (unloaded) return null;

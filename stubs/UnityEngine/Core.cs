@@ -51,7 +51,7 @@ namespace UnityEngine
         public static float value => (float)rng.NextDouble();
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public class Logger
     {
@@ -71,19 +71,11 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, LinuxPlayer = 13, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -114,21 +106,13 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory;
-
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>UNITY_APP_VERSION, else 1.0.</summary>
         public static string version => Setting("UNITY_APP_VERSION", "1.0");
 
-        public static bool isEditor => false;
-
-        public static int targetFrameRate { get; set; } = -1;
-
         /// <summary>No browser here: the address is logged.</summary>
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     /// <summary>The download cache is always ready here (nothing to index).</summary>
@@ -140,9 +124,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
@@ -156,23 +137,17 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
         public RequireComponent(Type type) { m_Type0 = type; }
-        public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-        public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
     }
 
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
         public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     public class PropertyAttribute : Attribute { }
@@ -180,6 +155,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+    /// <summary>The game only imports this namespace.</summary>
+    public static class SerializationPlaceholder { }
 }

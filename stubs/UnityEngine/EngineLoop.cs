@@ -221,9 +221,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
-
         static void RunInvokes()
         {
             foreach (PendingInvoke inv in invokes.OrderBy(i => i.due).ToArray())
@@ -326,7 +323,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; protected internal set; }
-
-        public float progress => isDone ? 1f : 0f;
     }
 }

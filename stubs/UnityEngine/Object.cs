@@ -44,21 +44,13 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, null, null, false);
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, null, null, instantiateInWorldSpace);
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, position, rotation, true);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, position, rotation, true);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         /// <summary>Destroys the object after the current frame, or t seconds of game time later.</summary>
         public static void Destroy(Object obj, float t = 0f)
@@ -97,8 +89,6 @@ namespace UnityEngine
         internal bool isAsset;
         bool activeSelfValue = true;
         string tagValue = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
@@ -144,8 +134,7 @@ namespace UnityEngine
             Cloner.FillSerializableDefaults(c);
             components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             if (!isAsset && activeInHierarchy) EngineLoop.Activate(c);
             return c;
         }
@@ -155,8 +144,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
 
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
@@ -180,12 +167,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag));
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.CompareTag(tag)).ToArray();
 
         public void SendMessage(string methodName, object value = null) => SendMessageImpl(methodName, value);
 
@@ -314,16 +295,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -350,34 +322,10 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Lifecycle.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.finished = true;
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine co in coroutines)
                 if (co.root == routine) co.finished = true;
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.root.GetType().Name.StartsWith("<" + methodName + ">")) co.finished = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in coroutines) co.finished = true;
         }
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
@@ -387,10 +335,6 @@ namespace UnityEngine
         public void CancelInvoke() => EngineLoop.CancelInvoke(this, null);
 
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvoke(this, methodName);
-
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Finds the engine messages (Awake, Update, ...) on a script type, private and inherited ones too.</summary>

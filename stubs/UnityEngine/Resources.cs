@@ -3,7 +3,7 @@
 // "<path>.prefab" is a prefab file (JSON: name, tag, layer, active, position, rotation, scale,
 // components [{type, enabled, fields}], children); "<path>.asset" is a ScriptableObject (JSON: its
 // "type" and its fields); ".json", ".txt" or ".bytes" is a TextAsset.
-// Art (Sprite, Texture2D, AudioClip, Material, ...) is never shipped: it loads as a blank placeholder.
+// Art (Sprite, Texture2D, Material, ...) is never shipped: it loads as a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,13 +18,9 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset() { }
-
         public TextAsset(string text) { this.text = text; }
 
         public string text { get; }
-
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
 
         public override string ToString() => text;
     }
@@ -36,8 +32,6 @@ namespace UnityEngine
     public partial class Sprite : Object { }
 
     public class Material : Object { }
-
-    public class AudioClip : Object { }
 
     public class AssetBundleManifest : Object { }
 
@@ -98,16 +92,6 @@ namespace UnityEngine
             placeholder.name = Path.GetFileName(path);
             return placeholder;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileName(f).Split('.')[0]).Distinct()
-                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
-        }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     /// <summary>Builds a GameObject hierarchy (an asset: no lifecycle until instantiated) from a prefab description.</summary>

@@ -68,10 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 up => rotation * Vector3.up;
-
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -127,37 +123,11 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-        /// <summary>Turns by angle degrees around axis, taken in the object's own frame (Self) or the world's.</summary>
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
-
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        /// <summary>Turns the forward axis toward the point (up stays world up where possible).</summary>
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentValue)
-                if (t == p) return true;
-            return false;
-        }
+        /// <summary>Turns by angle degrees around axis, taken in the object's own frame (the only Space the game names).</summary>
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 }

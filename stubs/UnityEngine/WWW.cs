@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -62,8 +60,6 @@ namespace UnityEngine
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 
         public string url { get; }
-
-        public bool isDone => done;
 
         public override bool keepWaiting => !done;
 
