@@ -32,8 +32,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) => new ObscuredFloat(value);
         public static implicit operator float(ObscuredFloat value) => value.hiddenValue;
-        public static ObscuredFloat operator ++(ObscuredFloat v) => new ObscuredFloat(v.hiddenValue + 1);
-        public static ObscuredFloat operator --(ObscuredFloat v) => new ObscuredFloat(v.hiddenValue - 1);
         public bool Equals(ObscuredFloat other) => hiddenValue.Equals(other.hiddenValue);
         public int CompareTo(ObscuredFloat other) => hiddenValue.CompareTo(other.hiddenValue);
         public override bool Equals(object obj) => obj is ObscuredFloat o && Equals(o);

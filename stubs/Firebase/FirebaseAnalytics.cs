@@ -12,7 +12,6 @@ namespace Firebase.Analytics
 
         public Parameter(string parameterName, string parameterValue) { Name = parameterName; Value = parameterValue; }
         public Parameter(string parameterName, long parameterValue) { Name = parameterName; Value = parameterValue; }
-        public Parameter(string parameterName, double parameterValue) { Name = parameterName; Value = parameterValue; }
 
         public override string ToString() => Name + "=" + Value;
     }
@@ -22,11 +21,7 @@ namespace Firebase.Analytics
         public const string EventSelectContent = "select_content";
         public const string UserPropertySignUpMethod = "sign_up_method";
 
-        public static void LogEvent(string name) => Debug.Log("Analytics event " + name);
-        public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, long parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, int parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
-        public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, params Parameter[] parameters) =>
             Debug.Log("Analytics event " + name + " (" + string.Join(", ", parameters.Select(p => p.ToString())) + ")");
 

@@ -1,4 +1,4 @@
-// Stand-in for LeanTween: moveY, moveLocalY, scale, value, delayedCall, cancel, and LTDescr's
+// Stand-in for LeanTween: moveY, moveLocalY, scale, value, cancel, and LTDescr's
 // setOnComplete/setOnUpdate/setRepeat/setLoopPingPong/setEase. Tweens run on the engine stand-in's
 // frame loop (EngineLoop.Updated, scaled time), read their start value when they start, and die
 // with their GameObject.
@@ -177,10 +177,6 @@ public static class LeanTween
         Add(gameObject, time, () => Line(from, to, v => { }));
 
     public static LTDescr value(float from, float to, float time) => value(null, from, to, time);
-
-    /// <summary>Calls back after delayTime seconds.</summary>
-    public static LTDescr delayedCall(float delayTime, Action callback) =>
-        Add(null, delayTime, () => e => e).setOnComplete(callback);
 
     /// <summary>Stops the tweens on this GameObject (not its children), without their OnComplete.</summary>
     public static void cancel(GameObject gameObject)

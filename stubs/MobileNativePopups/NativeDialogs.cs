@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum MNAndroidDialogTheme { ThemeDeviceDefaultDark, ThemeDeviceDefaultLight, ThemeHoloDark, ThemeHoloLight, ThemeLight, ThemeDark }
+public enum MNAndroidDialogTheme { ThemeDeviceDefaultDark }
 
 public class MNP_PlatformSettings : ScriptableObject
 {

@@ -77,8 +77,6 @@ namespace Spine
     public class Bone
     {
         public string name;
-
-        public string Name => name;
     }
 }
 

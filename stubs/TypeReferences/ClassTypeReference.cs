@@ -13,15 +13,6 @@ namespace TypeReferences
 
         private Type _type;
 
-        public ClassTypeReference()
-        {
-        }
-
-        public ClassTypeReference(Type type)
-        {
-            Type = type;
-        }
-
         public Type Type
         {
             get
@@ -32,16 +23,9 @@ namespace TypeReferences
                 }
                 return _type;
             }
-            set
-            {
-                _type = value;
-                _classRef = value == null ? "" : value.FullName;
-            }
         }
 
         public static implicit operator Type(ClassTypeReference reference) => reference?.Type;
-
-        public static implicit operator ClassTypeReference(Type type) => new ClassTypeReference(type);
 
         public override string ToString() => Type == null ? "(None)" : Type.FullName;
     }

@@ -1,6 +1,5 @@
 // Stand-in for the UniRate plugin (the "rate this app" prompt). There is no store or native
-// prompt here: the host plays the player's tap on "Rate" with RateIt(), which raises
-// OnUserAttemptToRate as the plugin does.
+// prompt here, so OnUserAttemptToRate (the player's tap on "Rate") is never raised.
 using System;
 using UnityEngine;
 
@@ -23,12 +22,5 @@ public class UniRate : MonoBehaviour
             }
             return instance;
         }
-    }
-
-    /// <summary>The player chose to rate: the listeners hear of it.</summary>
-    public void RateIt()
-    {
-        Debug.Log("UniRate: the user goes to rate the app");
-        OnUserAttemptToRate?.Invoke();
     }
 }

@@ -80,8 +80,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public bool horizontal { get; set; } = true;
-
         public bool vertical { get; set; } = true;
 
         /// <summary>0 is the left end, 1 the right end.</summary>
