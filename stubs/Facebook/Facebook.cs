@@ -37,7 +37,7 @@ namespace Facebook.Unity
 
     class Result : ILoginResult, IShareResult, IAppRequestResult
     {
-        public string Error { get; set; }
+        public string Error { get; }
         public bool Cancelled { get; set; }
         public string RawResult { get; set; }
 

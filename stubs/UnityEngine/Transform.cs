@@ -48,11 +48,7 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
 
         /// <summary>Setting it turns the x axis onto the value (by the shortest rotation).</summary>
         public Vector3 right
