@@ -1,7 +1,6 @@
 using System;
 using Framework.Attributes;
 using Framework.Character;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -38,26 +37,30 @@ namespace Tests.Modes
             Assert.Equal(new[] { "Loading", "DeadCity" }, Scenes);
         }
 
+        /// <summary>The DeadCity scene as the engine holds it: the HUD and the spawner with its prefabs, wired to each other.</summary>
+        static SpawnEnemiesDeadCity Arena()
+        {
+            GameObject scene = Panel("DeadCity", null);
+            scene.SetActive(false);
+            var hud = scene.AddComponent<DeadCityGamePlay>();
+            var spawner = hud._spawnEnemies = Ui<SpawnEnemiesDeadCity>("SpawnEnemies", scene.transform);
+            spawner._startPanel = Ui<Image>("StartPanel", scene.transform);
+            spawner._setDataEnemies = scene.AddComponent<SetDataEnemiesGamePlay>();
+            spawner._UIGamePlay = hud;
+            spawner.AllPrefab = new GameObject[4];
+            for (int i = 0; i < 4; i++) spawner.AllPrefab[i] = Resources.Load<GameObject>("DeadCity/Monster" + (500 + i));
+            spawner.Elite = Resources.Load<GameObject>("DeadCity/Monster504");
+            scene.SetActive(true);
+            return spawner;
+        }
+
         [Fact]
         public void WavesSpawnMonsterActorsWithTheModesStatsInsideTheArena()
         {
             UnityEngine.Random.InitState(3);
             GameManager.key_EasyHardHelllOtherMode = 1;
-            GameManager.AllEnemies.Clear();
-            GameObject scene = Panel("SpawnEnemies", null);
-            scene.SetActive(false);
-            var spawner = scene.AddComponent<SpawnEnemiesDeadCity>();
-            spawner._startPanel = Ui<Image>("StartPanel", scene.transform);
-            spawner._setDataEnemies = scene.AddComponent<SetDataEnemiesGamePlay>();
-            spawner._UIGamePlay = scene.AddComponent<DeadCityGamePlay>();
-            spawner.AllPrefab = new GameObject[4];
-            for (int i = 0; i < 4; i++) spawner.AllPrefab[i] = Resources.Load<GameObject>("DeadCity/Monster" + (500 + i));
-            spawner.Elite = Resources.Load<GameObject>("DeadCity/Monster504");
-            scene.SetActive(true);
-            EngineLoop.Step();
-
-            spawner.RunReadyGo();
-            EngineLoop.Step(270, 1f / 60f);
+            SpawnEnemiesDeadCity spawner = Arena();
+            EngineLoop.Step(271, 1f / 60f);
             Assert.Equal(8, GameManager.AllEnemies.Count);
             foreach (GameObject enemy in GameManager.AllEnemies)
             {
@@ -87,24 +90,76 @@ namespace Tests.Modes
             Assert.Equal(9, GameManager.AllEnemies.Count);
         }
 
-        SystemClearDeadCity Board(bool win)
+        /// <summary>Kills every monster on the field and steps 3 s: death clips (1 s), then a wave's eight (1.6 s).</summary>
+        static void ClearWave()
         {
-            GameObject root = Panel("ClearDeadCity", Canvas);
-            root.SetActive(false);
-            var clear = root.AddComponent<SystemClearDeadCity>();
-            Transform t = root.transform;
+            foreach (GameObject enemy in GameManager.AllEnemies.ToArray()) enemy.GetComponent<Actor>().Health.CurrentHealth = 0f;
+            EngineLoop.Step(180, 1f / 60f);
+        }
+
+        /// <summary>Today's material slot (all three on Sunday) got count; the others nothing.</summary>
+        static void AssertTodaysMaterial(int count)
+        {
+            DayOfWeek day = DateTime.Now.DayOfWeek;
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(day == DayOfWeek.Sunday || i == ((int)day - 1) % 3 ? count : 0, (int)GameManager.MaterialUpgrade[i]);
+        }
+
+        [Fact]
+        public void ARunFromTheLobbyBringsWaveAfterClearedWaveAndTheClearedCityShowsTheWinBoard()
+        {
+            GameManager.key_dailyDungeon = 1;
+            Fill(GameManager.MaterialUpgrade, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0);
+            DeadCityController city = DeadCity();
+            EngineLoop.Step();
+            city.OnclickStart();
+            EngineLoop.Step();
+            RunLoading();
+            Assert.Equal("DeadCity", Scenes[^1]);
+            SpawnEnemiesDeadCity spawner = Arena();
+            EngineLoop.Step(270, 1f / 60f);
+            Assert.Equal(8, GameManager.AllEnemies.Count);
+
+            // The first wave cleared brings the second at once; the sixth brings the elite.
+            ClearWave();
+            Assert.Equal(1, spawner.countWave);
+            Assert.Equal(8, GameManager.AllEnemies.Count);
+            for (int wave = 2; wave <= 5; wave++) ClearWave();
+            Assert.Equal(5, spawner.countWave);
+            Assert.Equal(9, GameManager.AllEnemies.Count);
+            Assert.Contains(GameManager.AllEnemies, e => e.name == "Monster504");
+
+            ClearWave();
+            SystemClearDeadCity clear = spawner._UIGamePlay.GetComponentInChildren<SystemClearDeadCity>();
+            Assert.True(clear.isWin);
+            Assert.Equal("00:20", clear.textTime.text);
+            AssertTodaysMaterial(4);
+        }
+
+        [Fact]
+        public void TheClockRunningOutStopsTheWavesAndShowsTheDefeatBoard()
+        {
+            GameManager.key_EasyHardHelllOtherMode = 0;
+            Fill(GameManager.MaterialUpgrade, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0);
+            SpawnEnemiesDeadCity spawner = Arena();
+            EngineLoop.Step(479, 0.25f);
+            Assert.Null(spawner._UIGamePlay.GetComponentInChildren<SystemClearDeadCity>());
+            EngineLoop.Step(3, 0.25f);
+            SystemClearDeadCity clear = spawner._UIGamePlay.GetComponentInChildren<SystemClearDeadCity>();
+            Assert.False(clear.isWin);
+            Assert.Equal("02:00", clear.textTime.text);
+            AssertTodaysMaterial(1);
+            int count = GameManager.AllEnemies.Count;
+            EngineLoop.Step(120, 0.25f);
+            Assert.Equal(count, GameManager.AllEnemies.Count);
+        }
+
+        /// <summary>The result board's prefab, as the HUD shows it after a run of 75 s.</summary>
+        static SystemClearDeadCity Board(bool win)
+        {
+            var clear = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIGP/systemClearDeadCity")).GetComponent<SystemClearDeadCity>();
             clear.isWin = win;
             clear._time = 45;
-            clear.textTime = Ui<Text>("Time", t);
-            clear.textNumberMaterial = Many<Text>(3, "Number", t);
-            clear.bonusMaterial = Panels(3, "Bonus", t);
-            clear.ImageMaterial = Many<Image>(3, "Material", t);
-            clear.effects = Panel("Firework", null);
-            clear.Board = (RectTransform)Panel("Board", t).transform;
-            clear.skeletonWin = Ui<SkeletonGraphic>("Banner", t);
-            clear.skeletonWin.skeletonDataAsset = Resources.Load<SkeletonDataAsset>("Spine/WinLose_SkeletonData");
-            clear.skeletonWin.startingAnimation = "idle";
-            root.SetActive(true);
             return clear;
         }
 
