@@ -11,7 +11,7 @@ public class MainController : MonoBehaviour
     public Transform pointMid;
     public Text textGold, textGem, textEnergy, textLevelTeam;
     public GameObject pointRedDailyReward, pointRedGift;
-    public GameObject selectMap, inventory, arena, deadCity, chaoGate, goldDungeon, summoner, craft;
+    public GameObject selectMap, inventory, arena, chaoGate, summoner, craft;
     public GameObject[] craftTabs;
 
     void Start()
@@ -46,6 +46,11 @@ public class MainController : MonoBehaviour
                 break;
             }
         }
+
+        // The playtime gifts start again: all six locked, the playtime counted from zero.
+        GameManager.countDailyCollect = 0;
+        for (int i = 0; i < GameManager.dailyCollect.Length; i++)
+            GameManager.dailyCollect[i] = 0;
     }
 
     public void SetUIExpGold()
@@ -64,8 +69,10 @@ public class MainController : MonoBehaviour
         pointRedDailyReward.SetActive(claimable);
     }
 
+    /// <summary>The gifts changed (or may have): the red dot and the currency bar show it.</summary>
     public void SetPointRedGift()
     {
+        SetUIExpGold();
         bool ready = false;
         for (int i = 0; i < DailyCollectDialog.timeCanReceive.Length; i++)
             ready |= GameManager.dailyCollect[i] == 0 && GameManager.countDailyCollect >= DailyCollectDialog.timeCanReceive[i];
@@ -85,11 +92,17 @@ public class MainController : MonoBehaviour
 
     public void OnclickArena() { arena.SetActive(true); }
 
-    public void OnclickDeadCity() { deadCity.SetActive(true); }
+    public void OnclickDeadCity() { OpenLobby("_UI/Lobby/DeadCity").GetComponent<DeadCityController>()._Main = this; }
 
     public void OnclickChaoGate() { chaoGate.SetActive(true); }
 
-    public void OnclickGoldDungeon() { goldDungeon.SetActive(true); }
+    public void OnclickGoldDungeon() { OpenLobby("_UI/Lobby/GoldDungeon"); }
 
     public void OnclickSummoner() { summoner.SetActive(true); }
+
+    /// <summary>A mode lobby destroys itself on Back, so each opening makes a new one from its prefab.</summary>
+    GameObject OpenLobby(string path)
+    {
+        return Instantiate(Resources.Load(path) as GameObject, pointMid);
+    }
 }

@@ -182,8 +182,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 bool active = go.activeInHierarchy;
-                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                // Its own scripts first, while its children still exist (as in the engine: an OnDisable
+                // may hand a child back to a pool).
                 foreach (Component c in go.components.ToArray().Reverse()) DestroyComponent(c, active);
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 go.transform.parent?.children.Remove(go.transform);
                 go.destroyed = true;
                 objects.Remove(go);

@@ -83,6 +83,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Thrown on using an object that has been destroyed, as the engine does.</summary>
+    public class MissingReferenceException : SystemException
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -121,6 +127,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (activeSelfValue == value) return;
             bool before = activeInHierarchy;
             activeSelfValue = value;

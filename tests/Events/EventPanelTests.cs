@@ -100,7 +100,7 @@ namespace Tests.Events
 
             rows[0].OnclickGo();
             EngineLoop.Step();
-            Assert.True(Main.goldDungeon.activeSelf);
+            Assert.NotNull(Main.pointMid.GetComponentInChildren<GoldDungeon>());
             Assert.True(Events == null);
         }
     }

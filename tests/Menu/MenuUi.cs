@@ -40,13 +40,11 @@ namespace Tests.Menu
             main.selectMap = Panel("SelectMap", t);
             main.inventory = Panel("Inventory", t);
             main.arena = Panel("Arena", t);
-            main.deadCity = Panel("DeadCity", t);
             main.chaoGate = Panel("ChaoGate", t);
-            main.goldDungeon = Panel("GoldDungeon", t);
             main.summoner = Panel("Summoner", t);
             main.craft = Panel("Craft", t);
             main.craftTabs = Panels(3, "CraftTab", main.craft.transform);
-            foreach (GameObject panel in new[] { main.selectMap, main.inventory, main.arena, main.deadCity, main.chaoGate, main.goldDungeon, main.summoner, main.craft })
+            foreach (GameObject panel in new[] { main.selectMap, main.inventory, main.arena, main.chaoGate, main.summoner, main.craft })
                 panel.SetActive(false);
             return main;
         }

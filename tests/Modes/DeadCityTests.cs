@@ -135,7 +135,7 @@ namespace Tests.Modes
             Assert.Equal(new[] { "Loading", "Main" }, Scenes);
             MainController main = Main(Panel("Canvas", null).transform);
             EngineLoop.Step();
-            Assert.True(main.deadCity.activeSelf);
+            Assert.Same(main, main.pointMid.GetComponentInChildren<DeadCityController>()._Main);
             Assert.Equal(0, GameManager.indexMain);
         }
     }
