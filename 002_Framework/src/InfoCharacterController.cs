@@ -6,6 +6,13 @@ public class InfoCharacterController : MonoBehaviour
 {
     public Text textName;
 
+    /// <summary>The rename dialog, a new one each time: it destroys itself on close or accept.</summary>
+    public void OnclickChangeName()
+    {
+        GameObject dialog = Instantiate(Resources.Load("_UI/Dialog/DialogEnterName") as GameObject, transform);
+        dialog.GetComponent<EnterNameInfo>()._InfoChar = this;
+    }
+
     public void ChangeName(string newName)
     {
         GameManager.userName = newName;

@@ -21,6 +21,7 @@ public class LoadingController : MonoBehaviour
             MissionSystemConfigs.RegisterListeners();
             new GameObject("AdsVideoController").AddComponent<AdsVideoController>();
             new GameObject("InappController").AddComponent<InappController>();
+            new GameObject("PlaytimeCounter").AddComponent<PlaytimeCounter>();
         }
         SceneManager.LoadScene(scenes[GameManager.indexLoading]);
     }

@@ -1,6 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Menu.MenuUi;
@@ -15,6 +16,7 @@ namespace Tests.Menu
         public DailyCollectTests()
         {
             Fill(GameManager.dailyCollect, (ObscuredInt)0);
+            GameManager._saveDay = DateTime.Now.DayOfYear;
             GameManager.countDailyCollect = 1000;
             GameManager.typeAds = 1;
             DailyCollectDialog.isReceiveAds = false;
@@ -73,6 +75,28 @@ namespace Tests.Menu
             dialog.CloseDialog();
             Assert.False(dialog.gameObject.activeSelf);
             Assert.True(main.pointRedGift.activeSelf);
+            int[] now = Totals();
+            Assert.Equal(new[] { now[0] + "", now[1] + "", now[3] + "" }, new[] { main.textGold.text, main.textGem.text, main.textEnergy.text });
+        }
+
+        [Fact]
+        public void PlaytimeUnlocksTheGiftsAcrossScenesAndANewDayStartsThemAgain()
+        {
+            new GameObject("PlaytimeCounter").AddComponent<PlaytimeCounter>();
+            GameManager.dailyCollect[0] = 2;
+            GameManager._saveDay = DateTime.Now.AddDays(-1).DayOfYear;
+            Main(Panel("Canvas", null).transform);
+            EngineLoop.Step();
+            Assert.Equal(new[] { 0, 0 }, new int[] { GameManager.countDailyCollect, GameManager.dailyCollect[0] });
+
+            EngineLoop.Step(330, 1f);
+            dialog.gameObject.SetActive(true);
+            EngineLoop.Step();
+            Assert.Equal(new[] { true, false, false, false, false, false }, Array.ConvertAll(dialog._btnCollect, b => b.activeSelf));
+
+            SceneManager.LoadScene("GamePlay");
+            EngineLoop.Step(60, 1f);
+            Assert.Equal(390, (int)GameManager.countDailyCollect);
         }
 
         [Fact]

@@ -16,20 +16,12 @@ namespace Tests.Menu
             info.textName = Ui<Text>("Name", info.transform);
         }
 
+        /// <summary>The info panel's rename button: a new dialog from its prefab each time.</summary>
         EnterNameInfo Open()
         {
-            GameObject go = Panel("EnterName", info.transform);
-            go.SetActive(false);
-            var enter = go.AddComponent<EnterNameInfo>();
-            enter._InfoChar = info;
-            enter.Board = Panel("Board", go.transform);
-            enter.GemPrice = Panel("GemPrice", go.transform);
-            enter.Notifice = Panel("Sure", go.transform);
-            enter.Notifice.SetActive(false);
-            enter.textName = Ui<Text>("Typed", go.transform);
-            go.SetActive(true);
+            info.OnclickChangeName();
             EngineLoop.Step();
-            return enter;
+            return info.GetComponentInChildren<EnterNameInfo>();
         }
 
         [Fact]
