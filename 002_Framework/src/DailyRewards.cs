@@ -1078,9 +1078,7 @@ public class DailyRewards : MonoBehaviour
                     Tempholypoint2.soul += 1;
                 }
                 break;
-            // This case matches 510, but the tables hold 511 on day 35, so that day falls through
-            // the switch and grants nothing.
-            case 510:
+            case 511:
                 if (GameManager.levelHero[11] == 0)
                 {
                     GameManager.levelHero[11] = 1;

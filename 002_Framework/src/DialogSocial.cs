@@ -299,6 +299,12 @@ public class DialogSocial : MonoBehaviour
                 GiftCode _data = JsonUtility.FromJson<GiftCode>(w.text);
                 _inputCode.text = string.Empty;
                 GameManager.GetYourReward(_data._id, _data._count, transform);
+                // Codes 3 and 4 are the condition materials, which GetYourReward only shows.
+                for (int i = 0; i < _data._id.Length; i++)
+                {
+                    if (_data._id[i] == 3 || _data._id[i] == 4)
+                        GameManager.MaterialCondition[_data._id[i] - 3] += _data._count[i];
+                }
 
             }
 

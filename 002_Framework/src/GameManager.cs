@@ -136,7 +136,7 @@ public static partial class GameManager
     #endregion
 
     #region daily, shop and events
-    public static ObscuredInt[] BonusDailyRewards = new ObscuredInt[30];
+    public static ObscuredInt[] BonusDailyRewards = new ObscuredInt[35];
     public static ObscuredInt[] BonusEvent = new ObscuredInt[7];
     public static ObscuredInt _saveLoginEvent = 0;
     public static ObscuredInt countMonth = 0;
@@ -173,9 +173,9 @@ public static partial class GameManager
     public static ObscuredInt progressMissionSpecialEvent = 0;
     public static ObscuredInt progressSpendGemEvent = 0;
     public static ObscuredInt progressSummonEvent = 0;
-    public static int[] maxProgressCollectIngot = { 10, 30, 60, 100, 150 };
-    public static int[] maxProgressMissionSpecial = { 10, 30, 60, 100, 150 };
-    public static int[] maxProgressSummonEvent = { 10, 30, 60, 100, 150 };
+    public static int[] maxProgressCollectIngot = { 10, 30, 60, 100 };
+    public static int[] maxProgressMissionSpecial = { 10, 30, 60, 100 };
+    public static int[] maxProgressSummonEvent = { 10, 30, 60, 100 };
     public static ObscuredInt[] BonusCollectIngotEvent = new ObscuredInt[5];
     public static ObscuredInt[] BonusMissionSpecialEvent = new ObscuredInt[5];
     public static ObscuredInt[] BonusSummonEvent = new ObscuredInt[5];

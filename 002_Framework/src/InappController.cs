@@ -26,10 +26,15 @@ public class InappController : MonoBehaviour, IStoreListener
     public const string bundle1 = idPack + "bundle1";
     public const string bundle2 = idPack + "bundle2";
     public const string bundleSoulGuardian = idPack + "bundle.soulguardian";
+    public const string eventMonthly1 = idPack + "event.monthly1";
+    public const string eventMonthly2 = idPack + "event.monthly2";
+    public const string eventMonthly3 = idPack + "event.monthly3";
+    public const string eventMonthly4 = idPack + "event.monthly4";
+    public const string eventMonthly5 = idPack + "event.monthly5";
 
     /// <summary>The hero packs: one-time, so they are non-consumable and come back on a restore.</summary>
     static readonly string[] nonConsumables = { kamadier, shimon, azula };
-    static readonly string[] consumables = { starterPack, bigMonthly, smallMonthly, doublePack, doubleGold, doubleExp, bundle1, bundle2, bundleSoulGuardian };
+    static readonly string[] consumables = { starterPack, bigMonthly, smallMonthly, doublePack, doubleGold, doubleExp, bundle1, bundle2, bundleSoulGuardian, eventMonthly1, eventMonthly2, eventMonthly3, eventMonthly4, eventMonthly5 };
 
     void Awake()
     {
@@ -185,6 +190,21 @@ public class InappController : MonoBehaviour, IStoreListener
                     GameManager.MaterialFragment[i] += 15;
                 Each<ShopBundleHero>(s => s.BuySuccessBundleSoulGuardian());
                 break;
+            case eventMonthly1:
+                BuyMonthPack(100, 5);
+                break;
+            case eventMonthly2:
+                BuyMonthPack(300, 10);
+                break;
+            case eventMonthly3:
+                BuyMonthPack(500, 20);
+                break;
+            case eventMonthly4:
+                BuyMonthPack(1000, 40);
+                break;
+            case eventMonthly5:
+                BuyMonthPack(2000, 80);
+                break;
         }
         if (GameManager.countFirstPurchase == 0)
         {
@@ -205,6 +225,18 @@ public class InappController : MonoBehaviour, IStoreListener
         AddCurrency(coin, gem, stone);
         GameManager.MaterialCondition[1] += material;
         return true;
+    }
+
+    /// <summary>A month event pack: gems and that many of each ingot (upgrade materials 3 to 5, which count for the ingot event), shown on the open event screen.</summary>
+    static void BuyMonthPack(int gem, int ingot)
+    {
+        AddCurrency(0, gem, 0);
+        for (int i = 3; i < 6; i++)
+        {
+            GameManager.MaterialUpgrade[i] += ingot;
+            GameManager.progressCollectIngotEvent += ingot;
+        }
+        Each<SystemEventController>(s => s.ShowNotificeRewardMulti(new[] { 1, 103, 104, 105 }, new[] { gem, ingot, ingot, ingot }));
     }
 
     static void AddCurrency(int coin, int gem, int stone)

@@ -17,6 +17,7 @@ public class MainController : MonoBehaviour
     void Start()
     {
         CheckNewDay();
+        CheckNewMonth();
         SetUIExpGold();
         SetPointRedDailyReward();
         SetPointRedGift();
@@ -36,6 +37,14 @@ public class MainController : MonoBehaviour
         int today = System.DateTime.Now.DayOfYear;
         if (GameManager._saveDay == today)
             return;
+        // A login day for the login milestones. Once the round's last day is collected, the next
+        // round starts from day 1 on the second reward set (DailyRewards reads countMonth).
+        GameManager._saveLoginEvent++;
+        if (GameManager.BonusDailyRewards[GameManager.BonusDailyRewards.Length - 1] == 2)
+        {
+            GameManager.countMonth++;
+            System.Array.Clear(GameManager.BonusDailyRewards, 0, GameManager.BonusDailyRewards.Length);
+        }
         GameManager._saveDay = today;
         for (int i = 0; i < GameManager.BonusDailyRewards.Length; i++)
         {
@@ -46,6 +55,27 @@ public class MainController : MonoBehaviour
                 break;
             }
         }
+    }
+
+    /// <summary>On the first start and in each new month, five different missions of the event mission table become the month's.</summary>
+    void CheckNewMonth()
+    {
+        System.DateTime now = System.DateTime.Now;
+        if (GameManager._saveTimeEventMonth != string.Empty)
+        {
+            System.DateTime saved = System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeEventMonth));
+            if (saved.Year == now.Year && saved.Month == now.Month)
+                return;
+        }
+        GameManager._saveTimeEventMonth = now.ToBinary().ToString();
+        System.Collections.Generic.List<MissionMain> missions = new System.Collections.Generic.List<MissionMain>(DataController.ListMissionEvent);
+        for (int i = 0; i < GameManager.idMissionEvent.Length; i++)
+        {
+            int pick = Random.Range(0, missions.Count);
+            GameManager.idMissionEvent[i] = missions[pick].idMission;
+            missions.RemoveAt(pick);
+        }
+        Debug.Log("New month: event missions " + string.Join(", ", GameManager.idMissionEvent));
     }
 
     public void SetUIExpGold()

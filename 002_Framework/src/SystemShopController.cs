@@ -15,7 +15,33 @@ public class SystemShopController : MonoBehaviour
 
     void OnEnable()
     {
+        RestockItemShop();
         CheckBtnBuy();
+    }
+
+    /// <summary>
+    /// Once the saved restock time has passed (or on the first visit), the item shop gets one row
+    /// per buy button: a piece of gear of the item table, with the table's stats, for ten times its
+    /// sell price in coins. The next restock is at midnight.
+    /// </summary>
+    void RestockItemShop()
+    {
+        if (GameManager._saveTimeItemShop != string.Empty && System.DateTime.Now < System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeItemShop)))
+            return;
+        System.Collections.Generic.List<ItemController> items = DataController.LoadTable<ItemController>("Items");
+        DataController.ListItemRefresh.Clear();
+        for (int i = 0; i < btnBuyItems.Length; i++)
+        {
+            ItemController item = items[Random.Range(0, items.Count)];
+            // The row takes the item's fields of the same names (type, level, colour, hero, stats, prices).
+            ItemsRefresh row = JsonUtility.FromJson<ItemsRefresh>(JsonUtility.ToJson(item));
+            row.typeShop = 3;
+            row.numberShop = 1;
+            row.idPrice = 0;
+            row.valuePrice = item.priceSell * 10;
+            DataController.ListItemRefresh.Add(row);
+        }
+        GameManager._saveTimeItemShop = System.DateTime.Today.AddDays(1).ToBinary().ToString();
     }
 
     /// <summary>The row's info and buy dialog (InfoBuyItem).</summary>

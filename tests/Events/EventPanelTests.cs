@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,7 +21,7 @@ namespace Tests.Events
             gift._systemEvent = Events;
             EngineLoop.Step();
 
-            Assert.Equal(new[] { true, true, false, false, false }, Shown(summon.btnCollect));
+            Assert.Equal(new[] { true, true, false, false }, Shown(summon.btnCollect));
             Assert.Equal("35/60", summon.textProgress[2].text);
             Assert.Equal(35f / 60f, summon.clipProgress[2].fillAmount, 4);
             Assert.Equal("Summon heroes 30 times", summon.textName[1].text);
@@ -31,7 +32,7 @@ namespace Tests.Events
             summon.OnclickCollect(1);
             Assert.Equal(new[] { 15000, 20 }, new[] { GameManager.totalCoin - coin, GameManager.totalTicketRaid - raid });
             Assert.Contains("Reward: 0 x15000, 14 x20", Log);
-            Assert.Equal(new[] { true, false, false, false, false }, Shown(summon.btnCollect));
+            Assert.Equal(new[] { true, false, false, false }, Shown(summon.btnCollect));
 
             int gem = GameManager.totalGem, leaf = GameManager.totalLeafSpecial, pearl = GameManager.totalBlackPearl;
             gift.OnclickCollect();
@@ -52,8 +53,8 @@ namespace Tests.Events
             var special = Milestones<ChallengeMissionSpecial>();
             EngineLoop.Step();
 
-            Assert.Equal(new[] { true, true, false, false, false }, Shown(ingot.btnCollect));
-            Assert.Equal(new[] { true, true, true, false, false }, Shown(special.btnCollect));
+            Assert.Equal(new[] { true, true, false, false }, Shown(ingot.btnCollect));
+            Assert.Equal(new[] { true, true, true, false }, Shown(special.btnCollect));
             Assert.Equal("Collect 60 ingots", ingot.textName[2].text);
             Assert.Equal("60/100", special.textProgress[3].text);
 
@@ -74,7 +75,47 @@ namespace Tests.Events
             special.OnclickCollect(1);
             Assert.False(Events.pointRedMonth.activeSelf);
         }
-    
+
+        [Fact]
+        public void EveryMilestoneGoalPaysAndCollectingThemAllClearsTheRedDots()
+        {
+            GameManager.progressSummonEvent = 150;
+            GameManager.progressCollectIngotEvent = 150;
+            GameManager.progressMissionSpecialEvent = 150;
+            var summon = Milestones<SummonEvent>();
+            var ingot = Milestones<CollectIngotEvent>();
+            var special = Milestones<ChallengeMissionSpecial>();
+            EngineLoop.Step();
+            Assert.Equal("100/100", ingot.textProgress[3].text);
+            for (int i = 0; i < 4; i++)
+            {
+                summon.OnclickCollect(i);
+                ingot.OnclickCollect(i);
+                special.OnclickCollect(i);
+            }
+            Assert.Equal(12, Log.FindAll(l => l.StartsWith("Reward:")).Count);
+            Assert.False(Events.pointRedWeek.activeSelf);
+            Assert.False(Events.pointRedMonth.activeSelf);
+        }
+
+        [Fact]
+        public void ANewMonthPicksFiveDifferentEventMissionsForTheList()
+        {
+            // Last played last month: the menu picks this month's missions.
+            GameManager._saveTimeEventMonth = System.DateTime.Now.AddMonths(-1).ToBinary().ToString();
+            Menu.MenuUi.Main(Main.transform.parent);
+            EngineLoop.Step();
+            int[] picked = (int[])GameManager.idMissionEvent.Clone();
+            Assert.Equal(5, picked.Distinct().Count(id => DataController.ListMissionEvent.Exists(m => m.idMission == id)));
+            var challenge = MissionList();
+            challenge.gameObject.SetActive(true);
+            Assert.Equal(5, challenge._missionEvent.Select(r => r.textDesMission.text).Distinct().Count(t => t != null));
+
+            Menu.MenuUi.Main(Main.transform.parent);
+            EngineLoop.Step();
+            Assert.Equal(picked, GameManager.idMissionEvent);
+            Assert.Equal(System.DateTime.Now.Month, System.DateTime.FromBinary(long.Parse(GameManager._saveTimeEventMonth)).Month);
+        }
 
         [Fact]
         public void EventMissionsAreListedReceivedOnceAndGoOpensTheirScreen()

@@ -36,16 +36,16 @@ namespace Tests.Events
             Events.pointRedMonth = Panel("RedMonth", Events.transform);
         }
 
-        /// <summary>A milestone panel (SummonEvent, CollectIngotEvent, ChallengeMissionSpecial): five rows.</summary>
+        /// <summary>A milestone panel (SummonEvent, CollectIngotEvent, ChallengeMissionSpecial): four rows.</summary>
         protected T Milestones<T>() where T : MonoBehaviour
         {
             T panel = Ui<T>(typeof(T).Name, Events.transform);
             Transform t = panel.transform;
             object[] fields =
             {
-                "textProgress", Many<Text>(5, "Progress", t), "clipProgress", Many<Image>(5, "Bar", t),
-                "textName", Many<Text>(5, "Name", t), "btnCollect", Panels(5, "Collect", t),
-                "Collected", Panels(5, "Collected", t), "_systemEvent", Events
+                "textProgress", Many<Text>(4, "Progress", t), "clipProgress", Many<Image>(4, "Bar", t),
+                "textName", Many<Text>(4, "Name", t), "btnCollect", Panels(4, "Collect", t),
+                "Collected", Panels(4, "Collected", t), "_systemEvent", Events
             };
             for (int i = 0; i < fields.Length; i += 2)
                 typeof(T).GetField((string)fields[i]).SetValue(panel, fields[i + 1]);

@@ -40,6 +40,11 @@ namespace Tests.Online
             Assert.Equal(("", 110, 5000), (social._inputCode.text, (int)GameManager.totalGem, (int)GameManager.totalCoin));
             Submit(social, "HELLO", "Ban da su dung code nay roi");
             Assert.Equal(110, (int)GameManager.totalGem);
+
+            // Condition materials (codes 3 and 4) are granted too.
+            int scroll = GameManager.MaterialCondition[0], leaf = GameManager.MaterialCondition[1];
+            Submit(social, "SCROLLS", "Reward: 3 x2, 4 x1");
+            Assert.Equal((2, 1), (GameManager.MaterialCondition[0] - scroll, GameManager.MaterialCondition[1] - leaf));
         }
 
         [Fact]

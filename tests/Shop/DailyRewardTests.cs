@@ -48,5 +48,43 @@ namespace Tests.Shop
             Assert.True(daily == null);
             Assert.False(main.pointRedDailyReward.activeSelf);
         }
+
+        [Fact]
+        public void EachLoginDayUnlocksADayOfTheFiveWeekRoundThenTheSecondSetStarts()
+        {
+            DataController.ItemBags.Clear();
+            EngineLoop.Step();
+            DailyRewards daily = null;
+            for (int day = 1; day <= 36; day++)
+            {
+                if (daily != null) UnityEngine.Object.Destroy(daily.gameObject);
+                // The game was last played yesterday: the menu finds a new day.
+                GameManager._saveDay = DateTime.Now.AddDays(-1).DayOfYear;
+                Tests.Menu.MenuUi.Main(canvas);
+                EngineLoop.Step();
+                daily = Daily();
+                daily.gameObject.SetActive(true);
+                EngineLoop.Step();
+                if (day < 36) daily.OnclickCollect();
+            }
+            // Heroes of days 2, 9, 16, 23 and 35; the rolled item of each week's seventh day.
+            Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { 1, 3, 4, 8, 11 }.Select(h => (int)GameManager.levelHero[h]));
+            Assert.Equal(new[] { "0:0", "7:1", "4:2", "3:3", "8:4" }, DataController.ItemBags.Select(i => i.type + ":" + i.levelID));
+            Assert.All(DataController.ItemBags, i => Assert.NotEqual(i.idSubStat, i.idSubStat2));
+            var info = UnityEngine.Object.Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, canvas).GetComponent<DialogInfoMaterial>();
+            info.ShowDialogItemShow(DataController.ItemBags[4].nameImage, 1, false);
+            Assert.Equal(("Fiery Feline", "Hat of the Fiery Feline set."), (info._nameMatTxt.text, info._desMatTxt.text));
+            // Every login milestone was given.
+            Assert.Equal(36, (int)GameManager._saveLoginEvent);
+            Assert.All(GameManager.BonusEvent, b => Assert.Equal(1, (int)b));
+
+            // Day 36 starts the next round on the second reward set.
+            Assert.Equal(1, (int)GameManager.countMonth);
+            Assert.Equal(new[] { 1, 0 }, GameManager.BonusDailyRewards.Take(2).Select(b => (int)b));
+            Assert.Equal("x20", daily.textBonus[0].text);
+            int gem = GameManager.totalGem;
+            daily.OnclickCollect();
+            Assert.Equal(20, GameManager.totalGem - gem);
+        }
     }
 }

@@ -39,5 +39,33 @@ namespace Tests.Shop
             Assert.Equal(new[] { 15000, 400, 1 }, new int[] { GameManager.totalCoin, GameManager.totalStone, GameManager.levelHero[16] });
             Assert.False(gift.btnGet.activeSelf);
         }
+
+        [Fact]
+        public void EachMonthEventPackGrantsGemsAndIngotsOncePaid()
+        {
+            string[] packs = { InappController.eventMonthly1, InappController.eventMonthly2, InappController.eventMonthly3, InappController.eventMonthly4, InappController.eventMonthly5 };
+            OpenStore(packs);
+            var events = Tests.Menu.MenuUi.Ui<SystemEventController>("Events", canvas);
+            events._main = main;
+            events.pointRedWeek = Tests.Menu.MenuUi.Panel("RedWeek", events.transform);
+            events.pointRedMonth = Tests.Menu.MenuUi.Panel("RedMonth", events.transform);
+            var month = Tests.Menu.MenuUi.Ui<BuyPackMonthEvent>("Packs", events.transform);
+            month._textPrice = Tests.Menu.MenuUi.Many<UnityEngine.UI.Text>(5, "Price", month.transform);
+            GameManager.progressCollectIngotEvent = 0;
+            EngineLoop.Step();
+            Assert.All(month._textPrice, t => Assert.Equal("4,99 €", t.text));
+
+            month.OnclickBuy(0);
+            Assert.Equal(0, (int)GameManager.totalGem);
+            StoreStandIn.PayPending();
+            Assert.Equal(new[] { 100, 5, 5, 5, 15 }, new int[] { GameManager.totalGem, GameManager.MaterialUpgrade[3], GameManager.MaterialUpgrade[4], GameManager.MaterialUpgrade[5], GameManager.progressCollectIngotEvent });
+            Assert.Equal(new[] { "x100", "x5", "x5", "x5" }, RewardsShown());
+            for (int i = 1; i < 5; i++)
+            {
+                month.OnclickBuy(i);
+                StoreStandIn.PayPending();
+            }
+            Assert.Equal(new[] { 3900, 155 }, new int[] { GameManager.totalGem, GameManager.MaterialUpgrade[5] });
+        }
     }
 }

@@ -13,8 +13,10 @@ namespace Tests.Shop
             GameManager.totalCoin = 300;
             GameManager.totalGem = 1000;
             DataController.ItemBags.Clear();
+            // Today's stock, saved with its restock time.
+            GameManager._saveTimeItemShop = System.DateTime.Today.AddDays(1).ToBinary().ToString();
             DataController.ListItemRefresh.Add(new ItemsRefresh { typeShop = 5, type = 3, numberShop = 4, idPrice = 0, valuePrice = 300 });
-            DataController.ListItemRefresh.Add(new ItemsRefresh { typeShop = 1, numberShop = 50, idPrice = 1, valuePrice = 20 });
+            DataController.ListItemRefresh.Add(new ItemsRefresh { typeShop = 0, numberShop = 5000, idPrice = 1, valuePrice = 20 });
             SystemShopController shop = Shop();
             ShopBundle bundle = Bundles(shop);
             ShopChest chest = Chests(shop);
@@ -50,6 +52,38 @@ namespace Tests.Shop
             OpenChest opened = shop.pointParent.GetComponentInChildren<OpenChest>();
             Assert.Equal(10, opened.itemsOpened.Count);
             Assert.Equal(10, DataController.ItemBags.Count(i => i.levelID == 1 && i.isUse == -1));
+
+            shop.OnclickBuyItem(1);
+            EngineLoop.Step();
+            info = shop.pointParent.GetComponentInChildren<InfoBuyItem>();
+            Assert.Equal(new[] { "Gold", "Gold coins, the kingdom's money.", "Used to buy, craft and upgrade." }, new[] { info.textName.text, info.textDes.text, info.textDesOther.text });
+        }
+
+        [Fact]
+        public void ANewPlayersItemShopIsStockedFromTheItemTableUntilTheRestockTime()
+        {
+            GameManager.totalCoin = 10000;
+            DataController.ItemBags.Clear();
+            SystemShopController shop = Shop();
+            shop.gameObject.SetActive(true);
+            EngineLoop.Step();
+            Assert.Equal(new[] { true, true, true }, shop.btnBuyItems.Select(b => b.activeSelf));
+            ItemsRefresh row = DataController.ListItemRefresh[0];
+            ItemController template = DataController.GetInfoItemBytype(row.type, row.levelID, row.colour, row.heroID);
+            Assert.Equal((3, template.nameImage, template.priceSell * 10), (row.typeShop, row.nameImage, row.valuePrice));
+
+            shop.OnclickBuyItem(0);
+            EngineLoop.Step();
+            shop.pointParent.GetComponentInChildren<InfoBuyItem>().OnclickOk();
+            Assert.Equal(10000 - row.valuePrice, (int)GameManager.totalCoin);
+            Assert.Equal(template.nameImage, DataController.ItemBags.Single().nameImage);
+
+            // Opened again the same day: the same stock, the bought row sold out.
+            shop.gameObject.SetActive(false);
+            shop.gameObject.SetActive(true);
+            Assert.Same(row, DataController.ListItemRefresh[0]);
+            Assert.False(shop.btnBuyItems[0].activeSelf);
+            Assert.Equal(System.DateTime.Today.AddDays(1), System.DateTime.FromBinary(long.Parse(GameManager._saveTimeItemShop)));
         }
 
         [Fact]

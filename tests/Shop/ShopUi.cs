@@ -28,6 +28,7 @@ namespace Tests.Shop
             GameManager._saveDayDoubleExp = 0;
             GameManager._saveDayMiniCard = string.Empty;
             GameManager._saveDayBigCard = string.Empty;
+            GameManager._saveTimeItemShop = string.Empty;
             Fill(GameManager.levelHero, (ObscuredInt)0);
             Fill(GameManager.MaterialUpgrade, (ObscuredInt)0);
             Fill(GameManager.MaterialCondition, (ObscuredInt)0);
@@ -119,7 +120,7 @@ namespace Tests.Shop
             return shown.Length == 0 ? -1 : shown[shown.Length - 1].typeNotifice;
         }
 
-        /// <summary>The daily reward screen with its 30 day boxes, 9 tabs and the offer buttons (not started).</summary>
+        /// <summary>The daily reward screen with its 35 day boxes, 9 tabs and the offer buttons (not started).</summary>
         protected DailyRewards Daily()
         {
             GameObject go = Panel("DailyRewards", canvas);
@@ -131,14 +132,14 @@ namespace Tests.Shop
             d.systemAll = Panels(9, "Tab", t);
             d.btnTabs = System.Array.ConvertAll(Many<Image>(9, "BtnTab", t), i => i.gameObject);
             d.posTabAll = Panels(9, "PosTab", t);
-            d.boxBonus = new Transform[30];
-            for (int i = 0; i < 30; i++)
+            d.boxBonus = new Transform[35];
+            for (int i = 0; i < 35; i++)
             {
                 d.boxBonus[i] = Ui<Image>("Box" + i, t).transform;
                 Ui<Image>("Icon", d.boxBonus[i]);
             }
-            d.Ticked = Panels(30, "Ticked", t);
-            d.textBonus = Many<Text>(30, "Bonus", t);
+            d.Ticked = Panels(35, "Ticked", t);
+            d.textBonus = Many<Text>(35, "Bonus", t);
             d.iconBonus = System.Array.ConvertAll(d.boxBonus, b => b.GetChild(0).GetComponent<Image>());
             d.spriteBonus = Sprites(21, "bonus");
             d._boxGreenItem = Panel("BoxGreen", t);
