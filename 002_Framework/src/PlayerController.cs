@@ -180,7 +180,8 @@ public class PlayerController : MonoBehaviour
             {
                 continue;
             }
-            float d = Vector2.Distance(transform.position, obj.transform.position);
+            EnemyController enemy = obj.GetComponent<EnemyController>();
+            float d = Vector2.Distance(transform.position, obj.transform.position) + (enemy != null && enemy.isGhost ? 10000f : 0f);
             if (d < best)
             {
                 best = d;
@@ -824,7 +825,6 @@ public class PlayerController : MonoBehaviour
             isAttacking = false;
             rigi.velocity = Vector2.zero;
             SetAnim("idle", true, 0f);
-            GameManager.AllHeroes.Remove(gameObject);
             // The ice is a big snowman (type 1) over the hero: tapped or hit to pieces, it frees it.
             GameObject ice = Instantiate(Resources.Load("EnemyOther/BigSnowman"), transform.position, Quaternion.identity) as GameObject;
             ice.GetComponent<Snowman>()._PlayerIsSnow = gameObject;
@@ -840,7 +840,6 @@ public class PlayerController : MonoBehaviour
             isIce = false;
             if (!isDeath)
             {
-                GameManager.AllHeroes.Add(gameObject);
                 Idle();
                 skeletonPlayer.timeScale = 1f;
             }
@@ -858,7 +857,7 @@ public class PlayerController : MonoBehaviour
         isright = pos.x >= transform.localPosition.x;
         ApplyFlip();
         SetAnim("run", true, tscaleS);
-        transform.DOMove(transform.parent != null ? transform.parent.TransformPoint(pos) : pos, Mathf.Max(speed, 1f)).SetSpeedBased(true).SetEase(Ease.Linear).OnComplete(EndMoveWave);
+        transform.DOLocalMove(pos, Mathf.Max(speed, 1f)).SetSpeedBased(true).SetEase(Ease.Linear).OnComplete(EndMoveWave);
     }
 
     private void EndMoveWave()

@@ -1,5 +1,5 @@
-// Stand-in for DOTween's Transform shortcuts (DOMove, DOMoveX/Y, DOLocalMoveX/Y, DOScale, DOScaleY,
-// DORotate, DOJump, DOPath with SetLookAt) and its path types. Start values are read when the
+// Stand-in for DOTween's Transform shortcuts (DOMove, DOMoveX/Y, DOLocalMove, DOLocalMoveX/Y, DOScale,
+// DOScaleY, DORotate, DOJump, DOPath with SetLookAt) and its path types. Start values are read when the
 // tween starts (after its delay), so chained moves start where the last one ended.
 using System;
 using System.Collections.Generic;
@@ -45,6 +45,10 @@ namespace DG.Tweening
                 p.y = Snap(y, snapping);
                 target.position = p;
             }));
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+            Make(target, duration, () => Motion.Line(target.localPosition, endValue,
+                p => target.localPosition = new Vector3(Snap(p.x, snapping), Snap(p.y, snapping), Snap(p.z, snapping))));
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
             Make(target, duration, () => Motion.Line(target.localPosition.x, endValue, x =>

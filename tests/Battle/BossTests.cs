@@ -85,6 +85,19 @@ namespace Tests.Battle
         }
 
         [Fact]
+        public void BehindItsShieldTheTreeBossIsAGhostThatAHeroLeftToTheAiPassesOverForACot()
+        {
+            var tank = Hero<Tank>(2, 1f, -1f, ai: false);
+            var boss = Enemy<BossTree>("Enemy/27", 2f, -1f);
+            Run(1f);
+            Assert.True(boss.isGhost);
+            // Auto mode hands the hero to the AI (as the HUD does): it takes a cot, not the nearer boss.
+            tank.isPlayerCom = true;
+            Run(0.1f);
+            Assert.NotNull(tank._target.GetComponent<CotController>());
+        }
+
+        [Fact]
         public void DesertBossThrowsBagsThatStunAndChaseThenBouncesABallThatLetsOutSmallBags()
         {
             HudCanLose();

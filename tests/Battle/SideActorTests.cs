@@ -33,7 +33,13 @@ namespace Tests.Battle
             var thrower = Enemy<MonsterIce6>("Enemy/20", 3.5f, -1f);
             Run(5f);
             Assert.True(sword.isSnow);
-            Assert.Empty(GameManager.AllHeroes);
+            // The frozen hero still counts: another hero's death does not lose the stage.
+            HudCanLose();
+            var tank = Hero<Tank>(2, -6f, -1f, ai: false);
+            Run(0.1f);
+            tank.get_hit(100000, thrower.gameObject, false, 1, false, false, false, true);
+            Assert.True(tank.isDeath);
+            Assert.False(GameManager.isLose);
             Assert.Null(Object.FindObjectsOfType<Snowman>().FirstOrDefault(s => s.type == 0));
             sword.OnclickAttack();
             Assert.False(sword.isAttacking);

@@ -25,6 +25,8 @@ namespace Tests.Stage
             Hud.EndWaitNextWave();
             RunUntil(() => GameManager.AllEnemies.Count > 0, 10);
             Assert.False(Hud.LetGo.activeSelf);
+            // The team walked to its places on the scrolled land: the leader at 0, the other behind.
+            Assert.Equal(new[] { 0f, -1f }, Heroes.Select(h => Mathf.Round(h.transform.localPosition.x)));
             MissionGamePlayController.Complete(3, 0, 1);
             MissionGamePlayController.Complete(4, 2, 1);
             RunUntil(() => Panel<SystemWinController>() != null, 120);
