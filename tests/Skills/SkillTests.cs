@@ -91,6 +91,20 @@ namespace Tests.Skills
         }
 
         [Fact]
+        public void ACastOnHitOnItsOwnCastsOnEverySecondHitOnItsCaster()
+        {
+            var hero = Object.Instantiate(Prefab(Hero("",
+                Instant("onhit", 7, 0, @",{""type"":""Framework.Skill.CastOnHit"",""fields"":{""_hitNumberPeriod"":2}}")))).GetComponent<Actor>();
+            var casts = new List<int>();
+            System.Action<Actor, BaseSkill> onCast = (a, s) => casts.Add(s.Id);
+            Messenger.AddListener("cast", onCast);
+            EngineLoop.Step(2, 0.1f);
+            for (int i = 0; i < 5; i++) Messenger.Broadcast("hit", hero, hero.gameObject.GetInstanceID(), -1);
+            Messenger.RemoveListener("cast", onCast);
+            Assert.Equal(new[] { 7, 7 }, casts);
+        }
+
+        [Fact]
         public void SilenceLeavesOnlyTheNormalAttackAndALockedEngineCastsNothing()
         {
             var hero = Object.Instantiate(Prefab(Hero(@"{""ref"":""normal""},{""ref"":""big""}",

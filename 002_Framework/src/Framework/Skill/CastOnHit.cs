@@ -89,6 +89,7 @@ namespace Framework.Skill {
 
         private void Awake() {
             _statusEngine = GetComponent<StatusEngine>();
+            _skill = GetComponent<BaseSkill>();
             _skillEngine = GetComponentInParent<ISkillEngine>();
         }
         #endregion
