@@ -75,9 +75,15 @@ namespace Tests.Framework
 
             EngineLoop.Step(61, 1f / 60f);
             Assert.Equal(70f, holder.Health.CurrentHealth, 3);
+            var ticks = new System.Collections.Generic.List<int>();
+            System.Action<Actor, Actor, float, int> onResult = (a, d, dmg, id) => ticks.Add(id);
+            Messenger.AddListener("damresult", onResult);
             EngineLoop.Step(62, 1f / 60f);
+            Messenger.RemoveListener("damresult", onResult);
             Assert.True(holder.StatusEngine.HasStatus<DamageOvertime>());
             Assert.Equal(60f, holder.Health.CurrentHealth, 3);
+            // A poison tick comes from no skill.
+            Assert.Equal(new[] { -1 }, ticks);
 
             // The holder drains 5 + 10% of the thrower's health per second along a chain while within 4.
             var chain = new GameObject("Beam").AddComponent<Chains>();

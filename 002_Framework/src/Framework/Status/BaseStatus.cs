@@ -55,8 +55,6 @@ namespace Framework.Status
         /// <summary>Multiplies Duration for this run (the actor's negative status duration).</summary>
         public float DurationMultiplier { get; set; } = 1f;
 
-        public float RemainingDuration { get { return _duration * DurationMultiplier - _timer; } }
-
         internal StatusEngine Engine { get; set; }
 
         protected Transform CachedTransform { get; private set; }

@@ -16,7 +16,7 @@ namespace Framework.Status
         [SerializeField]
         private float _period = 1f;
 
-        private readonly DamageSource _source = new DamageSource { Type = DamageType.RAW, Method = MethodType.OVERTIME, CannotEvade = true, CannotHurt = true };
+        private readonly DamageSource _source = new DamageSource { Type = DamageType.RAW, Method = MethodType.OVERTIME, CannotEvade = true, CannotHurt = true, SourceSkillId = -1 };
         private Actor _actor;
         private Actor _attacker;
         private float _timer;
