@@ -75,6 +75,8 @@ namespace Tests.Modes
             Assert.Equal(5f + 4 * 1, att.GetAttributeValue("armor"));
             Assert.Equal(0.05f, att.GetAttributeValue("crit"), 4);
             Assert.Equal(0.3f, att.GetAttributeValue("moving_chance"), 4);
+            // Its movement follows the speed that the spawner set.
+            Assert.Equal(1.5f, first.MovementEngine.Speed, 4);
 
             spawner.SpawnElite();
             GameObject elite = GameManager.AllEnemies[8];
