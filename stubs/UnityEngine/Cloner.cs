@@ -85,11 +85,16 @@ namespace UnityEngine
                         yield return f;
         }
 
-        /// <summary>The serializer creates every [Serializable] class field (UnityEvent, ...) that is left null.</summary>
+        /// <summary>The serializer fills the fields left null: "" for a string, an empty array,
+        /// and a new [Serializable] class (UnityEvent, List, ...).</summary>
         public static void FillSerializableDefaults(object target)
         {
             foreach (FieldInfo f in SerializedFields(target.GetType()))
-                if (f.GetValue(target) == null && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType != typeof(string) && !f.FieldType.IsAbstract
+                if (f.GetValue(target) == null && f.FieldType == typeof(string))
+                    f.SetValue(target, "");
+                else if (f.GetValue(target) == null && f.FieldType.IsSZArray)
+                    f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.GetValue(target) == null && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType != typeof(string) && !f.FieldType.IsAbstract
                     && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false))
                     f.SetValue(target, Activator.CreateInstance(f.FieldType, true));
         }

@@ -58,6 +58,8 @@ namespace Tests.Skills
             Assert.False(hero.SkillEngine.GetSkillById(2).IsCooldowning);
             EngineLoop.Step(1, 0.25f);
             Assert.False(hero.StatusEngine.HasStatus<MagicResistance>());
+            // The shield names no animation event (the prefab omits it: ""), which its start accepts.
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
         }
     }
 }
