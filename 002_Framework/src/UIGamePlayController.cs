@@ -675,8 +675,8 @@ public class UIGamePlayController : MonoBehaviour
     }
     void SetTextMapAndStage()
     {
-        // Index 5 and above throws, so stages at or beyond 60 have no name entry.
-        string[] DataNameMap = { "Lightka", "Fronticer", "Ennutrop", "Frozen", "Desitisen" };
+        // One name for each of the seven maps (stages 0 to 83).
+        string[] DataNameMap = { "Lightka", "Fronticer", "Ennutrop", "Frozen", "Desitisen", "Stormhold", "Shadowreach" };
         int idMap = crrStage / 12;
         TextNameMap.text = DataNameMap[idMap] + " Kingdom";
         TextStage.text = "Stage " + (crrStage + 1);

@@ -57,6 +57,21 @@ namespace Tests.Menu
             Assert.Equal(new[] { "Wasp", "Stings twice.", "1" }, Shown(named));
         }
 
+        /// <summary>The craft and upgrade screen shows a second upgrade stone and a swamp monster's drop, each with its own icon.</summary>
+        [Fact]
+        public void EveryUpgradeAndCraftMaterialOpensItsInfo()
+        {
+            GameManager.MaterialUpgrade[1] = 3;
+            GameManager.NumberMaterial[12] = 2;
+            var craft = Ui<SystemCraftAndUpgrade>("Craft", Panel("Canvas", null).transform);
+            craft.ShowInfoMateral(1, 1);
+            craft.ShowInfoMateral(0, 12);
+            DialogInfoMaterial[] shown = craft.GetComponentsInChildren<DialogInfoMaterial>();
+            Assert.Equal(new[] { "Upgrade Stone", "Raises an item by one level.", "3" }, Shown(shown[0]));
+            Assert.Equal(new[] { "Swamp Pearl", "Used to craft items.", "2" }, Shown(shown[1]));
+            Assert.Equal(new[] { "icon101(Clone)", "icon212(Clone)" }, shown.Select(d => d.GetComponentInChildren<IconMaterial>().name));
+        }
+
         [Fact]
         public void HeroSoulsShareOneIconWithTheHerosPicture()
         {

@@ -22,6 +22,7 @@ namespace Tests.Menu
             SceneManager.SceneLoader = scenes.Add;
             GameManager.Tutorial = EnumThing.TutorialSweetDream.Tutorial_8;
             Fill(GameManager.levelHero, (ObscuredInt)0);
+            GameManager.levelHero[0] = 1;
             GameManager.indexPickStage = -1;
             GameManager.key_EasyHardHelll = 0;
             Ads();
@@ -92,8 +93,10 @@ namespace Tests.Menu
             GameManager.key_stageEasy = 30;
             GameManager.key_mapExtension = 1;
             GameManager.key_UnlockMap = 2;
+            GameManager.levelHero[1] = 1;
             Open();
             Seconds(0.1f);
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
 
             Assert.Equal(new[] { true, true, true, false, false, false, false }, System.Array.ConvertAll(maps, m => m.GetComponent<Button>().interactable));
             Assert.Equal(0.34f, select.scrollMap.verticalNormalizedPosition);
