@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Stage
@@ -8,7 +7,7 @@ namespace Tests.Stage
     {
         EnemyController[] Enemies => GameManager.AllEnemies.Select(e => e.GetComponent<EnemyController>()).ToArray();
 
-        /// <summary>Stage 31, the third map's seventh: its banner, background and swamp monsters.</summary>
+        /// <summary>Stage 30 (the HUD's "Stage 31", on the third map): its banner, background and swamp monsters.</summary>
         [Fact]
         public void AStageOfALaterMapStartsWithItsOwnMonsters()
         {
@@ -23,18 +22,18 @@ namespace Tests.Stage
             Assert.All(Enemies, e => Assert.Equal(37, e.lvEnemy));
         }
 
-        /// <summary>Stage 6 the first time: the hero clears the waves, and the last brings the enemy bowman.</summary>
+        /// <summary>Stage 5 the first time: the hero clears the waves, and the last brings enemy 100, a bowman.</summary>
         [Fact]
-        public void StageSixsLastWaveBringsTheEnemyBowman()
+        public void StageFivesLastWaveBringsTheEnemyBowman()
         {
             GameManager.key_stageEasy = 5;
-            DataController.ListNewMonster.AddRange(new[] { 0, 1 });
             Play(5, 0, 0);
             PlayerController hero = Heroes[0];
-            for (int i = 0; i < 60 && !Enemies.Any(e => e.typeEnemy == 100); i++)
+            for (int i = 0; i < 600 && !Enemies.Any(e => e.typeEnemy == 100); i++)
             {
+                if (Panel<NewMonster>() != null) Panel<NewMonster>().OnclickClose();
                 foreach (EnemyController e in Enemies) e.get_hitPlayer(100000, hero, 0, false, 0f, false, 0f, false, 0);
-                RunUntil(() => false, 1);
+                RunUntil(() => false, 0.1f);
             }
             Assert.Equal(2, Spawner.countWave);
             Assert.Contains(Enemies, e => e.typeEnemy == 100 && e is BowEnemy);
