@@ -117,9 +117,9 @@ public class CollectAllItems : MonoBehaviour
         }
         else if (target.CompareTag(MATERIAL_UP_DROP))
         {
-            // Type codes are offset by 100, e.g. 104 gives slot 4. Slots 3 and above also advance
-            // the ingot event.
-            int number = target.GetComponent<MaterialDrop>().type - 100;
+            // Drop types 15 to 20 (EnemyController) give slots 0 to 5. Slots 3 and above also
+            // advance the ingot event.
+            int number = target.GetComponent<MaterialDrop>().type - 15;
             GameManager.MaterialUpgrade[number]++;
 
             if(number >= 3)

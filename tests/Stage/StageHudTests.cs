@@ -45,7 +45,7 @@ namespace Tests.Stage
 
         /// <summary>
         /// A hero walks over the loot: gold with its talent's bonus goes to the coins and the HUD
-        /// counter, a material to the materials, gear to the bag; with the bag full the gear stays
+        /// counter, a material to the materials, a hard stage's upgrade drop (type 19) to upgrade slot 4, gear to the bag; with the bag full the gear stays
         /// and the HUD says so.
         /// </summary>
         [Fact]
@@ -53,12 +53,14 @@ namespace Tests.Stage
         {
             GameManager.levelTalentSupport[1] = 3;
             GameManager.NumberMaterial[2] = 0;
+            GameManager.MaterialUpgrade[4] = 0;
             GameManager.totalSlotBag = 40;
             Play(0, 0, 0);
             EngineLoop.Step();
             Vector3 at = GameManager.AllHeroes[0].transform.position;
             Drop("UIGP/GoldDrop", at).GetComponent<AllDrop>().number = 20;
             Drop("UIGP/materialDrop", at).GetComponent<MaterialDrop>().type = 2;
+            Drop("UIGP/materialUpDrop", at).GetComponent<MaterialDrop>().type = 19;
             Drop("UIGP/ItemDrop", at);
             RunUntil(() => false, 0.5f);
             Assert.Equal(23, (int)GameManager.totalCoin);
@@ -66,6 +68,8 @@ namespace Tests.Stage
             Assert.Equal("23", Hud.textGoldGemSoul[0].text);
             Assert.Equal(1, (int)GameManager.NumberMaterial[2]);
             Assert.Contains(2, GameManager.AllDropMaterial);
+            Assert.Equal(1, (int)GameManager.MaterialUpgrade[4]);
+            Assert.Contains(104, GameManager.AllDropMaterial);
             Assert.Single(DataController.ItemBags);
             Assert.Single(DataController.ItemDropShow);
             Assert.Equal(1, DataController.ItemBags[0].levelID);
