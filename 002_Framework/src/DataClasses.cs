@@ -128,6 +128,18 @@ public class SpawnEnemiesStg
     public int MonsterlevelHell;
 }
 
+/// <summary>
+/// A stage's three missions (stage mission table), one per HUD slot: the mission (its kind, see
+/// TextMissionGamePlay) and its goal.
+/// </summary>
+[Serializable]
+public class MissionGamePlay
+{
+    public int idStage;
+    public int[] idMission = new int[3];
+    public int[] count = new int[3];
+}
+
 /// <summary>A mission and the player's progress in it; saved with the mission lists.</summary>
 [Serializable]
 public class MissionMain

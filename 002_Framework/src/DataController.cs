@@ -25,6 +25,7 @@ public static class DataController
     static List<EnemiesStat> enemyTable;
     static List<StageInfo> stageTable;
     static List<SpawnEnemiesStg> spawnTable;
+    static List<MissionGamePlay> missionGamePlayTable;
 
     /// <summary>Reads a table: a JSON file under Resources/Data holding {"Items":[rows]}.</summary>
     public static List<T> LoadTable<T>(string name)
@@ -108,5 +109,11 @@ public static class DataController
     {
         if (spawnTable == null) spawnTable = LoadTable<SpawnEnemiesStg>("SpawnEnemiesStg");
         return spawnTable.Find(s => s.idStage == idStage);
+    }
+
+    public static MissionGamePlay GetMissionGamePlayByIDStage(int idStage)
+    {
+        if (missionGamePlayTable == null) missionGamePlayTable = LoadTable<MissionGamePlay>("MissionGamePlay");
+        return missionGamePlayTable.Find(m => m.idStage == idStage);
     }
 }

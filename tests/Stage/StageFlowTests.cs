@@ -25,15 +25,13 @@ namespace Tests.Stage
             Hud.EndWaitNextWave();
             RunUntil(() => GameManager.AllEnemies.Count > 0, 10);
             Assert.False(Hud.LetGo.activeSelf);
-            MissionGamePlayController.Complete(3, 0, 1);
-            MissionGamePlayController.Complete(4, 2, 1);
             RunUntil(() => Panel<SystemWinController>() != null, 120);
             var win = Panel<SystemWinController>();
             Assert.NotNull(win);
             Assert.Equal(2, Spawner.countWave);
             EngineLoop.Step();
             Assert.Equal(1, (int)GameManager.key_stageEasy);
-            Assert.Equal(2, (int)GameManager.key_starEasy[0]);
+            Assert.Equal(3, (int)GameManager.key_starEasy[0]);
             Assert.Equal(100 + (int)GameManager.coinStage, (int)GameManager.totalCoin);
             Assert.Contains("Game saved", Log);
         }

@@ -92,7 +92,7 @@ namespace Tests.Stage
             foreach (GameObject icon in Hud.iconSkills) { icon.AddComponent<Image>(); icon.AddComponent<Button>(); }
             Hud.HandMove.AddComponent<Image>();
             Hud.bgTutorial.AddComponent<Image>();
-            Hud._MissionGP.AddComponent<TextMissionGamePlay>();
+            Hud._MissionGP.AddComponent<TextMissionGamePlay>().textDesMission = Enumerable.Range(0, 3).Select(i => (Text)Widget(typeof(Text), "Mission" + i, Hud._MissionGP.transform)).ToArray();
             Hud._MissionGP.AddComponent<UIMissionChallenge>();
             Hud.LetGo.SetActive(false);
             var shake = Hud._cam1.gameObject.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake>();
