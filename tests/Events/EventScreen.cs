@@ -7,7 +7,7 @@ using static Tests.Menu.MenuUi;
 namespace Tests.Events
 {
     /// <summary>
-    /// A new game started at the Loading scene, which goes on to the main menu; the event screen
+    /// A game past the tutorial goes from the Loading scene on to the main menu; the event screen
     /// over the menu, its panels built as the screen's prefab holds them (each panel's rows, bars
     /// and buttons; every panel points at the screen).
     /// </summary>
@@ -19,6 +19,7 @@ namespace Tests.Events
         protected EventScreen()
         {
             SceneManager.SceneLoader = name => Main = name == "Main" ? Menu.MenuUi.Main(Panel("Canvas", null).transform) : null;
+            GameManager.Tutorial = 8;
             GameManager.indexLoading = 0;
             new GameObject("Loading").AddComponent<LoadingController>();
             EngineLoop.Step();

@@ -10,21 +10,26 @@ namespace Tests.Stage
         T Shown<T>() where T : Component => Hud.pointMid.GetComponentsInChildren<T>().LastOrDefault();
 
         /// <summary>
-        /// A new player's first battle (stage -1, tutorial step 0): move, attack the ghost, two heroes
-        /// join and walk on to the worm boss, whose line holds the fight until tapped; the team loses
-        /// the scripted fight, wakes alone at level 1 with tutorial step 1, and the last line's tap
-        /// goes back to the menu.
+        /// A new game (tutorial step 0, normal difficulty) starts: Loading goes on to the tutorial
+        /// battle (stage -1). Move, attack the ghost, two heroes join and walk on to the worm boss,
+        /// whose line holds the fight until tapped; the team loses the scripted fight, wakes alone
+        /// at level 1 with tutorial step 1, and the last line's tap goes through Loading to the
+        /// menu, whose map screen carries on at step 1 (SelectMapTests).
         /// </summary>
         [Fact]
-        public void TheTutorialBattleIsLostByScriptAndGoesOnToTheMap()
+        public void ANewGameStartsWithTheTutorialBattleLostByScriptThenGoesOnToTheMap()
         {
             GameManager.Tutorial = 0;
             GameManager.TutorialNoSave = 0;
-            GameManager.stage = StageType.Tutorial;
-            GameManager.indexLoading = 1;
+            // The difficulty is shared static state that other tests leave set (TestGame's test
+            // mode sets 84, which makes the tutorial's level-10 ghosts outlast and kill the hero).
+            GameManager.key_EasyHardHelll = 0;
+            GameManager.indexLoading = 0;
             SceneManager.LoadScene("Loading");
             for (int i = 0; i < 5 && Hud == null; i++) EngineLoop.Step();
             EngineLoop.Step();
+            Assert.Equal(new[] { "Loading", "GamePlay" }, Scenes);
+            Assert.Equal(StageType.Tutorial, (int)GameManager.stage);
             Assert.Single(GameManager.AllHeroes);
             Assert.Equal(10, GameManager.AllEnemies.Single().GetComponent<Ghost2>().lvEnemy);
             Assert.False(Hud.bgTimeBattle.activeSelf);
