@@ -27,15 +27,13 @@ namespace Tests.Stage
             Assert.False(Hud.LetGo.activeSelf);
             // The team walked to its places on the scrolled land: the leader at 0, the other behind.
             Assert.Equal(new[] { 0f, -1f }, Heroes.Select(h => Mathf.Round(h.transform.localPosition.x)));
-            MissionGamePlayController.Complete(3, 0, 1);
-            MissionGamePlayController.Complete(4, 2, 1);
             RunUntil(() => Panel<SystemWinController>() != null, 120);
             var win = Panel<SystemWinController>();
             Assert.NotNull(win);
             Assert.Equal(2, Spawner.countWave);
             EngineLoop.Step();
             Assert.Equal(1, (int)GameManager.key_stageEasy);
-            Assert.Equal(2, (int)GameManager.key_starEasy[0]);
+            Assert.Equal(3, (int)GameManager.key_starEasy[0]);
             Assert.Equal(100 + (int)GameManager.coinStage, (int)GameManager.totalCoin);
             Assert.Contains("Game saved", Log);
         }
