@@ -73,7 +73,7 @@ public class MainController : MonoBehaviour
                 return;
         }
         GameManager._saveTimeEventMonth = now.ToBinary().ToString();
-        System.Collections.Generic.List<MissionMain> missions = new System.Collections.Generic.List<MissionMain>(DataController.ListMissionEvent);
+        System.Collections.Generic.List<MissionMain> missions = DataController.LoadTable<MissionMain>("MissionEvent");
         for (int i = 0; i < GameManager.idMissionEvent.Length; i++)
         {
             int pick = Random.Range(0, missions.Count);
