@@ -28,6 +28,9 @@ public class MainController : MonoBehaviour
             GameManager.indexMain = 0;
             OnclickDeadCity();
         }
+        // After the tutorial battle's scripted loss, its step 1 goes on at the map screen.
+        if (GameManager.Tutorial == EnumThing.TutorialSweetDream.Tutorial_1)
+            OnclickStart();
         Debug.Log("Main menu: level " + GameManager.levelTeam + ", gold " + GameManager.totalCoin + ", gem " + GameManager.totalGem);
     }
 

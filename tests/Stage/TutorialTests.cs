@@ -14,7 +14,7 @@ namespace Tests.Stage
         /// battle (stage -1). Move, attack the ghost, two heroes join and walk on to the worm boss,
         /// whose line holds the fight until tapped; the team loses the scripted fight, wakes alone
         /// at level 1 with tutorial step 1, and the last line's tap goes through Loading to the
-        /// menu, whose map screen carries on at step 1 (SelectMapTests).
+        /// menu, which opens the map screen for step 1 (SelectMapTests plays that step).
         /// </summary>
         [Fact]
         public void ANewGameStartsWithTheTutorialBattleLostByScriptThenGoesOnToTheMap()
@@ -70,6 +70,9 @@ namespace Tests.Stage
             Shown<TutorialTalking>().OnclickTalking();
             EngineLoop.Step(3);
             Assert.Equal(new[] { "Loading", "GamePlay", "Loading", "Main" }, Scenes);
+            MainController main = Tests.Menu.MenuUi.Main(new GameObject("Canvas").transform);
+            EngineLoop.Step();
+            Assert.True(main.selectMap.activeSelf);
         }
     }
 }
