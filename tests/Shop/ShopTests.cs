@@ -8,7 +8,7 @@ namespace Tests.Shop
     public class ShopTests : ShopTest
     {
         [Fact]
-        public void ShopSellsARowAGemBundleAfterConfirmingAndTenChests()
+        public void ShopSellsARowAGemBundleAfterConfirmingTenChestsAndTheStoneChest()
         {
             GameManager.totalCoin = 300;
             GameManager.totalGem = 1000;
@@ -52,6 +52,13 @@ namespace Tests.Shop
             OpenChest opened = shop.pointParent.GetComponentInChildren<OpenChest>();
             Assert.Equal(10, opened.itemsOpened.Count);
             Assert.Equal(10, DataController.ItemBags.Count(i => i.levelID == 1 && i.isUse == -1));
+            // The stone chest rolls a red item of its level.
+            GameManager.totalStone = 5000;
+            chest.OnclickOpenChest(7);
+            Assert.Equal("Red Chest", chest.nameChest.text);
+            chest.OnclickOpenRedItem();
+            EngineLoop.Step();
+            Assert.Single(DataController.ItemBags, i => i.levelID == 7 && i.colour == 2);
 
             shop.OnclickBuyItem(1);
             EngineLoop.Step();
