@@ -51,7 +51,7 @@ public class MonsterIce1 : EnemyController
         if (distance < 1.4f)
         {
 
-           if (Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.2f && _target != null && !isHurt && !isSpecial)
+           if (_target != null && Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.2f && !isHurt && !isSpecial)
            {
                 isattack = true;
                 rigi.velocity = Vector2.zero;

@@ -16,7 +16,7 @@ public class MonsterIce3 : EnemyController
         // tolerance than the ranged monsters.
         if (curTime >= 10f)
         {
-            if (Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.6f && _target != null && !isHurt)
+            if (_target != null && Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.6f && !isHurt)
             {
                 if (distance < 1.2f)
                 {

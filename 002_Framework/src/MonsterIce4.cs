@@ -19,7 +19,7 @@ public class MonsterIce4 : EnemyController
         {
             // The firing band allows 0.8 of vertical offset because the shots are aimed; fleeing
             // still uses the 0.2 band.
-            if (Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.8f && !isHurt && _target != null && !isRun)
+            if (_target != null && Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.8f && !isHurt && !isRun)
             {
                 AttackIce4();
             }
@@ -27,7 +27,7 @@ public class MonsterIce4 : EnemyController
         }
         if (distance < 2.5f)
         {
-            if (Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.2f && _target != null && !isAttacking && !isHurt)
+            if (_target != null && Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.2f && !isAttacking && !isHurt)
             {
                 if (curTime < 2f)
                 {
@@ -61,7 +61,7 @@ public class MonsterIce4 : EnemyController
         }
         // Fleeing ends past 2.7, 0.2 beyond the 2.5 flee threshold, which avoids toggling at the
         // boundary.
-        if ((distance > 2.7f && _target != null && !isHurt && !isAttacking) || Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
+        if ((distance > 2.7f && _target != null && !isHurt && !isAttacking) || (_target != null && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f))
         {
             isRun = false;
         }

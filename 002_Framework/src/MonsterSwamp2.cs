@@ -33,8 +33,8 @@ public class MonsterSwamp2 : EnemyController
             }
             else if (distance < 1.6f)
             {
-                if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
-                    if (_target != null && !isHurt)
+                if (_target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
+                    if (!isHurt)
                     {
                         isattack = true;
                         rigi.velocity = Vector2.zero;
@@ -124,9 +124,7 @@ public class MonsterSwamp2 : EnemyController
                 FindPlayer();
                 isFind = true;
             }
-            // _target is read in this check before its null test, so a null target fails at this
-            // line.
-            if (distance < 1.6f && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f && _target != null && !isHurt)
+            if (distance < 1.6f && _target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f && !isHurt)
             {
                 rigi.velocity = Vector2.zero;
                 if (!isAttacking)

@@ -26,8 +26,8 @@ public class MonsterSwamp3 : EnemyController
         {
             if (distance < 1.6f)
             {
-                if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
-                    if (_target != null && !isHurt)
+                if (_target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
+                    if (!isHurt)
                     {
                         isattack = true;
                         rigi.velocity = Vector2.zero;
@@ -58,7 +58,7 @@ public class MonsterSwamp3 : EnemyController
         }
         // Leaps from up to 1.8 units away and 1.0 of vertical gap, looser than the 1.6 and 0.2 of
         // a normal attack.
-        if (distance < 1.8f && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 1.0f && _target != null && !isHurt)
+        if (distance < 1.8f && _target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 1.0f && !isHurt)
         {
             rigi.velocity = Vector2.zero;
             if (!isAttacking)

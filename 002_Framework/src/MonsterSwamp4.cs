@@ -19,16 +19,16 @@ public class MonsterSwamp4 : EnemyController
             {
                 // Lobs tolerate a lane gap of up to 0.8 because the shot arcs, while the flee
                 // check below keeps 0.2.
-                if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.8f)
-                    if (!isHurt && _target != null && !isRun)
+                if (_target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.8f)
+                    if (!isHurt && !isRun)
                     {
                         AttackMonsterSwamp4();
                     }
             }
             if (distance < 2)
             {
-                if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
-                    if (_target != null && !isAttacking && !isHurt)
+                if (_target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.2f)
+                    if (!isAttacking && !isHurt)
                     {
                         // Under 2 units it flees until 4 seconds have passed since the last shot,
                         // turning back at the ±5.5 x edges.
@@ -67,8 +67,8 @@ public class MonsterSwamp4 : EnemyController
         {
             if (distance < 4.5f)
             {
-                if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.8f)
-                    if (!isHurt && _target != null && !isRun)
+                if (_target != null && Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.8f)
+                    if (!isHurt && !isRun)
                     {
                         AttackMonsterSwamp4();
                     }

@@ -27,9 +27,9 @@ public class Witch : PlayerController
             {
                 // Aim height is the target's y minus a quarter of its box height. For example, a
                 // box 2 high puts it 0.5 below the target's origin.
-                if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f)
+                if (_target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f)
                 {
-                    if (_target != null && !isRun && !isRope && !isSock && !isIce)
+                    if (!isRun && !isRope && !isSock && !isIce)
                     {
                         SetWitchComAttack();
                         return;
@@ -41,9 +41,9 @@ public class Witch : PlayerController
             // centre.
             if (distance < 2.4f)
             {
-                if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f)
+                if (_target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f)
                 {
-                    if (_target != null && isComplete && !isAttacking && !isRope && !isSock && !isIce)
+                    if (isComplete && !isAttacking && !isRope && !isSock && !isIce)
                     {
                         isRun = true;
                         if (transform.position.x > 5.5f)
