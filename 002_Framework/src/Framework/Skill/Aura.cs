@@ -101,8 +101,7 @@ namespace Framework.Skill {
         }
 
         protected override void OnExecuting() {
-            // Self-cast-only auras have no executing phase.
-            if (IsLocked || _selfCastOnly) {
+            if (IsLocked) {
                 return;
             }
 
