@@ -61,6 +61,11 @@ namespace Framework.Skill
             base.OnExit();
             
             Caster.Attribute.RemoveModifiersFromSource(this);
+
+            foreach (var thresholdData in _buffThresholds)
+            {
+                thresholdData.Active = false;
+            }
         }
     }
 }
