@@ -87,5 +87,20 @@ namespace Framework.Skill
                 }
             }
         }
+
+        protected override void OnExit()
+        {
+            base.OnExit();
+
+            _active = false;
+            _currentBuffStack = 0;
+
+            // Values go back to their base, so the next cast captures the same base again.
+            for (var i = 0; i < _baseModValues.Length; ++i)
+            {
+                Caster.Attribute.RemoveModifier(_modData[i].AttributeName, _modData[i].Modifier);
+                _modData[i].Modifier.Value = _baseModValues[i];
+            }
+        }
     }
 }
