@@ -100,9 +100,9 @@ namespace Framework.Skill
             base.OnExit();
             _active = false;
             _timer = 0f;
-            // The modifier value is not cleared here, so the next cast starts with whatever value
-            // was left.
             _currentStack = 0;
+            _buffData.Modifier.Value = 0f;
+            Caster.Attribute.RemoveModifier(_buffData.AttributeName, _buffData.Modifier);
         }
     }
 }
