@@ -28,7 +28,7 @@ namespace Framework.Skill {
         }
 
         protected override void OnExit() {
-            base.OnExecuting();
+            base.OnExit();
 
             if (_mods != null) {
                 foreach (var mod in _mods) {
