@@ -24,8 +24,17 @@ namespace Framework.Skill
         protected override void OnCasting()
         {
             base.OnCasting();
-            // Subscribes on cast, and the shown code never removes the listener.
+            // Subscribes on cast; exit and destroy remove the listener.
             Messenger.AddListener<Actor, Actor, int>("killby", OnKill);
+        }
+        protected override void OnExit()
+        {
+            base.OnExit();
+            Messenger.RemoveListener<Actor, Actor, int>("killby", OnKill);
+        }
+        private void OnDestroy()
+        {
+            Messenger.RemoveListener<Actor, Actor, int>("killby", OnKill);
         }
         private void OnKill(Actor target, Actor attacker ,int skillId)
         {
