@@ -113,7 +113,7 @@ namespace Framework.Skill {
 
             // The flag clears only when no status of the trigger type remains, so overlapping
             // instances keep it set.
-            if (_statusEngine != null && !_statusEngine.HasStatus(_triggerStatus.Type)) {
+            if (!_skill.Caster.StatusEngine.HasStatus(_triggerStatus.Type)) {
                 _isInStatus = false;
             }
         }
