@@ -139,8 +139,8 @@ namespace Framework.Attributes
 					}
 					break;
 				case 3:
-					// A negative level turns the surface spawn off, yet the tables below are still
-					// indexed with it.
+					// A negative level turns the surface spawn off and leaves the buff values as
+					// they are.
 					if (level >= 0)
 					{
 						foreach (var task in _spawnUnitySurfaceTask)
@@ -154,6 +154,7 @@ namespace Framework.Attributes
 						{
 							task.Ignore = true;
 						}
+						break;
 					}
 					
 					// The unity buff must keep speed as sub status 0 and evasion as sub status 1,

@@ -110,7 +110,10 @@ namespace Framework.Status
                                 var slowStatus = enemy.StatusEngine.AddStatus(gameObject, gameObject.GetInstanceID(), _slowStatus, false);
                                 // The slow lasts as long as the enemy stays inside; on exit
                                 // IgnoreDuration is cleared so its own duration runs out.
-                                slowStatus.IgnoreDuration = true;
+                                if (slowStatus != null)
+                                {
+                                    slowStatus.IgnoreDuration = true;
+                                }
 
                                 _insideIds.Add(enemy.gameObject.GetInstanceID(), slowStatus);
                             }

@@ -50,7 +50,10 @@ namespace Framework.Status
             _target = GetComponentInParent<Actor>();
             _owner = SourceGameObject.GetComponentInParent<Actor>();
             // Fixed at start from the applier's MaxHealth. Example: 200 * 0.05 + 3 = 13 per tick.
-            _stealHP = _owner.Health.MaxHealth * _lifeStealPercentagePerSec + _lifeStealPerSec;
+            if (_owner != null)
+            {
+                _stealHP = _owner.Health.MaxHealth * _lifeStealPercentagePerSec + _lifeStealPerSec;
+            }
 
             if (_target != null && _owner != null && _chains != null)
             {

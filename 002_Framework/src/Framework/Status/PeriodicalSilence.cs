@@ -60,5 +60,16 @@ namespace Framework.Status
             }
 
         }
+
+        protected override void End()
+        {
+            base.End();
+            // Ending inside a silence window gives the skills back.
+            if (_actor != null && _isSilent)
+            {
+                _isSilent = false;
+                _actor.SkillEngine.SetSilence(false);
+            }
+        }
     }
 }

@@ -36,9 +36,10 @@ namespace Framework.Util
 
         private void OnDisable()
         {
-            // Cancels tweens on this object only; tweens on the graphic and shadow children keep
-            // running.
+            // The floating tweens run on the graphic and the shadow.
             LeanTween.cancel(gameObject);
+            LeanTween.cancel(_graphic.gameObject);
+            LeanTween.cancel(_shadow.gameObject);
         }
 
         /// <summary>
