@@ -43,7 +43,7 @@ namespace Framework.Attributes {
                 }
             }
 
-            if (_mods != null) {
+            if (master != null && _mods != null) {
                 foreach (var mod in _mods) {
                     // Ignored keys skip both the copy and the overrides.
                     if (IsIgnore(mod.ModifierName)) {

@@ -34,8 +34,7 @@ namespace Framework.Status
         {
             base.Awake();
             IsNegative = true;
-            // The modifier is built once in Awake from the serialized value, so setting the
-            // property later does not change this modifier.
+            // The modifier is built once in Awake; each start gives it the current percentage.
             _mod = new AttributeModifier(_receiveMoreDamagePercentage, AttributeModType.PercentAdd, this);
         }
 
@@ -47,6 +46,7 @@ namespace Framework.Status
             {
                 // The same modifier instance is added here and removed in End, so it is kept for
                 // the whole status.
+                _mod.Value = _receiveMoreDamagePercentage;
                 _actor.Attribute.AddModifier("dmg receive mul", _mod, this);
             }
         }
