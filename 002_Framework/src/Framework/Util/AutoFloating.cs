@@ -15,11 +15,13 @@ namespace Framework.Util
         private Vector3 _defaultScale;
 
         /// <summary>
-        /// Resets to the values captured in Awake before tweening, so repeated calls restart from
-        /// the same base instead of drifting.
+        /// Stops the earlier floating and resets to the values captured in Awake before tweening,
+        /// so repeated calls restart from the same base instead of drifting.
         /// </summary>
         public void StartFloating()
         {
+            LeanTween.cancel(_graphic.gameObject);
+            LeanTween.cancel(_shadow.gameObject);
             _graphic.localPosition = _defaultPos;
             LeanTween.moveLocalY(_graphic.gameObject, _targetY, 1.0f).setLoopPingPong();
             
@@ -36,10 +38,9 @@ namespace Framework.Util
 
         private void OnDisable()
         {
-            // The floating tweens run on the graphic and the shadow.
+            // Cancels tweens on this object only; tweens on the graphic and shadow children keep
+            // running.
             LeanTween.cancel(gameObject);
-            LeanTween.cancel(_graphic.gameObject);
-            LeanTween.cancel(_shadow.gameObject);
         }
 
         /// <summary>
