@@ -993,46 +993,46 @@ public class DailyRewards : MonoBehaviour
         ObscuredInt[] numberBonus = (GameManager.countMonth == 0 ? numberBonus1 : numberBonus2);
         // Reward ids 0–2 also feed mission progress and 3–4 add to MaterialCondition, while
         // 100–105 only grant the reward. Hero ids 501–508 unlock the hero at level 1, or add one
-        // soul if the hero is already owned. The hs multiplier is not used in the grant amounts.
+        // soul if the hero is already owned. The amounts are multiplied by hs (2 after the ad).
         switch (idBonus[idCollect])
         {
             case 0:
-                GameManager.GetYourReward(0, numberBonus[idCollect], transform.root);
-                checkMission(0, numberBonus[idCollect]);
+                GameManager.GetYourReward(0, numberBonus[idCollect] * hs, transform.root);
+                checkMission(0, numberBonus[idCollect] * hs);
                 break;
             case 1:
-                GameManager.GetYourReward(1, numberBonus[idCollect], transform.root);
-                checkMission(1, numberBonus[idCollect]);
+                GameManager.GetYourReward(1, numberBonus[idCollect] * hs, transform.root);
+                checkMission(1, numberBonus[idCollect] * hs);
                 break;
             case 2:
-                GameManager.GetYourReward(2, numberBonus[idCollect], transform.root);
-                checkMission(2, numberBonus[idCollect]);
+                GameManager.GetYourReward(2, numberBonus[idCollect] * hs, transform.root);
+                checkMission(2, numberBonus[idCollect] * hs);
                 break;
             case 3:
-                GameManager.GetYourReward(3, numberBonus[idCollect], transform.root);
-                GameManager.MaterialCondition[0] += numberBonus[idCollect];
+                GameManager.GetYourReward(3, numberBonus[idCollect] * hs, transform.root);
+                GameManager.MaterialCondition[0] += numberBonus[idCollect] * hs;
                 break;
             case 4:
-                GameManager.GetYourReward(4, numberBonus[idCollect], transform.root);
-                GameManager.MaterialCondition[1] += numberBonus[idCollect];
+                GameManager.GetYourReward(4, numberBonus[idCollect] * hs, transform.root);
+                GameManager.MaterialCondition[1] += numberBonus[idCollect] * hs;
                 break;
             case 100:
-                GameManager.GetYourReward(100, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(100, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 101:
-                GameManager.GetYourReward(101, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(101, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 102:
-                GameManager.GetYourReward(102, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(102, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 103:
-                GameManager.GetYourReward(103, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(103, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 104:
-                GameManager.GetYourReward(104, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(104, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 105:
-                GameManager.GetYourReward(105, numberBonus[idCollect], transform.root);
+                GameManager.GetYourReward(105, numberBonus[idCollect] * hs, transform.root);
                 break;
             case 501:
                 if (GameManager.levelHero[1] == 0)
