@@ -210,7 +210,7 @@ public class DailyCollectDialog : MonoBehaviour {
 
 				GameManager.LogEarnCurrency ("DalyCollect", "Coin", 200);
 				GameManager.totalStone +=10;
-				GameManager.totalEnergy +=3;
+				GameManager.totalEnergy +=2;
 				GameManager.totalGem +=5;
 				GameManager.LogEarnCurrency ("DalyCollect", "Gem", 5);
 				GameManager.LogEarnCurrency ("DalyCollect", "Stone", 10);
@@ -224,7 +224,7 @@ public class DailyCollectDialog : MonoBehaviour {
 				GameManager.totalStone +=15;
 				GameManager.totalEnergy +=3;
 				GameManager.totalGem +=10;
-				GameManager.MaterialUpgrade [0]++;
+				GameManager.MaterialUpgrade [0] += 2;
 				GameManager.LogEarnCurrency ("DalyCollect", "Gem", 10);
 				GameManager.LogEarnCurrency ("DalyCollect", "Stone", 15);
 				break;
@@ -237,7 +237,7 @@ public class DailyCollectDialog : MonoBehaviour {
 				GameManager.totalStone +=15;
 				GameManager.totalEnergy +=5;
 				GameManager.totalGem +=15;
-				GameManager.MaterialUpgrade [1]++;
+				GameManager.MaterialUpgrade [1] += 2;
 				GameManager.LogEarnCurrency ("DalyCollect", "Gem", 15);
 				GameManager.LogEarnCurrency ("DalyCollect", "Stone", 15);
 				break;
@@ -251,7 +251,7 @@ public class DailyCollectDialog : MonoBehaviour {
 				GameManager.MaterialCondition [0]++;
 				GameManager.totalGem +=20;
 				GameManager.LogEarnCurrency ("DalyCollect", "Gem", 20);
-				GameManager.MaterialUpgrade [2]++;
+				GameManager.MaterialUpgrade [2] += 2;
 				GameManager.totalTicket+=2;
 
 				break;
