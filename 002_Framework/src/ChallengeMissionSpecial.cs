@@ -44,10 +44,10 @@ public class ChallengeMissionSpecial : MonoBehaviour
             }
             else
             {
-                // A collected milestone shows a full bar, with both the collect button and the
-                // Collected marker hidden.
+                // A collected milestone shows a full bar and the Collected marker, with the collect
+                // button hidden.
                 btnCollect[i].SetActive(false);
-                Collected[i].SetActive(false);
+                Collected[i].SetActive(true);
                 clipProgress[i].fillAmount = 1;
                 textProgress[i].text = GameManager.maxProgressMissionSpecial[i] + "/" + GameManager.maxProgressMissionSpecial[i];
             }

@@ -23,7 +23,7 @@ public class SummonEvent : MonoBehaviour
     /// <summary>
     /// A row has three states. Unclaimed and reached shows the collect button and a full bar.
     /// Unclaimed and not reached shows a partial bar, e.g. 7 of 10 gives 0.7 fill. Claimed shows a
-    /// full bar with no button.
+    /// full bar with no button and the Collected marker.
     /// </summary>
     void SetProgressAndName()
     {
@@ -51,7 +51,7 @@ public class SummonEvent : MonoBehaviour
             else
             {
                 btnCollect[i].SetActive(false);
-                Collected[i].SetActive(false);
+                Collected[i].SetActive(true);
                 clipProgress[i].fillAmount = 1;
                 textProgress[i].text = GameManager.maxProgressSummonEvent[i] + "/" + GameManager.maxProgressSummonEvent[i];
             }
