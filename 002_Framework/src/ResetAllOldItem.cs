@@ -166,6 +166,11 @@ public class ResetAllOldItem : MonoBehaviour
             // The image is refreshed from the base template so old items pick up the current art.
             _itemCurrent.nameImage = _itemBase.nameImage;
             SetStat();
+            // The rerolled stats go to the item; CalculateUpgrade then scales the main ones by level.
+            _itemCurrent.Crit = Crit; _itemCurrent.CritDamage = CritDamage; _itemCurrent.Dodge = Dodge;
+            _itemCurrent.subATK = subATK; _itemCurrent.subArmor = subArmor; _itemCurrent.subAntiMagic = subAntiMagic; _itemCurrent.subSpeed = subSpeed;
+            _itemCurrent.subAtkSpeed = subAtkSpeed; _itemCurrent.subDodge = subDodge; _itemCurrent.subHP = subHP; _itemCurrent.subCrit = subCrit;
+            _itemCurrent.idSubStat = idSubStat; _itemCurrent.idSubStat2 = idSubStat2;
             CalculateUpgrade();
         }
     }
