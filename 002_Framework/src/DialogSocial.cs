@@ -207,7 +207,7 @@ public class DialogSocial : MonoBehaviour
 
                     if (_listNew.Count > 0)
                     {
-                        int num = 0;
+                        int num = 50 - GameManager._listNewFriends.Count;
                         if (_listNew.Count<50)
                         {
                             if(_listNew.Count+ GameManager._listNewFriends.Count<50)
