@@ -129,5 +129,25 @@ namespace Tests.Framework
             Assert.Equal(0.2f, ((AttributeStatus)unity.SubStatuses[0]).Mod.Value, 3);
             Assert.Equal(0.15f, ((AttributeStatus)unity.SubStatuses[1]).Mod.Value, 3);
         }
-    }
+    
+        [Fact]
+        public void ActiveSkillDamageBonusLastsOnlyWhileItsStatusRuns()
+        {
+            string Skill(int id) => Skills.SkillTests.Instant("skill" + id, id, 10,
+                @",{""type"":""Framework.Damage.DamageDealer"",""fields"":{""_source"":{""_value"":10}}}");
+            var hero = Object.Instantiate(WithSkeleton(Prefab(@"{""name"":""Hero"",""components"":[" + Body("Framework.Character.Actor", @"{""_teamId"":0}",
+                @"{""Key"":""hp"",""BaseValue"":100}") + @"],""children"":[" + Skill(0) + "," + Skill(1) + "," + Skill(2) + "]}"))).GetComponent<Actor>();
+            var dealer = hero.SkillEngine.GetSkillById(2).GetComponent<DamageDealer>();
+            var bonus = Status("Framework.Status.ModifyActiveSkillDamage", @"{""_duration"":1,""_mod"":{""Value"":5,""Type"":100}}");
+
+            for (int i = 0; i < 2; i++)
+            {
+                hero.StatusEngine.AddStatus(null, 1, bonus);
+                EngineLoop.Step(1, 0.25f);
+                Assert.Equal(15f, dealer.DamageSource.Value, 3);
+                EngineLoop.Step(8, 0.25f);
+                Assert.Equal(10f, dealer.DamageSource.Value, 3);
+            }
+        }
+}
 }

@@ -73,6 +73,11 @@ namespace Framework.Damage
             _modifiers.Add(modifier);
         }
 
+        public void RemoveModifier(AttributeModifier modifier)
+        {
+            _modifiers.Remove(modifier);
+        }
+
         public void SetModifierValue(int index, float value)
         {
             _modifiers[index].Value = value;

@@ -32,5 +32,22 @@ namespace Framework.Status
                 }
             }
         }
+
+        protected override void End()
+        {
+            base.End();
+
+            if (_actor != null)
+            {
+                for (int count = 0; count <= 2; count++)
+                {
+                    var damageDealer = _actor.SkillEngine.GetSkillById(count).GetComponentInChildren<DamageDealer>();
+                    if (damageDealer != null)
+                    {
+                        damageDealer.DamageSource.RemoveModifier(_mod);
+                    }
+                }
+            }
+        }
     }
 }
