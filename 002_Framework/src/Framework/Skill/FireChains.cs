@@ -122,9 +122,8 @@ namespace Framework.Skill
 					continue;
 				}
 				RaycastHit2D[] hits = _hits;
-				// Walks the whole buffer rather than the first num entries; the truthiness checks
-				// skip empty slots.
-				for (int i = 0; i < hits.Length; i++)
+				// Only the first num entries are this chain's; later slots hold earlier casts' hits.
+				for (int i = 0; i < num; i++)
 				{
 					RaycastHit2D raycastHit2D = hits[i];
 					if ((bool)raycastHit2D && (bool)raycastHit2D.collider)
@@ -180,14 +179,17 @@ namespace Framework.Skill
 			Transform transform = minion.GraphicTransform.Find("FireChain");
 			// Despawns the first child of the anchor, which is taken to be the aura spawned there
 			// on summon.
-			PoolFactory.Despawn(transform.GetChild(0));
+			if ((bool)_fireAuraPrefab)
+			{
+				PoolFactory.Despawn(transform.GetChild(0));
+			}
 			Chains chains = _chainDict[minion.GetInstanceID()];
 			if ((bool)chains)
 			{
 				PoolFactory.Despawn(chains.gameObject);
 			}
 			_chainDict.Remove(minion.GetInstanceID());
-			if (_chainDict.Count == 0)
+			if (_chainDict.Count == 0 && (bool)_auraEffect)
 			{
 				_auraEffect.SetActive(value: false);
 			}

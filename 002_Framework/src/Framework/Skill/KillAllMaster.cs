@@ -167,6 +167,7 @@ namespace Framework.Skill
                     var minion = _minions[i];
                     if(minion != null)
                     {
+                        _minionIds.Remove(minion.gameObject.GetInstanceID());
                         minion.Health.CurrentHealth = 0.0f;
                     }
                 }
@@ -180,14 +181,14 @@ namespace Framework.Skill
 
             Caster.MovementEngine.BlockMovement = true;
 
-            // With no casting animation, or no summon event name, there is nothing to wait for, so
-            // summoning happens now and the skill ends.
+            // With no casting animation, or no summon event on the skeleton, there is nothing to
+            // wait for, so summoning happens now and the skill ends.
             if (CastingAnimation.IsNotEmpty() == false)
             {
                 Summoning();
                 IsExecuting = false;
             }
-            else if(_eventName.IsNotEmpty() == false)
+            else if(_summonEventData == null)
             {
                 Summoning();
                 IsExecuting = false;

@@ -102,6 +102,7 @@ namespace Framework.Skill
             if (_rebirthMinions.Count == 0)
             {
                 _actor.Health.CurrentHealth = 0;
+                return;
             }
 
             if (!_ritual)

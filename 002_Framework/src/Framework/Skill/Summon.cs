@@ -215,8 +215,8 @@ namespace Framework.Skill
 			}
 			if (_killExistingMinions)
 			{
-				// Listeners hear the death before health is zeroed, and the lists are cleared here
-				// so the later "hzero" for these minions finds no match.
+				// Listeners hear the death before health is zeroed, and each id is dropped first
+				// so the "hzero" that zero health raises finds no match.
 				for (int num = _minions.Count - 1; num >= 0; num--)
 				{
 					Actor actor = _minions[num];
@@ -226,6 +226,7 @@ namespace Framework.Skill
 						{
 							this.OnMinionDieEvent(actor);
 						}
+						_minionIds.Remove(actor.gameObject.GetInstanceID());
 						actor.Health.CurrentHealth = 0f;
 					}
 				}
@@ -233,14 +234,14 @@ namespace Framework.Skill
 				_minionIds.Clear();
 			}
 			Caster.MovementEngine.BlockMovement = true;
-			// No casting animation or no event name means no animation event to wait for, so
-			// spawning happens now.
+			// No casting animation or no such event on the skeleton means no animation event to
+			// wait for, so spawning happens now.
 			if (!CastingAnimation.IsNotEmpty())
 			{
 				Summoning();
 				IsExecuting = false;
 			}
-			else if (!_eventName.IsNotEmpty())
+			else if (_summonEventData == null)
 			{
 				Summoning();
 				IsExecuting = false;

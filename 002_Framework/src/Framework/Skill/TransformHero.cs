@@ -77,8 +77,14 @@ namespace Framework.Skill
             if (!IsExecuting || _eventData != e.data || !Caster.AnimationEngine.IsPlaying(CastingAnimation)) return;
 
             List<Actor> inSightEnemy = Caster.TargetFinder.InSightEnemy;
+            // With no hero in sight there is nothing to copy, and the skill ends.
+            if (!inSightEnemy.Exists(enemy => enemy.CompareTag("Hero")))
+            {
+                IsExecuting = false;
+                return;
+            }
             Actor randomEnemy = inSightEnemy[Random.Range(0, inSightEnemy.Count)];
-            // Rolls again until a Hero-tagged actor comes up, so at least one must be in sight.
+            // Rolls again until a Hero-tagged actor comes up; at least one is in sight.
             while (!randomEnemy.CompareTag("Hero"))
             {
                 randomEnemy = inSightEnemy[Random.Range(0, inSightEnemy.Count)];
@@ -114,6 +120,7 @@ namespace Framework.Skill
             if (_minion == null || id != _minion.gameObject.GetInstanceID()) return;
 
             IsExecuting = false;
+            _minion = null;
             Caster.Health.Invincible = false;
             Caster.Health.CurrentHealth = 0;
         }
