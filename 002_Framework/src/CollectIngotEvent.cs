@@ -56,9 +56,9 @@ public class CollectIngotEvent : MonoBehaviour
 
             else
             {
-                // Claimed goals show neither the button nor the Collected marker, only a full bar.
+                // Claimed goals show the Collected marker and a full bar, with no button.
                 btnCollect[i].SetActive(false);
-                Collected[i].SetActive(false);
+                Collected[i].SetActive(true);
                 clipProgress[i].fillAmount = 1;
                 textProgress[i].text = GameManager.maxProgressCollectIngot[i] + "/" +
                                        GameManager.maxProgressCollectIngot[i];
