@@ -33,8 +33,8 @@ public class Bag5 : MonoBehaviour
         }
         else
         {
-            // Any non-attack animation, such as a wall hit, returns to "run" when it ends.
-            SetAnim("run", false);
+            // Any non-attack animation, such as a wall hit, returns to the "run" loop when it ends.
+            SetAnim("run", true);
         }
     }
 
