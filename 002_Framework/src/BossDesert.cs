@@ -128,12 +128,16 @@ public class BossDesert : EnemyController
         {
             this.canUseSkill6 = true;
         }
-        // Below 30% of max HP (under 300 of 1000), every hit sets typeAtk to 3 and isShield.
-        // CheckSkill overwrites typeAtk after animations, so it is the next hit that restores it.
+        // Below 30% of max HP (under 300 of 1000), every hit sets typeAtk to 3, and a hit that
+        // lands starts the 2 s flicker shield. CheckSkill overwrites typeAtk after animations, so
+        // it is the next hit that restores it.
         if (this.curHpEnemy < this.hpMaxEnemy * 3f / 10f)
         {
             this.typeAtk = 3;
-            this.isShield = true;
+            if (!this.isShield)
+            {
+                this.StatusFlicker();
+            }
         }
         if (this.isDeath)
         {
