@@ -40,7 +40,6 @@ public class BossLight : EnemyController
 
     public GameObject bullet, bullet2, bullet3;
     private GameObject bl;
-    private GameObject _tar;
     public override void Start()
     {
 
@@ -375,10 +374,9 @@ public class BossLight : EnemyController
                         // faces.
                         if (!isRight && GameManager.AllHeroes[i].transform.position.x <= transform.position.x || isRight && GameManager.AllHeroes[i].transform.position.x >= transform.position.x)
                         {
-                            // _tar holds only the last hero found, so when several are pulled
-                            // atkHr hits that one each time.
-                            _tar = GameManager.AllHeroes[i];
-                            GameManager.AllHeroes[i].transform.DOMoveX(transform.position.x, 0.6f).SetEase(Ease.Linear).OnComplete(atkHr);
+                            // Each pulled hero is hit once when its own pull ends.
+                            GameObject _tar = GameManager.AllHeroes[i];
+                            GameManager.AllHeroes[i].transform.DOMoveX(transform.position.x, 0.6f).SetEase(Ease.Linear).OnComplete(() => atkHr(_tar));
                         }
                     }
                 }
@@ -387,8 +385,9 @@ public class BossLight : EnemyController
             {
                 for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                 {
-                    // Pulls every hero to the boss, but atkHr still hits only _tar.
-                    GameManager.AllHeroes[i].transform.DOMove(transform.position, 1.5f).SetEase(Ease.Linear).OnComplete(atkHr);
+                    // Pulls every hero to the boss and hits each once when it arrives.
+                    GameObject _tar = GameManager.AllHeroes[i];
+                    GameManager.AllHeroes[i].transform.DOMove(transform.position, 1.5f).SetEase(Ease.Linear).OnComplete(() => atkHr(_tar));
                 }
             }
             else if (entry.animation.name == "skill1")
@@ -444,7 +443,7 @@ public class BossLight : EnemyController
         }
     }
 
-    private void atkHr()
+    private void atkHr(GameObject _tar)
     {
         if (_tar != null)
         {
