@@ -70,19 +70,19 @@ public class BulletController : MonoBehaviour {
         if(_tween != null) {
             _tween.Kill();
         }
-        // The guard stops the explosion animation and sound from restarting if Explode runs twice,
-        // for example from a hit and then the timer.
+        // The guard makes the explosion happen once if Explode runs twice, for example when a
+        // second hero walks in while it plays: no new animation, sound or damage.
         if(GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName != "animation") {
             GetComponent<Spine.Unity.SkeletonAnimation>().state.SetAnimation(0, "animation", false);
             if(type == 14) {
                 DarkTonic.MasterAudio.MasterAudio.PlaySound("GamePlaySFX", 1, null, 0f, "fireExplosion");
             }
+            Shadow.SetActive(false);
+            // Heroes within 1.5 units take damage. Type 0 means no poison.
+            KillPlayerInRegion(1.5f, 0);
+            // The 0.5-second delay lets the explosion animation play before the object is removed.
+            Destroy(gameObject, 0.5f);
         }
-        Shadow.SetActive(false);
-        // Heroes within 1.5 units take damage. Type 0 means no poison.
-        KillPlayerInRegion(1.5f, 0);
-        // The 0.5-second delay lets the explosion animation play before the object is removed.
-        Destroy(gameObject, 0.5f);
     }
 
     bool checkSlowEnemy() {
