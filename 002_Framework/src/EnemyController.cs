@@ -621,14 +621,15 @@ public class EnemyController : MonoBehaviour
 				// into 170.
 				num = num * (float)(150 + (int)critDmg) / 100f;
 			}
-			// The penetration flag halves armour first. peneArmor then removes that percent of
-			// what is left, truncated to whole points.
-			curArmor = ((!isPeneArmor) ? armor : (armor - armor / 2f));
-			float num3 = (float)(int)(curArmor * peneArmor / 100f);
+			// The hit starts from the current armour (lowered by DesArmor while it lasts). The
+			// penetration flag halves it first. peneArmor then removes that percent of what is
+			// left, truncated to whole points.
+			float num6 = ((!isPeneArmor) ? curArmor : (curArmor - curArmor / 2f));
+			float num3 = (float)(int)(num6 * peneArmor / 100f);
 			// Armour scales damage by num / (num + effective armour * 0.2), so big hits lose
 			// proportionally less. Example: num 100, armour 50, no penetration gives 100 * 100 /
 			// 110 = 90.9, stored as 90.
-			num2 = (int)(num * (num / (num + (curArmor - num3) * 0.2f)));
+			num2 = (int)(num * (num / (num + (num6 - num3) * 0.2f)));
 		}
 		else
 		{

@@ -14,7 +14,10 @@ public class TankEnemy : EnemyController
     private int curAtkTank;
     private float curArmorTank;
     bool isSkill1;
-    bool canUseSkill1;
+    /// <summary>
+    /// Starts set, so skill 1 waits for its first 5 s countdown.
+    /// </summary>
+    bool canUseSkill1 = true;
     /// <summary>
     /// Left at 0, so skill 2 is ready after the first frame.
     /// </summary>
@@ -213,14 +216,14 @@ public class TankEnemy : EnemyController
     /// </summary>
     private void IncreaseArmorA()
     {     
-            curArmorTank = armor;
-            armor = armor * 2;       
+            curArmorTank = curArmor;
+            curArmor = curArmor * 2;       
             StartCoroutine(EndIncreaseArmor());        
     }
     IEnumerator EndIncreaseArmor()
     {
         yield return new WaitForSeconds(3f);
-        armor = curArmorTank;        
+        curArmor = curArmorTank;        
     }
     private void SlowHeroes()
     {
