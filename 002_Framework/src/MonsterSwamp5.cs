@@ -112,6 +112,12 @@ public class MonsterSwamp5 : EnemyController
                 boss10.GetComponent<EnemyController>().isChild = true;
                 GameManager.AllEnemies.Add(boss10);
             }
+            else if (entry.animation.name == "attack2" && targetbuff != null)
+            {
+                // Each heal key gives the hurt ally this monster's attack in health, up to its max.
+                EnemyController ally = targetbuff.GetComponent<EnemyController>();
+                ally.curHpEnemy = Mathf.Min(ally.curHpEnemy + damageEnemy, ally.hpMaxEnemy);
+            }
         }
     }
 }
