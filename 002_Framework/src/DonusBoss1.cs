@@ -84,7 +84,16 @@ public class DonusBoss1 : MonoBehaviour
         // null check.
         if (_Bosslight.GetComponent<EnemyController>().isDeath)
         {
-            Destroy(gameObject);
+            // Its shadow and a spiral's holder go with it.
+            Destroy(_Shadow);
+            if (type == 1)
+            {
+                Destroy(transform.parent.gameObject);
+            }
+            else
+            {
+                Destroy(gameObject);
+            }
         }
         else
         {
