@@ -67,6 +67,7 @@ public class CotController : MonoBehaviour
         if (isExploding == false)
         {
             CancelInvoke("EndTime");
+            isExploding = true;
             SetAnim("die", false);
         }
     }
