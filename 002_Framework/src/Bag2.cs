@@ -157,6 +157,7 @@ public class Bag2 : MonoBehaviour
     {
         if (GameManager.AllHeroes.Count > 0)
         {
+            int found = 0;
             for (int i = 0; i < GameManager.AllHeroes.Count; i++)
             {
                 if (!GameManager.AllHeroes[i].GetComponent<PlayerController>().isSnow)
@@ -164,9 +165,13 @@ public class Bag2 : MonoBehaviour
                     float distance = Mathf.Abs(transform.position.x - GameManager.AllHeroes[i].transform.position.x);
                     if (distance < 40.0f)
                     {
-                        // A hero passing the filter triggers a random pick from the whole list, so
-                        // the chosen target may be out of range or have isSnow set.
-                        _target = GameManager.AllHeroes[UnityEngine.Random.Range(0, GameManager.AllHeroes.Count)];
+                        // Each hero passing the filter takes the pick with a chance of one in the
+                        // number passed so far, so the target is drawn evenly from those heroes.
+                        found++;
+                        if (UnityEngine.Random.Range(0, found) == 0)
+                        {
+                            _target = GameManager.AllHeroes[i];
+                        }
                     }
                 }
             }
