@@ -205,9 +205,9 @@ public class EnemyController : MonoBehaviour
 					{
 						Idle();
 					}
-					// Snowed or dead targets are dropped and attack state is cleared, so
-					// FindPlayer runs on the next frame.
-					if (_target.GetComponent<PlayerController>().isSnow || _target.GetComponent<PlayerController>().isDeath)
+					// Snowed or dead targets, or none left by a search in Enemy, are dropped and
+					// attack state is cleared, so FindPlayer runs on the next frame.
+					if (_target == null || _target.GetComponent<PlayerController>().isSnow || _target.GetComponent<PlayerController>().isDeath)
 					{
 						_target = null;
 						Finish();
