@@ -173,8 +173,8 @@ public class Assassin : PlayerController {
                                     maxEnemyAssassin++;
                                 }
 
-                                if (GameManager.AllEnemies[i].GetComponent<EnemyController>().isMark) {
-                                    idEnemyMark++;
+                                if (GameManager.AllEnemies[i].GetComponent<EnemyController>().isMark && !GameManager.AllEnemies[i].GetComponent<EnemyController>().isGhost) {
+                                    idEnemyMark = listTam.Count;
                                 }
                             }
                         }
@@ -185,9 +185,8 @@ public class Assassin : PlayerController {
                             maxEnemyAssassin = 6;
                         }
 
-                        // idEnemyMark becomes the count of marked enemies minus one, floored at
-                        // zero: with two marked enemies the first jump goes to listTam[1], with
-                        // none it goes to listTam[0].
+                        // idEnemyMark becomes the marked enemy's position in listTam (the last
+                        // marked one), or 0 when none is marked.
                         if (idEnemyMark <= 0) {
                             idEnemyMark = 0;
                         }else {
@@ -200,13 +199,15 @@ public class Assassin : PlayerController {
                             transform.position = tarAssassin.transform.position;
                             listFake.Add(idEnemy);
                         }
+                        // With one target or none the first jump is also the last.
+                        if (maxEnemyAssassin <= 1) {
+                            isShield = false;
+                        }
                     }
                     else if (countSkill3 == maxEnemyAssassin - 1) {
-                        // AllEnemies is indexed here by idEnemyMark, a count of marked enemies
-                        // minus one, not a position in AllEnemies or listTam; the same number then
-                        // picks from listTam below, so the two lists must hold enemies in matching
-                        // order for this to reach the marked one.
-                        if (GameManager.AllEnemies[idEnemyMark] != null && GameManager.AllEnemies[idEnemyMark].GetComponent<EnemyController>().isMark == true && !GameManager.AllEnemies[idEnemyMark].GetComponent<EnemyController>().isDeath) {
+                        // The last jump goes back to the marked enemy while it is still marked
+                        // and alive.
+                        if (listTam[idEnemyMark] != null && listTam[idEnemyMark].GetComponent<EnemyController>().isMark == true && !listTam[idEnemyMark].GetComponent<EnemyController>().isDeath) {
                             idEnemy = idEnemyMark;
                             tarAssassin = listTam[idEnemy];
                             if (tarAssassin != null) {
@@ -301,6 +302,12 @@ public class Assassin : PlayerController {
         } else {
             if (typeAtk == 0) {
                 AttackEnemy();
+            } else if (typeAtk == 1) {
+                if (!isSilent) {
+                    UseSkill1();
+                } else {
+                    AttackEnemy();
+                }
             } else if (typeAtk == 2) {
                 if (!isSilent) {
                     UseSkill2();
