@@ -128,6 +128,12 @@ public class UIGamePlayController : MonoBehaviour
                 }
                 break;
         }
+        // The talents' battle copies are taken before the heroes spawn: the heroes' stats read
+        // them, and challenge 9 zeroes them in SetChallenge.
+        if (crrStage >= 0)
+        {
+            SetValueSkillTreeFake(false);
+        }
         // The background must exist first because InstancePlayerNormal parents heroes to Land,
         // which InstanceBg assigns.
         InstanceBg();
@@ -138,7 +144,6 @@ public class UIGamePlayController : MonoBehaviour
         {
             _stageInfo = DataController.GetStageInfoByIDStage(crrStage);
             curTimeBattle = timeBattle;
-            SetValueSkillTreeFake(false);
             SetTextMapAndStage();
             SetAvarBoss();
             BgTime.DORotate(new Vector3(0, 0, 359), 5f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetUpdate(true).SetLoops(-1);
@@ -578,8 +583,7 @@ public class UIGamePlayController : MonoBehaviour
     }
     /// <summary>
     /// Copies the real talent levels into the Fake arrays used in battle, or zeroes them for
-    /// challenge 9. Start calls it with false after SetChallenge, so a challenge zeroing is
-    /// overwritten.
+    /// challenge 9. Start calls it with false before SetChallenge, so a challenge zeroing stays.
     /// </summary>
     void SetValueSkillTreeFake(bool isChallenge)
     {
@@ -923,14 +927,14 @@ public class UIGamePlayController : MonoBehaviour
                     {
                         // The assassin's skill 2 first runs a short active timer. When it expires,
                         // the real cooldown is loaded in its place.
-                        if (!isSkill2Assassin)
+                        if (!isSkill2Assassin || _allheroes[j].GetComponent<PlayerController>().idHr != 3)
                         {
                             _allheroes[j].GetComponent<PlayerController>().canUseSkill2 = false;
                         }
                         else
                         {
                             isSkill2Assassin = false;
-                            numbercoolDown[j][1] = maxcoolDownSkill[j][1];
+                            numbercoolDown[j][1] = maxcoolDownSkill[3][1];
                         }
                     }
                     if (numbercoolDown[j][2] <= 0)
@@ -968,7 +972,7 @@ public class UIGamePlayController : MonoBehaviour
     public void EndSkill2Assassin(int idP)
     {
         isSkill2Assassin = false;
-        numbercoolDown[idP][1] = (int)maxcoolDownSkill[idP][1];
+        numbercoolDown[idP][1] = (int)maxcoolDownSkill[3][1];
     }
     public void DesCooldownSkillTanker(int idP)
     {
