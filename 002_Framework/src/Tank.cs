@@ -189,7 +189,7 @@ public class Tank : PlayerController
                 return;
             }
         }
-        else if (e.Data.name == "footstep" && entry.animation.name == "blink")
+        else if (e.Data.name == "footstep" && (entry.animation.name == "blink" || entry.animation.name == "blinkagry"))
         {
             if (isright)
                 transform.DOMove(new Vector3(Mathf.Clamp(transform.position.x + 3f, -5.5f, 5.5f), Mathf.Clamp(transform.position.y + UpandDown, -4.5f, 1.4f)), 7).SetSpeedBased(true).SetEase(Ease.Linear);

@@ -56,10 +56,14 @@ public class Unit1 : PlayerController {
         }
     }
     public void FireFire() {
+        CancelInvoke("FireArmor");
+        if (_FireArmor != null) {
+            Destroy(_FireArmor);
+        }
         _FireArmor = Instantiate(Resources.Load("EffGP/FireArmor"), transform.position + new Vector3(0, 0.6f, 0), Quaternion.identity) as GameObject;
         _FireArmor.transform.parent = transform;
-        // Restarting resets the burn timer, so a second cast lengthens the aura instead of adding
-        // a second tick chain.
+        // Restarting cancels the running tick chain, replaces the effect and resets the burn
+        // timer, so a second cast lengthens the aura instead of adding a second tick chain.
         timeBurn = 0;
         FireArmor();
     }

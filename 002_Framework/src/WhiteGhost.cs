@@ -50,9 +50,10 @@ public class WhiteGhost : MonoBehaviour
 
     private void ActiveSkill(Spine.TrackEntry entry, Spine.Event e)
     {
-        if (e.Data.name == "attack")
+        // The target may be gone (dead, a ghost or destroyed) by the time the attack event fires,
+        // or be no enemy (a tree boss's cot).
+        if (e.Data.name == "attack" && _target != null && _target.CompareTag("Enemy"))
         {
-            // _target is not checked here, so the attack event assumes the target still exists.
             _target.GetComponent<EnemyController>().getHitWhiteGhost(transform.position);            
         }
     }
