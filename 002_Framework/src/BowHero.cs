@@ -44,14 +44,14 @@ public class BowHero : PlayerController
             if (distance < 4f && distance > 2.4f) {
                 // Vertical alignment compares against a point a quarter of the target's collider
                 // height below its centre, with 0.2 tolerance.
-                if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
-                    && _target != null && !isHurt && !isRun && !isSock && !isIce) {
+                if (_target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
+                    && !isHurt && !isRun && !isSock && !isIce) {
                     SetBowComAttack();
                 }
             }
             if (distance < 2.4f) {
-                if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
-                    && _target != null && isComplete && !isHurt && !isAttacking && !isRope && !isSock && !isIce) {
+                if (_target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
+                    && isComplete && !isHurt && !isAttacking && !isRope && !isSock && !isIce) {
                     if (curTime < 1) {
                         isRun = true;
                         // Near an arena edge the run direction turns back inward so the hero does
@@ -82,8 +82,8 @@ public class BowHero : PlayerController
         } else {
             isRun = false;
             if (distance < 4f) {
-                if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
-                    && _target != null && !isRun && !isSock && !isIce) {
+                if (_target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
+                    && !isRun && !isSock && !isIce) {
                     SetBowComAttack();
                 }
             }

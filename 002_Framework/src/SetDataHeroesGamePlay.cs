@@ -547,9 +547,8 @@ public class SetDataHeroesGamePlay : MonoBehaviour
 
             if (_UIGamePlay.isChallengeSpd)
             {
-                // This writes the local speed total after final speed was already computed, so
-                // _StatHr.speed is not affected here.
-                speed = (int)(speed - speed * (_UIGamePlay.percentDesSpd) / 100);
+                // The hero moves at speedTrust, already worked out from the final speed above.
+                speedTrust = speedTrust - speedTrust * (_UIGamePlay.percentDesSpd) / 100;
               
             }
 

@@ -258,6 +258,15 @@ public class SwordHero : PlayerController
                 else
                     AttackEnemy();
             }
+            else if (typeAtk == 2)
+            {
+                if (!isSilent)
+                {
+                    UseSkill2();
+                }
+                else
+                    AttackEnemy();
+            }
             else if (typeAtk == 3)
             {
                 if (!isSilent)

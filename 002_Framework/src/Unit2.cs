@@ -15,12 +15,12 @@ public class Unit2 : PlayerController {
         // Shoots only from 2.2 to 4 units away and when aligned within 0.2 with a point a quarter
         // of the target's collider height below its position.
         if (distance < 4 && distance > 2.2f
-            && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
-            && _target != null && !isRun && !isRope && !isSock && !isIce) {
+            && _target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
+            && !isRun && !isRope && !isSock && !isIce) {
             SetUnit2ComAttack();
         } else if (distance < 2.2f
-            && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
-            && _target != null && isComplete && !isAttacking && !isRope && !isSock && !isIce) {
+            && _target != null && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) <= 0.2f
+            && isComplete && !isAttacking && !isRope && !isSock && !isIce) {
             isRun = true;
             // Past 5.5 on either side the retreat direction flips back toward the centre, keeping
             // the unit on screen.
