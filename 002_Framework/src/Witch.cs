@@ -126,8 +126,14 @@ public class Witch : PlayerController
             }
             else if (entry.animation.name == "skill2")
             {
-                // The armour is parented so it follows the hero. timeBurn is reset before the
-                // first immediate tick so each cast gets the full duration.
+                // A running aura's tick chain and effect are replaced. The armour is parented so
+                // it follows the hero. timeBurn is reset before the first immediate tick so each
+                // cast gets the full duration.
+                CancelInvoke("FireArmor");
+                if (_FireArmor != null)
+                {
+                    Destroy(_FireArmor);
+                }
                 _FireArmor = Instantiate(Resources.Load("EffGP/FireArmor") as GameObject, transform.position + new Vector3(0, 0.6f, 0), Quaternion.identity);
                 _FireArmor.transform.parent = transform;
                 timeBurn = 0;

@@ -184,7 +184,7 @@ namespace Tests.Battle
         /// the first one's effect goes.
         /// </summary>
         [Fact]
-        public void TheFireUnitsSecondAuraReplacesTheFirst()
+        public void TheWitchsAndFireUnitsSecondAuraReplacesTheFirst()
         {
             Learn(4);
             Play(0, 0, 4);
@@ -203,9 +203,10 @@ namespace Tests.Battle
             RunUntil(() => false, 0.8f);
             Assert.Single(Auras(unit));
             Assert.True(firstAura == null);
+            Assert.Single(Auras(Heroes[0]));
         }
 
-        static Transform[] Auras(Unit1 unit) =>
+        static Transform[] Auras(Component unit) =>
             Enumerable.Range(0, unit.transform.childCount).Select(i => unit.transform.GetChild(i)).Where(c => c.name.StartsWith("FireArmor")).ToArray();
     }
 }
