@@ -239,9 +239,13 @@ public class MonsterSwamp2 : EnemyController
         else if (e.Data.Name == "up")
         {
             // During skill2 it lands 0.8 units behind the target, on the side opposite the way the
-            // hero faces.
+            // hero faces; with no target left (frozen or dead) it stays where it is.
             if (entry.animation.name == "skill2")
             {
+                if (_target == null)
+                {
+                    return;
+                }
                 if (_target.GetComponent<PlayerController>().isright)
                 {
                     transform.position = _target.transform.position - new Vector3(0.8f, 0f, 0f);

@@ -144,7 +144,7 @@ public class MonsterSwamp3 : EnemyController
             {
                 attackPlayer2Direction();
             }
-        }else if(e.Data.Name == "jump")
+        }else if(e.Data.Name == "jump" && _target != null)
         {
             // The tween goes to the target's position at event time; where the hero moves during
             // the 0.3 seconds is ignored.
@@ -153,9 +153,9 @@ public class MonsterSwamp3 : EnemyController
     }
     void attackPlayer2Direction()
     {
-        // The leap hit reaches within distanceAttack + 0.3 and 0.5 vertically, and does not check
-        // which way the enemy faces.
-        if (distance < (distanceAttack + 0.3f))
+        // The leap hit reaches a target within distanceAttack + 0.3 and 0.5 vertically, and does
+        // not check which way the enemy faces.
+        if (_target != null && distance < (distanceAttack + 0.3f))
         {
             if (Mathf.Abs((transform.position.y - _target.transform.position.y)) <= 0.5f)
             {

@@ -42,6 +42,9 @@ namespace Tests.Battle
             Assert.True(Until(() => stalker.skeletonEnemy.AnimationName == "skill1", 5f));
             Run(0.5f);
             Assert.True(tank.curHealth < hp);
+            // Its next skill, the leap behind the hero, finds the hero frozen too.
+            Assert.True(Until(() => stalker.skeletonEnemy.AnimationName != "skill1", 5f));
+            FreezeAsTheSkillBegins(tank, () => (float)Field(stalker, typeof(EnemyController), "curTime") + 0.02f >= 10f);
             stalker.get_hitPlayer(5000, tank, 1, false, 0f, false, 0f, false, 0);
 
             // The leaper's leap (every third attack) begins the frame after it has a target and no
@@ -53,6 +56,13 @@ namespace Tests.Battle
             Assert.True(Until(() => leaper.skeletonEnemy.AnimationName == "jump", 5f));
             Run(0.6f);
             Assert.True(tank.curHealth < hp);
+
+            // Frozen as a later leap starts, the hero is dropped before the leap's keys would read it.
+            Assert.True(Until(() => leaper.skeletonEnemy.AnimationName != "jump", 5f));
+            Assert.True(Until(() => leaper.skeletonEnemy.AnimationName == "jump", 30f));
+            tank.TriggerSnowMan();
+            Run(1f);
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
         }
     }
 }
