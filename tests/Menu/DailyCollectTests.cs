@@ -80,6 +80,26 @@ namespace Tests.Menu
         }
 
         [Fact]
+        public void EachLaterGiftGrantsWhatItsPopupShows()
+        {
+            Fill(GameManager.MaterialUpgrade, (ObscuredInt)0);
+            GameManager.countDailyCollect = 7200;
+            dialog.gameObject.SetActive(true);
+            EngineLoop.Step();
+
+            int[] before = Totals();
+            dialog.CollectItem(2);
+            Assert.Contains("Reward: 0 x200, 2 x10, 5 x2, 1 x5", Log);
+            Assert.Equal(2, Totals()[3] - before[3]);
+
+            for (int i = 3; i < 6; i++) dialog.CollectItem(i);
+            Assert.Contains("Reward: 0 x200, 2 x15, 5 x3, 1 x10, 100 x2", Log);
+            Assert.Contains("Reward: 0 x400, 2 x15, 5 x5, 1 x15, 101 x2", Log);
+            Assert.Contains("Reward: 0 x500, 14 x1, 3 x1, 1 x20, 102 x2, 6 x2", Log);
+            Assert.Equal(new[] { 2, 2, 2 }, new[] { (int)GameManager.MaterialUpgrade[0], (int)GameManager.MaterialUpgrade[1], (int)GameManager.MaterialUpgrade[2] });
+        }
+
+        [Fact]
         public void PlaytimeUnlocksTheGiftsAcrossScenesAndANewDayStartsThemAgain()
         {
             new GameObject("PlaytimeCounter").AddComponent<PlaytimeCounter>();

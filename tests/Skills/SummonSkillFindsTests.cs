@@ -5,23 +5,12 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 using static Tests.Framework.ActorParts;
+using static Tests.Skills.CasterSkillTests;
 
 namespace Tests.Skills
 {
     public class SummonSkillFindsTests : EngineTest
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-
-        static string Stats(float hp) => @"{""Key"":""hp"",""BaseValue"":" + hp + @"},{""Key"":""attack"",""BaseValue"":40},{""Key"":""armor"",""BaseValue"":0},{""Key"":""dmg receive mul"",""BaseValue"":1},{""Key"":""speed"",""BaseValue"":2},{""Key"":""hurt chance"",""BaseValue"":0}";
-
-        // A caster on team 0 hunting layer Unit; its skills are children.
-        static string Caster(string skills) => @"{""name"":""Caster"",""components"":[" + Body("Framework.Character.Actor",
-            @"{""_teamId"":0,""_enemyLayerMask"":{""m_Bits"":256}}", Stats(100)) + @"],""children"":[" + skills + "]}";
-
-        static GameObject Creature(string name, string extra = "", string children = "") => WithSkeleton(Prefab(@"{""name"":""" + name + @""",""components"":[" +
-            Body("Framework.Character.Actor", @"{""_teamId"":3}", Stats(10), extra) + @"],""children"":[" + children + "]}"));
-
         static Actor Monster(float x, float y)
         {
             var monster = Object.Instantiate(Prefab(SkillTests.Monster)).GetComponent<Actor>();
