@@ -28,18 +28,18 @@ public class IncludedAssetBundleLoader : MonoBehaviour
 		if (logAllAssetNames)
 		{
 			string[] allAssetNames = loadedBundle.GetAllAssetNames();
-			foreach (string str in allAssetNames)
+			foreach (string assetName in allAssetNames)
 			{
-				Debug.Log((object)("File in bundle: '" + includedBundleName + "': " + str));
+				Debug.Log("File in bundle: '" + includedBundleName + "': " + assetName);
 			}
 		}
-		Object @object = loadedBundle.LoadAsset(assetNameToInstantiate);
-		if (@object == null)
+		Object asset = loadedBundle.LoadAsset(assetNameToInstantiate);
+		if (asset == null)
 		{
-			Debug.LogError((object)("Could not load asset '" + assetNameToInstantiate + "' from bundle '" + includedBundleName + "'. Cannot instantiate it."));
+			Debug.LogError("Could not load asset '" + assetNameToInstantiate + "' from bundle '" + includedBundleName + "'. Cannot instantiate it.");
 			return;
 		}
-		instantiatedAsset = Object.Instantiate(@object, Vector3.zero, Quaternion.identity);
+		instantiatedAsset = Object.Instantiate(asset, Vector3.zero, Quaternion.identity);
 	}
 
 	public void UnloadBundle()

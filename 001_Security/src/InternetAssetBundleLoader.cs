@@ -31,25 +31,25 @@ public class InternetAssetBundleLoader : MonoBehaviour
 		}
 		if (loadedBundle == null)
 		{
-			Debug.Log((object)("Failed to download bundle at URL: " + internetBundleURL));
+			Debug.Log("Failed to download bundle at URL: " + internetBundleURL);
 			yield break;
 		}
 		if (logAllAssetNames)
 		{
 			string[] allAssetNames = loadedBundle.GetAllAssetNames();
-			foreach (string str in allAssetNames)
+			foreach (string assetName in allAssetNames)
 			{
-				Debug.Log((object)("File in bundle at URL: '" + internetBundleURL + "': " + str));
+				Debug.Log("File in bundle at URL: '" + internetBundleURL + "': " + assetName);
 			}
 		}
-		Object dgsc = loadedBundle.LoadAsset(assetNameToInstantiate);
-		if (dgsc == null)
+		Object asset = loadedBundle.LoadAsset(assetNameToInstantiate);
+		if (asset == null)
 		{
-			Debug.LogError((object)("Could not load asset '" + assetNameToInstantiate + "' from bundle at URL: '" + internetBundleURL + "'. Cannot instantiate it."));
+			Debug.LogError("Could not load asset '" + assetNameToInstantiate + "' from bundle at URL: '" + internetBundleURL + "'. Cannot instantiate it.");
 		}
 		else
 		{
-			instantiatedAsset = Object.Instantiate(dgsc, Vector3.zero, Quaternion.identity);
+			instantiatedAsset = Object.Instantiate(asset, Vector3.zero, Quaternion.identity);
 		}
 	}
 

@@ -18,13 +18,13 @@ public class MNAndroidAlert : MonoBehaviour {
 	
 	public static MNAndroidAlert Create(string title, string message, IEnumerable<string> actions) {
 		
-		MNAndroidAlert Popup =  new GameObject("AndroidPopUp").AddComponent<MNAndroidAlert>();
-		Popup.title = title;
-		Popup.message = message;
-		Popup.actions = actions;
+		MNAndroidAlert popup =  new GameObject("AndroidPopUp").AddComponent<MNAndroidAlert>();
+		popup.title = title;
+		popup.message = message;
+		popup.actions = actions;
 
 
-		return Popup;
+		return popup;
 	}
 
 	

@@ -16,12 +16,12 @@ public class MNIOSAlert : MonoBehaviour {
 	
 	public static MNIOSAlert Create(string title, string message, IEnumerable<string> actions) {
 		
-		MNIOSAlert Popup =  new GameObject("IOSPopUp").AddComponent<MNIOSAlert>();
-		Popup.title = title;
-		Popup.message = message;
-		Popup.actions = actions;
+		MNIOSAlert popup =  new GameObject("IOSPopUp").AddComponent<MNIOSAlert>();
+		popup.title = title;
+		popup.message = message;
+		popup.actions = actions;
 
-		return Popup;
+		return popup;
 	}
 	
 	public void Show () {
