@@ -57,8 +57,8 @@ public class DailyCollectDialog : MonoBehaviour {
 		gameObject.SetActive (false);
 	}
 	public void ShowInfoItem(int id){
-		var _mat = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, this.transform);
-		_mat.GetComponent<DialogInfoMaterial> ().ShowDialog(id, 0, false);
+		var dialog = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, this.transform);
+		dialog.GetComponent<DialogInfoMaterial> ().ShowDialog(id, 0, false);
 	}
 	
 	// Update is called once per frame
@@ -75,7 +75,7 @@ public class DailyCollectDialog : MonoBehaviour {
 					// Example: a threshold of 900 with a count of 600 leaves 300 seconds, shown as
 					// 00:05:00.
 					TimeSpan time = TimeSpan.FromSeconds ((int)timeCanReceive [i] - GameManager.countDailyCollect);
-					_timeRemaining [i].text = string.Format(string.Format ("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds));
+					_timeRemaining [i].text = string.Format ("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
 					_txtReceived [i].SetActive (false);
 					_txtTimeRemain [i].SetActive (true);
 					_btnCollect [i].SetActive (false);
@@ -159,13 +159,13 @@ public class DailyCollectDialog : MonoBehaviour {
 	void UpdateTime(){
 		// Seconds left of the cooldown. For example, 100 seconds elapsed gives 199, shown as
 		// 03:19.
-		double _in = 299 - (DateTime.Now - timeReceiveAds).TotalSeconds;
-		if (_in <= 0) {
+		double secondsLeft = 299 - (DateTime.Now - timeReceiveAds).TotalSeconds;
+		if (secondsLeft <= 0) {
 			_btnWatchVideo.SetActive (true);
 			_txtTimeRemainNextAds.gameObject.SetActive (false);
 		} else {
 			_txtTimeRemainNextAds.gameObject.SetActive (true);
-			_txtTimeRemainNextAds.text = string.Format(I2.Loc.ScriptLocalization.UIText.txt_nextVideo, string.Format ("{0:00}:{1:00}", (int)(_in / 60), (int)(_in % 60)));
+			_txtTimeRemainNextAds.text = string.Format(I2.Loc.ScriptLocalization.UIText.txt_nextVideo, string.Format ("{0:00}:{1:00}", (int)(secondsLeft / 60), (int)(secondsLeft % 60)));
 		}
 	}
 
