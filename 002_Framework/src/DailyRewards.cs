@@ -311,14 +311,14 @@ public class DailyRewards : MonoBehaviour
     private void SetTextLoginEvent()
     {
         // The shown login count is capped at 10, though the stored value can be higher.
-        textLoginEvent.text = I2.Loc.ScriptLocalization.Get("UIText/txt_AUI_titleLoginDay") + ": " + ((int)GameManager._saveLoginEvent <= 10 ? GameManager._saveLoginEvent.ToString() : "10");
+        textLoginEvent.text = I2.Loc.ScriptLocalization.Get("UIText/txt_AUI_titleLoginDay") + ": " + (GameManager._saveLoginEvent <= 10 ? GameManager._saveLoginEvent.ToString() : "10");
     }
     private void SetBonusEvent()
     {
         // Login milestones fall on every second login day: day 4 gives index 1 (4 / 2 - 1). Odd
         // days round down, so days 4 and 5 map to the same index. The flag is set before the grant
         // so the bonus is given only once.
-        int day = (int)GameManager._saveLoginEvent / 2 - 1;
+        int day = GameManager._saveLoginEvent / 2 - 1;
         for (int i = 0; i < GameManager.BonusEvent.Length; i++)
         {
             if (i == day && GameManager.BonusEvent[i] == 0)
@@ -349,30 +349,30 @@ public class DailyRewards : MonoBehaviour
             }
             else
             {
-                int currentIndex = 0;
+                int weekOffset = 0;
                 if (id / 7 == 0)
                 {
-                    currentIndex = 0;
+                    weekOffset = 0;
                 }
                 else if (id / 7 == 1)
                 {
-                    currentIndex = 32;
+                    weekOffset = 32;
                 }
                 else if (id / 7 == 2)
                 {
-                    currentIndex = 36;
+                    weekOffset = 36;
                 }
                 else if (id / 7 == 3)
                 {
-                    currentIndex = 47;
+                    weekOffset = 47;
                 }
                 else if (id / 7 == 4)
                 {
-                    currentIndex = 51;
+                    weekOffset = 51;
                 }
                 GameObject notice = (GameObject)Instantiate(Resources.Load("_MaterialShow/DialogInfo"), transform);
                 notice.GetComponent<RectTransform>().anchoredPosition = new Vector2(200f, 0.0f);
-                notice.GetComponent<DialogInfoMaterial>().ShowDialog(1000 + currentIndex, 0);
+                notice.GetComponent<DialogInfoMaterial>().ShowDialog(1000 + weekOffset, 0);
             }
         }
         else
@@ -385,30 +385,30 @@ public class DailyRewards : MonoBehaviour
             }
             else
             {
-                int currentIndex = 0;
+                int weekOffset = 0;
                 if (id / 7 == 0)
                 {
-                    currentIndex = 0;
+                    weekOffset = 0;
                 }
                 else if (id / 7 == 1)
                 {
-                    currentIndex = 32;
+                    weekOffset = 32;
                 }
                 else if (id / 7 == 2)
                 {
-                    currentIndex = 36;
+                    weekOffset = 36;
                 }
                 else if (id / 7 == 3)
                 {
-                    currentIndex = 47;
+                    weekOffset = 47;
                 }
                 else if (id / 7 == 4)
                 {
-                    currentIndex = 51;
+                    weekOffset = 51;
                 }
                 GameObject notice = (GameObject)Instantiate(Resources.Load("_MaterialShow/DialogInfo"), transform);
                 notice.GetComponent<RectTransform>().anchoredPosition = new Vector2(200f, 0.0f);
-                notice.GetComponent<DialogInfoMaterial>().ShowDialog(1000 + currentIndex, 0);
+                notice.GetComponent<DialogInfoMaterial>().ShowDialog(1000 + weekOffset, 0);
             }
         }
 
@@ -420,20 +420,20 @@ public class DailyRewards : MonoBehaviour
     /// </summary>
     private void ReceiveBonusEvent(int id)
     {
-        HeroInfo Tempholypoint = DataController.GetHeroByID(1);
+        HeroInfo hero = DataController.GetHeroByID(1);
         switch (id)
         {
             case 1:
-                Tempholypoint.soul += 2;
+                hero.soul += 2;
                 break;
             case 2:
-                Tempholypoint.soul += 2;
+                hero.soul += 2;
                 break;
             case 3:
-                Tempholypoint.soul += 2;
+                hero.soul += 2;
                 break;
             case 4:
-                Tempholypoint.soul += 2;
+                hero.soul += 2;
                 break;
         }
     }
@@ -571,24 +571,24 @@ public class DailyRewards : MonoBehaviour
                 boxbg.transform.localScale = new Vector2(0.9f, 0.9f);
                 boxbg.transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 4, 0);
 
-                var indexID = _idCollect / 7;
-                if (indexID == 0)
+                var week = _idCollect / 7;
+                if (week == 0)
                 {
                     idSprite = 16;
                 }
-                else if (indexID == 1)
+                else if (week == 1)
                 {
                     idSprite = 17;
                 }
-                else if (indexID == 2)
+                else if (week == 2)
                 {
                     idSprite = 18;
                 }
-                else if (indexID == 3)
+                else if (week == 3)
                 {
                     idSprite = 19;
                 }
-                else if (indexID == 4)
+                else if (week == 4)
                 {
                     idSprite = 20;
                 }
@@ -987,52 +987,52 @@ public class DailyRewards : MonoBehaviour
         FB.LogAppEvent("Buy Mini Monthly_" + isPromoShowAfter + "_" + GameManager.countShowPromo);
     }
 
-    private void SetReceive(int hs)
+    private void SetReceive(int multiplier)
     {
         ObscuredInt[] idBonus = (GameManager.countMonth == 0 ? idBonus1 : idBonus2);
         ObscuredInt[] numberBonus = (GameManager.countMonth == 0 ? numberBonus1 : numberBonus2);
         // Reward ids 0–2 also feed mission progress and 3–4 add to MaterialCondition, while
         // 100–105 only grant the reward. Hero ids 501–508 unlock the hero at level 1, or add one
-        // soul if the hero is already owned. The amounts are multiplied by hs (2 after the ad).
+        // soul if the hero is already owned. The amounts are scaled by multiplier (2 after the ad).
         switch (idBonus[idCollect])
         {
             case 0:
-                GameManager.GetYourReward(0, numberBonus[idCollect] * hs, transform.root);
-                checkMission(0, numberBonus[idCollect] * hs);
+                GameManager.GetYourReward(0, numberBonus[idCollect] * multiplier, transform.root);
+                checkMission(0, numberBonus[idCollect] * multiplier);
                 break;
             case 1:
-                GameManager.GetYourReward(1, numberBonus[idCollect] * hs, transform.root);
-                checkMission(1, numberBonus[idCollect] * hs);
+                GameManager.GetYourReward(1, numberBonus[idCollect] * multiplier, transform.root);
+                checkMission(1, numberBonus[idCollect] * multiplier);
                 break;
             case 2:
-                GameManager.GetYourReward(2, numberBonus[idCollect] * hs, transform.root);
-                checkMission(2, numberBonus[idCollect] * hs);
+                GameManager.GetYourReward(2, numberBonus[idCollect] * multiplier, transform.root);
+                checkMission(2, numberBonus[idCollect] * multiplier);
                 break;
             case 3:
-                GameManager.GetYourReward(3, numberBonus[idCollect] * hs, transform.root);
-                GameManager.MaterialCondition[0] += numberBonus[idCollect] * hs;
+                GameManager.GetYourReward(3, numberBonus[idCollect] * multiplier, transform.root);
+                GameManager.MaterialCondition[0] += numberBonus[idCollect] * multiplier;
                 break;
             case 4:
-                GameManager.GetYourReward(4, numberBonus[idCollect] * hs, transform.root);
-                GameManager.MaterialCondition[1] += numberBonus[idCollect] * hs;
+                GameManager.GetYourReward(4, numberBonus[idCollect] * multiplier, transform.root);
+                GameManager.MaterialCondition[1] += numberBonus[idCollect] * multiplier;
                 break;
             case 100:
-                GameManager.GetYourReward(100, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(100, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 101:
-                GameManager.GetYourReward(101, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(101, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 102:
-                GameManager.GetYourReward(102, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(102, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 103:
-                GameManager.GetYourReward(103, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(103, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 104:
-                GameManager.GetYourReward(104, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(104, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 105:
-                GameManager.GetYourReward(105, numberBonus[idCollect] * hs, transform.root);
+                GameManager.GetYourReward(105, numberBonus[idCollect] * multiplier, transform.root);
                 break;
             case 501:
                 if (GameManager.levelHero[1] == 0)
@@ -1041,8 +1041,8 @@ public class DailyRewards : MonoBehaviour
                 }
                 else
                 {
-                    HeroInfo Tempholypoint2 = DataController.GetHeroByID(1);
-                    Tempholypoint2.soul += 1;
+                    HeroInfo hero = DataController.GetHeroByID(1);
+                    hero.soul += 1;
                 }
                 break;
             case 503:
@@ -1052,8 +1052,8 @@ public class DailyRewards : MonoBehaviour
                 }
                 else
                 {
-                    HeroInfo Tempholypoint2 = DataController.GetHeroByID(3);
-                    Tempholypoint2.soul += 1;
+                    HeroInfo hero = DataController.GetHeroByID(3);
+                    hero.soul += 1;
                 }
                 break;
             case 504:
@@ -1063,8 +1063,8 @@ public class DailyRewards : MonoBehaviour
                 }
                 else
                 {
-                    HeroInfo Tempholypoint2 = DataController.GetHeroByID(4);
-                    Tempholypoint2.soul += 1;
+                    HeroInfo hero = DataController.GetHeroByID(4);
+                    hero.soul += 1;
                 }
                 break;
             case 508:
@@ -1074,8 +1074,8 @@ public class DailyRewards : MonoBehaviour
                 }
                 else
                 {
-                    HeroInfo Tempholypoint2 = DataController.GetHeroByID(8);
-                    Tempholypoint2.soul += 1;
+                    HeroInfo hero = DataController.GetHeroByID(8);
+                    hero.soul += 1;
                 }
                 break;
             case 511:
@@ -1085,32 +1085,32 @@ public class DailyRewards : MonoBehaviour
                 }
                 else
                 {
-                    HeroInfo Tempholypoint2 = DataController.GetHeroByID(11);
-                    Tempholypoint2.soul += 1;
+                    HeroInfo hero = DataController.GetHeroByID(11);
+                    hero.soul += 1;
                 }
                 break;
             case -1:
                 // Every "-1" slot gives a random item whose type and level depend on the 7-day
                 // week: slot 8 is week 1 (8 / 7 = 1) and gives GetRandomItemDaily(7, 1, 2, 0).
                 // Slots past 34 fall through and grant nothing.
-                int indexID = idCollect / 7;
-                if (indexID == 0)
+                int week = idCollect / 7;
+                if (week == 0)
                 {
                     GetRandomItemDaily(0, 0, 2, 0);
                 }
-                else if (indexID == 1)
+                else if (week == 1)
                 {
                     GetRandomItemDaily(7, 1, 2, 0);
                 }
-                else if (indexID == 2)
+                else if (week == 2)
                 {
                     GetRandomItemDaily(4, 2, 2, 0);
                 }
-                else if (indexID == 3)
+                else if (week == 3)
                 {
                     GetRandomItemDaily(3, 3, 2, 0);
                 }
-                else if (indexID == 4)
+                else if (week == 4)
                 {
                     GetRandomItemDaily(8, 4, 2, 0);
                 }
@@ -1125,7 +1125,7 @@ public class DailyRewards : MonoBehaviour
         // Builds a bag item from the rolled stats held in _SetIt, so RandomStatItem must run
         // first; the item's index is the bag count before Add, and countList advances after it so
         // each new item gets a fresh id.
-        ItemController item = ItemController.Create(GameManager.countList, typesItemDrop, levelID, idColor, heroID, 0, (int)Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, (int)Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
+        ItemController item = ItemController.Create(GameManager.countList, typesItemDrop, levelID, idColor, heroID, 0, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
         DataController.ItemBags.Add(item);
         GameManager.countList++;
     }
@@ -1148,7 +1148,7 @@ public class DailyRewards : MonoBehaviour
     void checkMissionLogin()
     {
         int progress = 0;
-        MissionMain Temp = DataController.GetMissionMainByID(37);
+        MissionMain mission = DataController.GetMissionMainByID(37);
         for (int i = 0; i < GameManager.BonusDailyRewards.Length; i++)
         {
             if (GameManager.BonusDailyRewards[i] == 2)
@@ -1157,9 +1157,9 @@ public class DailyRewards : MonoBehaviour
             }
         }
         // Mission progress only goes up, so a lower count never lowers it.
-        if (Temp.progress < progress)
+        if (mission.progress < progress)
         {
-            Temp.progress = progress;
+            mission.progress = progress;
         }
     }
 
@@ -1182,7 +1182,7 @@ public class DailyRewards : MonoBehaviour
     private void ReceiveSet()
     {
         ItemController Tempitem = DataController.GetInfoItemBytype(2, 1, 0, 0);
-        ItemController item = ItemController.Create(GameManager.countList, 2, 0, 1, 0, 1, (int)Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, 0, 0, 0, 0, 0, 0, 0, 0f, 0f, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, 0, 0, 0, 0, 0, "0", "0", 0, 0f, 0, 0);
+        ItemController item = ItemController.Create(GameManager.countList, 2, 0, 1, 0, 1, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, 0, 0, 0, 0, 0, 0, 0, 0f, 0f, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, 0, 0, 0, 0, 0, "0", "0", 0, 0f, 0, 0);
         DataController.ItemBags.Add(item);
         GameManager.countList++;
     }
