@@ -384,7 +384,7 @@ public class DialogFirstLogin : MonoBehaviour
         GameObject loading = Instantiate(Resources.Load("Loading")) as GameObject;
         if (loading != null)
         {
-            loading.transform.SetParent(transform.transform);
+            loading.transform.SetParent(transform);
             loading.transform.localPosition = Vector3.zero;
             loading.transform.localScale = Vector3.one;
         }

@@ -127,7 +127,7 @@ public class LoginDialog : MonoBehaviour
         }
         GameObject loading;
         loading = Instantiate(Resources.Load("Loading")) as GameObject;
-        loading.transform.SetParent(transform.transform);
+        loading.transform.SetParent(transform);
         loading.transform.localPosition = Vector3.zero;
         loading.transform.localScale = Vector3.one;
         WWWForm form = new WWWForm();
