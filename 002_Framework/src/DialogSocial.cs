@@ -207,20 +207,20 @@ public class DialogSocial : MonoBehaviour
 
                     if (_listNew.Count > 0)
                     {
-                        int num = 50 - GameManager._listNewFriends.Count;
+                        int rewardCount = 50 - GameManager._listNewFriends.Count;
                         if (_listNew.Count<50)
                         {
                             if(_listNew.Count+ GameManager._listNewFriends.Count<50)
                             {
-                                num = _listNew.Count;
+                                rewardCount = _listNew.Count;
                             }
                             else
                             {
-                                num = 50 - GameManager._listNewFriends.Count;
+                                rewardCount = 50 - GameManager._listNewFriends.Count;
                             }
                         }
                         int[] _id = new int[1] { 1 };
-                        int[] _count = new int[1] { num };
+                        int[] _count = new int[1] { rewardCount };
                         GameManager.GetYourReward(_id, _count,transform.root);
 
                         for (int i = 0; i < _listNew.Count; i++)
