@@ -31,7 +31,7 @@ public class GoldDungeon : MonoBehaviour
         AnimWhenStart();
         // Selecting Normal on open writes difficulty 0 to GameManager, so a value left from an
         // earlier visit is overwritten.
-        OnclickBtnNormalHardHell(0);
+        OnclickBtnNormalHardHell(GameManager.Difficult.normal);
     }
 
     void AnimWhenStart()
@@ -56,8 +56,8 @@ public class GoldDungeon : MonoBehaviour
     public void ShowInfoItem(int id)
     {
         // A new dialog is parented here each call; it is not reused.
-        GameObject obj = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
-        obj.GetComponent<DialogInfoMaterial>().ShowDialog(id, 0, false);
+        GameObject dialog = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
+        dialog.GetComponent<DialogInfoMaterial>().ShowDialog(id, 0, false);
     }
     public void ShowInfoChaosGate()
     {
@@ -127,11 +127,11 @@ public class GoldDungeon : MonoBehaviour
 
         GameObject createPopup = Instantiate(systemHero);
 
-        SystemHeroController _Sys = createPopup.GetComponent<SystemHeroController>();
+        SystemHeroController heroSetup = createPopup.GetComponent<SystemHeroController>();
         // The popup keeps this reference so it can call SetAgainPower and SetSkeletonAgain when
         // the team changes.
-        _Sys._goldDungeon = this;
-        _Sys.pointParent = pointParent;
+        heroSetup._goldDungeon = this;
+        heroSetup.pointParent = pointParent;
 
         SetChild(createPopup);
     }
@@ -157,11 +157,11 @@ public class GoldDungeon : MonoBehaviour
     {
         // Hard needs team level 24 and Hell 41; a locked choice only shows a notice and keeps the
         // previous selection.
-        if (id == 1 && GameManager.levelTeam < 24)
+        if (id == GameManager.Difficult.hard && GameManager.levelTeam < 24)
         {
             ShowNotifice(0);
         }
-        else if (id == 2 && GameManager.levelTeam < 41)
+        else if (id == GameManager.Difficult.hell && GameManager.levelTeam < 41)
         {
             ShowNotifice(1);
         }
