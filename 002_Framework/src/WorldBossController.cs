@@ -60,10 +60,10 @@ public class WorldBossController : MonoBehaviour
         _progressSeason.fillAmount = _dataServer.timeEndSeason * 1f / (_dataServer.timeEndSeason + _dataServer.timeStartSeason);
         // Splits the minutes left into days, hours and minutes; 3000 gives 2 days, 2 hours, 0
         // minutes.
-        int X = _dataServer.timeEndSeason / 1440;
-        int Y = (_dataServer.timeEndSeason - X * 1440) / 60;
-        int Z = _dataServer.timeEndSeason - X * 1440 - Y * 60;
-        _timeEndSeason.text = string.Format(ScriptLocalization.Get("Notification/arenaRemaining"), X, Y, Z);
+        int days = _dataServer.timeEndSeason / 1440;
+        int hours = (_dataServer.timeEndSeason - days * 1440) / 60;
+        int minutes = _dataServer.timeEndSeason - days * 1440 - hours * 60;
+        _timeEndSeason.text = string.Format(ScriptLocalization.Get("Notification/arenaRemaining"), days, hours, minutes);
         Debug.Log(_dataServer.dataBoss);
         listBossData = JsonUtility.FromJson<ListDataBoss>(_dataServer.dataBoss);
     }
@@ -236,11 +236,11 @@ public class WorldBossController : MonoBehaviour
         // The prefab is loaded once and cached; each tap still makes a new instance.
         if (systemHero == null)
             systemHero = Resources.Load<GameObject>("SelectMap/systemHero");
-        GameObject child1 = Instantiate(systemHero);
-        var child1Script = child1.GetComponent<SystemHeroController>();
-        child1Script._worldBoss = this;
-        child1Script.pointParent = pointParent;
-        SetChild(child1);
+        GameObject popup = Instantiate(systemHero);
+        var heroSetup = popup.GetComponent<SystemHeroController>();
+        heroSetup._worldBoss = this;
+        heroSetup.pointParent = pointParent;
+        SetChild(popup);
     }
     public void OnclickRankReward()
     {
