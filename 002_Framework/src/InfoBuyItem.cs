@@ -22,7 +22,7 @@ public class InfoBuyItem : MonoBehaviour
     public Sprite[] spriteOther;
     public Sprite[] spritePrice;
 
-    int countI;
+    int countInBag;
     int[] idSubVN = { 0, 1, 4, 6, 2, 5, 7, 3 };
     string[] _nameTypeMaterial = { "Material", "MaterialUpgrade", "MaterialSpecial", "BlackPearl", "RaidTicket" };
     string[] _nameTypeResource = { "Coins", "SoulStone", "SoulEnergy" };
@@ -36,7 +36,7 @@ public class InfoBuyItem : MonoBehaviour
     {
         // typeShop 0-2 are resources (coin, soul stone, soul energy), 3 is equipment, 4-8 are
         // materials; equipment sets no name or image here.
-        if (itemRf.typeShop < (ObscuredInt)3)
+        if (itemRf.typeShop < 3)
             SetOther();
         else
         {
@@ -80,9 +80,7 @@ public class InfoBuyItem : MonoBehaviour
     }
     void SetImageMaterial(int _typeMat)
     {
-        Sprite _spPicture = Resources.Load<Sprite>("ImageMaterial/Material" + _typeMat);
-
-        ImageOther.sprite = _spPicture;
+        ImageOther.sprite = Resources.Load<Sprite>("ImageMaterial/Material" + _typeMat);
     }
     void SetOther()
     {
@@ -199,17 +197,17 @@ public class InfoBuyItem : MonoBehaviour
     /// </summary>
     public void AddItemToList()
     {
-        countI = 0;
+        countInBag = 0;
         for (int i = 0; i < DataController.ItemBags.Count; i++)
         {
             if (DataController.ItemBags[i].isUse == -1)
-                countI++;
+                countInBag++;
         }
-        if (countI < GameManager.totalSlotBag)
+        if (countInBag < GameManager.totalSlotBag)
         {
             // countList is the running id for new items and is raised after each add so ids stay
             // unique; the bag count gives the new item's position.
-            ItemController createItem = ItemController.Create((int)GameManager.countList, itemRf.type, itemRf.levelID, itemRf.colour, itemRf.heroID, 0,
+            ItemController createItem = ItemController.Create(GameManager.countList, itemRf.type, itemRf.levelID, itemRf.colour, itemRf.heroID, 0,
                 itemRf.requied, -1, DataController.ItemBags.Count, itemRf.nameImage,
                 itemRf.HP, itemRf.ATK, itemRf.Armor, itemRf.AntiMagic, itemRf.Speed, itemRf.AtkSpeed, itemRf.Dodge, itemRf.Crit, itemRf.CritDamage,
                 itemRf.subHP, itemRf.subATK, itemRf.subArmor, itemRf.subAntiMagic, itemRf.subSpeed, itemRf.subAtkSpeed, itemRf.subDodge, itemRf.subCrit,
