@@ -87,27 +87,27 @@ public class ResetAllOldItem : MonoBehaviour
     }
     void SetSubStat()
     {
-        // listFake is reused between calls, so it is cleared before collecting candidates for the
+        // otherSubStats is reused between calls, so it is cleared before collecting candidates for the
         // second sub stat.
-        listFake.Clear();
+        otherSubStats.Clear();
         int index = UnityEngine.Random.Range(0, SubFollowType[_itemBase.type].Length);
         idSubStat = SubFollowType[_itemBase.type][index];
         SetRandomSubStat(idSubStat);
 
 
         // Purple items get a second sub stat that differs from the first; for types with one
-        // option (1 and 2) listFake stays empty and indexing it throws.
+        // option (1 and 2) otherSubStats stays empty and indexing it throws.
         if (_itemBase.colour == (int)Constant.ITEM.COLOUR.PURPLE)
         {
             for (int i = 0; i < SubFollowType[_itemBase.type].Length; i++)
             {
                 if (idSubStat != SubFollowType[_itemBase.type][i])
                 {
-                    listFake.Add(SubFollowType[_itemBase.type][i]);
+                    otherSubStats.Add(SubFollowType[_itemBase.type][i]);
                 }
             }
-            int index2 = UnityEngine.Random.Range(0, listFake.Count);
-            idSubStat2 = listFake[index2];
+            int index2 = UnityEngine.Random.Range(0, otherSubStats.Count);
+            idSubStat2 = otherSubStats[index2];
             SetRandomSubStat(idSubStat2);
         }
 
@@ -155,7 +155,7 @@ public class ResetAllOldItem : MonoBehaviour
         }
     }
 
-    List<int> listFake = new List<int>();
+    List<int> otherSubStats = new List<int>();
     public void ResetOldItems(ItemController _itemOld)
     {
         // Crystal items are left untouched.
@@ -174,32 +174,32 @@ public class ResetAllOldItem : MonoBehaviour
             CalculateUpgrade();
         }
     }
-    int hs;
+    int percentPerLevel;
     void CalculateUpgrade()
     {
-        // Colours other than green, blue and purple keep hs from the previous item, since the
+        // Colours other than green, blue and purple keep percentPerLevel from the previous item, since the
         // field is not reset.
         switch (_itemCurrent.colour)
         {
             case (int)Constant.ITEM.COLOUR.GREEN:
-                hs = 10;
+                percentPerLevel = 10;
                 break;
             case (int)Constant.ITEM.COLOUR.BLUE:
-                hs = 20;
+                percentPerLevel = 20;
                 break;
             case (int)Constant.ITEM.COLOUR.PURPLE:
-                hs = 35;
+                percentPerLevel = 35;
                 break;
         }
 
-        // Each item level adds hs percent of the base value; a blue item with base ATK 100 at
+        // Each item level adds percentPerLevel percent of the base value; a blue item with base ATK 100 at
         // level 3 gets 100 + 100 * 20 / 100 * 3 = 160.
-        _itemCurrent.ATK = _itemBase.ATK + _itemBase.ATK * hs / 100f * _itemCurrent.levelItem;
-        _itemCurrent.HP = _itemBase.HP + _itemBase.HP * hs / 100f * _itemCurrent.levelItem;
-        _itemCurrent.Armor = _itemBase.Armor + _itemBase.Armor * hs / 100f * _itemCurrent.levelItem;
-        _itemCurrent.AtkSpeed = _itemBase.AtkSpeed + _itemBase.AtkSpeed * hs / 100f * _itemCurrent.levelItem;
-        _itemCurrent.Speed = _itemBase.Speed + _itemBase.Speed * hs / 100f * _itemCurrent.levelItem;
-        _itemCurrent.AntiMagic = _itemBase.AntiMagic + _itemBase.AntiMagic * hs / 100f * _itemCurrent.levelItem;
+        _itemCurrent.ATK = _itemBase.ATK + _itemBase.ATK * percentPerLevel / 100f * _itemCurrent.levelItem;
+        _itemCurrent.HP = _itemBase.HP + _itemBase.HP * percentPerLevel / 100f * _itemCurrent.levelItem;
+        _itemCurrent.Armor = _itemBase.Armor + _itemBase.Armor * percentPerLevel / 100f * _itemCurrent.levelItem;
+        _itemCurrent.AtkSpeed = _itemBase.AtkSpeed + _itemBase.AtkSpeed * percentPerLevel / 100f * _itemCurrent.levelItem;
+        _itemCurrent.Speed = _itemBase.Speed + _itemBase.Speed * percentPerLevel / 100f * _itemCurrent.levelItem;
+        _itemCurrent.AntiMagic = _itemBase.AntiMagic + _itemBase.AntiMagic * percentPerLevel / 100f * _itemCurrent.levelItem;
         if (_itemCurrent.type == (int)Constant.TABINVEN.NECKLACE)
         {
             // Necklace crit damage grows by a flat 1 per level instead of by percent.
