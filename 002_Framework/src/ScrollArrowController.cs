@@ -15,7 +15,7 @@ public class ScrollArrowController : MonoBehaviour {
     public Transform Content;
 
     Tween _tween;
-    private float a;
+    private float targetPage;
     private float max;
 
     void Awake()
@@ -47,13 +47,13 @@ public class ScrollArrowController : MonoBehaviour {
         SetCount();
         if(count < max)
         {
-            a = count + 1;
+            targetPage = count + 1;
 
             // Completing the running tween jumps it to its end value, so quick repeated clicks
             // still land on whole steps.
             if (_tween != null)
                 _tween.Complete();
-            _tween = DOTween.To(() => Size, x => Size = x, a, 0.1f)
+            _tween = DOTween.To(() => Size, x => Size = x, targetPage, 0.1f)
                 .SetEase(Ease.InQuad);
         }
     }
@@ -62,11 +62,11 @@ public class ScrollArrowController : MonoBehaviour {
         SetCount();
         if (count > 0)
         {
-            a = count - 1;
+            targetPage = count - 1;
 
             if (_tween != null)
                 _tween.Complete();
-            _tween = DOTween.To(() => Size, x => Size = x, a, 0.1f)
+            _tween = DOTween.To(() => Size, x => Size = x, targetPage, 0.1f)
                 .SetEase(Ease.InQuad);
         }
     }
