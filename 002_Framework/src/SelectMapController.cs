@@ -15,7 +15,7 @@ public class SelectMapController : MonoBehaviour
     public Transform pointParent, pointTut;
     public GameObject[] map;
     public GameObject mapFreemanIsland;
-    GameObject tu;
+    GameObject tutorialOverlay;
     public GameObject WindowStage;
     public GameObject btnBack, nameSoulDream;
     bool isHide, isClick;
@@ -169,38 +169,38 @@ public class SelectMapController : MonoBehaviour
     }
     public void Tutorial1()
     {
-        tu = Instantiate(Resources.Load("Tutorial")) as GameObject;
-        tu.transform.SetParent(pointTut);
-        tu.transform.localScale = Vector3.one;
-        tu.GetComponent<RectTransform>().anchoredPosition = new Vector2(-300, 50);
-        tu.GetComponent<TutorialController>()._Object = this.gameObject;
-        tu.GetComponent<TutorialController>().Image.gameObject.SetActive(false);
+        tutorialOverlay = Instantiate(Resources.Load("Tutorial")) as GameObject;
+        tutorialOverlay.transform.SetParent(pointTut);
+        tutorialOverlay.transform.localScale = Vector3.one;
+        tutorialOverlay.GetComponent<RectTransform>().anchoredPosition = new Vector2(-300, 50);
+        tutorialOverlay.GetComponent<TutorialController>()._Object = this.gameObject;
+        tutorialOverlay.GetComponent<TutorialController>().Image.gameObject.SetActive(false);
         // Moves map[0] into the overlay at sibling 1 so it draws above the overlay's first child
         // and stays clickable. SetMapBack returns it.
-        map[0].transform.SetParent(tu.transform);
+        map[0].transform.SetParent(tutorialOverlay.transform);
         map[0].transform.SetSiblingIndex(1);
         map[0].GetComponent<Button>().onClick.AddListener(() =>
         {
-            tu.GetComponent<TutorialController>().OnclickHandTutorial();
+            tutorialOverlay.GetComponent<TutorialController>().OnclickHandTutorial();
         });
         if (GameManager.Tutorial == EnumThing.TutorialSweetDream.Tutorial_1)
         {
-            tu.GetComponent<TutorialController>().HideHand();
+            tutorialOverlay.GetComponent<TutorialController>().HideHand();
             // Any earlier tutorial text is removed first, so only one exists.
             if (_tut != null)
             {
                 _tut.GetComponent<TutorialText>().DestroyAll();
             }
             Tuttext(4, 2);
-            TutorialText _e = _tut.GetComponent<TutorialText>();
-            _e._Object = tu;
+            TutorialText tutText = _tut.GetComponent<TutorialText>();
+            tutText._Object = tutorialOverlay;
             // The text's parts go into the overlay at fixed sibling indices (Condition 2, HideText
             // 3) to keep that draw order.
-            _e.HideText.transform.SetParent(tu.transform);
-            _e.HideText.transform.SetSiblingIndex(3);
-            _e.Condition.transform.SetParent(tu.transform);
-            _e.Condition.transform.SetSiblingIndex(2);
-            _e.HideImageBGCondition();
+            tutText.HideText.transform.SetParent(tutorialOverlay.transform);
+            tutText.HideText.transform.SetSiblingIndex(3);
+            tutText.Condition.transform.SetParent(tutorialOverlay.transform);
+            tutText.Condition.transform.SetSiblingIndex(2);
+            tutText.HideImageBGCondition();
         }
         else
         {
@@ -209,7 +209,7 @@ public class SelectMapController : MonoBehaviour
                 _tut.GetComponent<TutorialText>().DestroyAll();
             }
             Tuttext(4, -1);
-            _tut.transform.SetParent(tu.transform);
+            _tut.transform.SetParent(tutorialOverlay.transform);
             _tut.transform.SetSiblingIndex(2);
             _tut.GetComponent<TutorialText>().HideImageBGCondition();
         }
@@ -223,14 +223,14 @@ public class SelectMapController : MonoBehaviour
         GameManager.indexLoading = 0;
         SceneManager.LoadScene("Loading");
     }
-    public void OnclickMap(int idM)
+    public void OnclickMap(int idMap)
     {
         isClick = true;
-        GameObject window = Instantiate(WindowStage) as GameObject;
-        WindowStageController _w = window.GetComponent<WindowStageController>();
-        _w.idMap = idM;
-        _w.pointParent = pointParent;
-        _w._selectMap = this.GetComponent<SelectMapController>();
+        GameObject window = Instantiate(WindowStage);
+        WindowStageController windowStage = window.GetComponent<WindowStageController>();
+        windowStage.idMap = idMap;
+        windowStage.pointParent = pointParent;
+        windowStage._selectMap = this.GetComponent<SelectMapController>();
         SetChild(window);
     }
     public void OnclickPointStart()
@@ -286,42 +286,42 @@ public class SelectMapController : MonoBehaviour
     }
     public void checkScroll()
     {
-        int scroll;
+        int mapIndex;
         // A negative indexPickStage means no stage was picked, so the view scrolls to the progress
         // map. Example: stage 30 gives 30 / 12 = 2, so valueScroll[2] = 0.34.
         if (GameManager.indexPickStage < 0)
         {
-            scroll = (GameManager.key_stageEasy / 12);
+            mapIndex = (GameManager.key_stageEasy / 12);
         }
         else
         {
-            scroll = (GameManager.indexPickStage / 12);
+            mapIndex = (GameManager.indexPickStage / 12);
         }
         // Clamped to the last map so the index stays inside valueScroll and map.
-        if (scroll > 6) scroll = 6;
-        scrollMap.verticalNormalizedPosition = valueScroll[scroll];
-        MapController _e = map[scroll].GetComponent<MapController>();
+        if (mapIndex > 6) mapIndex = 6;
+        scrollMap.verticalNormalizedPosition = valueScroll[mapIndex];
+        MapController targetMap = map[mapIndex].GetComponent<MapController>();
         // The last map opens without a map animation.
-        if (scroll != 6)
+        if (mapIndex != 6)
         {
-            if ((int)GameManager.key_UnlockMap == scroll)
+            if ((int)GameManager.key_UnlockMap == mapIndex)
             {
-                _e.Unlock();
+                targetMap.Unlock();
                 // Advanced so this unlock animation plays only once.
                 GameManager.key_UnlockMap++;
             }
             else
             {
-                _e.ShowActive();
+                targetMap.ShowActive();
             }
             // id 1 marks this map as the one that turns scrolling back on. Scrolling stays off
             // until its animation calls OpenScroll.
-            _e.id = 1;
+            targetMap.id = 1;
             scrollMap.vertical = false;
         }
         else
         {
-            _e.ShowMapNoSkeleton();
+            targetMap.ShowMapNoSkeleton();
         }
 
     }
