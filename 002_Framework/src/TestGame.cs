@@ -45,8 +45,8 @@ public class TestGame : MonoBehaviour
             GameManager.totalGem = 2000;
             GameManager.totalStone = 10000;
             GameManager.totalEnergy = 2;
-            GameManager.key_stageEasy = 84;
-            GameManager.key_stageHard = 84;
+            GameManager.key_stageEasy = GameManager.NumberStages;
+            GameManager.key_stageHard = GameManager.NumberStages;
             GameManager.key_EasyHardHelll = 84;
             GameManager.key_UnlockMap = 6;
             GameManager.key_floorsTower = 20;
@@ -62,12 +62,12 @@ public class TestGame : MonoBehaviour
             GameManager.progressSummonEvent = 100000;
             GameManager.idHeroSummonEvent = 9;
             GameManager.BonusHeroSummonEvent = 1;
-            GameManager.typeEventWeek = (int)0;
+            GameManager.typeEventWeek = 0;
 
             GameManager._saveResetTalent = 0;
             GameManager.totalTicket = 1000;
 
-            // Overrides the value of 84 set above; the later assignment is the one that takes
+            // Overrides the NumberStages set above; the later assignment is the one that takes
             // effect.
             GameManager.key_stageHard = 60;
             GameManager.key_stageHell = 60;
@@ -117,7 +117,7 @@ public class TestGame : MonoBehaviour
                 {
                     if (i == 2)
                     {
-                        type = (int)0;
+                        type = 0;
                         heroId = Random.Range(0, 4);
                         levelID = 6;
                     }
@@ -178,16 +178,16 @@ public class TestGame : MonoBehaviour
     {
         // Must run before Create, which reads the stats just rolled into _SetIt.
         _SetIt.RandomStatItem(itemGet);
-        ItemController item = (ItemController)ItemController.Create(GameManager.countList, type, levelID, (int)2, heroId, (int)15,
+        ItemController item = ItemController.Create(GameManager.countList, type, levelID, 2, heroId, 15,
                     1, -1, DataController.ItemBags.Count,
-                    itemGet.nameImage, _SetIt.HP, (float)_SetIt.ATK,
-                    (float)_SetIt.Armor, _SetIt.AntiMagic,
+                    itemGet.nameImage, _SetIt.HP, _SetIt.ATK,
+                    _SetIt.Armor, _SetIt.AntiMagic,
                     _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit,
                         _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor
                         , _SetIt.subAntiMagic, _SetIt.subSpeed,
                         _SetIt.subAtkSpeed, _SetIt.subDodge,
                         _SetIt.subCrit, "0", "0", "0", "0",
-                        "0", "0", "0", "0", itemGet.priceUp, itemGet.priceUpGem, (int)itemGet.priceSell, _SetIt.idSubStat,
+                        "0", "0", "0", "0", itemGet.priceUp, itemGet.priceUpGem, itemGet.priceSell, _SetIt.idSubStat,
                         _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0, 0, 0);
         DataController.ItemBags.Add(item);
         DataController.ItemDropShow.Add(item);
