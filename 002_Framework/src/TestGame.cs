@@ -127,7 +127,7 @@ public class TestGame : MonoBehaviour
                         levelID = 10;
                         heroId = -1;
                     }
-                    ItemController itemInfo = DataController.GetInfoItemBytype(type, levelID, 2, heroId);
+                    ItemController itemInfo = DataController.GetInfoItemBytype(type, levelID, Colour.Epic, heroId);
                     AddItemToList(itemInfo);
                 }
             }
@@ -178,7 +178,7 @@ public class TestGame : MonoBehaviour
     {
         // Must run before Create, which reads the stats just rolled into _SetIt.
         _SetIt.RandomStatItem(itemGet);
-        ItemController item = ItemController.Create(GameManager.countList, type, levelID, 2, heroId, 15,
+        ItemController item = ItemController.Create(GameManager.countList, type, levelID, Colour.Epic, heroId, 15,
                     1, -1, DataController.ItemBags.Count,
                     itemGet.nameImage, _SetIt.HP, _SetIt.ATK,
                     _SetIt.Armor, _SetIt.AntiMagic,
