@@ -1120,12 +1120,12 @@ public class DailyRewards : MonoBehaviour
 
     private void GetRandomItemDaily(int typesItemDrop, int levelID, int idColor, int heroID)
     {
-        ItemController Tempitem = DataController.GetInfoItemBytype(typesItemDrop, levelID, idColor, heroID);
-        _SetIt.RandomStatItem(Tempitem);
+        ItemController baseItem = DataController.GetInfoItemBytype(typesItemDrop, levelID, idColor, heroID);
+        _SetIt.RandomStatItem(baseItem);
         // Builds a bag item from the rolled stats held in _SetIt, so RandomStatItem must run
         // first; the item's index is the bag count before Add, and countList advances after it so
         // each new item gets a fresh id.
-        ItemController item = ItemController.Create(GameManager.countList, typesItemDrop, levelID, idColor, heroID, 0, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
+        ItemController item = ItemController.Create(GameManager.countList, typesItemDrop, levelID, idColor, heroID, 0, baseItem.requied, -1, DataController.ItemBags.Count, baseItem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", baseItem.priceUp, baseItem.priceUpGem, baseItem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
         DataController.ItemBags.Add(item);
         GameManager.countList++;
     }
@@ -1181,8 +1181,8 @@ public class DailyRewards : MonoBehaviour
 
     private void ReceiveSet()
     {
-        ItemController Tempitem = DataController.GetInfoItemBytype(2, 1, 0, 0);
-        ItemController item = ItemController.Create(GameManager.countList, 2, 0, 1, 0, 1, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, 0, 0, 0, 0, 0, 0, 0, 0f, 0f, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, 0, 0, 0, 0, 0, "0", "0", 0, 0f, 0, 0);
+        ItemController baseItem = DataController.GetInfoItemBytype(2, 1, 0, 0);
+        ItemController item = ItemController.Create(GameManager.countList, 2, 0, 1, 0, 1, baseItem.requied, -1, DataController.ItemBags.Count, baseItem.nameImage, 0, 0, 0, 0, 0, 0, 0, 0f, 0f, 0, 0, 0, 0f, 0f, 0f, 0f, 0f, "0", "0", "0", "0", "0", "0", "0", "0", baseItem.priceUp, baseItem.priceUpGem, 0, 0, 0, 0, 0, "0", "0", 0, 0f, 0, 0);
         DataController.ItemBags.Add(item);
         GameManager.countList++;
     }
