@@ -125,15 +125,15 @@ public class GoldDungeon : MonoBehaviour
         if (systemHero == null)
             systemHero = Resources.Load<GameObject>("SelectMap/systemHero");
 
-        GameObject createPopup = Instantiate(systemHero);
+        GameObject popup = Instantiate(systemHero);
 
-        SystemHeroController heroSetup = createPopup.GetComponent<SystemHeroController>();
+        SystemHeroController heroSetup = popup.GetComponent<SystemHeroController>();
         // The popup keeps this reference so it can call SetAgainPower and SetSkeletonAgain when
         // the team changes.
         heroSetup._goldDungeon = this;
         heroSetup.pointParent = pointParent;
 
-        SetChild(createPopup);
+        SetChild(popup);
     }
 
     private void SetChild(GameObject child)
