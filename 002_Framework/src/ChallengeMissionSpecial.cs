@@ -68,23 +68,23 @@ public class ChallengeMissionSpecial : MonoBehaviour
                     // the popup hold the reward type codes and the amounts it displays.
                     GameManager.totalAncientToken += 180;
                     GameManager.totalTicket += 100;
-                    int[] ln = new int[] { 180, 100 };
-                    int[] ms = new int[] { 9, 2 };
-                    _systemEvent.ShowNotificeRewardMulti(ms, ln);
+                    int[] numbers = new int[] { 180, 100 };
+                    int[] types = new int[] { 9, 2 };
+                    _systemEvent.ShowNotificeRewardMulti(types, numbers);
                     break;
                 case 1:
                     GameManager.totalAncientToken += 320;
                     GameManager.totalTicket += 150;
-                    int[] ln1 = new int[] { 320, 150 };
-                    int[] ms1 = new int[] { 9, 2 };
-                    _systemEvent.ShowNotificeRewardMulti(ms1, ln1);
+                    int[] numbers1 = new int[] { 320, 150 };
+                    int[] types1 = new int[] { 9, 2 };
+                    _systemEvent.ShowNotificeRewardMulti(types1, numbers1);
                     break;
                 case 2:
                     GameManager.totalAncientToken += 400;
                     GameManager.totalTicket +=  200;
-                    int[] ln2 = new int[] { 400, 200 };
-                    int[] ms2 = new int[] { 9, 2 };
-                    _systemEvent.ShowNotificeRewardMulti(ms2, ln2);
+                    int[] numbers2 = new int[] { 400, 200 };
+                    int[] types2 = new int[] { 9, 2 };
+                    _systemEvent.ShowNotificeRewardMulti(types2, numbers2);
                     break;
                 case 3:
                     // Milestone 3 pays leaf items instead and uses the single-reward popup.

@@ -96,12 +96,12 @@ public class CollectIngotEvent : MonoBehaviour
                     GameManager.MaterialCondition[1] += 1;
                     GameManager.totalLeafSpecial += 1;
 
-                    // The qualitys and types arrays are parallel: entry k pairs amount qualitys[k]
+                    // The numbers and types arrays are parallel: entry k pairs amount numbers[k]
                     // with type types[k].
-                    int[] qualitys1 = new int[3] {40000, 1, 1};
+                    int[] numbers1 = new int[3] {40000, 1, 1};
                     int[] types1 = new int[3] {0, 4, 4000};
 
-                    _systemEvent.ShowNotificeRewardMulti(types1, qualitys1);
+                    _systemEvent.ShowNotificeRewardMulti(types1, numbers1);
                     break;
                 case 2:
                     GameManager.totalCoin += 70000;
@@ -110,10 +110,10 @@ public class CollectIngotEvent : MonoBehaviour
                     GameManager.MaterialCondition[1] += 1;
                     GameManager.totalLeafSpecial += 1;
 
-                    int[] qualitys2 = new int[3] {70000, 1, 1};
+                    int[] numbers2 = new int[3] {70000, 1, 1};
                     int[] types2 = new int[3] {0, 4, 4000};
 
-                    _systemEvent.ShowNotificeRewardMulti(types2, qualitys2);
+                    _systemEvent.ShowNotificeRewardMulti(types2, numbers2);
                     break;
                 
                 // The last goal grants no coin, so it has no currency log.
@@ -121,10 +121,10 @@ public class CollectIngotEvent : MonoBehaviour
                     GameManager.totalLeafSpecial += 3;
                     GameManager.MaterialCondition[1] += 2;
 
-                    int[] qualitys3 = new int[2] {2, 3};
+                    int[] numbers3 = new int[2] {2, 3};
                     int[] types3 = new int[2] {4, 4000};
 
-                    _systemEvent.ShowNotificeRewardMulti(types3, qualitys3);
+                    _systemEvent.ShowNotificeRewardMulti(types3, numbers3);
                     break;
 
             }

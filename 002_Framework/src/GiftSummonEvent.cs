@@ -34,8 +34,7 @@ public class GiftSummonEvent : MonoBehaviour
     {
         // The sprite must exist at Resources/IconHero/iconHero-<id>; otherwise the image gets a
         // null sprite.
-        Sprite s = Resources.Load<Sprite>("IconHero/iconHero-" + GameManager.idHeroSummonEvent);
-        IconHero.sprite = s;
+        IconHero.sprite = Resources.Load<Sprite>("IconHero/iconHero-" + GameManager.idHeroSummonEvent);
         IconHero.SetNativeSize();
     }
 
@@ -49,10 +48,10 @@ public class GiftSummonEvent : MonoBehaviour
         GameManager.totalLeafSpecial += 3;
         GameManager.totalBlackPearl += 100;
         
-        int[] qualitys3 = new int[3] {1,15,4000};
-        int[] types3 = new int[3] {300,100,3};
+        int[] types = new int[3] {1,15,4000};
+        int[] numbers = new int[3] {300,100,3};
 
-        _systemEvent.ShowNotificeRewardMulti(qualitys3, types3);
+        _systemEvent.ShowNotificeRewardMulti(types, numbers);
         
         _systemEvent.CheckPointRedWeek();
 
