@@ -28,10 +28,10 @@ public class ChallengeEventController : MonoBehaviour
                     // Claimable missions move to the top and claimed ones to the bottom, while
                     // unfinished ones keep their place. Rows are handled in order, so a later
                     // claimable row ends up above an earlier one.
-                    if ((int)DataController.ListMissionEvent[j].starMission <= 0)
+                    if (DataController.ListMissionEvent[j].starMission <= 0)
                     {
-                        if ((float)DataController.ListMissionEvent[j].progress >= 
-                            (int)GameManager.maxprogressEvent[(int)DataController.ListMissionEvent[j].idMission])
+                        if (DataController.ListMissionEvent[j].progress >= 
+                            (int)GameManager.maxprogressEvent[DataController.ListMissionEvent[j].idMission])
                         {
                             _missionEvent[i].transform.SetAsFirstSibling();
                         }

@@ -33,7 +33,7 @@ public class CollectAllItems : MonoBehaviour
         {
             // During tutorial step 1 the item only plays its scale animation and is not added to
             // the list.
-            if ((int)GameManager.Tutorial != 1)
+            if (GameManager.Tutorial != GameManager.TutorialStep.killEnemies)
             {
                 target.GetComponent<ItemDrop>().AddItemToList(1);
             }

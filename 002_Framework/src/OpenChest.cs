@@ -20,7 +20,7 @@ public class OpenChest : MonoBehaviour
         {
             ItemController Tempitem = templates[Random.Range(0, templates.Count)];
             _SetIt.RandomStatItem(Tempitem);
-            ItemController item = ItemController.Create(GameManager.countList, Tempitem.type, Tempitem.levelID, Tempitem.colour, Tempitem.heroID, 0, (int)Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, (int)Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
+            ItemController item = ItemController.Create(GameManager.countList, Tempitem.type, Tempitem.levelID, Tempitem.colour, Tempitem.heroID, 0, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
             DataController.ItemBags.Add(item);
             itemsOpened.Add(item);
             GameManager.countList++;

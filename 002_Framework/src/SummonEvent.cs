@@ -44,7 +44,7 @@ public class SummonEvent : MonoBehaviour
                 {
                     btnCollect[i].SetActive(false);
                     Collected[i].SetActive(false);
-                    clipProgress[i].fillAmount = (float)(int)GameManager.progressSummonEvent / (float)GameManager.maxProgressSummonEvent[i];
+                    clipProgress[i].fillAmount = (float)(int)GameManager.progressSummonEvent / GameManager.maxProgressSummonEvent[i];
                     textProgress[i].text = GameManager.progressSummonEvent + "/" + GameManager.maxProgressSummonEvent[i];
                 }
             }

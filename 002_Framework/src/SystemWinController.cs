@@ -31,7 +31,7 @@ public class SystemWinController : MonoBehaviour
         int gold = 0;
         switch ((int)GameManager.key_EasyHardHelll)
         {
-            case 0:
+            case GameManager.Difficult.normal:
                 gold = _stageInfo.gold;
                 KeepStar(GameManager.key_starEasy);
                 if (curStage == GameManager.key_stageEasy && curStage < GameManager.NumberStages - 1)
@@ -39,7 +39,7 @@ public class SystemWinController : MonoBehaviour
                     GameManager.key_stageEasy++;
                 }
                 break;
-            case 1:
+            case GameManager.Difficult.hard:
                 gold = _stageInfo.goldHard;
                 KeepStar(GameManager.key_starHard);
                 if (curStage == GameManager.key_stageHard && curStage < GameManager.NumberStages - 1)
@@ -47,7 +47,7 @@ public class SystemWinController : MonoBehaviour
                     GameManager.key_stageHard++;
                 }
                 break;
-            case 2:
+            case GameManager.Difficult.hell:
                 gold = _stageInfo.goldHell;
                 KeepStar(GameManager.key_starHell);
                 if (curStage == GameManager.key_stageHell && curStage < GameManager.NumberStages - 1)
