@@ -53,8 +53,8 @@ public class FirstPurchase : MonoBehaviour
     }
     public void ShowInfoItem(int id)
     {
-        GameObject _myObject;
-        _myObject = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
-        _myObject.GetComponent<DialogInfoMaterial>().ShowDialog(id);
+        GameObject dialog;
+        dialog = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
+        dialog.GetComponent<DialogInfoMaterial>().ShowDialog(id);
     }
 }

@@ -27,9 +27,9 @@ public class ShopChest : MonoBehaviour
     public SystemShopController _ShopCon;
     private int numberBuy = 0;
 
-    public void OnclickOpenChest(int idC)
+    public void OnclickOpenChest(int id)
     {
-        idChest = idC;
+        idChest = id;
         InfoChest.SetActive(true);
         SetInfoBoardChest();
     }
@@ -75,8 +75,8 @@ public class ShopChest : MonoBehaviour
         InfoChest.SetActive(false);
         if (GameManager.totalGem >= priceChestOne[idChest])
         {
-            // checkCountItem returns true when bag free slots exceed max; with 30 slots and max 29
-            // the bag is full only when all 30 are free, so read the comparison before changing
+            // checkCountItem returns true when the bag's items exceed max; with 30 slots and max 29
+            // the bag is full only when all 30 are taken, so read the comparison before changing
             // it.
             if (!checkCountItem(GameManager.totalSlotBag - 1))
             {
@@ -114,11 +114,11 @@ public class ShopChest : MonoBehaviour
     /// </summary>
     void OpenChest()
     {
-        GameObject obj = Instantiate(Resources.Load("SelectMap/OpenChest")) as GameObject;
-        OpenChest _open = obj.GetComponent<OpenChest>();
+        GameObject opener = Instantiate(Resources.Load("SelectMap/OpenChest")) as GameObject;
+        OpenChest _open = opener.GetComponent<OpenChest>();
         _open.idChest = idChest;
         _open.numberBuy = numberBuy;
-        _ShopCon.SetChild(obj);
+        _ShopCon.SetChild(opener);
         EventManager.TriggerEvent("MissionSystem", 46, 1);
         EventManager.TriggerEvent("MissionSystem", 1002, 1);
     }

@@ -25,7 +25,7 @@ public class SystemCraftAndUpgrade : MonoBehaviour
             id = 200 + type;
             count = GameManager.NumberMaterial[type];
         }
-        var _mat = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
-        _mat.GetComponent<DialogInfoMaterial>().ShowDialog(id, count, false);
+        var dialog = Instantiate(Resources.Load("_MaterialShow/DialogInfo") as GameObject, transform);
+        dialog.GetComponent<DialogInfoMaterial>().ShowDialog(id, count, false);
     }
 }

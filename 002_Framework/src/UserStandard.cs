@@ -394,7 +394,7 @@ public class UserStandard
     /// </summary>
     public static UserStandard CreateUserInfo()
     {
-        UserStandard userData = new UserStandard(DetectedCheatController._cheatData, (int)GameManager._collectFanpage, (int)GameManager._collectGroup, (int)GameManager.countMonth, (int)GameManager.idAvatar, GameManager.key_sound, GameManager.key_music,
+        return new UserStandard(DetectedCheatController._cheatData, (int)GameManager._collectFanpage, (int)GameManager._collectGroup, (int)GameManager.countMonth, (int)GameManager.idAvatar, GameManager.key_sound, GameManager.key_music,
             (int)GameManager.Tutorial, (int)GameManager.key_UnlockMap, (int)GameManager.key_dailyDungeon, (int)GameManager.key_goldDungeon, (int)GameManager.key_floorsTower, (int)GameManager.countList, (int)GameManager.shareCollected,
             (int)GameManager.totalCoin, (int)GameManager.totalGem, (int)GameManager.totalCoinChao, (int)GameManager.totalPointTeam, (int)GameManager.totalStone, (int)GameManager.totalEnergy, (int)GameManager.totalTicket, (int)GameManager.totalAncientToken, (int)GameManager.totalSlotBag, (int)GameManager.totalTicketRaid, (int)GameManager.totalBlackPearl, (int)GameManager.totalLeafSpecial,
             (int)GameManager.levelTeam, (int)GameManager.expTeam, (int)GameManager.key_stageEasy, (int)GameManager.key_stageHard, (int)GameManager.key_stageHell, (int)GameManager.maxHeroBattle,
@@ -413,7 +413,6 @@ public class UserStandard
             GameManager.ToIntArray(GameManager.countBonusStageEasy), GameManager.ToIntArray(GameManager.countBonusStageHard), GameManager.ToIntArray(GameManager.countBonusStageHell), GameManager.ToIntArray(GameManager.BonusEvent),
             (string)GameManager._saveDayMiniCard, (string)GameManager._saveTimeMiniCard, (string)GameManager._saveDayBigCard, (string)GameManager._saveTimeBigCard, (int)GameManager._saveSupportStartGame
         );
-        return userData;
     }
 
     /// <summary>
