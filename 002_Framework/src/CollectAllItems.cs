@@ -109,9 +109,9 @@ public class CollectAllItems : MonoBehaviour
         }
         else if (target.CompareTag(MATERIAL_DROP))
         {
-            int number = target.GetComponent<MaterialDrop>().type;
-            GameManager.NumberMaterial[number]++;
-            GameManager.AllDropMaterial.Add(number);
+            int slot = target.GetComponent<MaterialDrop>().type;
+            GameManager.NumberMaterial[slot]++;
+            GameManager.AllDropMaterial.Add(slot);
             target.GetComponent<MaterialDrop>().RunScale();
             target.gameObject.layer = 0;
         }
@@ -119,26 +119,26 @@ public class CollectAllItems : MonoBehaviour
         {
             // Drop types 15 to 20 (EnemyController) give slots 0 to 5. Slots 3 and above also
             // advance the ingot event.
-            int number = target.GetComponent<MaterialDrop>().type - 15;
-            GameManager.MaterialUpgrade[number]++;
+            int slot = target.GetComponent<MaterialDrop>().type - 15;
+            GameManager.MaterialUpgrade[slot]++;
 
-            if(number >= 3)
+            if(slot >= 3)
             {
                 GameManager.progressCollectIngotEvent++;
             }
 
             // AllDropMaterial keeps the offset codes: +100 upgrade, +1000 special, 2000 token,
             // 3000 and up for event items.
-            GameManager.AllDropMaterial.Add(number + 100);
+            GameManager.AllDropMaterial.Add(slot + 100);
             target.GetComponent<MaterialDrop>().RunScale();
             target.gameObject.layer = 0;
         }
         else if (target.CompareTag(MATERIAL_SPECIAL_DROP))
         {
             // Special materials use an offset of 1000, e.g. 1002 gives MaterialCondition slot 2.
-            int number = target.GetComponent<MaterialDrop>().type - 1000;
-            GameManager.MaterialCondition[number]++;
-            GameManager.AllDropMaterial.Add(number + 1000);
+            int slot = target.GetComponent<MaterialDrop>().type - 1000;
+            GameManager.MaterialCondition[slot]++;
+            GameManager.AllDropMaterial.Add(slot + 1000);
             target.GetComponent<MaterialDrop>().RunScale();
             target.gameObject.layer = 0;
         }

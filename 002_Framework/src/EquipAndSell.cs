@@ -4,39 +4,39 @@ using DG.Tweening;
 public class EquipAndSell : MonoBehaviour
 {
     public Transform Board;
-    Tween _tween1,_tween2;
+    Tween _tweenSize,_tweenBoard;
     public void ScaleBG()
     {
-        if (_tween1 != null)
+        if (_tweenSize != null)
         {
-            _tween1.Complete();
+            _tweenSize.Complete();
         }
-        if (_tween2 != null)
+        if (_tweenBoard != null)
         {
-            _tween2.Complete();
+            _tweenBoard.Complete();
         }
         transform.GetComponent<RectTransform>().sizeDelta = new Vector2(640, 0f);
-        _tween1 = transform.GetComponent<RectTransform>().DOSizeDelta(new Vector2(640f, 160f), 0.25f).SetEase(Ease.Linear);
+        _tweenSize = transform.GetComponent<RectTransform>().DOSizeDelta(new Vector2(640f, 160f), 0.25f).SetEase(Ease.Linear);
 
         Board.transform.localScale = new Vector3(1f,0.01f,1);
-        _tween2 = Board.transform.DOScale(1, 0.25f).SetEase(Ease.Linear);
+        _tweenBoard = Board.transform.DOScale(1, 0.25f).SetEase(Ease.Linear);
 
     }
     public void ScaleSmall()
     {
-        if (_tween1 != null)
+        if (_tweenSize != null)
         {
-            _tween1.Complete();
+            _tweenSize.Complete();
         }
-        if (_tween2 != null)
+        if (_tweenBoard != null)
         {
-            _tween2.Complete();
+            _tweenBoard.Complete();
         }
-        _tween1 = transform.GetComponent<RectTransform>().DOSizeDelta(new Vector2(640f, 0f), 0.25f).SetEase(Ease.Linear).OnComplete(()=>
+        _tweenSize = transform.GetComponent<RectTransform>().DOSizeDelta(new Vector2(640f, 0f), 0.25f).SetEase(Ease.Linear).OnComplete(()=>
         {
             Hide();
         });
-        _tween2=Board.transform.DOScaleY(0, 0.25f).SetEase(Ease.Linear);
+        _tweenBoard=Board.transform.DOScaleY(0, 0.25f).SetEase(Ease.Linear);
 
     }
     private void Hide()
