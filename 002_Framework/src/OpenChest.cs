@@ -18,9 +18,9 @@ public class OpenChest : MonoBehaviour
         List<ItemController> templates = DataController.LoadTable<ItemController>("Items").FindAll(i => i.levelID == idChest);
         for (int n = 0; n < numberBuy && templates.Count > 0; n++)
         {
-            ItemController Tempitem = templates[Random.Range(0, templates.Count)];
-            _SetIt.RandomStatItem(Tempitem);
-            ItemController item = ItemController.Create(GameManager.countList, Tempitem.type, Tempitem.levelID, Tempitem.colour, Tempitem.heroID, 0, Tempitem.requied, -1, DataController.ItemBags.Count, Tempitem.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", Tempitem.priceUp, Tempitem.priceUpGem, Tempitem.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
+            ItemController template = templates[Random.Range(0, templates.Count)];
+            _SetIt.RandomStatItem(template);
+            ItemController item = ItemController.Create(GameManager.countList, template.type, template.levelID, template.colour, template.heroID, 0, template.requied, -1, DataController.ItemBags.Count, template.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, "0", "0", "0", "0", "0", "0", "0", "0", template.priceUp, template.priceUpGem, template.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, "0", "0", 0, 0f, 0, 0);
             DataController.ItemBags.Add(item);
             itemsOpened.Add(item);
             GameManager.countList++;
