@@ -63,8 +63,8 @@ public class Ghost1 : EnemyController
         DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("GhostDie", transform);
         _tween.Kill();
         // 20% gold; otherwise a rune unless notRune is set.
-        int a = Random.Range(0, 100);
-        if (a < 20)
+        int roll = Random.Range(0, 100);
+        if (roll < 20)
         {
             checkdropGold(1);
         }

@@ -73,8 +73,8 @@ public class Ghost2 : EnemyController
             // Only type 0 creates _tween, so the Kill call stays inside this branch.
             _tween.Kill();
             // 20% gold; otherwise a rune unless notRune is set.
-            int a = Random.Range(0, 100);
-            if (a < 20)
+            int roll = Random.Range(0, 100);
+            if (roll < 20)
             {
                 checkdropGold(1);
             }

@@ -65,8 +65,8 @@ public class Ghost3 : EnemyController
         _tween.Kill();
         DarkTonic.MasterAudio.MasterAudio.FireCustomEvent("GhostDie", transform);
         // 20% gold; otherwise a rune unless notRune is set.
-        int a = Random.Range(0, 100);
-        if (a < 20)
+        int roll = Random.Range(0, 100);
+        if (roll < 20)
         {
             checkdropGold(1);
         }

@@ -248,10 +248,10 @@ public class Ghost4 : EnemyController
         MasterAudio.FireCustomEvent("GhostDie", this.transform, true);
         // A roll of 0 to 19 out of 100 gives about a 20% gold drop; otherwise a rune is tried
         // unless notRune is set.
-        int dropHp = Random.Range(0, 100);
+        int roll = Random.Range(0, 100);
 
 
-        if (dropHp < 20)
+        if (roll < 20)
         {
             checkdropGold(1);
         }
