@@ -43,8 +43,8 @@ public class MonsterIce2 : EnemyController
     }
     void InstanceLeg()
     {
-        GameObject b = Instantiate(Resources.Load("EnemyOther/LegIce2"), this.transform.position, Quaternion.identity) as GameObject;
-        b.GetComponent<LegIce2>().Head = _head;
+        GameObject leg = Instantiate(Resources.Load("EnemyOther/LegIce2"), this.transform.position, Quaternion.identity) as GameObject;
+        leg.GetComponent<LegIce2>().Head = _head;
     }
     public override void checkEventDeathByLeader()
     {
@@ -62,11 +62,11 @@ public class MonsterIce2 : EnemyController
             else {
                 // The landing spot is a random offset of up to 2.5 in x and 1.5 in y, clamped to
                 // the arena area of -5.5 to 5.5 in x and -4 to 1.5 in y.
-                Vector3 leg_position = new Vector3(Mathf.Clamp(transform.position.x + UnityEngine.Random.Range(-2.5f, 2.5f), -5.5f, 5.5f), Mathf.Clamp(transform.position.y + UnityEngine.Random.Range(-1.5f, 1.5f), -4, 1.5f), 0);
+                Vector3 landing = new Vector3(Mathf.Clamp(transform.position.x + UnityEngine.Random.Range(-2.5f, 2.5f), -5.5f, 5.5f), Mathf.Clamp(transform.position.y + UnityEngine.Random.Range(-1.5f, 1.5f), -4, 1.5f), 0);
 
                 // Only the most recent head is kept; each new throw replaces the reference.
                 _head = Instantiate(Resources.Load("EnemyOther/HeadIce2"), this.transform.position, Quaternion.identity) as GameObject;
-                _head.GetComponent<HeadIce2>().RunDotween(leg_position);
+                _head.GetComponent<HeadIce2>().RunDotween(landing);
                 
                 
             }

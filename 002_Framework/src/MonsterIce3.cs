@@ -146,12 +146,12 @@ public class MonsterIce3 : EnemyController
         {
             // The two minions start at this position and slide 0.3 to either side. They are added
             // to the enemy list directly because they do not go through the usual spawn path.
-            GameObject b2 = Instantiate(Resources.Load("EnemyOther/MinionTanker1"), this.transform.position, Quaternion.identity) as GameObject;
-            b2.transform.DOMoveX(transform.position.x + 0.3f, 0.3f).SetEase(Ease.Linear);
-            GameManager.AllEnemies.Add(b2);
-            GameObject b1 = Instantiate(Resources.Load("EnemyOther/MinionTanker2"), this.transform.position, Quaternion.identity) as GameObject;
-            b1.transform.DOMoveX(transform.position.x - 0.3f, 0.3f).SetEase(Ease.Linear);
-            GameManager.AllEnemies.Add(b1);
+            GameObject minion1 = Instantiate(Resources.Load("EnemyOther/MinionTanker1"), this.transform.position, Quaternion.identity) as GameObject;
+            minion1.transform.DOMoveX(transform.position.x + 0.3f, 0.3f).SetEase(Ease.Linear);
+            GameManager.AllEnemies.Add(minion1);
+            GameObject minion2 = Instantiate(Resources.Load("EnemyOther/MinionTanker2"), this.transform.position, Quaternion.identity) as GameObject;
+            minion2.transform.DOMoveX(transform.position.x - 0.3f, 0.3f).SetEase(Ease.Linear);
+            GameManager.AllEnemies.Add(minion2);
         }
     }
 

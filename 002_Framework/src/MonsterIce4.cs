@@ -132,11 +132,11 @@ public class MonsterIce4 : EnemyController
             // The force direction is local up rotated toward the target; its z part of 1 has no
             // effect on a Rigidbody2D. For example, a target straight to the right gives rotationZ
             // -90 and a push of (1,0) times 500.
-            Vector3 posAtk = Quaternion.AngleAxis(rotationZ, Vector3.forward) * new Vector3(0, 1f, 1f);
+            Vector3 direction = Quaternion.AngleAxis(rotationZ, Vector3.forward) * new Vector3(0, 1f, 1f);
             // The sprite rotation adds back the 90 so the sprite's x axis points at the target.
             var rot = Quaternion.Euler(new Vector3(0f, 0f, rotationZ + 90));
             GameObject b = Instantiate(bullet, pointAtk.position, rot);
-            b.GetComponent<Rigidbody2D>().AddForce(posAtk * 500);
+            b.GetComponent<Rigidbody2D>().AddForce(direction * 500);
             if(isSkill == 1)
             {
                 // The skill shot is marked by setting the bullet type to 19.
