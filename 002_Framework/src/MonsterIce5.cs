@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class MonsterIce5 : EnemyController
 {
-	private int countTime;
+	private int countAtk;
 
 	private int randomAtk;
 
@@ -39,9 +39,9 @@ public class MonsterIce5 : EnemyController
 					this.FlipEnemy();
 				}
 				this.isAttacking = true;
-				// countTime goes up once per "attack" event, so every fourth event count (0, 4,
+				// countAtk goes up once per "attack" event, so every fourth event count (0, 4,
 				// 8...) gives the plain shot and the others give a skill.
-				if (this.countTime % 4 != 0)
+				if (this.countAtk % 4 != 0)
 				{
 					// randomAtk is drawn from Range(0, 3), which gives 0, 1 or 2, so skill2 comes
 					// up about twice as often as skill1.
@@ -112,15 +112,15 @@ public class MonsterIce5 : EnemyController
 	{
 		if (e.Data.name == "attack")
 		{
-			this.countTime++;
+			this.countAtk++;
 			if (entry.animation.name == "attack")
 			{
 				// The target point is raised 0.5 units so the shot aims at the body rather than
 				// the feet.
 				Vector3 offset = this._target.transform.position + new Vector3(0f, 0.5f, 0f) - this.pointAtk.position;
-				// 57.29578 converts radians to degrees; subtracting 90 makes the angle rotate
+				// Rad2Deg converts radians to degrees; subtracting 90 makes the angle rotate
 				// local up toward the target.
-				float angle = Mathf.Atan2(offset.y, offset.x) * 57.29578f - 90f;
+				float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg - 90f;
 				Vector3 direction = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0f, 1f, 1f);
 				GameObject normalBullet = UnityEngine.Object.Instantiate<GameObject>(this.bulletNormal, this.pointAtk.position, Quaternion.identity);
 				normalBullet.GetComponent<Rigidbody2D>().AddForce(direction * 400f);

@@ -87,17 +87,17 @@ public class MonsterIce6 : EnemyController
 		{
 			if (base.transform.position.x < this._target.transform.position.x)
 			{
-				this.checkUpdownMonsterIce5(0);
+				this.checkUpdownMonsterIce6(0);
 			}
 			else
 			{
-				this.checkUpdownMonsterIce5(1);
+				this.checkUpdownMonsterIce6(1);
 			}
 			this.SetAnimEnemy("run", true);
 		}
 	}
 
-	private void checkUpdownMonsterIce5(int type)
+	private void checkUpdownMonsterIce6(int type)
 	{
 		float moveSpeed;
 		int direction;
@@ -137,12 +137,12 @@ public class MonsterIce6 : EnemyController
 		}
 		else if (this.distance <= 2f)
 		{
-			this.rigi.velocity = new Vector2(-0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(-0.6f, ad * numberY) * spd;
 			this.FlipType2(_type);
 		}
 		else
 		{
-			this.rigi.velocity = new Vector2(0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(0.6f, ad * numberY) * spd;
 			this.FlipType(_type);
 		}
 	}
@@ -185,7 +185,7 @@ public class MonsterIce6 : EnemyController
 			else
 			{
 				Vector3 offset = this._target.transform.position - base.transform.position;
-				float angle = Mathf.Atan2(offset.y, offset.x) * 57.29578f - 90f;
+				float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg - 90f;
 				Vector3 direction = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0f, 1f, 1f);
 				GameObject shot = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.Euler(new Vector3(0f, 0f, angle + 90f)));
 				shot.GetComponent<Rigidbody2D>().AddForce(direction * 200f);
@@ -195,9 +195,9 @@ public class MonsterIce6 : EnemyController
 
 	private void InstanceSnowman()
 	{
-		GameObject item = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.blSnow.transform.position, Quaternion.identity) as GameObject;
+		GameObject snowman = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.blSnow.transform.position, Quaternion.identity) as GameObject;
 		// The Snowman is added to AllEnemies so it is targeted and counted like any other enemy.
-		GameManager.AllEnemies.Add(item);
+		GameManager.AllEnemies.Add(snowman);
 		UnityEngine.Object.Destroy(this.blSnow);
 	}
 
