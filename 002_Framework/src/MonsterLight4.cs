@@ -236,12 +236,12 @@ public class MonsterLight4 : EnemyController
 		}
 		else if (this.distance <= this.distanceAttackMin)
 		{
-			this.rigi.velocity = new Vector2(-0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(-0.6f, ad * numberY) * spd;
 			this.FlipType2(_type);
 		}
 		else
 		{
-			this.rigi.velocity = new Vector2(0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(0.6f, ad * numberY) * spd;
 			this.FlipType(_type);
 		}
 	}

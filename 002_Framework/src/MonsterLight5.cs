@@ -13,7 +13,7 @@ public class MonsterLight5 : EnemyController
     /// </summary>
     private int typeMove= 0;
     public GameObject bullet;
-    private Vector3 pos3;
+    private Vector3 aimPoint;
     public override void Attack()
     {
         if (!isHowling)
@@ -142,7 +142,7 @@ public class MonsterLight5 : EnemyController
         EventManager.TriggerEvent("MissionSystem", 1001, 1);
     }
     /// <summary>
-    /// Fires on the "attack" Spine event, aiming at pos3, the hero position stored when the attack
+    /// Fires on the "attack" Spine event, aiming at aimPoint, the hero position stored when the attack
     /// began, not where the hero stands now.
     /// </summary>
     public override void ActiveSkill(TrackEntry entry, Event e)
@@ -160,7 +160,7 @@ public class MonsterLight5 : EnemyController
                 bull = Instantiate(bullet, (transform.position + new Vector3(0.2f, 0.4f, 0)), Quaternion.identity);
             }
             bull.GetComponent<BulletController>()._object = this.gameObject;
-            bull.GetComponent<BulletController>().MoveToPlayer(pos3);
+            bull.GetComponent<BulletController>().MoveToPlayer(aimPoint);
             bull.GetComponent<BulletController>().damage = damageEnemy;
         }
     }
@@ -248,7 +248,7 @@ public class MonsterLight5 : EnemyController
             {
                 // The aim point is captured only on the first frame of an attack, so the shot goes
                 // where the hero was when the wind-up started.
-                pos3 = _target.transform.position;
+                aimPoint = _target.transform.position;
             }
             FlipEnemy();
         }
