@@ -98,7 +98,7 @@ public class MonsterSwamp2 : EnemyController
         {
             isSock = true;
             Idle();
-            GameObject sk = (GameObject)Instantiate((GameObject)Resources.Load("EffGP/EffSock"));
+            GameObject sk = Instantiate((GameObject)Resources.Load("EffGP/EffSock"));
             sk.transform.SetParent(this.transform);
             sk.transform.localPosition = new Vector3(0, 1.2f, -0.3f);
             Destroy(sk, _time);

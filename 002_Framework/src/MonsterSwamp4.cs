@@ -100,16 +100,16 @@ public class MonsterSwamp4 : EnemyController
         {
             if (transform.position.x < _target.transform.position.x)
             {
-                checkUpdownMonsterTree4(0);
+                checkUpdownMonsterSwamp4(0);
             }
             else
             {
-                checkUpdownMonsterTree4(1);                
+                checkUpdownMonsterSwamp4(1);                
             }
             SetAnimEnemy("run", true);
         }
     }
-    void checkUpdownMonsterTree4(int type)
+    void checkUpdownMonsterSwamp4(int type)
     {
         float spd;
         int ad;
@@ -198,16 +198,16 @@ public class MonsterSwamp4 : EnemyController
             // posAttack holds the peak and then the end of a two-point DOTween path toward where
             // the hero is now.
             posAttack[1] = _target.transform.position;
-            float distance = Vector2.Distance(posAttack[1], transform.position);
+            float pathLength = Vector2.Distance(posAttack[1], transform.position);
             if (_target.transform.position.y < transform.position.y)
             {
-                // The peak sits halfway along x and 0.8 + 0.15 × distance above the higher of the
+                // The peak sits halfway along x and 0.8 + 0.15 × pathLength above the higher of the
                 // two. For example, at 4 units apart it is 1.4 above.
-                posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2f, (transform.position.y) + 0.8f + distance * 0.15f, 0);
+                posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2f, (transform.position.y) + 0.8f + pathLength * 0.15f, 0);
             }
             else
             {
-                posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2f, (_target.transform.position.y) + 0.8f + distance * 0.15f, 0);
+                posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2f, (_target.transform.position.y) + 0.8f + pathLength * 0.15f, 0);
             }
             bull.GetComponent<BulletController>().RunDOPath(posAttack);
         }

@@ -106,11 +106,11 @@ public class MonsterSwamp5 : EnemyController
             {
                 // The summoned unit gets this enemy's level and text and is marked as a child.
                 // Adding it to AllEnemies makes it visible to the scans above.
-                GameObject boss10 = (GameObject)Instantiate(Resources.Load("Enemy/10"), transform.position, Quaternion.identity);
-                boss10.GetComponent<EnemyController>().pointText = pointText;
-                boss10.GetComponent<EnemyController>().lvEnemy = lvEnemy;
-                boss10.GetComponent<EnemyController>().isChild = true;
-                GameManager.AllEnemies.Add(boss10);
+                GameObject summon = (GameObject)Instantiate(Resources.Load("Enemy/10"), transform.position, Quaternion.identity);
+                summon.GetComponent<EnemyController>().pointText = pointText;
+                summon.GetComponent<EnemyController>().lvEnemy = lvEnemy;
+                summon.GetComponent<EnemyController>().isChild = true;
+                GameManager.AllEnemies.Add(summon);
             }
             else if (entry.animation.name == "attack2" && targetbuff != null)
             {
