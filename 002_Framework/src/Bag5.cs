@@ -87,14 +87,14 @@ public class Bag5 : MonoBehaviour
     /// Offset of the contact point along the wall, relative to wall length: 0 at centre, about ±0.5
     /// at the ends. E.g. hitting 1 unit above centre of a 4-unit wall gives 0.25.
     /// </summary>
-    float hitFactor(Vector2 ballPos, Vector2 racketPos, float racketHeight)
+    float hitFactor(Vector2 bagPos, Vector2 wallPos, float wallHeight)
     {
-        return (ballPos.y - racketPos.y) / racketHeight;
+        return (bagPos.y - wallPos.y) / wallHeight;
     }
 
-    float hitFactor2(Vector2 ballPos, Vector2 racketPos, float racketWitdh)
+    float hitFactor2(Vector2 bagPos, Vector2 wallPos, float wallWidth)
     {
-        return (ballPos.x - racketPos.x) / racketWitdh;
+        return (bagPos.x - wallPos.x) / wallWidth;
     }
 
     void OnCollisionEnter2D(Collision2D col)

@@ -44,8 +44,8 @@ public class DonusBoss1 : MonoBehaviour
     void Explode()
     {
         // Z is set from y, so lower traps sit at a lower z.
-        GameObject chess1 = Instantiate(Cheese, new Vector3(transform.position.x, transform.position.y, transform.position.y), Quaternion.identity);
-        chess1.GetComponent<TrapController>().parent = _Bosslight;
+        GameObject cheese = Instantiate(Cheese, new Vector3(transform.position.x, transform.position.y, transform.position.y), Quaternion.identity);
+        cheese.GetComponent<TrapController>().parent = _Bosslight;
         Destroy(gameObject);
     }
 

@@ -14,7 +14,7 @@ public class ExplosionRagdoll2D : MonoBehaviour
             {
                 continue;
             }
-            Vector2 dir = (Vector2)(part.transform.position - pos.position);
+            Vector2 dir = part.transform.position - pos.position;
             part.AddForce((dir == Vector2.zero ? Vector2.up : dir.normalized) * force);
         }
     }

@@ -84,7 +84,7 @@ public class LegIce2 : EnemyController
         {
             SetAnimEnemy("idle", true);
             // After standing back up it waits 2 more seconds before it can hit or move again.
-            StartCoroutine(AfterReste());
+            StartCoroutine(AfterRest());
         }
         else if(entry.animation.name == "die1")
         {
@@ -97,7 +97,7 @@ public class LegIce2 : EnemyController
         base.EndRope();
         isHit = false;
     }
-    IEnumerator AfterReste()
+    IEnumerator AfterRest()
     {
         yield return new WaitForSeconds(2);
         isHit = false;

@@ -29,9 +29,9 @@ public class Peach : MonoBehaviour
     private void DestroyBullet()
     {
         
-            GameObject prt = (GameObject)Instantiate(Resources.Load("UIGP/effbulletCot"), transform.position, Quaternion.identity) as GameObject;
+            GameObject burst = (GameObject)Instantiate(Resources.Load("UIGP/effbulletCot"), transform.position, Quaternion.identity);
             // The burst effect carries the fruit's damage.
-            prt.GetComponent<CompleteSkeletonAnim>().damage = damagebullet;
+            burst.GetComponent<CompleteSkeletonAnim>().damage = damagebullet;
             Destroy(gameObject);
     }
 }

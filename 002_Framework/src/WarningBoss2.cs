@@ -17,8 +17,8 @@ public class WarningBoss2 : MonoBehaviour
 
     void Strike()
     {
-        GameObject t = Instantiate(trap, transform.position, Quaternion.identity);
-        t.GetComponent<TrapTreeBoss2>()._obj = obj;
+        GameObject rootTrap = Instantiate(trap, transform.position, Quaternion.identity);
+        rootTrap.GetComponent<TrapTreeBoss2>()._obj = obj;
         Destroy(gameObject);
     }
 }
