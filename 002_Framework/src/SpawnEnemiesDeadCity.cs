@@ -60,11 +60,11 @@ public class SpawnEnemiesDeadCity : MonoBehaviour
             }
         }
 
-        GameObject enemyELive = Elite;
-        if (enemyELive != null)
+        GameObject elite = Elite;
+        if (elite != null)
         {
-            enemyELive.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(false);
-            PoolFactory.WarmPool(enemyELive, 1);
+            elite.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(false);
+            PoolFactory.WarmPool(elite, 1);
         }
 
         _startPanel.gameObject.SetActive(true);
@@ -185,18 +185,18 @@ public class SpawnEnemiesDeadCity : MonoBehaviour
         // ListDir, which must be filled first.
         if (id < 4)
         {
-            int target = Random.Range(0, ListDir.Count);
-            int pos = ListDir[target];
+            int gateIndex = Random.Range(0, ListDir.Count);
+            int gate = ListDir[gateIndex];
 
-            if (pos == 0) //phai tren
+            if (gate == 0) //phai tren
             {
                 enemy = PoolFactory.Spawn(AllPrefab[id], new Vector3(9, 3, 0), Quaternion.identity);
             }
-            else if (pos == 1) //phai duoi
+            else if (gate == 1) //phai duoi
             {
                 enemy = PoolFactory.Spawn(AllPrefab[id], new Vector3(9, -3, 0), Quaternion.identity);
             }
-            else if (pos == 2) //trai tren
+            else if (gate == 2) //trai tren
             {
                 enemy = PoolFactory.Spawn(AllPrefab[id], new Vector3(-9, 3, 0), Quaternion.identity);
             }
@@ -210,15 +210,15 @@ public class SpawnEnemiesDeadCity : MonoBehaviour
             enemy = PoolFactory.Spawn(Elite, new Vector3(9, -1, 0), Quaternion.identity);
         }
 
-        Actor targetAttribute = enemy.GetComponent<Actor>();
-        targetAttribute.ChangeTeam(TeamManager.Team.monster);
-        targetAttribute.MovementEngine.UsingObstacleDetection = false;
-        targetAttribute.MovementEngine.UsingUnstuck = false;
+        Actor actor = enemy.GetComponent<Actor>();
+        actor.ChangeTeam(TeamManager.Team.monster);
+        actor.MovementEngine.UsingObstacleDetection = false;
+        actor.MovementEngine.UsingUnstuck = false;
         // The arena spans x -7 to 7 and y -4 to 3. Gates sit at x ±9, outside it.
-        targetAttribute.MovementEngine.MovementBound.XHigh = 7f;
-        targetAttribute.MovementEngine.MovementBound.XLow = -7f;
-        targetAttribute.MovementEngine.MovementBound.YHigh = 3f;
-        targetAttribute.MovementEngine.MovementBound.YLow = -4f;
+        actor.MovementEngine.MovementBound.XHigh = 7f;
+        actor.MovementEngine.MovementBound.XLow = -7f;
+        actor.MovementEngine.MovementBound.YHigh = 3f;
+        actor.MovementEngine.MovementBound.YLow = -4f;
 
         // Enemy data ids run from 500 to 504.
         int _idmonster = id + 500;

@@ -23,14 +23,14 @@ public class SpawnEnemyController : MonoBehaviour
     /// </summary>
     List<int> numberInWave = new List<int>();
     public int countWave;
-    int countEnemyofTurn, numberWave, crrStage;
+    int countEnemyofTurn, waveTotal, crrStage;
     public int Monsterlevel;
     public UIGamePlayController _UIGamePlay;
     SpawnEnemiesStg _SpawnData;
     string[] MonsterSpawn3, IDAndQltEnemyAll, IDAndQltEnemy;
     List<int> ListIDMonster = new List<int>();
     List<int> ListNumberMonster = new List<int>();
-    List<string> ListStringTam = new List<string>(), ListStringTam2 = new List<string>();
+    List<string> ListPairs = new List<string>(), ListPairParts = new List<string>();
     int idPosEnemy;
     SkeletonDataAsset[] skeletonEnemy = new SkeletonDataAsset[26];
     /// <summary>
@@ -46,8 +46,8 @@ public class SpawnEnemyController : MonoBehaviour
         numberInWave.Clear();
         ListIDMonster.Clear();
         ListNumberMonster.Clear();
-        ListStringTam.Clear();
-        ListStringTam2.Clear();
+        ListPairs.Clear();
+        ListPairParts.Clear();
         LoadEnemy();
         if (crrStage >= 0) {
             _SpawnData = DataController.GetStageInfoSpawnByIDStage(crrStage);
@@ -55,27 +55,27 @@ public class SpawnEnemyController : MonoBehaviour
             // with counts [4,2].
             IDAndQltEnemyAll = _SpawnData.MonsterSpawn.Split(',');
             for (int i = 0; i < IDAndQltEnemyAll.Length; i++) {
-                ListStringTam.Add(IDAndQltEnemyAll[i]);
+                ListPairs.Add(IDAndQltEnemyAll[i]);
             }
-            for (int i = 0; i < ListStringTam.Count; i++) {
-                IDAndQltEnemy = ListStringTam[i].Split('_');
+            for (int i = 0; i < ListPairs.Count; i++) {
+                IDAndQltEnemy = ListPairs[i].Split('_');
                 for (int j = 0; j < IDAndQltEnemy.Length; j++) {
-                    ListStringTam2.Add(IDAndQltEnemy[j]);
+                    ListPairParts.Add(IDAndQltEnemy[j]);
                 }
             }
             // Even positions of the flattened pairs are ids and odd positions are counts, so one
             // malformed pair shifts every later id and count.
-            for (int i = 0; i < ListStringTam2.Count; i++) {
+            for (int i = 0; i < ListPairParts.Count; i++) {
                 if (i % 2 == 0) {
-                    ListIDMonster.Add(int.Parse(ListStringTam2[i]));
+                    ListIDMonster.Add(int.Parse(ListPairParts[i]));
                 } else {
-                    ListNumberMonster.Add(int.Parse(ListStringTam2[i]));
+                    ListNumberMonster.Add(int.Parse(ListPairParts[i]));
                 }
             }
             // Wave sizes are "_"-separated group sizes, e.g. "2_3_1" is three groups spawned apart
             // and a wave total of 6.
             for (int i = 0; i < _SpawnData.NumberWave; i++) {
-                numberWave = 0;
+                waveTotal = 0;
                 switch (i) {
                     case 0:
                         MonsterSpawn[i] = _SpawnData.NumberSpawnWave1.Split('_');
@@ -88,9 +88,9 @@ public class SpawnEnemyController : MonoBehaviour
                         break;
                 }
                 for (int j = 0; j < MonsterSpawn[i].Length; j++) {
-                    numberWave += int.Parse(MonsterSpawn[i][j]);
+                    waveTotal += int.Parse(MonsterSpawn[i][j]);
                 }
-                   numberInWave.Add(numberWave);
+                   numberInWave.Add(waveTotal);
             } 
         
             switch ((int)GameManager.key_EasyHardHelll) {
@@ -181,9 +181,9 @@ public class SpawnEnemyController : MonoBehaviour
     void InstanceChild(int id, int level)
     {
         GameObject Enemy;
-        int Pos = UnityEngine.Random.Range(0, 2);
+        int side = UnityEngine.Random.Range(0, 2);
         if (id < 26) {
-            if (Pos == 0) {
+            if (side == 0) {
                 Enemy = Instantiate(Resources.Load("Enemy/" + id),
                    new Vector3(UnityEngine.Random.Range(6.5f, 7.2f), UnityEngine.Random.Range(-4f, 1.5f), 0f), Quaternion.identity) as GameObject;
             }
