@@ -86,16 +86,16 @@ public class BulletController : MonoBehaviour {
     }
 
     bool checkSlowEnemy() {
-        bool flag = false;
+        bool isSlow = false;
         // This only applies when talent slot 3 has been learned. It then gives a 10% chance per
         // hit to slow the enemy.
         if(GameManager.levelTalentAtkFake[3] > 0) {
             float rand = Random.Range(0f, 100f);
             if(rand < 10f) {
-                flag = true;
+                isSlow = true;
             }
         }
-        return flag;
+        return isSlow;
     }
 
     void OnTriggerEnter2D(Collider2D target) {
@@ -294,9 +294,9 @@ public class BulletController : MonoBehaviour {
     void RopeHeroesInRegion(GameObject _Object) {
         for(int i = 0; i < GameManager.AllHeroes.Count; i++) {
             if(GameManager.AllHeroes[i] != _Object) {
-                float distanceEnemy = Vector3.Distance(_Object.transform.position, GameManager.AllHeroes[i].transform.position);
+                float distanceHero = Vector3.Distance(_Object.transform.position, GameManager.AllHeroes[i].transform.position);
                 // The cap is a fixed 6. Neighbours that are not tagged Player still use up a slot.
-                if(distanceEnemy < 3f && countRope < 6) {
+                if(distanceHero < 3f && countRope < 6) {
                     if(GameManager.AllHeroes[i].CompareTag("Player")) {
                         GameManager.AllHeroes[i].GetComponent<PlayerController>().Rope(5f, 1);
                     }
@@ -306,11 +306,11 @@ public class BulletController : MonoBehaviour {
         }
     }
 
-    void KillEnemyInRegion(float distance) {
+    void KillEnemyInRegion(float radius) {
         for(int i = 0; i < GameManager.AllEnemies.Count; i++) {
 
-            float _distance = Vector2.Distance(transform.position, GameManager.AllEnemies[i].transform.position);
-            if(_distance < distance) {
+            float distance = Vector2.Distance(transform.position, GameManager.AllEnemies[i].transform.position);
+            if(distance < radius) {
                 if(GameManager.AllEnemies[i].CompareTag("Enemy")) {
                     GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(5, _object.GetComponent<PlayerController>(), 0, Crittical, CritDamage, isPeneArmor, peneArmor, false, isAfter);
                 }
@@ -325,10 +325,10 @@ public class BulletController : MonoBehaviour {
     /// This type parameter hides the field of the same name. Only the value passed in chooses
     /// whether poison is added.
     /// </summary>
-    void KillPlayerInRegion(float distance, int type) {
+    void KillPlayerInRegion(float radius, int type) {
         for(int i = 0; i < GameManager.AllHeroes.Count; i++) {
-            float _distance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
-            if(_distance < distance) {
+            float distance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
+            if(distance < radius) {
                 GameManager.AllHeroes[i].GetComponent<PlayerController>().get_hit(damage, _object, Crittical, 0, false, false, false, false);
 
                 if(type == 1) {

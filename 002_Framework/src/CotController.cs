@@ -11,7 +11,7 @@ using DG.Tweening;
 public class CotController : MonoBehaviour
 {
     float HPmax = 10;
-    float curHPmax, curTime;
+    float curHP, curTime;
     bool isHurt, isDeath, isExploding;
     public bool isUltimate;
     bool isAtking, isPoint;
@@ -29,7 +29,7 @@ public class CotController : MonoBehaviour
     {
         skeletonCot.state.Complete += CompleteAnim;
         skeletonCot.state.SetAnimation(0, "start", false);
-        curHPmax = HPmax;
+        curHP = HPmax;
         // Sets z from y so that lower objects sort in front.
         transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
         countDir = Random.Range(0, 2);
@@ -214,14 +214,14 @@ public class CotController : MonoBehaviour
     public void getHit(int damage)
     {
         // Every hit takes exactly one HP, whatever the damage.
-        curHPmax--;
+        curHP--;
         // isDeath is never checked here, so later hits past zero would repeat the teleport, event
         // and explosion.
-        if (curHPmax <= 0f)
+        if (curHP <= 0f)
         {
             isDeath = true;
-            float val = Random.Range(0f, 100f);
-            if (val < 30)
+            float roll = Random.Range(0f, 100f);
+            if (roll < 30)
             {
                 InstanceRuneHp();
             }
