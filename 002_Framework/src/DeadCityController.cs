@@ -255,8 +255,8 @@ public class DeadCityController : MonoBehaviour
     {
         if ((int)GameManager.key_dailyDungeon > 0)
         {
-            int num = checkNumberHeroBattle();
-            if (num == 0)
+            int heroCount = checkNumberHeroBattle();
+            if (heroCount == 0)
             {
                 _pickHero.OnclickHero(0);
             }
@@ -278,17 +278,17 @@ public class DeadCityController : MonoBehaviour
     }
     int checkNumberHeroBattle()
     {
-        int temp = 0;
+        int count = 0;
         for (int i = 0; i < GameManager.heroesBattle.Length; i++)
         {
             // -1 marks an empty battle slot; any other value counts as a placed hero.
             if (GameManager.heroesBattle[i] != -1)
             {
-                temp += 1;
+                count += 1;
             }
 
         }
-        return temp;
+        return count;
     }
     public void OnclickModify()
     {

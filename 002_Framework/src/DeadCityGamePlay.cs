@@ -74,11 +74,11 @@ public class DeadCityGamePlay : MonoBehaviour
     {
         isEnd = true;
         _spawnEnemies.StopSpawn();
-        GameObject tc = Instantiate(Resources.Load("UIGP/systemClearDeadCity")) as GameObject;
-        SystemClearDeadCity clear = tc.GetComponent<SystemClearDeadCity>();
+        GameObject board = Instantiate(Resources.Load("UIGP/systemClearDeadCity")) as GameObject;
+        SystemClearDeadCity clear = board.GetComponent<SystemClearDeadCity>();
         clear.isWin = win;
         // The board shows 120 - _time, the whole seconds the run took.
         clear._time = Mathf.CeilToInt(timeGame);
-        tc.transform.SetParent(transform, false);
+        board.transform.SetParent(transform, false);
     }
 }

@@ -57,10 +57,10 @@ public class SystemClearDeadCity : MonoBehaviour
     private void SettextTime()
     {
         // Shows 120 minus _time, e.g. _time 45 gives 75, shown as 01:15.
-        int time_ = 120 - _time;
-        int seconds = time_ % 60;
+        int elapsed = 120 - _time;
+        int seconds = elapsed % 60;
         // The % 60 on minutes only matters past an hour, which 120 never reaches.
-        int minutes = time_ / 60 % 60;
+        int minutes = elapsed / 60 % 60;
         textTime.text = string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
