@@ -72,16 +72,8 @@ public class MonsterIce5 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			19,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 19, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 
 	public override void AnimationComplete(TrackEntry entry)

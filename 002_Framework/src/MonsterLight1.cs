@@ -17,16 +17,8 @@ public class MonsterLight1 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			0,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 0, 1);
 		// 1001 is sent for every monster kill, alongside the per-type id.
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 }

@@ -13,16 +13,8 @@ public class MonsterLight2 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 1, 1);
 		// 1001 is sent for every monster kill, alongside the per-type id.
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 }

@@ -82,15 +82,7 @@ public class MonsterLight3 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			2,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 2, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 }

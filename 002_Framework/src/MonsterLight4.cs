@@ -107,16 +107,8 @@ public class MonsterLight4 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			3,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 3, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 
 	public override void AnimationComplete(TrackEntry entry)
