@@ -16,7 +16,7 @@ public class MonsterIce6 : EnemyController
 
 	public GameObject bullet;
 
-	private GameObject blSnow;
+	private GameObject snowball;
 
 	private Vector3[] posAttack = new Vector3[2];
 
@@ -69,16 +69,8 @@ public class MonsterIce6 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			20,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 20, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 
 	public override void Running()
@@ -172,15 +164,15 @@ public class MonsterIce6 : EnemyController
 		{
 			if (entry.animation.name == "attack")
 			{
-				this.blSnow = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
-				this.blSnow.GetComponent<BoxCollider2D>().enabled = false;
+				this.snowball = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
+				this.snowball.GetComponent<BoxCollider2D>().enabled = false;
 				float pathLength = Vector2.Distance(this.posAttack[1], base.transform.position);
 				// The middle control point sits halfway along x and is lifted by 45% of the throw
 				// length. For example, a 5-unit throw peaks about 2.25 units up.
 				this.posAttack[0] = new Vector3((this.posAttack[1].x + base.transform.position.x) / 2f, base.transform.position.y + pathLength * 0.45f, 0f);
 				// The snowball's collider is switched off so it travels as a lob. With speed-based
 				// timing, 10 means 10 units per second. A Snowman is spawned where it lands.
-				this.blSnow.transform.DOPath(this.posAttack, 10f, PathType.CatmullRom, PathMode.TopDown2D, 10, null).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(new TweenCallback(this.InstanceSnowman));
+				this.snowball.transform.DOPath(this.posAttack, 10f, PathType.CatmullRom, PathMode.TopDown2D, 10, null).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(this.InstanceSnowman);
 			}
 			else
 			{
@@ -195,10 +187,10 @@ public class MonsterIce6 : EnemyController
 
 	private void InstanceSnowman()
 	{
-		GameObject snowman = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.blSnow.transform.position, Quaternion.identity) as GameObject;
+		GameObject snowman = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.snowball.transform.position, Quaternion.identity) as GameObject;
 		// The Snowman is added to AllEnemies so it is targeted and counted like any other enemy.
 		GameManager.AllEnemies.Add(snowman);
-		UnityEngine.Object.Destroy(this.blSnow);
+		UnityEngine.Object.Destroy(this.snowball);
 	}
 
 	private void AttackMonsterIce6()
