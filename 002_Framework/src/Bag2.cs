@@ -101,17 +101,17 @@ public class Bag2 : MonoBehaviour
                 // RunDoJump face one way, right the other.
                 for (int i = 0; i < 4; i++)
                 {
-                    Vector2 random = new Vector2(UnityEngine.Random.Range(-5.0f, 5.0f),
+                    Vector2 randomPos = new Vector2(UnityEngine.Random.Range(-5.0f, 5.0f),
                                                 UnityEngine.Random.Range(-4.2f, 1.0f));
 
                     GameObject bag = Instantiate(Bag, transform.position, Quaternion.identity) as GameObject;
-                    if (random.x < transform.position.x)
+                    if (randomPos.x < transform.position.x)
                     {
-                        bag.GetComponent<TrapController>().RunDoJump(random, false);
+                        bag.GetComponent<TrapController>().RunDoJump(randomPos, false);
                     }
                     else
                     {
-                        bag.GetComponent<TrapController>().RunDoJump(random, true);
+                        bag.GetComponent<TrapController>().RunDoJump(randomPos, true);
                     }
                 }
                 Instantiate(Bag3, transform.position, Quaternion.identity);

@@ -69,12 +69,12 @@ public class CompleteSkeletonAnim : MonoBehaviour
 		}
 	}
 
-	private void KillHeroes(float dis)
+	private void KillHeroes(float radius)
 	{
 		for (int i = 0; i < GameManager.AllHeroes.Count; i++)
 		{
 			float heroDistance = Vector2.Distance(base.transform.position, GameManager.AllHeroes[i].transform.position);
-			if (heroDistance < dis)
+			if (heroDistance < radius)
 			{
 				GameManager.AllHeroes[i].GetComponent<PlayerController>().get_hit(this.damage, this._object, false, 0, false, false, true, false);
 			}

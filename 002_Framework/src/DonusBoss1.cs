@@ -15,7 +15,7 @@ public class DonusBoss1 : MonoBehaviour
     private GameObject _Shadow;
 
     public float freq = 5.0f;
-    private float unit, x, y;
+    private float radius, x, y;
 
 
     void Start()
@@ -105,10 +105,10 @@ public class DonusBoss1 : MonoBehaviour
                 {
                     // Spiral around the parent: radius grows by freq/10 per second, e.g. 0.5 per
                     // second at freq 5.
-                    x = unit * Mathf.Cos(freq * Time.time);
-                    y = unit * Mathf.Sin(freq * Time.time);
+                    x = radius * Mathf.Cos(freq * Time.time);
+                    y = radius * Mathf.Sin(freq * Time.time);
                     transform.localPosition = new Vector3(x, y);
-                    unit += freq / 10 * Time.deltaTime;
+                    radius += freq / 10 * Time.deltaTime;
                 }
                 // Leaving x -7..7 or y -5..3 removes the projectile; isExplode makes the removal
                 // happen once.

@@ -60,11 +60,10 @@ public class SpawnEnemiesDeadCity : MonoBehaviour
             }
         }
 
-        GameObject elite = Elite;
-        if (elite != null)
+        if (Elite != null)
         {
-            elite.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(false);
-            PoolFactory.WarmPool(elite, 1);
+            Elite.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.GetSkeletonData(false);
+            PoolFactory.WarmPool(Elite, 1);
         }
 
         _startPanel.gameObject.SetActive(true);
