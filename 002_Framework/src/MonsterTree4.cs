@@ -260,26 +260,26 @@ public class MonsterTree4 : EnemyController
     private void checkUpdownMonsterTree4(int type)
     {
         float speedMove;
-        int typeCheck;
+        int direction;
         if(type == 0)
         {
             speedMove = speed;
-            typeCheck = 1;
+            direction = 1;
         }
         else
         {
             speedMove = -speed;
-            typeCheck = -1;
+            direction = -1;
         }
         // When off row by more than 0.2 it moves vertically by ±0.55 × speed to line up; otherwise
         // it moves straight along x.
         if(transform.position.y < _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
         {
-            checkConditionMove(0.55f, speedMove, typeCheck, type);
+            checkConditionMove(0.55f, speedMove, direction, type);
         }
         else if(transform.position.y > _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
         {
-            checkConditionMove(-0.55f, speedMove, typeCheck, type);
+            checkConditionMove(-0.55f, speedMove, direction, type);
         }
         else
         {

@@ -268,26 +268,26 @@ public class MonsterTree5 : EnemyController
     private void checkUpdownTree5(int type)
     {
         float speedMove;
-        int typeCheck;
+        int direction;
         if(type == 0)
         {
             speedMove = speed;
-            typeCheck = 1;
+            direction = 1;
             skeletonEnemy.skeleton.flipX = true;
         }
         else
         {
             speedMove = -speed;
-            typeCheck = -1;
+            direction = -1;
             skeletonEnemy.skeleton.flipX = false;
         }
         if(transform.position.y < _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
         {
-            checkConditionMove(0.55f, speedMove, typeCheck, type);
+            checkConditionMove(0.55f, speedMove, direction, type);
         }
         else if(transform.position.y > _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
         {
-            checkConditionMove(-0.55f, speedMove, typeCheck, type);
+            checkConditionMove(-0.55f, speedMove, direction, type);
         }
         else
         {
