@@ -200,11 +200,11 @@ public class CotController : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             // Peach landing spots are kept inside the arena bounds.
-            Vector3 posP = new Vector3(Mathf.Clamp(this.transform.position.x + Random.Range(-2, 2), -5, 5), Mathf.Clamp(this.transform.position.y +
+            Vector3 landing = new Vector3(Mathf.Clamp(this.transform.position.x + Random.Range(-2, 2), -5, 5), Mathf.Clamp(this.transform.position.y +
                 Random.Range(-0.6f, 0.6f), -4, 1.5f));
-            GameObject pe = Instantiate(peach, pointAtk.position, Quaternion.identity);
-            pe.GetComponent<Peach>().RunDoJump(posP);
-            pe.GetComponent<Peach>().damagebullet = damage;
+            GameObject thrown = Instantiate(peach, pointAtk.position, Quaternion.identity);
+            thrown.GetComponent<Peach>().RunDoJump(landing);
+            thrown.GetComponent<Peach>().damagebullet = damage;
         }
         GameManager.AllEnemies.Remove(this.gameObject);
     }
