@@ -16,7 +16,7 @@ public class MonsterIce6 : EnemyController
 
 	public GameObject bullet;
 
-	private GameObject blSnow;
+	private GameObject snowball;
 
 	private Vector3[] posAttack = new Vector3[2];
 
@@ -69,16 +69,8 @@ public class MonsterIce6 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			20,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 20, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 
 	public override void Running()
@@ -87,17 +79,17 @@ public class MonsterIce6 : EnemyController
 		{
 			if (base.transform.position.x < this._target.transform.position.x)
 			{
-				this.checkUpdownMonsterIce5(0);
+				this.checkUpdownMonsterIce6(0);
 			}
 			else
 			{
-				this.checkUpdownMonsterIce5(1);
+				this.checkUpdownMonsterIce6(1);
 			}
 			this.SetAnimEnemy("run", true);
 		}
 	}
 
-	private void checkUpdownMonsterIce5(int type)
+	private void checkUpdownMonsterIce6(int type)
 	{
 		float moveSpeed;
 		int direction;
@@ -137,12 +129,12 @@ public class MonsterIce6 : EnemyController
 		}
 		else if (this.distance <= 2f)
 		{
-			this.rigi.velocity = new Vector2(-0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(-0.6f, ad * numberY) * spd;
 			this.FlipType2(_type);
 		}
 		else
 		{
-			this.rigi.velocity = new Vector2(0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(0.6f, ad * numberY) * spd;
 			this.FlipType(_type);
 		}
 	}
@@ -172,20 +164,20 @@ public class MonsterIce6 : EnemyController
 		{
 			if (entry.animation.name == "attack")
 			{
-				this.blSnow = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
-				this.blSnow.GetComponent<BoxCollider2D>().enabled = false;
+				this.snowball = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
+				this.snowball.GetComponent<BoxCollider2D>().enabled = false;
 				float pathLength = Vector2.Distance(this.posAttack[1], base.transform.position);
 				// The middle control point sits halfway along x and is lifted by 45% of the throw
 				// length. For example, a 5-unit throw peaks about 2.25 units up.
 				this.posAttack[0] = new Vector3((this.posAttack[1].x + base.transform.position.x) / 2f, base.transform.position.y + pathLength * 0.45f, 0f);
 				// The snowball's collider is switched off so it travels as a lob. With speed-based
 				// timing, 10 means 10 units per second. A Snowman is spawned where it lands.
-				this.blSnow.transform.DOPath(this.posAttack, 10f, PathType.CatmullRom, PathMode.TopDown2D, 10, null).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(new TweenCallback(this.InstanceSnowman));
+				this.snowball.transform.DOPath(this.posAttack, 10f, PathType.CatmullRom, PathMode.TopDown2D, 10, null).SetLookAt(0.1f).SetEase(Ease.Linear).SetSpeedBased(true).OnComplete(this.InstanceSnowman);
 			}
 			else
 			{
 				Vector3 offset = this._target.transform.position - base.transform.position;
-				float angle = Mathf.Atan2(offset.y, offset.x) * 57.29578f - 90f;
+				float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg - 90f;
 				Vector3 direction = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0f, 1f, 1f);
 				GameObject shot = UnityEngine.Object.Instantiate<GameObject>(this.bullet, base.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.Euler(new Vector3(0f, 0f, angle + 90f)));
 				shot.GetComponent<Rigidbody2D>().AddForce(direction * 200f);
@@ -195,10 +187,10 @@ public class MonsterIce6 : EnemyController
 
 	private void InstanceSnowman()
 	{
-		GameObject item = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.blSnow.transform.position, Quaternion.identity) as GameObject;
+		GameObject snowman = UnityEngine.Object.Instantiate(Resources.Load("EnemyOther/Snowman"), this.snowball.transform.position, Quaternion.identity) as GameObject;
 		// The Snowman is added to AllEnemies so it is targeted and counted like any other enemy.
-		GameManager.AllEnemies.Add(item);
-		UnityEngine.Object.Destroy(this.blSnow);
+		GameManager.AllEnemies.Add(snowman);
+		UnityEngine.Object.Destroy(this.snowball);
 	}
 
 	private void AttackMonsterIce6()

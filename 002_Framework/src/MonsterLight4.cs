@@ -107,16 +107,8 @@ public class MonsterLight4 : EnemyController
 
 	public override void checkEventDeathByLeader()
 	{
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			3,
-			1
-		});
-		EventManager.TriggerEvent("MissionSystem", new object[]
-		{
-			1001,
-			1
-		});
+		EventManager.TriggerEvent("MissionSystem", 3, 1);
+		EventManager.TriggerEvent("MissionSystem", 1001, 1);
 	}
 
 	public override void AnimationComplete(TrackEntry entry)
@@ -236,12 +228,12 @@ public class MonsterLight4 : EnemyController
 		}
 		else if (this.distance <= this.distanceAttackMin)
 		{
-			this.rigi.velocity = new Vector2(-0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(-0.6f, ad * numberY) * spd;
 			this.FlipType2(_type);
 		}
 		else
 		{
-			this.rigi.velocity = new Vector2(0.6f, (float)ad * numberY) * spd;
+			this.rigi.velocity = new Vector2(0.6f, ad * numberY) * spd;
 			this.FlipType(_type);
 		}
 	}
