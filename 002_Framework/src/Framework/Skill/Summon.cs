@@ -106,8 +106,7 @@ namespace Framework.Skill
 			{
 				return;
 			}
-			MinionPrefab[] monsterPrefabs = _monsterPrefabs;
-			foreach (MinionPrefab minionPrefab in monsterPrefabs)
+			foreach (MinionPrefab minionPrefab in _monsterPrefabs)
 			{
 				if (minionPrefab != null)
 				{
@@ -139,10 +138,10 @@ namespace Framework.Skill
 				{
 					// Iterates backwards because zero health can raise "hzero" again and reach
 					// this handler while the list is being walked.
-					for (int num = _minions.Count - 1; num >= 0; num--)
+					for (int i = _minions.Count - 1; i >= 0; i--)
 					{
-						Actor actor = _minions[num];
-						if ((bool)actor)
+						Actor actor = _minions[i];
+						if (actor)
 						{
 							actor.Health.CurrentHealth = 0f;
 						}
@@ -150,40 +149,39 @@ namespace Framework.Skill
 				}
 				return;
 			}
-			for (int num2 = _minions.Count - 1; num2 >= 0; num2--)
+			for (int i = _minions.Count - 1; i >= 0; i--)
 			{
-				Actor actor2 = _minions[num2];
-				if (actor2.gameObject.GetInstanceID() == id)
+				Actor minion = _minions[i];
+				if (minion.gameObject.GetInstanceID() == id)
 				{
 					if (this.OnMinionDieEvent != null)
 					{
-						this.OnMinionDieEvent(actor2);
+						this.OnMinionDieEvent(minion);
 					}
-					MinionDie(actor2);
-					_minionIds.Remove(actor2.gameObject.GetInstanceID());
-					_minions.RemoveAt(num2);
+					MinionDie(minion);
+					_minionIds.Remove(minion.gameObject.GetInstanceID());
+					_minions.RemoveAt(i);
 				}
 			}
 			// A second pass drops destroyed minions and reports ones that went inactive without a
 			// health event, such as a pooled despawn.
-			for (int num3 = _minions.Count - 1; num3 >= 0; num3--)
+			for (int i = _minions.Count - 1; i >= 0; i--)
 			{
-				Actor actor3 = _minions[num3];
-				if (!actor3)
+				Actor minion = _minions[i];
+				if (!minion)
 				{
-					_minions.RemoveAt(num3);
+					_minions.RemoveAt(i);
 					continue;
 				}
-				GameObject gameObject = actor3.gameObject;
-				if (!gameObject.activeInHierarchy)
+				if (!minion.gameObject.activeInHierarchy)
 				{
 					if (this.OnMinionDieEvent != null)
 					{
-						this.OnMinionDieEvent(actor3);
+						this.OnMinionDieEvent(minion);
 					}
-					MinionDie(actor3);
-					_minionIds.Remove(actor3.gameObject.GetInstanceID());
-					_minions.RemoveAt(num3);
+					MinionDie(minion);
+					_minionIds.Remove(minion.gameObject.GetInstanceID());
+					_minions.RemoveAt(i);
 				}
 			}
 			// Fires only when a minion-related death leaves the list empty, never on an empty list
@@ -217,10 +215,10 @@ namespace Framework.Skill
 			{
 				// Listeners hear the death before health is zeroed, and each id is dropped first
 				// so the "hzero" that zero health raises finds no match.
-				for (int num = _minions.Count - 1; num >= 0; num--)
+				for (int i = _minions.Count - 1; i >= 0; i--)
 				{
-					Actor actor = _minions[num];
-					if ((bool)actor)
+					Actor actor = _minions[i];
+					if (actor)
 					{
 						if (this.OnMinionDieEvent != null)
 						{
@@ -270,22 +268,21 @@ namespace Framework.Skill
 
 		private void Summoning()
 		{
-			MinionPrefab[] monsterPrefabs = _monsterPrefabs;
-			foreach (MinionPrefab minionPrefab in monsterPrefabs)
+			foreach (MinionPrefab minionPrefab in _monsterPrefabs)
 			{
 				for (int i = 0; i < minionPrefab.Amount; i++)
 				{
 					// A random point in the local bound, shifted to the caster and clamped into
 					// its movement area.
-					Vector3 vector = MathUtils.RandomPointInBound2D(_localBound) + Caster.CachedTransform.position;
-					vector = MathUtils.Bound2D(vector, Caster.MovementEngine.MovementBound);
-					if ((bool)_summonEffect)
+					Vector3 position = MathUtils.RandomPointInBound2D(_localBound) + Caster.CachedTransform.position;
+					position = MathUtils.Bound2D(position, Caster.MovementEngine.MovementBound);
+					if (_summonEffect)
 					{
-						PoolFactory.Spawn(_summonEffect, vector, Quaternion.identity);
+						PoolFactory.Spawn(_summonEffect, position, Quaternion.identity);
 					}
-					GameObject gameObject = PoolFactory.Spawn(minionPrefab.Prefab, vector, Quaternion.identity);
-					Actor component = gameObject.GetComponent<Actor>();
-					if (!component)
+					GameObject minionObject = PoolFactory.Spawn(minionPrefab.Prefab, position, Quaternion.identity);
+					Actor actor = minionObject.GetComponent<Actor>();
+					if (!actor)
 					{
 						continue;
 					}
@@ -293,22 +290,22 @@ namespace Framework.Skill
 					// under whatever SetAttributes applies next.
 					if (this.OnSummonMinionEvent != null)
 					{
-						this.OnSummonMinionEvent(component);
+						this.OnSummonMinionEvent(actor);
 					}
-					if ((bool)minionPrefab.AttributeSetter)
+					if (minionPrefab.AttributeSetter)
 					{
-						minionPrefab.AttributeSetter.SetAttributes(component, Caster);
+						minionPrefab.AttributeSetter.SetAttributes(actor, Caster);
 					}
-					component.ChangeTeam(Caster.TeamId);
-					component.HPBarSprite = Caster.HPBarSprite;
-					component.MovementEngine.MovementBound = Caster.MovementEngine.MovementBound;
-					_minions.Add(component);
-					_minionIds.Add(gameObject.GetInstanceID());
-					Minion component2 = gameObject.GetComponent<Minion>();
-					if ((bool)component2)
+					actor.ChangeTeam(Caster.TeamId);
+					actor.HPBarSprite = Caster.HPBarSprite;
+					actor.MovementEngine.MovementBound = Caster.MovementEngine.MovementBound;
+					_minions.Add(actor);
+					_minionIds.Add(minionObject.GetInstanceID());
+					Minion minion = minionObject.GetComponent<Minion>();
+					if (minion)
 					{
-						component2.Master = Caster;
-						component2.SummonSkillId = Id;
+						minion.Master = Caster;
+						minion.SummonSkillId = Id;
 					}
 				}
 			}
@@ -318,7 +315,7 @@ namespace Framework.Skill
 		{
 			// Spawns only for our event while this skill executes and its casting animation plays,
 			// since other skills share the animation engine.
-			if (!(!IsExecuting || _summonEventData != e.data) && Caster.AnimationEngine.IsPlaying(CastingAnimation))
+			if (IsExecuting && _summonEventData == e.data && Caster.AnimationEngine.IsPlaying(CastingAnimation))
 			{
 				Summoning();
 			}
