@@ -59,10 +59,9 @@ namespace Framework.Skill
 			{
 				return;
 			}
-			Summon[] summonSkill = _summonSkill;
-			for (int i = 0; i < summonSkill.Length; i++)
+			for (int i = 0; i < _summonSkill.Length; i++)
 			{
-				Summon summon = summonSkill[i];
+				Summon summon = _summonSkill[i];
 				summon.OnSummonMinionEvent += OnSummonMinion;
 				summon.OnMinionDieEvent += OnMinionDie;
 			}
@@ -78,10 +77,9 @@ namespace Framework.Skill
 			{
 				return;
 			}
-			Summon[] summonSkill = _summonSkill;
-			for (int i = 0; i < summonSkill.Length; i++)
+			for (int i = 0; i < _summonSkill.Length; i++)
 			{
-				Summon summon = summonSkill[i];
+				Summon summon = _summonSkill[i];
 				summon.OnSummonMinionEvent -= OnSummonMinion;
 				summon.OnMinionDieEvent -= OnMinionDie;
 			}
@@ -107,29 +105,28 @@ namespace Framework.Skill
 			base.OnExecuting();
 			_timer += Time.deltaTime;
 			// With a period of 0 the timer passes every frame, so damage applies each frame.
-			if (!(_timer >= _damagePeriod))
+			if (_timer < _damagePeriod)
 			{
 				return;
 			}
 			_timer = 0f;
-			foreach (Chains value in _chainDict.Values)
+			foreach (Chains chain in _chainDict.Values)
 			{
 				// Every chain is cast against the same shared buffer, so results from one chain
 				// are read before the next cast overwrites them.
-				int num = Physics2D.LinecastNonAlloc(value.StartPosition, value.EndPosition, _hits, Caster.EnemyLayerMask);
-				if (num <= 0)
+				int hitCount = Physics2D.LinecastNonAlloc(chain.StartPosition, chain.EndPosition, _hits, Caster.EnemyLayerMask);
+				if (hitCount <= 0)
 				{
 					continue;
 				}
-				RaycastHit2D[] hits = _hits;
-				// Only the first num entries are this chain's; later slots hold earlier casts' hits.
-				for (int i = 0; i < num; i++)
+				// Only the first hitCount entries are this chain's; later slots hold earlier casts' hits.
+				for (int i = 0; i < hitCount; i++)
 				{
-					RaycastHit2D raycastHit2D = hits[i];
-					if ((bool)raycastHit2D && (bool)raycastHit2D.collider)
+					RaycastHit2D hit = _hits[i];
+					if (hit && hit.collider)
 					{
-						Actor actor = raycastHit2D.collider.GetComponent<Actor>();
-						if ((bool)actor)
+						Actor actor = hit.collider.GetComponent<Actor>();
+						if (actor)
 						{
 							_damageDealer.DealDamage(Caster, actor, Id);
 						}
@@ -146,9 +143,9 @@ namespace Framework.Skill
 			{
 				// The caster's aura appears only with the first chain and is reused through
 				// SetActive afterwards.
-				if (_chainDict.Count == 0 && (bool)_fireAuraPrefab)
+				if (_chainDict.Count == 0 && _fireAuraPrefab)
 				{
-					if ((bool)_auraEffect)
+					if (_auraEffect)
 					{
 						_auraEffect.SetActive(true);
 					}
@@ -160,11 +157,11 @@ namespace Framework.Skill
 				Chains chains = PoolFactory.Spawn<Chains>(_chainsPrefab, Vector3.zero, Quaternion.identity);
 				// The minion graphic must have a child named "FireChain"; the chain end and that
 				// minion's aura attach to it.
-				Transform transform = minion.GraphicTransform.Find("FireChain");
-				chains.Connect(_chainConnect, transform);
-				if ((bool)_fireAuraPrefab)
+				Transform anchor = minion.GraphicTransform.Find("FireChain");
+				chains.Connect(_chainConnect, anchor);
+				if (_fireAuraPrefab)
 				{
-					PoolFactory.Spawn(_fireAuraPrefab, transform);
+					PoolFactory.Spawn(_fireAuraPrefab, anchor);
 				}
 				_chainDict.Add(minion.GetInstanceID(), chains);
 			}
@@ -176,20 +173,20 @@ namespace Framework.Skill
 			{
 				return;
 			}
-			Transform transform = minion.GraphicTransform.Find("FireChain");
+			Transform anchor = minion.GraphicTransform.Find("FireChain");
 			// Despawns the first child of the anchor, which is taken to be the aura spawned there
 			// on summon.
-			if ((bool)_fireAuraPrefab)
+			if (_fireAuraPrefab)
 			{
-				PoolFactory.Despawn(transform.GetChild(0));
+				PoolFactory.Despawn(anchor.GetChild(0));
 			}
 			Chains chains = _chainDict[minion.GetInstanceID()];
-			if ((bool)chains)
+			if (chains)
 			{
 				PoolFactory.Despawn(chains.gameObject);
 			}
 			_chainDict.Remove(minion.GetInstanceID());
-			if (_chainDict.Count == 0 && (bool)_auraEffect)
+			if (_chainDict.Count == 0 && _auraEffect)
 			{
 				_auraEffect.SetActive(value: false);
 			}
@@ -198,17 +195,17 @@ namespace Framework.Skill
 		private void OnCasterDie(int id)
 		{
 			// Only reacts when the dead object is this caster.
-			if (!IsLocked && !(Caster.gameObject.GetInstanceID() != id))
+			if (!IsLocked && Caster.gameObject.GetInstanceID() == id)
 			{
 				foreach (Chains chains in _chainDict.Values)
 				{
-					if ((bool)chains)
+					if (chains)
 					{
 						PoolFactory.Despawn(chains.gameObject);
 					}
 				}
 				_chainDict.Clear();
-				if ((bool)_auraEffect)
+				if (_auraEffect)
 				{
 					_auraEffect.SetActive(false);
 				}
