@@ -59,7 +59,7 @@ namespace Framework.Skill
 		private void OnAttack(TrackEntry trackEntry, Spine.Event e)
 		{
 			// Only our event, while executing and playing the casting animation, spawns a surface.
-			if (!(!IsExecuting || _attackEventData != e.data) && Caster.AnimationEngine.IsPlaying(CastingAnimation))
+			if (IsExecuting && _attackEventData == e.data && Caster.AnimationEngine.IsPlaying(CastingAnimation))
 			{
 				Character.LifeTimeActor lifeTimeActor = PoolFactory.Spawn<Character.LifeTimeActor>(_briganSurface, Caster.CachedTransform.position, Quaternion.identity);
 				// The pooled surface takes the caster's enemy mask, master and dealer again on

@@ -21,29 +21,26 @@ namespace Framework.Skill
 		public override void UnityEnable()
 		{
 			base.UnityEnable();
-			Summon[] summonSkill = _summonSkill;
-			for (int i = 0; i < summonSkill.Length; i++)
+			for (int i = 0; i < _summonSkill.Length; i++)
 			{
-				summonSkill[i].OnSummonMinionEvent += OnSummon;
+				_summonSkill[i].OnSummonMinionEvent += OnSummon;
 			}
 		}
 
 		public override void UnityDisable()
 		{
 			base.UnityDisable();
-			Summon[] summonSkill = _summonSkill;
-			for (int i = 0; i < summonSkill.Length; i++)
+			for (int i = 0; i < _summonSkill.Length; i++)
 			{
-				summonSkill[i].OnSummonMinionEvent -= OnSummon;
+				_summonSkill[i].OnSummonMinionEvent -= OnSummon;
 			}
 		}
 
 		private void OnSummon(Actor minion)
 		{
-			ModifierData[] minionBuff = _minionBuff;
-			for (int i = 0; i < minionBuff.Length; i++)
+			for (int i = 0; i < _minionBuff.Length; i++)
 			{
-				ModifierData modifierData = minionBuff[i];
+				ModifierData modifierData = _minionBuff[i];
 				// Modifiers stack: a minion that raises the summon event again gets them again.
 				minion.Attribute.AddModifier(modifierData.AttributeName, modifierData.Modifier, null);
 			}
