@@ -222,9 +222,9 @@ namespace Framework.Skill
 
         private void Summoning()
         {
-            foreach (var minion in _monsterPrefabs)
+            foreach (var prefab in _monsterPrefabs)
             {
-                for (int i = 0; i < minion.Amount; ++i)
+                for (int i = 0; i < prefab.Amount; ++i)
                 {
                     var instantiatePos = MathUtils.RandomPointInBound2D(_localBound) + Caster.CachedTransform.position;
                     // Random offset inside _localBound around the caster, then clamped to the
@@ -235,14 +235,14 @@ namespace Framework.Skill
                         PoolFactory.Spawn(_summonEffect, instantiatePos, Quaternion.identity);
                     }
 
-                    var go = PoolFactory.Spawn(minion.Prefab, instantiatePos, Quaternion.identity);
+                    var go = PoolFactory.Spawn(prefab.Prefab, instantiatePos, Quaternion.identity);
 
                     var actor = go.GetComponent<Character.Actor>();
                     if (actor != null)
                     {
-                        if (minion.AttributeSetter != null)
+                        if (prefab.AttributeSetter != null)
                         {
-                            minion.AttributeSetter.SetAttributes(actor, Caster);
+                            prefab.AttributeSetter.SetAttributes(actor, Caster);
                         }
 
                         actor.ChangeTeam(Caster.TeamId);
@@ -257,7 +257,7 @@ namespace Framework.Skill
                         _minionIds.Add(go.GetInstanceID());
 
                         // Team 1 minions are registered as enemies for game-wide lookups.
-                        if (actor.TeamId == 1)
+                        if (actor.TeamId == (int)Character.TeamManager.Team.monster)
                         {
                             GameManager.AllEnemies.Add(go);
                         }

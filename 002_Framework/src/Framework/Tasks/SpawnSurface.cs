@@ -36,9 +36,9 @@ namespace Framework.Tasks
         {
             base.Begin();
 
-            foreach (var minion in _monsterPrefabs)
+            foreach (var prefab in _monsterPrefabs)
             {
-                for (int i = 0; i < minion.Amount; i++)
+                for (int i = 0; i < prefab.Amount; i++)
                 {
                     var spawnPoint = MathUtils.RandomPointInBound2D(_localBound) + (_customPivot == null ? Caster.CachedTransform.position : _customPivot.position);
                     spawnPoint = MathUtils.Bound2D(spawnPoint, Caster.MovementEngine.MovementBound, 0, 0, 0, 0);
@@ -48,13 +48,13 @@ namespace Framework.Tasks
                         PoolFactory.Spawn(_summonEffect, spawnPoint, Quaternion.identity);
                     }
 
-                    var go = PoolFactory.Spawn(minion.Prefab, spawnPoint, Quaternion.identity);
+                    var go = PoolFactory.Spawn(prefab.Prefab, spawnPoint, Quaternion.identity);
                     Actor actor = go.GetComponent<Actor>();
                     if (actor != null)
                     {
-                        if (minion.AttributeSetter != null)
+                        if (prefab.AttributeSetter != null)
                         {
-                            minion.AttributeSetter.SetAttributes(actor, Caster);
+                            prefab.AttributeSetter.SetAttributes(actor, Caster);
                         }
 
                         // A positive Duration needs the spawned actor to be a LifeTimeActor.
