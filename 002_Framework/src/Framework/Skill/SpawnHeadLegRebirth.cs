@@ -65,7 +65,7 @@ namespace Framework.Skill
                 actor.MovementEngine.MovementBound = Caster.MovementEngine.MovementBound;
 
                 // Summons on team 1 are also registered in GameManager.AllEnemies.
-                if (actor.TeamId == 1)
+                if (actor.TeamId == (int)TeamManager.Team.monster)
                 {
                     GameManager.AllEnemies.Add(spawnMinion);
                 }

@@ -206,7 +206,7 @@ namespace Framework.Skill
 			base.OnCasting();
 			// The casting team-1 caster is blocked from summoning while more than 30 enemies are
 			// alive; the cast ends without spawning.
-			if (GameManager.AllEnemies != null && Caster.TeamId == 1 && GameManager.AllEnemies.Count > 30)
+			if (GameManager.AllEnemies != null && Caster.TeamId == (int)TeamManager.Team.monster && GameManager.AllEnemies.Count > 30)
 			{
 				IsExecuting = false;
 				return;
