@@ -16,9 +16,9 @@ namespace Framework.Talent
         {
             foreach (var actor in Players)
             {
-                foreach (var item in _modifierData)
+                foreach (var modData in _modifierData)
                 {
-                    actor.Attribute.AddModifier(item.AttributeName, item.Modifier, this);
+                    actor.Attribute.AddModifier(modData.AttributeName, modData.Modifier, this);
                 }
             }
         }

@@ -23,11 +23,11 @@ namespace Framework.Talent
         public override void Begin()
         {
             base.Begin();
-            foreach (var item in _runes)
+            foreach (var rune in _runes)
             {
                 // This changes the shared status data, so each call multiplies again; at 0.2, a
                 // value of 10 becomes 12, then 14.4.
-                item.Mod.Modifier.Value += (item.Mod.Modifier.Value * _percentage);
+                rune.Mod.Modifier.Value += rune.Mod.Modifier.Value * _percentage;
             }
         }
     }
