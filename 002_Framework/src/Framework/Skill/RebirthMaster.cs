@@ -134,13 +134,13 @@ namespace Framework.Skill
 
                 if (allReachTargetState)
                 {
-                    var rebirthActor = PoolFactory.Spawn<AttributeGroup>(_rebirthPrefab, _actor.CachedTransform.position);
-                    rebirthActor.Copy(AttributeGroup);
+                    var rebirthAttributes = PoolFactory.Spawn<AttributeGroup>(_rebirthPrefab, _actor.CachedTransform.position);
+                    rebirthAttributes.Copy(AttributeGroup);
 
                     // Base hp is split by the number of remaining legs: 1000 hp with 4 legs gives
                     // 250.
-                    var hp = rebirthActor.GetAttributeBaseValue("hp");
-                    rebirthActor.SetBaseValue("hp", hp/_rebirthMinions.Count);
+                    var hp = rebirthAttributes.GetAttributeBaseValue("hp");
+                    rebirthAttributes.SetBaseValue("hp", hp/_rebirthMinions.Count);
 
                     // The legs and the head are killed only after the new creature is spawned.
                     for (int i = 0; i < _rebirthMinions.Count; i++)
