@@ -37,13 +37,13 @@ namespace Framework.Status
             {
                 CardCount++;
                 var actor = SourceGameObject.GetComponent<Actor>();
-                var o = _surfacePrefab.GetComponent<StatusSurfaceIdleState>();
+                var surfaceState = _surfacePrefab.GetComponent<StatusSurfaceIdleState>();
                 // Changes the shared prefab itself, so every later spawn of it gets this mask and
                 // damage.
-                o.UsingCustomMask = true;
-                o.CustomMask = actor.EnemyLayerMask;
+                surfaceState.UsingCustomMask = true;
+                surfaceState.CustomMask = actor.EnemyLayerMask;
                 
-                DamageOvertime dot = o.StatusPrefab.GetComponent<DamageOvertime>();
+                DamageOvertime dot = surfaceState.StatusPrefab.GetComponent<DamageOvertime>();
                 // An attack of 200 with a percentage of 0.25 gives 50 damage per tick.
                 dot.Damage = actor.Attribute.GetAttributeValue("attack") * _damagePercentage;
                 

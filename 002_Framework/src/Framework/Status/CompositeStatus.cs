@@ -61,12 +61,12 @@ namespace Framework.Status
                 for (int i = 0; i < _subStatuses.Length; i++)
                 {
                     var subStatus = _subStatuses[i];
-                    var s = _actor.StatusEngine.AddStatus(SourceGameObject, SourceId, subStatus.gameObject, false);
+                    var runtimeStatus = _actor.StatusEngine.AddStatus(SourceGameObject, SourceId, subStatus.gameObject, false);
                     // May be null when the status engine refuses a sub-status. IncreaseDuration
                     // skips those.
-                    _runtimeStatuses[i] = s;
+                    _runtimeStatuses[i] = runtimeStatus;
 
-                    if (s != null && s.GetType() == typeof(Zombie))
+                    if (runtimeStatus != null && runtimeStatus.GetType() == typeof(Zombie))
                     {
                         Messenger.Broadcast("shisc");
                     }

@@ -102,8 +102,8 @@ namespace Framework.Status
                     if(enemy != null)
                     {
                         // Squared distances avoid a square root; radius 2 compares against 4.
-                        float distance = Vector3.SqrMagnitude(enemy.CachedTransform.position - _actor.CachedTransform.position);
-                        if (distance <= (_radius * _radius))
+                        float sqrDistance = Vector3.SqrMagnitude(enemy.CachedTransform.position - _actor.CachedTransform.position);
+                        if (sqrDistance <= (_radius * _radius))
                         {
                             if (_insideIds.ContainsKey(enemy.gameObject.GetInstanceID()) == false)
                             {

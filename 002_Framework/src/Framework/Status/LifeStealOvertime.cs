@@ -83,8 +83,8 @@ namespace Framework.Status
                 {
                     // Compares squared lengths to skip a square root. With _maxDistance 0, every
                     // distance qualifies and the status stops on its first Execute.
-                    float distance = (Vector3.SqrMagnitude(_owner.CachedTransform.position - _target.CachedTransform.position));
-                    if (distance >= _maxDistance * _maxDistance)
+                    float sqrDistance = Vector3.SqrMagnitude(_owner.CachedTransform.position - _target.CachedTransform.position);
+                    if (sqrDistance >= _maxDistance * _maxDistance)
                     {
                         Stop();
                         return;

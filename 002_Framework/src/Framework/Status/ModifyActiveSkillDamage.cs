@@ -22,9 +22,9 @@ namespace Framework.Status
             {
                 // Visits skill IDs 0, 1 and 2 inclusive. A skill with no DamageDealer among its
                 // children is skipped.
-                for (int count = 0; count <= 2; count++)
+                for (int skillId = 0; skillId <= 2; skillId++)
                 {
-                    var damageDealer = _actor.SkillEngine.GetSkillById(count).GetComponentInChildren<DamageDealer>();
+                    var damageDealer = _actor.SkillEngine.GetSkillById(skillId).GetComponentInChildren<DamageDealer>();
                     if (damageDealer != null)
                     {
                         damageDealer.DamageSource.AddModifier(_mod);
@@ -39,9 +39,9 @@ namespace Framework.Status
 
             if (_actor != null)
             {
-                for (int count = 0; count <= 2; count++)
+                for (int skillId = 0; skillId <= 2; skillId++)
                 {
-                    var damageDealer = _actor.SkillEngine.GetSkillById(count).GetComponentInChildren<DamageDealer>();
+                    var damageDealer = _actor.SkillEngine.GetSkillById(skillId).GetComponentInChildren<DamageDealer>();
                     if (damageDealer != null)
                     {
                         damageDealer.DamageSource.RemoveModifier(_mod);

@@ -20,9 +20,9 @@ namespace Framework.Status
             if (actor != null)
             {
                 _movementEngine = actor.MovementEngine;
-                Vector3 wpn_position = actor.CenterTransform.localPosition;
-                wpn_position += _offset;
-                CachedTransform.localPosition = wpn_position;
+                Vector3 position = actor.CenterTransform.localPosition;
+                position += _offset;
+                CachedTransform.localPosition = position;
             }
         }
 
@@ -32,7 +32,7 @@ namespace Framework.Status
             {
                 // Each frame the marker turns to face the actor's facing direction; until Place
                 // has found an actor, the engine is null and no turning happens.
-                CachedTransform.LookAt2D((Vector2)(CachedTransform.position + _movementEngine.FacingDirection), Vector3.up);
+                CachedTransform.LookAt2D(CachedTransform.position + _movementEngine.FacingDirection, Vector3.up);
             }
         }
     }
