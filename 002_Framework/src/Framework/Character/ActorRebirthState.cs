@@ -48,9 +48,9 @@ namespace Framework.Character
             {
                 machine.AnimationEngine.ChangeAnimation(_movingAnimation, true);
                 machine.MovementEngine.MoveTo(RebirthPosition);
-                var distToRebirthTarget = Vector3.SqrMagnitude(machine.CachedTransform.position - RebirthPosition);
+                var sqrDistToRebirthTarget = Vector3.SqrMagnitude(machine.CachedTransform.position - RebirthPosition);
                 // _minDist is compared with a squared distance, so 0.25 means within 0.5 units.
-                if (distToRebirthTarget <= _minDist)
+                if (sqrDistToRebirthTarget <= _minDist)
                 {
                     machine.SetActiveCollider(false);
                     machine.Health.Invincible = true;

@@ -23,11 +23,11 @@ namespace Framework.Character
             _destination = machine.CachedTransform.position;
             var boundLowX = machine.MovementEngine.MovementBound.XLow;
             var boundHighX = machine.MovementEngine.MovementBound.XHigh;
-            var boundPlusRange = Mathf.Abs(boundHighX - boundLowX);
-            var distanceToBoundZero = Mathf.Abs(machine.CachedTransform.position.x - boundLowX);
+            var boundWidth = Mathf.Abs(boundHighX - boundLowX);
+            var distanceToBoundLow = Mathf.Abs(machine.CachedTransform.position.x - boundLowX);
             // The actor leaves by the nearer side. With bounds -5..5 and x = 1, the distance is 6
             // >= 5, so the destination is 8.
-            if (distanceToBoundZero >= Mathf.Abs(boundPlusRange/2))
+            if (distanceToBoundLow >= Mathf.Abs(boundWidth/2))
             {
                 _destination.x = boundHighX + 3;
             }
