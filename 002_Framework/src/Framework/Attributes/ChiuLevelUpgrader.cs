@@ -92,11 +92,11 @@ namespace Framework.Attributes
             }
         }
 
-        private void OnChangeSkill3Var(int var)
+        private void OnChangeSkill3Var(int variation)
         {
             // Variation 1 makes the buff apply to others. Any other variation applies it to the
             // caster.
-            _furyOfIntellect.SelfBuff = var == 1 ? false : true;
+            _furyOfIntellect.SelfBuff = variation != 1;
         }
     }
 }

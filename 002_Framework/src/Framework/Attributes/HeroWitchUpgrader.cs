@@ -163,12 +163,12 @@ namespace Framework.Attributes
 				_fireShield.GetStatus(0).GetComponent<BaseStatus>().Duration = FireShieldDuration[level];
 				break;
 			case 2:
-				_meleeGolem.Modifiers[0].Percentage = (MeleeGolemStats[0] + (float)level * MeleeGolemSteps[0]) / 100f;
-				_meleeGolem.Modifiers[1].Percentage = (MeleeGolemStats[1] + (float)level * MeleeGolemSteps[1]) / 100f;
-				_meleeGolem.Modifiers[2].Percentage = (MeleeGolemStats[2] + (float)level * MeleeGolemSteps[2]) / 100f;
-				_rangeGolem.Modifiers[0].Percentage = (RangeGolemStats[0] + (float)level * RangeGolemSteps[0]) / 100f;
-				_rangeGolem.Modifiers[1].Percentage = (RangeGolemStats[1] + (float)level * RangeGolemSteps[1]) / 100f;
-				_rangeGolem.Modifiers[2].Percentage = (RangeGolemStats[2] + (float)level * RangeGolemSteps[2]) / 100f;
+				_meleeGolem.Modifiers[0].Percentage = (MeleeGolemStats[0] + level * MeleeGolemSteps[0]) / 100f;
+				_meleeGolem.Modifiers[1].Percentage = (MeleeGolemStats[1] + level * MeleeGolemSteps[1]) / 100f;
+				_meleeGolem.Modifiers[2].Percentage = (MeleeGolemStats[2] + level * MeleeGolemSteps[2]) / 100f;
+				_rangeGolem.Modifiers[0].Percentage = (RangeGolemStats[0] + level * RangeGolemSteps[0]) / 100f;
+				_rangeGolem.Modifiers[1].Percentage = (RangeGolemStats[1] + level * RangeGolemSteps[1]) / 100f;
+				_rangeGolem.Modifiers[2].Percentage = (RangeGolemStats[2] + level * RangeGolemSteps[2]) / 100f;
 				break;
 			case 3:
 				_flameStrikeDuration.Period = FlameStrikeDuration[level];
@@ -177,8 +177,8 @@ namespace Framework.Attributes
 				_fireChanisDamage.DamageSource.SetModifierValue(0, ConvertPercentageToAttributeValue(FireChainsDamage[level] / 100f));
 				break;
 			case 5:
-				_enhanceSummon.BuffData[0].Value = (MidnightBuffFirstLevel[0] + MidnightBuffOtherLevel[0] * (float)level) / 100f;
-				_enhanceSummon.BuffData[1].Value = (MidnightBuffFirstLevel[1] + MidnightBuffOtherLevel[1] * (float)level) / 100f;
+				_enhanceSummon.BuffData[0].Value = (MidnightBuffFirstLevel[0] + MidnightBuffOtherLevel[0] * level) / 100f;
+				_enhanceSummon.BuffData[1].Value = (MidnightBuffFirstLevel[1] + MidnightBuffOtherLevel[1] * level) / 100f;
 				break;
 			}
 		}
