@@ -32,21 +32,21 @@ namespace Framework
             if (!_bullet.EnemyLayer.Contains(collider.gameObject))
                 return;
 
-            Transform dummy = null;
+            Transform target = null;
             var id = collider.GetInstanceID();
             if (_transDict.ContainsKey(id))
             {
-                dummy = _transDict[id];
+                target = _transDict[id];
             }
             else
             {
-                dummy = collider.transform;
-                _transDict.Add(id, dummy);
+                target = collider.transform;
+                _transDict.Add(id, target);
             }
 
             // Moves along the bullet's facing every physics step it overlaps, e.g. speed 10 at
             // 0.02s is 0.2 units per step.
-            dummy.position += _trans.right * _speed * Time.fixedDeltaTime;
+            target.position += _trans.right * _speed * Time.fixedDeltaTime;
         }
     }
 }

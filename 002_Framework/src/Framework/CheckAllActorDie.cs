@@ -9,7 +9,7 @@ namespace Framework
     {
         [SerializeField] private Actor[] _actors;
         [SerializeField] private UnityEvent _onAllDie;
-        private bool _invoke;
+        private bool _allDead;
 
         private void OnEnable()
         {
@@ -24,8 +24,8 @@ namespace Framework
         private void OnHealthZero(int id)
         {
             // Once every actor is dead the flag stays true, so the callback fires at most once.
-            if (_invoke) return;
-            _invoke = true;
+            if (_allDead) return;
+            _allDead = true;
             // Any death event triggers a full recheck whatever the id. Null slots count as dead,
             // so an empty or all-null array fires on the first event.
             for (int i = 0; i < _actors.Length; i++)
@@ -33,12 +33,12 @@ namespace Framework
                 var actor = _actors[i];
                 if (actor != null && !actor.Die)
                 {
-                    _invoke = false;
+                    _allDead = false;
                     break;
                 }
             }
 
-            if (_invoke) _onAllDie.Invoke();
+            if (_allDead) _onAllDie.Invoke();
         }
     }
 }

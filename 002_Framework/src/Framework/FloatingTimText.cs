@@ -10,10 +10,6 @@ namespace Framework
         private Transform _trans;
         private int _id;
 
-        public FloatingTimText()
-        {
-        }
-
         void OnEnable()
         {
             // Tween id kept so a text disabled early cancels its tween and is not despawned twice.

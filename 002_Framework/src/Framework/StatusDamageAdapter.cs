@@ -18,10 +18,10 @@ namespace Framework
         {
             if (_status.SourceGameObject != null)
             {
-                var att = _status.SourceGameObject.GetComponent<AttributeGroup>();
-                if (att != null)
+                var attributeGroup = _status.SourceGameObject.GetComponent<AttributeGroup>();
+                if (attributeGroup != null)
                 {
-                    _damageDealer.BaseDamageAttribute = att;
+                    _damageDealer.BaseDamageAttribute = attributeGroup;
                 }
             }
         }

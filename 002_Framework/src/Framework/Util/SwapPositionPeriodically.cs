@@ -30,13 +30,13 @@ namespace Framework.Util
 
                 // The first position is saved before the loop overwrites it, so the last transform
                 // can take it.
-                var temp = _transforms[0].position;
+                var firstPosition = _transforms[0].position;
                 for (int i = 0; i < _transforms.Length; i++)
                 {
                     int next = i == _transforms.Length - 1 ? 0 : i + 1;
                     if (next == 0)
                     {
-                        _transforms[i].position = temp;
+                        _transforms[i].position = firstPosition;
                     }
                     else
                     {
