@@ -77,10 +77,10 @@ namespace Framework.Attributes
                     break;
 
                 case 4:
-                    // Sub-status 1 of the composite has to be an AttributeStatus, otherwise mod is
+                    // Sub-status 1 of the composite has to be an AttributeStatus, otherwise it is
                     // null.
-                    var mod = _furyOfIntellect.Statuses[0].GetComponent<CompositeStatus>().SubStatuses[1] as AttributeStatus;
-                    mod.Mod.Value = SeaWorldDamages[level] / 100f;
+                    var furyStatus = _furyOfIntellect.Statuses[0].GetComponent<CompositeStatus>().SubStatuses[1] as AttributeStatus;
+                    furyStatus.Mod.Value = SeaWorldDamages[level] / 100f;
                     // Shares the sea world duration table with the spawn surface upgrade (case 2).
                     _furyOfIntellect.Statuses[0].GetComponent<BaseStatus>().Duration = SeaWorldDuration[level];
                     break;

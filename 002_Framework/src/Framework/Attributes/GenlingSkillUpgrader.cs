@@ -159,10 +159,10 @@ namespace Framework.Attributes
 					
 					// The unity buff must keep speed as sub status 0 and evasion as sub status 1,
 					// both AttributeStatus, or the as casts give null.
-					var speedMod = _unityBuff.SubStatuses[0] as AttributeStatus;
-					var evasionMod = _unityBuff.SubStatuses[1] as AttributeStatus;
-					speedMod.Mod.Value = BuffSpeedPercentages[level]/100f;
-					evasionMod.Mod.Value = BuffEvasionPercentages[level]/100f;
+					var speedStatus = _unityBuff.SubStatuses[0] as AttributeStatus;
+					var evasionStatus = _unityBuff.SubStatuses[1] as AttributeStatus;
+					speedStatus.Mod.Value = BuffSpeedPercentages[level]/100f;
+					evasionStatus.Mod.Value = BuffEvasionPercentages[level]/100f;
 					break;
 				case 4:
 					// Values are used raw, in the same units as Cooldown, with no percent

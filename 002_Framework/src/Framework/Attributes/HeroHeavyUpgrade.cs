@@ -131,17 +131,17 @@ namespace Framework.Attributes
 					// Armor modifier
 					foreach (BuffTask task in _tauntArmor) {
 						// Each task's first status must carry an AttributeStatus.
-						AttributeStatus armorMod = task.Statuses[0].GetComponent<AttributeStatus>();
+						AttributeStatus armorStatus = task.Statuses[0].GetComponent<AttributeStatus>();
 						// Update duration before the effect has been shown
-						armorMod.Duration = TauntDuration[level];
-						armorMod.Mod.Value = TauntArmor[level]/100f;
+						armorStatus.Duration = TauntDuration[level];
+						armorStatus.Mod.Value = TauntArmor[level]/100f;
 					}
 					break;
 				
 				// For tanker rage skill
 				case 2:
-					foreach (Buff task in _tankerRage) {
-						CompositeStatus damageBuff = task.Statuses[0].GetComponent<CompositeStatus>();
+					foreach (Buff buff in _tankerRage) {
+						CompositeStatus damageBuff = buff.Statuses[0].GetComponent<CompositeStatus>();
 						// Update duration before the effect has been shown
 						damageBuff.Duration = 11;
 						// The third sub status must hold a TankerRage component.
