@@ -13,15 +13,15 @@ namespace Framework
 
         private void OnEnable()
         {
-            Messenger.AddListener<int>("endieanim", OnHealthZero);
+            Messenger.AddListener<int>("endieanim", OnDieAnimationEnd);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener<int>("endieanim", OnHealthZero);
+            Messenger.RemoveListener<int>("endieanim", OnDieAnimationEnd);
         }
 
-        private void OnHealthZero(int id)
+        private void OnDieAnimationEnd(int id)
         {
             // Once every actor is dead the flag stays true, so the callback fires at most once.
             if (_allDead) return;
