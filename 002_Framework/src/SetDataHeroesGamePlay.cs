@@ -10,7 +10,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         percentGold, percentCDSkill, percentCritDamage, percentAtkAfter, percentReduceTimeEff,
         percentAtkSpeed, percentLifeSteal, percentReduceMeleeDmg, percentReduceRangeDmg,
         percentReceive, percentHurt, percentReduceBossDmg, percentReduceCritDmg;
-    private ItemController itemAll;
+    private ItemController item;
     public HeroInfo _InfoHr;
     public HeroStat _StatHr;
 
@@ -96,7 +96,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
 
         // Selects the cap bracket from hero level: levels 1-10 give 0, 11-20 give 1, and so on.
         // The cap arrays hold six entries, so levels above 60 index past the end.
-        indexCap = ((int) GameManager.levelHero[idHr] - 1) / 10;
+        indexCap = (GameManager.levelHero[idHr] - 1) / 10;
         for (int i = 0; i < dem.Length; i++)
         {
             dem[i] = 0;
@@ -106,105 +106,105 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         {
             if (DataController.ItemBags[i].isUse == idHr)
             {
-                itemAll = DataController.GetListItemByID((int)DataController.ItemBags[i].ItemID);
-                hp += (itemAll.HP + itemAll.subHP);
-                atk += ((int)itemAll.ATK + (int)itemAll.subATK);
-                armor += ((int)itemAll.Armor + (int)itemAll.subArmor);
-                antiMagic += (itemAll.AntiMagic + itemAll.subAntiMagic);
-                dodge += (itemAll.Dodge + itemAll.subDodge);
-                speed += (itemAll.Speed + itemAll.subSpeed);
-                atkSpeed += (itemAll.AtkSpeed + itemAll.subAtkSpeed);
-                crit += (itemAll.Crit + itemAll.subCrit);
-                critDamage += itemAll.CritDamage;
-                if (itemAll.colour == (int)ColourType.Xanh)
+                item = DataController.GetListItemByID(DataController.ItemBags[i].ItemID);
+                hp += (item.HP + item.subHP);
+                atk += ((int)item.ATK + (int)item.subATK);
+                armor += ((int)item.Armor + (int)item.subArmor);
+                antiMagic += (item.AntiMagic + item.subAntiMagic);
+                dodge += (item.Dodge + item.subDodge);
+                speed += (item.Speed + item.subSpeed);
+                atkSpeed += (item.AtkSpeed + item.subAtkSpeed);
+                crit += (item.Crit + item.subCrit);
+                critDamage += item.CritDamage;
+                if (item.colour == (int)ColourType.Xanh)
                 {
-                    switch ((int)itemAll.idSpecial)
+                    switch (item.idSpecial)
                     {
                         case 0:
-                            percentAtk += (int)itemAll.percentSpecial;
+                            percentAtk += item.percentSpecial;
                             break;
                         case 1:
-                            percentHp += (int)itemAll.percentSpecial;
+                            percentHp += item.percentSpecial;
                             break;
                         case 2:
-                            percentArmor += (int)itemAll.percentSpecial;
+                            percentArmor += item.percentSpecial;
                             break;
                         case 3:
-                            percentCritRate += (int)itemAll.percentSpecial;
+                            percentCritRate += item.percentSpecial;
                             break;
                         case 4:
-                            percentSpeed += (int)itemAll.percentSpecial;
+                            percentSpeed += item.percentSpecial;
                             break;
                         case 5:
-                            percentAntiMagic += (int)itemAll.percentSpecial;
+                            percentAntiMagic += item.percentSpecial;
                             break;
                         case 7:
-                            percentDodge += (int)itemAll.percentSpecial;
+                            percentDodge += item.percentSpecial;
                             break;
                         case 9:
-                            percentExp += (int)itemAll.percentSpecial;
+                            percentExp += item.percentSpecial;
                             break;
                         case 10:
-                            percentGold += (int)itemAll.percentSpecial;
+                            percentGold += item.percentSpecial;
                             break;
                         case 11:
-                            percentCDSkill += (int)itemAll.percentSpecial;
+                            percentCDSkill += item.percentSpecial;
                             break;
                         case 12:
-                            percentCritDamage += (int)itemAll.percentSpecial;
+                            percentCritDamage += item.percentSpecial;
                             break;
                         case 13:
-                            percentReduceTimeEff += (int)itemAll.percentSpecial;
+                            percentReduceTimeEff += item.percentSpecial;
                             break;
                         case 14:
-                            percentAtkAfter += (int)itemAll.percentSpecial;
+                            percentAtkAfter += item.percentSpecial;
                             break;
                         case 15:
-                            percentAtkSpeed += (int)itemAll.percentSpecial;
+                            percentAtkSpeed += item.percentSpecial;
                             break;
                     }
                 }
 
-                if (itemAll.levelAwaken > 0)
+                if (item.levelAwaken > 0)
                 {
-                    switch ((int)itemAll.type)
+                    switch (item.type)
                     {
                         case 0:
-                            percentAtk += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentAtk += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 3:
-                            percentDodge += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentDodge += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 4:
-                            percentCritDamage += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentCritDamage += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 5:
-                            percentCritRate += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentCritRate += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 6:
-                            percentArmor += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentArmor += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 7:
-                            percentHp += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentHp += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                         case 8:
-                            percentAntiMagic += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                            percentAntiMagic += GameManager.percentItemAwaken[item.levelAwaken];
                             break;
                     }
                 }
 
                 // Only item types above 2 count toward a set; dem has 13 slots, so levelID must
                 // stay below 13.
-                if ((int)itemAll.type > 2)
+                if (item.type > 2)
                 {
-                    dem[(int)itemAll.levelID]++;
+                    dem[item.levelID]++;
                 }
 
                 // The weapon's set id decides idRedItem; with several weapons the last one in the
                 // bag wins.
-                if ((int)itemAll.type == (int)EnumItemType.Weapon)
+                if (item.type == (int)EnumItemType.Weapon)
                 {
-                    SetRedItem((int)itemAll.levelID);
+                    SetRedItem(item.levelID);
                 }
             }
         }
@@ -359,13 +359,13 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         // Awakening is cumulative: every level of every lower quality counts, and for the current
         // quality only levels 0..levelQuality. levelMax[i]+1 levels exist per quality, so quality
         // 2 fully done adds 6+6 steps from qualities 0 and 1.
-        for (int i = 0; i <= (int)_InfoHr.quality; i++)
+        for (int i = 0; i <= _InfoHr.quality; i++)
         {
             for (int j = 0; j < (levelMax[i] + 1); j++)
             {
-                if (i >= (int)_InfoHr.quality)
+                if (i >= _InfoHr.quality)
                 {
-                    if (j < (int)(_InfoHr.levelQuality + 1))
+                    if (j < _InfoHr.levelQuality + 1)
                     {
                         CongAwekening(idHr, i, j);
                     }
@@ -377,7 +377,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
             }
         }
 
-        switch ((int)_InfoHr.quality)
+        switch (_InfoHr.quality)
         {
             case 0:
                 iHP = heroAttribute.ihp1;
@@ -481,19 +481,19 @@ public class SetDataHeroesGamePlay : MonoBehaviour
             {
                 // idHr 1 gains the passive from skill slot 3 level; e.g. level 2 adds 10.2 speed
                 // and 38.8 attack speed. The challenge flag turns it off only in gameplay.
-                if (idHr == 1)
+                if (idHr == (int)HeroType.Marksman)
                 {
-                    speedBase = speedBase + ((int)_InfoHr.lvlSk[3]) * 2.6f + 5f;
-                    atkSpeed = atkSpeed + ((int)_InfoHr.lvlSk[3]) * 8.4f + 22f;
+                    speedBase = speedBase + _InfoHr.lvlSk[3] * 2.6f + 5f;
+                    atkSpeed = atkSpeed + _InfoHr.lvlSk[3] * 8.4f + 22f;
                 }
             }
         }
         else
         {
-            if (idHr == 1)
+            if (idHr == (int)HeroType.Marksman)
             {
-                speedBase = speedBase + ((int)_InfoHr.lvlSk[3]) * 2.6f + 5f;
-                atkSpeed = atkSpeed + ((int)_InfoHr.lvlSk[3]) * 8.4f + 22f;
+                speedBase = speedBase + _InfoHr.lvlSk[3] * 2.6f + 5f;
+                atkSpeed = atkSpeed + _InfoHr.lvlSk[3] * 8.4f + 22f;
             }
         }
 
@@ -648,7 +648,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         switch (GameManager.idCsSet[levelID][combo])
         {
             case 0:
-                percentAtk = percentAtk + (int)GameManager.CsSetItem[levelID][combo];
+                percentAtk = percentAtk + GameManager.CsSetItem[levelID][combo];
                 break;
             case 1:
                 percentHp = percentHp + GameManager.CsSetItem[levelID][combo];
@@ -790,101 +790,101 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         {
             // Looks the item up in the same list by id, so duplicate ids resolve to the first
             // match; a missing id gives null.
-            itemAll = GetListItemByID((int)_listItem[i].ItemID, _listItem);
-            hp += (itemAll.HP + itemAll.subHP);
-            atk += ((int)itemAll.ATK + (int)itemAll.subATK);
-            armor += ((int)itemAll.Armor + (int)itemAll.subArmor);
-            antiMagic += (itemAll.AntiMagic + itemAll.subAntiMagic);
-            dodge += (itemAll.Dodge + itemAll.subDodge);
-            speed += (itemAll.Speed + itemAll.subSpeed);
-            atkSpeed += (itemAll.AtkSpeed + itemAll.subAtkSpeed);
-            crit += (itemAll.Crit + itemAll.subCrit);
-            critDamage += itemAll.CritDamage;
-            if (itemAll.colour == (int)ColourType.Xanh)
+            item = GetListItemByID(_listItem[i].ItemID, _listItem);
+            hp += (item.HP + item.subHP);
+            atk += ((int)item.ATK + (int)item.subATK);
+            armor += ((int)item.Armor + (int)item.subArmor);
+            antiMagic += (item.AntiMagic + item.subAntiMagic);
+            dodge += (item.Dodge + item.subDodge);
+            speed += (item.Speed + item.subSpeed);
+            atkSpeed += (item.AtkSpeed + item.subAtkSpeed);
+            crit += (item.Crit + item.subCrit);
+            critDamage += item.CritDamage;
+            if (item.colour == (int)ColourType.Xanh)
             {
-                switch ((int)itemAll.idSpecial)
+                switch (item.idSpecial)
                 {
                     case 0:
-                        percentAtk += (int)itemAll.percentSpecial;
+                        percentAtk += item.percentSpecial;
                         break;
                     case 1:
-                        percentHp += (int)itemAll.percentSpecial;
+                        percentHp += item.percentSpecial;
                         break;
                     case 2:
-                        percentArmor += (int)itemAll.percentSpecial;
+                        percentArmor += item.percentSpecial;
                         break;
                     case 3:
-                        percentCritRate += (int)itemAll.percentSpecial;
+                        percentCritRate += item.percentSpecial;
                         break;
                     case 4:
-                        percentSpeed += (int)itemAll.percentSpecial;
+                        percentSpeed += item.percentSpecial;
                         break;
                     case 5:
-                        percentAntiMagic += (int)itemAll.percentSpecial;
+                        percentAntiMagic += item.percentSpecial;
                         break;
                     case 7:
-                        percentDodge += (int)itemAll.percentSpecial;
+                        percentDodge += item.percentSpecial;
                         break;
                     case 9:
-                        percentExp += (int)itemAll.percentSpecial;
+                        percentExp += item.percentSpecial;
                         break;
                     case 10:
-                        percentGold += (int)itemAll.percentSpecial;
+                        percentGold += item.percentSpecial;
                         break;
                     case 11:
-                        percentCDSkill += (int)itemAll.percentSpecial;
+                        percentCDSkill += item.percentSpecial;
                         break;
                     case 12:
-                        percentCritDamage += (int)itemAll.percentSpecial;
+                        percentCritDamage += item.percentSpecial;
                         break;
                     case 13:
-                        percentReduceTimeEff += (int)itemAll.percentSpecial;
+                        percentReduceTimeEff += item.percentSpecial;
                         break;
                     case 14:
-                        percentAtkAfter += (int)itemAll.percentSpecial;
+                        percentAtkAfter += item.percentSpecial;
                         break;
                     case 15:
-                        percentAtkSpeed += (int)itemAll.percentSpecial;
+                        percentAtkSpeed += item.percentSpecial;
                         break;
                 }
             }
 
-            if (itemAll.levelAwaken > 0)
+            if (item.levelAwaken > 0)
             {
-                switch ((int)itemAll.type)
+                switch (item.type)
                 {
                     case 0:
-                        percentAtk += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentAtk += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 3:
-                        percentDodge += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentDodge += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 4:
-                        percentCritDamage += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentCritDamage += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 5:
-                        percentCritRate += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentCritRate += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 6:
-                        percentArmor += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentArmor += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 7:
-                        percentHp += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentHp += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                     case 8:
-                        percentAntiMagic += GameManager.percentItemAwaken[(int)itemAll.levelAwaken];
+                        percentAntiMagic += GameManager.percentItemAwaken[item.levelAwaken];
                         break;
                 }
             }
 
-            if ((int)itemAll.type > 2)
+            if (item.type > 2)
             {
-                dem[(int)itemAll.levelID]++;
+                dem[item.levelID]++;
             }
 
-            if ((int)itemAll.type == (int)EnumItemType.Weapon)
+            if (item.type == (int)EnumItemType.Weapon)
             {
-                SetRedItem((int)itemAll.levelID);
+                SetRedItem(item.levelID);
             }
         }
 
@@ -924,13 +924,13 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         HeroAttribute heroAttribute = DataController.GetAttributeHeroByID(idCompetitor);
 
         //Thêm tiềm năng
-        for (int i = 0; i <= (int)InfoheroBot.quality; i++)
+        for (int i = 0; i <= InfoheroBot.quality; i++)
         {
             for (int j = 0; j < (levelMax[i] + 1); j++)
             {
-                if (i >= (int)InfoheroBot.quality)
+                if (i >= InfoheroBot.quality)
                 {
-                    if (j < (int)(InfoheroBot.levelQuality + 1))
+                    if (j < InfoheroBot.levelQuality + 1)
                     {
                         CongAwekening(idCompetitor, i, j);
                     }
@@ -946,7 +946,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         curAtk = _StatHr.curAtk;
         curArmor = _StatHr.curArmor;
 
-        switch ((int)InfoheroBot.quality)
+        switch (InfoheroBot.quality)
         {
             case 0:
                 iHP = heroAttribute.ihp1;
@@ -1034,8 +1034,8 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         // The bot passive always applies, with no challenge check.
         if (idCompetitor == (int)HeroType.Marksman)
         {
-            speedBase = speedBase + ((int)InfoheroBot.lvlSk[3]) * 2.6f + 5f;
-            atkSpeed = atkSpeed + ((int)InfoheroBot.lvlSk[3]) * 8.4f + 22f;
+            speedBase = speedBase + InfoheroBot.lvlSk[3] * 2.6f + 5f;
+            atkSpeed = atkSpeed + InfoheroBot.lvlSk[3] * 8.4f + 22f;
         }
 
         _StatHr.speed = speedBase + (int)(speedBase * percentSpeed / 100);
