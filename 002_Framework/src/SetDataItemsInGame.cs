@@ -89,7 +89,7 @@ public class SetDataItemsInGame : MonoBehaviour
         new int[]{1,2,3,6},
     };
     
-    List<int> listFake=new List<int>( );
+    List<int> otherSubStats=new List<int>( );
 
     /// <summary>
     /// Every field is zeroed first so no value from a previously rolled item is carried over. Type
@@ -122,7 +122,7 @@ public class SetDataItemsInGame : MonoBehaviour
         percentSpecial = 0;
         idSpecial = 0;
 
-        if ((int) itemGet.type != 2)
+        if (itemGet.type != 2)
         {
             SetStatItem();
 
@@ -134,7 +134,7 @@ public class SetDataItemsInGame : MonoBehaviour
 
     void SetStatItem()
     {
-        switch ((int) itemGet.type)
+        switch (itemGet.type)
         {
             case 0:
                 ATK = (int) itemGet.ATK;
@@ -181,64 +181,64 @@ public class SetDataItemsInGame : MonoBehaviour
 
     /// <summary>
     /// Any non-Epic item gets exactly one sub-stat. An Epic item gets two different ones, because
-    /// listFake excludes the first pick.
+    /// otherSubStats excludes the first pick.
     /// </summary>
     private void SetNumberSpecial()
     {
-        listFake.Clear();
-        int ran = Random.Range(0, SubFollowType[(int)itemGet.type].Length);
+        otherSubStats.Clear();
+        int ran = Random.Range(0, SubFollowType[itemGet.type].Length);
         
-        idSubStat = SubFollowType[(int)itemGet.type][ran];
+        idSubStat = SubFollowType[itemGet.type][ran];
         
         SetRandomSubStat(idSubStat);
         
         if (itemGet.colour == Colour.Epic)
         {
-            for (int i = 0; i < SubFollowType[(int) itemGet.type].Length; i++)
+            for (int i = 0; i < SubFollowType[itemGet.type].Length; i++)
             {
-                if (idSubStat != SubFollowType[(int) itemGet.type][i])
+                if (idSubStat != SubFollowType[itemGet.type][i])
                 {
-                    listFake.Add(SubFollowType[(int) itemGet.type][i]);
+                    otherSubStats.Add(SubFollowType[itemGet.type][i]);
                 }
             }
 
-            int ran2 = Random.Range(0, listFake.Count);
+            int ran2 = Random.Range(0, otherSubStats.Count);
             
-            idSubStat2 = listFake[ran2];
+            idSubStat2 = otherSubStats[ran2];
             
             SetRandomSubStat(idSubStat2);
 
             // n is compared against cumulative bounds; for type 4 {25,30,100}, n=27 falls in the
             // second band and selects special 11.
             float n = Random.Range(0.0f, 100.0f);
-            if (n < percentSpecialFollowType[(int) itemGet.type][0])
+            if (n < percentSpecialFollowType[itemGet.type][0])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][0];
+                idSpecial = SpecialFollowType[itemGet.type][0];
             }
 
-            else if (n < percentSpecialFollowType[(int) itemGet.type][1])
+            else if (n < percentSpecialFollowType[itemGet.type][1])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][1];
+                idSpecial = SpecialFollowType[itemGet.type][1];
             }
 
-            else if (n < percentSpecialFollowType[(int) itemGet.type][2])
+            else if (n < percentSpecialFollowType[itemGet.type][2])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][2];
+                idSpecial = SpecialFollowType[itemGet.type][2];
             }
 
-            else if (n < percentSpecialFollowType[(int) itemGet.type][3])
+            else if (n < percentSpecialFollowType[itemGet.type][3])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][3];
+                idSpecial = SpecialFollowType[itemGet.type][3];
             }
 
-            else if (n < percentSpecialFollowType[(int) itemGet.type][4])
+            else if (n < percentSpecialFollowType[itemGet.type][4])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][4];
+                idSpecial = SpecialFollowType[itemGet.type][4];
             }
 
-            else if (n < percentSpecialFollowType[(int) itemGet.type][5])
+            else if (n < percentSpecialFollowType[itemGet.type][5])
             {
-                idSpecial = SpecialFollowType[(int) itemGet.type][5];
+                idSpecial = SpecialFollowType[itemGet.type][5];
             }
 
             // idSpecial stays 0 if n falls past every bound, and that also rolls percent for case
@@ -301,7 +301,7 @@ public class SetDataItemsInGame : MonoBehaviour
                 break;
 
             case 1:
-                switch ((int) itemGet.type)
+                switch (itemGet.type)
                 {
                     case 3:
                         percentSpecial = Random.Range(5, 11);
@@ -316,7 +316,7 @@ public class SetDataItemsInGame : MonoBehaviour
                 break;
 
             case 2:
-                switch ((int) itemGet.type)
+                switch (itemGet.type)
                 {
                     case 3:
                         percentSpecial = Random.Range(3, 9);
@@ -341,7 +341,7 @@ public class SetDataItemsInGame : MonoBehaviour
                 percentSpecial = Random.Range(10, 21);
                 break;
             case 7:
-                switch ((int) itemGet.type)
+                switch (itemGet.type)
                 {
                     case 3:
                         percentSpecial = Random.Range(7, 13);
@@ -434,7 +434,7 @@ public class SetDataItemsInGame : MonoBehaviour
             valuePriceShop = priceWp;
         }
 
-        else if ((int) itemGet.type == 4 || (int) itemGet.type == 6)
+        else if (itemGet.type == 4 || itemGet.type == 6)
         {
             valuePriceShop = priceAccessory;
         }
