@@ -87,7 +87,7 @@ public class UIGamePlayController : MonoBehaviour
         Time.timeScale = 1;
         GameManager.NextWave = false;
         GameManager.isStop = 0;
-        GameManager.isMS = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1;
+        GameManager.isMS = 1;
         GameManager.coinStage = 0;
         GameManager.isLose = false;
         GameManager.AllEnemies.Clear();
@@ -370,10 +370,10 @@ public class UIGamePlayController : MonoBehaviour
     void FadeBg()
     {
         GameManager.isStop = 2;
-        GameObject Su = Instantiate(Resources.Load("PlayerGP/Sword"),
+        GameObject sword = Instantiate(Resources.Load("PlayerGP/Sword"),
          new Vector3(0, -2, 0), Quaternion.identity) as GameObject;
-        _cam1.CameraTargets[0].TargetTransform = Su.transform;
-        _Pet.transform.position = Su.transform.position + new Vector3(1, 1, 0);
+        _cam1.CameraTargets[0].TargetTransform = sword.transform;
+        _Pet.transform.position = sword.transform.position + new Vector3(1, 1, 0);
         _bgTut.GetComponent<Image>().DOFade(0, 1.5f).SetEase(Ease.Linear).OnComplete(DestroyBGTUt).SetDelay(1f);
     }
     void DestroyBGTUt()
@@ -807,24 +807,24 @@ public class UIGamePlayController : MonoBehaviour
         if (timeGhostBlack > 40)
         {
             timeGhostBlack = 0;
-            int idGhostBl = Random.Range(0, 100);
-            if (idGhostBl < 50)
+            int rollBlack = Random.Range(0, 100);
+            if (rollBlack < 50)
             {
                 // Random.Range(int, int) excludes the max, so this picks Ghost1..Ghost3.
-                GameObject OnceCate = Instantiate(Resources.Load("Enemy/Ghost" + Random.Range(1, 4))) as GameObject;
-                OnceCate.GetComponent<EnemyController>().pointText = pointCanvasText;
-                OnceCate.GetComponent<EnemyController>().notRune = isNotGhost;
-                OnceCate.GetComponent<EnemyController>().lvEnemy = _SpawnEnemy.Monsterlevel;
-                GameManager.AllEnemies.Add(OnceCate);
+                GameObject ghost = Instantiate(Resources.Load("Enemy/Ghost" + Random.Range(1, 4))) as GameObject;
+                ghost.GetComponent<EnemyController>().pointText = pointCanvasText;
+                ghost.GetComponent<EnemyController>().notRune = isNotGhost;
+                ghost.GetComponent<EnemyController>().lvEnemy = _SpawnEnemy.Monsterlevel;
+                GameManager.AllEnemies.Add(ghost);
             }
         }
         if (timeGhostWhite > 60)
         {
             timeGhostWhite = 0;
-            int idGhostWh = Random.Range(0, 100);
-            if (idGhostWh < 40)
+            int rollWhite = Random.Range(0, 100);
+            if (rollWhite < 40)
             {
-                GameObject Cate = Instantiate(Resources.Load("WhiteGhost/" + Random.Range(0, 3))) as GameObject;
+                Instantiate(Resources.Load("WhiteGhost/" + Random.Range(0, 3)));
             }
         }
     }
@@ -1006,9 +1006,9 @@ public class UIGamePlayController : MonoBehaviour
             }
         }
     }
-    void checkWhenChangePlayer(int number)
+    void checkWhenChangePlayer(int slot)
     {
-        _Player = _allheroes[number];
+        _Player = _allheroes[slot];
         if (isAuto)
         {
             _Player.GetComponent<PlayerController>().isPlayerCom = true;
@@ -1534,7 +1534,7 @@ public class UIGamePlayController : MonoBehaviour
                 energyStg = _stageInfo.energyHell;
                 break;
         }
-        bool nextStage = false;
+        bool lacksEnergy = false;
         for (int i = 0; i < GameManager.heroesBattle.Length; i++)
         {
             if (GameManager.heroesBattle[i] != -1)
@@ -1542,16 +1542,16 @@ public class UIGamePlayController : MonoBehaviour
                 HeroInfo HeInf = DataController.GetHeroByID(GameManager.heroesBattle[i]);
                 if (HeInf.energy < energyStg)
                 {
-                    nextStage = true;
+                    lacksEnergy = true;
                     break;
                 }
             }
         }
-        if (!nextStage)
+        if (!lacksEnergy)
         {
             ReducEnergy();
         }
-        return nextStage;
+        return lacksEnergy;
     }
     void ReducEnergy()
     {
