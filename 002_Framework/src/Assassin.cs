@@ -8,8 +8,8 @@ public class Assassin : PlayerController {
     private int idEnemy, idEnemyMark;
     private int countSkill2, countSkill3, maxEnemyAssassin;
     private float countTrack;
-    List<GameObject> listTam = new List<GameObject>();
-    List<int> listFake = new List<int>();
+    List<GameObject> chainTargets = new List<GameObject>();
+    List<int> visited = new List<int>();
     private float direction; // hướng qway
 
     private GameObject tarAssassin;
@@ -160,8 +160,8 @@ public class Assassin : PlayerController {
                         // The hero is shielded from the first jump until the last jump or the cap
                         // is reached.
                         isShield = true;
-                        listTam.Clear();
-                        listFake.Clear();
+                        chainTargets.Clear();
+                        visited.Clear();
 
                         idEnemy = 0;
                         idEnemyMark = 0;
@@ -169,12 +169,12 @@ public class Assassin : PlayerController {
                         for (int i = 0; i < GameManager.AllEnemies.Count; i++) {
                             if (GameManager.AllEnemies[i].CompareTag("Enemy")) {
                                 if (!GameManager.AllEnemies[i].GetComponent<EnemyController>().isGhost) {
-                                    listTam.Add(GameManager.AllEnemies[i]);
+                                    chainTargets.Add(GameManager.AllEnemies[i]);
                                     maxEnemyAssassin++;
                                 }
 
                                 if (GameManager.AllEnemies[i].GetComponent<EnemyController>().isMark && !GameManager.AllEnemies[i].GetComponent<EnemyController>().isGhost) {
-                                    idEnemyMark = listTam.Count;
+                                    idEnemyMark = chainTargets.Count;
                                 }
                             }
                         }
@@ -185,7 +185,7 @@ public class Assassin : PlayerController {
                             maxEnemyAssassin = 6;
                         }
 
-                        // idEnemyMark becomes the marked enemy's position in listTam (the last
+                        // idEnemyMark becomes the marked enemy's position in chainTargets (the last
                         // marked one), or 0 when none is marked.
                         if (idEnemyMark <= 0) {
                             idEnemyMark = 0;
@@ -193,11 +193,11 @@ public class Assassin : PlayerController {
                             idEnemyMark -= 1;
                         }
 
-                        if (listTam.Count > 0) {
+                        if (chainTargets.Count > 0) {
                             idEnemy = idEnemyMark;
-                            tarAssassin = listTam[idEnemy];
+                            tarAssassin = chainTargets[idEnemy];
                             transform.position = tarAssassin.transform.position;
-                            listFake.Add(idEnemy);
+                            visited.Add(idEnemy);
                         }
                         // With one target or none the first jump is also the last.
                         if (maxEnemyAssassin <= 1) {
@@ -207,9 +207,9 @@ public class Assassin : PlayerController {
                     else if (countSkill3 == maxEnemyAssassin - 1) {
                         // The last jump goes back to the marked enemy while it is still marked
                         // and alive.
-                        if (listTam[idEnemyMark] != null && listTam[idEnemyMark].GetComponent<EnemyController>().isMark == true && !listTam[idEnemyMark].GetComponent<EnemyController>().isDeath) {
+                        if (chainTargets[idEnemyMark] != null && chainTargets[idEnemyMark].GetComponent<EnemyController>().isMark == true && !chainTargets[idEnemyMark].GetComponent<EnemyController>().isDeath) {
                             idEnemy = idEnemyMark;
-                            tarAssassin = listTam[idEnemy];
+                            tarAssassin = chainTargets[idEnemy];
                             if (tarAssassin != null) {
                                 transform.position = tarAssassin.transform.position;
                             }
@@ -231,21 +231,21 @@ public class Assassin : PlayerController {
     }
 
     /// <summary>
-    /// Moves to listTam[i] and records it in listFake when it has not been visited yet. The loop
-    /// runs only while listFake has entries, so with an empty listFake it always returns false.
+    /// Moves to chainTargets[i] and records it in visited when it is not there yet. The loop
+    /// runs only while visited has entries, so with visited empty it always returns false.
     /// </summary>
-    bool CheckListFake(int i) {
-        for (int j = 0; j < listFake.Count; j++) {
+    bool JumpIfNotVisited(int i) {
+        for (int j = 0; j < visited.Count; j++) {
             // The condition does not depend on j, so this either succeeds on the first pass or
             // fails on every pass.
-            if (!listFake.Contains(i)) {
+            if (!visited.Contains(i)) {
                 idEnemy = i;
-                if (listTam[idEnemy] != null) {
-                    tarAssassin = listTam[idEnemy];
+                if (chainTargets[idEnemy] != null) {
+                    tarAssassin = chainTargets[idEnemy];
                     transform.position = tarAssassin.transform.position;
-                    listFake.Add(idEnemy);
+                    visited.Add(idEnemy);
                 }
-                // Returns true even when listTam[i] is null, which ends CheckMoveToEnemy's search
+                // Returns true even when chainTargets[i] is null, which ends CheckMoveToEnemy's search
                 // without a move.
                 return true;
             }
@@ -254,8 +254,8 @@ public class Assassin : PlayerController {
     }
 
     void CheckMoveToEnemy() {
-        for (int i = 0; i < listTam.Count; i++) {
-            if (CheckListFake(i)) {
+        for (int i = 0; i < chainTargets.Count; i++) {
+            if (JumpIfNotVisited(i)) {
                 break;
             } 
         }
@@ -273,16 +273,16 @@ public class Assassin : PlayerController {
     }
 
     private void RandomMarkEnemy() {
-        List<GameObject> tam = new List<GameObject>();
+        List<GameObject> candidates = new List<GameObject>();
         for (int i = 0; i < GameManager.AllEnemies.Count; i++) {
             if (GameManager.AllEnemies[i].CompareTag("Enemy") && GameManager.AllEnemies[i].GetComponent<EnemyController>().isGhost == false) {
-                tam.Add(GameManager.AllEnemies[i]);
+                candidates.Add(GameManager.AllEnemies[i]);
             }
         }
-        if (tam.Count > 0) {
-            idEnemy = Random.Range(0, tam.Count);
-            _target = tam[idEnemy];
-            tam[idEnemy].GetComponent<EnemyController>().AssassinMark();
+        if (candidates.Count > 0) {
+            idEnemy = Random.Range(0, candidates.Count);
+            _target = candidates[idEnemy];
+            candidates[idEnemy].GetComponent<EnemyController>().AssassinMark();
         }
     }
 
