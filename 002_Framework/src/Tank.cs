@@ -13,7 +13,7 @@ using Spine.Unity.Modules;
 public class Tank : PlayerController
 {
     private float direction;
-    private int IAtkTank;
+    private int rageAttackBonus;
     private int damageBlock;
 
     private int countAttackNormal = 1;
@@ -181,10 +181,10 @@ public class Tank : PlayerController
                 // Example: 200 attack at 60% health gives 10 * 6 = 60 extra.
                 int curHealthPer10 = (int)(curHealth / _StatHr.hp * 10);
                 int Atk5Per = (_StatHr.attack * 5) / 100;
-                IAtkTank = Atk5Per * curHealthPer10;
-                // The exact bonus is kept in IAtkTank so EndCrazy removes the same amount it
+                rageAttackBonus = Atk5Per * curHealthPer10;
+                // The exact bonus is kept in rageAttackBonus so EndCrazy removes the same amount it
                 // added.
-                _StatHr.attack += IAtkTank;
+                _StatHr.attack += rageAttackBonus;
                 StartCoroutine(EndCrazy());
                 return;
             }
@@ -201,9 +201,9 @@ public class Tank : PlayerController
     {
         // Based on current armour, so buffs already active raise the gain; the gained amount is
         // remembered so it is removed exactly after 3.5 s.
-        int am = (int)(armor * percentarmorSk2[_InfoHr.lvlSk[1]] / 100);
-        armor += am;
-        StartCoroutine(EndIncreaseArmor(am));
+        int gain = (int)(armor * percentarmorSk2[_InfoHr.lvlSk[1]] / 100);
+        armor += gain;
+        StartCoroutine(EndIncreaseArmor(gain));
     }
     private IEnumerator EndIncreaseArmor(int _desarmor)
     {
@@ -237,7 +237,7 @@ public class Tank : PlayerController
         iAtkSpeed = 1f;
         iSpeed = 1f;
         isCrazy = false;
-        _StatHr.attack -= IAtkTank;
+        _StatHr.attack -= rageAttackBonus;
     }
     public override void ShowAttackNormal()
     {
