@@ -17,7 +17,7 @@ public class SwordHero : PlayerController
     public GameObject BulletSword;
     private float curTimeCrit;
     private int countSkill1;
-    private bool isXoay;
+    private bool isSpinning;
     /// <summary>
     /// Skill1 damage percent of attack, indexed by skill level 1..10; index 0 is the unlearned
     /// slot.
@@ -85,7 +85,7 @@ public class SwordHero : PlayerController
     public override void get_hit(int damage, GameObject _Object, bool isCrit, int isSk, bool bigSk, bool isMelee, bool _isHurt, bool isEff)
     {
         // Passive: extra armour scales with remaining health in whole tenths. Example: at 75%
-        // health soThapGap10 = 7; with 200 base armour and level 1 (1.5%) armor2 = 3, so armour
+        // health healthTenths = 7; with 200 base armour and level 1 (1.5%) armorPerTenth = 3, so armour
         // becomes 200 + 21 = 221.
         if (_InfoHr.lvlSk[5] > 0 && !isChallengeSkillPassive)
         {
@@ -95,18 +95,18 @@ public class SwordHero : PlayerController
             // Skipped at zero health, so armour keeps its last value once dead.
             if (curHealth > 0)
             {
-                int soThapGap10 = (int)(curHealth / _StatHr.hp * 10);
-                float armor2 = (int)(_StatHr.armor * percent[(_InfoHr.lvlSk[5])] / 100);
+                int healthTenths = (int)(curHealth / _StatHr.hp * 10);
+                float armorPerTenth = (int)(_StatHr.armor * percent[(_InfoHr.lvlSk[5])] / 100);
                 // Armour is rebuilt from the base each hit rather than added to, so repeated hits
                 // never stack the bonus.
-                armor = _StatHr.armor + (int)(armor2 * soThapGap10);
+                armor = _StatHr.armor + (int)(armorPerTenth * healthTenths);
             }
         }
         base.get_hit(damage, _Object, isCrit, isSk, bigSk, isMelee, _isHurt, isEff);
     }
     /// <summary>
     /// Skill1 loops by replaying itself on completion; 11 replays after the first gives 12 spins
-    /// before countSkill1 resets and isXoay clears.
+    /// before countSkill1 resets and isSpinning clears.
     /// </summary>
     public override void AnimationComplete(TrackEntry entry)
     {
@@ -126,7 +126,7 @@ public class SwordHero : PlayerController
                     else
                     {
                         countSkill1 = 0;
-                        isXoay = false;
+                        isSpinning = false;
                         CheckFinish();
                         CheckSkill();
                     }
@@ -324,12 +324,12 @@ public class SwordHero : PlayerController
     /// </summary>
     public override void Rope(float _time, int type)
     {
-        if (!isXoay)
+        if (!isSpinning)
             base.Rope(_time, type);
     }
     public override void OnclickBlink()
     {
-        if (!isXoay)
+        if (!isSpinning)
             base.OnclickBlink();
     }
     public override void UseSkill1()
@@ -341,7 +341,7 @@ public class SwordHero : PlayerController
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Knight_Skill1");
             rigi.velocity = Vector2.zero;
             isSkill1 = true;
-            isXoay = true;
+            isSpinning = true;
             canUseSkill1 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill1", false, 1.1f);
