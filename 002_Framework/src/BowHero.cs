@@ -11,7 +11,7 @@ using DarkTonic.MasterAudio;
 public class BowHero : PlayerController
 {
     public GameObject arrow, arrowSkill1, arrowSkill2, arrowSkill3;
-    private float countAtkA;
+    private float doubleShotRoll;
     /// <summary>
     /// Skill tables are indexed by skill level 1 to 10; index 0 is level 0. Values are damage
     /// percent, e.g. level 1 skill2 deals attack*155.72/100.
@@ -29,7 +29,7 @@ public class BowHero : PlayerController
     /// </summary>
     int[] desArmor = new int[] { 0, 15, 17, 19, 21, 23, 25, 27, 30, 32, 35 };
     /// <summary>
-    /// Chance in percent for the double-shot attack3, by passive level; compared with countAtkA
+    /// Chance in percent for the double-shot attack3, by passive level; compared with doubleShotRoll
     /// rolled from 0 to 100.
     /// </summary>
     float[] percentDouble = new float[] { 0, 20, 25, 30, 35, 40, 45,50, 55, 60, 65 };
@@ -109,7 +109,7 @@ public class BowHero : PlayerController
         }
         // Stage 35 only: when a BossSwamp with an active aura is within 5 units ahead, attack
         // speed factor drops to 0.3.
-        if ((int)GameManager.stage == 35) {
+        if (GameManager.stage == 35) {
             if (isright) {
                 direction = 1;
             } else {
@@ -142,7 +142,7 @@ public class BowHero : PlayerController
             // A new double-shot roll is made after each normal attack and curTime resets, so
             // kiting starts again.
             if (entry.animation.name == "attack1" || entry.animation.name == "attack3") {
-                countAtkA = Random.Range(0f, 100f);
+                doubleShotRoll = Random.Range(0f, 100f);
                 curTime = 0;
             } else if (entry.animation.name == "die") {
                 Destroy(gameObject);
@@ -263,24 +263,24 @@ public class BowHero : PlayerController
     
     void checkUpdownPLayerCom(int type) {
         float tmpSpeed;
-        int tmp;
+        int side;
         if (type == 0) {
             tmpSpeed = BaseSpeed();
-            tmp = 1;
+            side = 1;
             skeletonPlayer.skeleton.FlipX = true;
         } else {
             tmpSpeed = -BaseSpeed();
-            tmp = -1;
+            side = -1;
             skeletonPlayer.skeleton.FlipX = false;
         }
         // Moves diagonally toward the target's aim height until within 0.2 of it, otherwise
         // straight along x.
         if (transform.position.y < _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4
             && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f) {
-            checkConditionMove(0.6f, tmpSpeed, tmp);
+            checkConditionMove(0.6f, tmpSpeed, side);
         } else if (transform.position.y > _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4
             && Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f) {
-            checkConditionMove(-0.6f, tmpSpeed, tmp);
+            checkConditionMove(-0.6f, tmpSpeed, side);
         } else {
             rigi.velocity = Vector2.right * tmpSpeed;
         }
@@ -288,13 +288,13 @@ public class BowHero : PlayerController
     /// <summary>
     /// In range the hero moves only vertically; too close it backs off; too far it closes in.
     /// </summary>
-    void checkConditionMove(float numberY, float spd, int ad) {
+    void checkConditionMove(float numberY, float spd, int side) {
         if (distance < 4f && distance > 2.4f) {
             rigi.velocity = new Vector2(0, numberY * speed);
         } else if (distance <= 2.4f) {
-            rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(-0.6f, numberY * side) * spd;
         } else {
-            rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(0.6f, numberY * side) * spd;
         }
     }
     private void SetBowComAttack()
@@ -334,7 +334,7 @@ public class BowHero : PlayerController
     }
     void AttackEnemy()
     {
-        if (countAtkA >= percentDouble[_InfoHr.lvlSk[4]]) {
+        if (doubleShotRoll >= percentDouble[_InfoHr.lvlSk[4]]) {
             SetAnim("attack1", false, BaseAtkSpeed());
         } else if (!isChallengeSkillPassive) {
             SetAnim("attack3", false, BaseAtkSpeed());
