@@ -318,29 +318,29 @@ public class Witch : PlayerController
     }
 
     /// <summary>
-    /// Type 0 means the target is to the right. spd and ad carry the horizontal sign.
+    /// Type 0 means the target is to the right. spd and side carry the horizontal sign.
     /// </summary>
     private void checkUpdownPLayerCom(int type)
     {
         float spd;
-        int ad;
+        int side;
         if (type == 0)
         {
             spd = BaseSpeed();
-            ad = 1;
+            side = 1;
             skeletonPlayer.skeleton.flipX = false;
         }
         else
         {
             spd = -BaseSpeed();
-            ad = -1;
+            side = -1;
             skeletonPlayer.skeleton.flipX = true;
         }
         if (transform.position.y < _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)
         {
             if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f)
             {
-                checkConditionMove(0.6f, spd, ad);
+                checkConditionMove(0.6f, spd, side);
             }
             else
             {
@@ -351,7 +351,7 @@ public class Witch : PlayerController
         {
             if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f)
             {
-                checkConditionMove(-0.6f, spd, ad);
+                checkConditionMove(-0.6f, spd, side);
             }
             else
             {
@@ -365,11 +365,11 @@ public class Witch : PlayerController
     }
 
     /// <summary>
-    /// In the 2.4–4 band only y changes. The vertical part is numberY·ad·spd. Because ad and spd
-    /// share a sign, it always follows numberY. For example, spd −3, ad −1 and numberY 0.6 give
+    /// In the 2.4–4 band only y changes. The vertical part is numberY·side·spd. Because side and spd
+    /// share a sign, it always follows numberY. For example, spd −3, side −1 and numberY 0.6 give
     /// +1.8. Closer than the band it backs away; farther, it approaches.
     /// </summary>
-    private void checkConditionMove(float numberY, float spd, int ad)
+    private void checkConditionMove(float numberY, float spd, int side)
     {
         if (distance < 4f && distance > 2.4f)
         {
@@ -377,11 +377,11 @@ public class Witch : PlayerController
         }
         else if (distance <= 2.4f)
         {
-            rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(-0.6f, numberY * side) * spd;
         }
         else
         {
-            rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(0.6f, numberY * side) * spd;
         }
     }
 
