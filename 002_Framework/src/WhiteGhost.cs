@@ -220,8 +220,8 @@ public class WhiteGhost : MonoBehaviour
 
     void checkPoint()
     {
-        bool rnd = (Random.value > 0.5f);
-        if (rnd)
+        bool goRight = (Random.value > 0.5f);
+        if (goRight)
         {           
             pointx = Mathf.Clamp((transform.position.x + Random.Range(3, 5)) , -5.4f, 5.4f);            
         }
@@ -232,8 +232,8 @@ public class WhiteGhost : MonoBehaviour
             pointx = Mathf.Clamp((transform.position.x + Random.Range(-3, -5)) , -5.4f, 5.4f);            
         }
 
-        bool rnd1 = (Random.value > 0.5f);
-        if (rnd1)
+        bool goUp = (Random.value > 0.5f);
+        if (goUp)
         {
             pointy = Mathf.Clamp((transform.position.y + Random.Range(0.5f, 2.0f)), -4.3f, 1.5f);            
         }
@@ -276,20 +276,20 @@ public class WhiteGhost : MonoBehaviour
 
     void InstanceGoldAndSoul()
     {
-        GameObject nogold;
+        GameObject drop;
         int ran = Random.Range(0, 100);
         // 60% gem with 2, 40% soul with 5.
         if (ran < 60)
         {
-            nogold = Instantiate(gem);
-            nogold.GetComponent<AllDrop>().number = 2;
+            drop = Instantiate(gem);
+            drop.GetComponent<AllDrop>().number = 2;
         }
         else
         {
-            nogold = Instantiate(soul);
-            nogold.GetComponent<AllDrop>().number = 5;
+            drop = Instantiate(soul);
+            drop.GetComponent<AllDrop>().number = 5;
         }
-        nogold.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-        nogold.GetComponent<AllDrop>().RunDoJump(transform.position, 0);
+        drop.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+        drop.GetComponent<AllDrop>().RunDoJump(transform.position, 0);
     }
 }
