@@ -44,19 +44,19 @@ public class Unit2 : PlayerController {
         }
     }
     void ShowArrowAttack(GameObject prefab, Vector3 pos, float _force) {
-        GameObject _move;
+        GameObject shot;
         if (isright) {
-            _move = (GameObject)Instantiate(prefab, transform.position + new Vector3(pos.x, pos.y, 0), Quaternion.identity);
-            _move.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _force);
+            shot = Instantiate(prefab, transform.position + new Vector3(pos.x, pos.y, 0), Quaternion.identity);
+            shot.GetComponent<Rigidbody2D>().AddForce(Vector2.right * _force);
         } else {
-            _move = (GameObject)Instantiate(prefab, transform.position + new Vector3(-pos.x, pos.y, 0), Quaternion.identity);  
-            _move.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * _force);
-            _move.transform.localScale = new Vector3(-1, 1, 1);
+            shot = Instantiate(prefab, transform.position + new Vector3(-pos.x, pos.y, 0), Quaternion.identity);  
+            shot.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * _force);
+            shot.transform.localScale = new Vector3(-1, 1, 1);
         }
-        _move.GetComponent<BulletController>()._object = _Witch;
-        _move.GetComponent<BulletController>().isSkill = 3;
-        _move.GetComponent<BulletController>().damage = 10;
-        _move.GetComponent<BulletController>().isRight = isright;
+        shot.GetComponent<BulletController>()._object = _Witch;
+        shot.GetComponent<BulletController>().isSkill = 3;
+        shot.GetComponent<BulletController>().damage = 10;
+        shot.GetComponent<BulletController>().isRight = isright;
     }
     public override void Running() {
         if (transform.position.x > 5.5f) {
@@ -92,24 +92,24 @@ public class Unit2 : PlayerController {
     }
     void checkUpdownPLayerCom(int type) {
         float speedx;
-        int speedy;
+        int side;
         if (type == 0) {
             speedx = BaseSpeed();
-            speedy = 1;
+            side = 1;
             skeletonPlayer.skeleton.FlipX = false;
         } else {
             speedx = -BaseSpeed();
-            speedy = -1;
+            side = -1;
             skeletonPlayer.skeleton.FlipX = true;
         }
         // Moves vertically toward the target's aim row and horizontally only once within 0.2 of
         // it.
         if (transform.position.y < _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4
             && Mathf.Abs((transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4))) > 0.2f) {
-            checkConditionMove(0.6f, speedx, speedy);
+            checkConditionMove(0.6f, speedx, side);
         } else if (transform.position.y > _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4
             && Mathf.Abs((transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4))) > 0.2f) {
-            checkConditionMove(-0.6f, speedx, speedy);
+            checkConditionMove(-0.6f, speedx, side);
         } else {
             rigi.velocity = Vector2.right * speedx;
         }
@@ -118,14 +118,14 @@ public class Unit2 : PlayerController {
     /// Between 2.2 and 4 it moves only vertically; closer it backs off; farther it closes in, at
     /// 0.6 of base speed horizontally.
     /// </summary>
-    void checkConditionMove(float numberY, float spd, int ad) {
+    void checkConditionMove(float numberY, float spd, int side) {
         if (distance < 4 && distance > 2.2f) {
             // This branch scales by speed, not by base speed as the other two do.
             rigi.velocity = new Vector2(0, numberY * speed);
         } else if (distance <= 2.2f) {
-            rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(-0.6f, numberY * side) * spd;
         } else {
-            rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(0.6f, numberY * side) * spd;
         }
     }
     void SetUnit2ComAttack() {
