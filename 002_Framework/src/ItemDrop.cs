@@ -22,7 +22,7 @@ public class ItemDrop : MonoBehaviour
         ItemController itemGet = DataController.GetInfoItemBytype(type, levelID, idColor, -1);
         SetDataItemsInGame _SetIt = GetComponent<SetDataItemsInGame>();
         _SetIt.RandomStatItem(itemGet);
-        ItemController item = (ItemController)ItemController.Create(GameManager.countList, type, levelID, idColor, -1, 1,
+        ItemController item = ItemController.Create(GameManager.countList, type, levelID, idColor, -1, 1,
                     1, -1, DataController.ItemBags.Count,
                     itemGet.nameImage, _SetIt.HP, _SetIt.ATK,
                     _SetIt.Armor, _SetIt.AntiMagic,
