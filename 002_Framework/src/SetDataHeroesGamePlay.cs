@@ -21,7 +21,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
     public int idChangeSkin = 1;
     public int idRedItem = -1;
     public UIGamePlayController _UIGamePlay;
-    private int[] dem = new int[13];
+    private int[] setPieces = new int[13];
     private int[] capCritRate = { 100, 400, 800, 2000, 3000, 4000 };
     private int[] capEvasion = { 100, 400, 700, 1500, 2500, 3500 };
     private int[] capMagicResist = { 100, 400, 700, 1200, 1800, 2700 };
@@ -97,9 +97,9 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         // Selects the cap bracket from hero level: levels 1-10 give 0, 11-20 give 1, and so on.
         // The cap arrays hold six entries, so levels above 60 index past the end.
         indexCap = (GameManager.levelHero[idHr] - 1) / 10;
-        for (int i = 0; i < dem.Length; i++)
+        for (int i = 0; i < setPieces.Length; i++)
         {
-            dem[i] = 0;
+            setPieces[i] = 0;
         }
 
         for (int i = 0; i < DataController.ItemBags.Count; i++)
@@ -193,11 +193,11 @@ public class SetDataHeroesGamePlay : MonoBehaviour
                     }
                 }
 
-                // Only item types above 2 count toward a set; dem has 13 slots, so levelID must
+                // Only item types above 2 count toward a set; setPieces has 13 slots, so levelID must
                 // stay below 13.
                 if (item.type > 2)
                 {
-                    dem[item.levelID]++;
+                    setPieces[item.levelID]++;
                 }
 
                 // The weapon's set id decides idRedItem; with several weapons the last one in the
@@ -210,7 +210,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
         }
 
         // Set bonuses must run after the item loop, since they read the per-set piece counts that
-        // loop fills in dem.
+        // loop fills in setPieces.
         CalculateSet();
 
         // The gold talent and the item challenge scale the flat gear sums, so they must run before
@@ -588,20 +588,20 @@ public class SetDataHeroesGamePlay : MonoBehaviour
     private void CalculateSet()
     {
         // Thresholds add up: 6 pieces of a set also grant the 2- and 4-piece bonuses.
-        for (int i = 0; i < dem.Length; i++)
+        for (int i = 0; i < setPieces.Length; i++)
         {
-            if (dem[i] >= 2)
+            if (setPieces[i] >= 2)
             {
                 CongSet(i, 0);
             }
 
 
-            if (dem[i] >= 4)
+            if (setPieces[i] >= 4)
             {
                 CongSet(i, 1);
             }
 
-            if (dem[i] >= 6)
+            if (setPieces[i] >= 6)
             {
                 CongSet(i, 2);
                 // Only a complete 6-piece set updates the mission.
@@ -779,9 +779,9 @@ public class SetDataHeroesGamePlay : MonoBehaviour
 
 
         indexCap = (LevelHeroBot - 1) / 10;
-        for (int i = 0; i < dem.Length; i++)
+        for (int i = 0; i < setPieces.Length; i++)
         {
-            dem[i] = 0;
+            setPieces[i] = 0;
         }
 
 
@@ -879,7 +879,7 @@ public class SetDataHeroesGamePlay : MonoBehaviour
 
             if (item.type > 2)
             {
-                dem[item.levelID]++;
+                setPieces[item.levelID]++;
             }
 
             if (item.type == (int)EnumItemType.Weapon)
