@@ -14,7 +14,7 @@ public class Assassin : PlayerController {
 
     private GameObject tarAssassin;
 
-    private bool Skill2;
+    private bool skill2Armed;
 
     public override void ShowAttackNormal() {
         SetAssassinComAttack();
@@ -121,7 +121,7 @@ public class Assassin : PlayerController {
                 // Arms the skill2 on-kill bonus; countSkill2 makes it fire only on the first kill
                 // afterwards.
                 countSkill2 = 0;
-                Skill2 = true;
+                skill2Armed = true;
             }else if(entry.animation.name == "skill3") {
                 if (tarAssassin != null) {
                     if (tarAssassin.CompareTag("Enemy")) {
@@ -364,7 +364,7 @@ public class Assassin : PlayerController {
             countAtkAfterSkill = 0;
             SetAnim("skill2", false, _StatHr.atkSpeed);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(1, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(1, idHr, idPos);
         }
     }
 
@@ -379,7 +379,7 @@ public class Assassin : PlayerController {
                 countAtkAfterSkill = 0;
                 SetAnim("skill3", false, _StatHr.atkSpeed);
                 checkLeaderUseSkill();
-                _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(2, idHr, idPos);
+                _UIGamePlay.SetNumberCoolDown(2, idHr, idPos);
             }
         }
     }
@@ -387,10 +387,10 @@ public class Assassin : PlayerController {
     // Kỹ năng Assassin
 
     public void AssassinKillEnemy() {
-        if (Skill2) {
+        if (skill2Armed) {
             if (countSkill2 == 0) {
                 countSkill2++;
-                _UIGamePlay.GetComponent<UIGamePlayController>().EndSkill2Assassin(idPos);
+                _UIGamePlay.EndSkill2Assassin(idPos);
                 IncreaseHpAndDamage();
             }
         }
