@@ -107,13 +107,13 @@ public class Tank : PlayerController
         // While raging, every hit taken lowers the tank's skill cooldown through the UI
         // controller.
         if (isCrazy)
-            _UIGamePlay.GetComponent<UIGamePlayController>().DesCooldownSkillTanker(idPos);
+            _UIGamePlay.DesCooldownSkillTanker(idPos);
         if (_InfoHr.lvlSk[4] > 0 && !isChallengeSkillPassive)
         {
             // Block chance is 10% + 1.2% per level, e.g. 22% at level 10; a block removes a fifth
             // of the damage with integer division, so 9 damage blocks 1.
-            float percent = UnityEngine.Random.Range(0, 100f);
-            if (percent < (10 + 1.2f * _InfoHr.lvlSk[4]))
+            float roll = UnityEngine.Random.Range(0, 100f);
+            if (roll < (10 + 1.2f * _InfoHr.lvlSk[4]))
                 damageBlock = damage / 5;
         }
         damage -= damageBlock;
@@ -362,7 +362,7 @@ public class Tank : PlayerController
                 SetAnim("skill1", false, 1.1f);
             else SetAnim("skillagry1", false, 1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(0, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(0, idHr, idPos);
         }
     }
     public override void UseSkill2()
@@ -378,7 +378,7 @@ public class Tank : PlayerController
                 SetAnim("skill2", false, 1.1f);
             else SetAnim("skillagry2", false, 1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(1, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(1, idHr, idPos);
         }
     }
     public override void UseSkill3()
@@ -392,7 +392,7 @@ public class Tank : PlayerController
             countAtkAfterSkill = 0;
             SetAnim("skill3", false, 1.1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(2, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(2, idHr, idPos);
         }
     }
     public override void OnclickBlink()
