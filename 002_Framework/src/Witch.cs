@@ -147,12 +147,12 @@ public class Witch : PlayerController
             else if (entry.animation.name == "skill3")
             {
                 unit1 = Instantiate(Resources.Load("Unit/Unit1") as GameObject, transform.position, Quaternion.identity);
-                unit1.transform.SetParent(_UIGamePlay.GetComponent<UIGamePlayController>().Land);
+                unit1.transform.SetParent(_UIGamePlay.Land);
                 unit1.GetComponent<Unit1>()._Witch = gameObject;
                 Destroy(unit1, 20f);
 
                 var unit2 = Instantiate(Resources.Load("Unit/Unit2") as GameObject, transform.position, Quaternion.identity);
-                unit2.transform.SetParent(_UIGamePlay.GetComponent<UIGamePlayController>().Land);
+                unit2.transform.SetParent(_UIGamePlay.Land);
                 unit2.GetComponent<Unit2>()._Witch = gameObject;
                 Destroy(unit2, 20f);
             }
