@@ -158,7 +158,7 @@ public class Witch : PlayerController
             }
             else
             {
-                GameObject bull;
+                GameObject bolt;
                 if (isright)
                 {
                     // An AOE bolt replaces a normal one once 4 seconds have built up since the
@@ -166,30 +166,30 @@ public class Witch : PlayerController
                     if (curTimeAOE >= 4f)
                     {
                         curTimeAOE = 0f;
-                        bull = Instantiate(bulletWitchAoe, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitchAoe, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
 
                     }
                     else
                     {
-                        bull = Instantiate(bulletWitch, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitch, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
                     }
-                    bull.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 600);
-                    bull.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                    bolt.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 600);
+                    bolt.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
                 }
                 else
                 {
                     if (curTimeAOE >= 4f)
                     {
                         curTimeAOE = 0f;
-                        bull = Instantiate(bulletWitchAoe, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitchAoe, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
                     }
                     else
                     {
-                        bull = Instantiate(bulletWitch, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitch, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
                     }
-                    bull.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 600);
+                    bolt.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 600);
                 }
-                bull.GetComponent<BulletController>()._object = gameObject;
+                bolt.GetComponent<BulletController>()._object = gameObject;
 
                 // Only the first bolt after a skill gets the talent bonus: attack plus 30% per
                 // level. For example, attack 100 at level 2 gives 160. Later bolts deal attack
@@ -197,15 +197,15 @@ public class Witch : PlayerController
                 if (countAtkAfterSkill == 0)
                 {
                     countAtkAfterSkill++;
-                    bull.GetComponent<BulletController>().damage = _StatHr.attack + ((_StatHr.attack * 30 * GameManager.levelTalentAtkFake[13]) / 100);
+                    bolt.GetComponent<BulletController>().damage = _StatHr.attack + ((_StatHr.attack * 30 * GameManager.levelTalentAtkFake[13]) / 100);
                 }
                 else
                 {
-                    bull.GetComponent<BulletController>().damage = (_StatHr.attack * HsAtk) / 2;
+                    bolt.GetComponent<BulletController>().damage = (_StatHr.attack * HsAtk) / 2;
                 }
-                bull.GetComponent<BulletController>().peneArmor = _StatHr.armorPene;
-                bull.GetComponent<BulletController>().Crittical = checkCrit(0);
-                bull.GetComponent<BulletController>().isPeneArmor = checkPene(0);
+                bolt.GetComponent<BulletController>().peneArmor = _StatHr.armorPene;
+                bolt.GetComponent<BulletController>().Crittical = checkCrit(0);
+                bolt.GetComponent<BulletController>().isPeneArmor = checkPene(0);
             }
         }
     }
