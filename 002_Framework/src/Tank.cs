@@ -13,7 +13,7 @@ using Spine.Unity.Modules;
 public class Tank : PlayerController
 {
     private float direction;
-    private int IAtkTank;
+    private int rageAttackBonus;
     private int damageBlock;
 
     private int countAttackNormal = 1;
@@ -107,13 +107,13 @@ public class Tank : PlayerController
         // While raging, every hit taken lowers the tank's skill cooldown through the UI
         // controller.
         if (isCrazy)
-            _UIGamePlay.GetComponent<UIGamePlayController>().DesCooldownSkillTanker(idPos);
+            _UIGamePlay.DesCooldownSkillTanker(idPos);
         if (_InfoHr.lvlSk[4] > 0 && !isChallengeSkillPassive)
         {
             // Block chance is 10% + 1.2% per level, e.g. 22% at level 10; a block removes a fifth
             // of the damage with integer division, so 9 damage blocks 1.
-            float percent = UnityEngine.Random.Range(0, 100f);
-            if (percent < (10 + 1.2f * _InfoHr.lvlSk[4]))
+            float roll = UnityEngine.Random.Range(0, 100f);
+            if (roll < (10 + 1.2f * _InfoHr.lvlSk[4]))
                 damageBlock = damage / 5;
         }
         damage -= damageBlock;
@@ -181,10 +181,10 @@ public class Tank : PlayerController
                 // Example: 200 attack at 60% health gives 10 * 6 = 60 extra.
                 int curHealthPer10 = (int)(curHealth / _StatHr.hp * 10);
                 int Atk5Per = (_StatHr.attack * 5) / 100;
-                IAtkTank = Atk5Per * curHealthPer10;
-                // The exact bonus is kept in IAtkTank so EndCrazy removes the same amount it
+                rageAttackBonus = Atk5Per * curHealthPer10;
+                // The exact bonus is kept in rageAttackBonus so EndCrazy removes the same amount it
                 // added.
-                _StatHr.attack += IAtkTank;
+                _StatHr.attack += rageAttackBonus;
                 StartCoroutine(EndCrazy());
                 return;
             }
@@ -201,9 +201,9 @@ public class Tank : PlayerController
     {
         // Based on current armour, so buffs already active raise the gain; the gained amount is
         // remembered so it is removed exactly after 3.5 s.
-        int am = (int)(armor * percentarmorSk2[_InfoHr.lvlSk[1]] / 100);
-        armor += am;
-        StartCoroutine(EndIncreaseArmor(am));
+        int gain = (int)(armor * percentarmorSk2[_InfoHr.lvlSk[1]] / 100);
+        armor += gain;
+        StartCoroutine(EndIncreaseArmor(gain));
     }
     private IEnumerator EndIncreaseArmor(int _desarmor)
     {
@@ -237,7 +237,7 @@ public class Tank : PlayerController
         iAtkSpeed = 1f;
         iSpeed = 1f;
         isCrazy = false;
-        _StatHr.attack -= IAtkTank;
+        _StatHr.attack -= rageAttackBonus;
     }
     public override void ShowAttackNormal()
     {
@@ -362,7 +362,7 @@ public class Tank : PlayerController
                 SetAnim("skill1", false, 1.1f);
             else SetAnim("skillagry1", false, 1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(0, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(0, idHr, idPos);
         }
     }
     public override void UseSkill2()
@@ -378,7 +378,7 @@ public class Tank : PlayerController
                 SetAnim("skill2", false, 1.1f);
             else SetAnim("skillagry2", false, 1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(1, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(1, idHr, idPos);
         }
     }
     public override void UseSkill3()
@@ -392,7 +392,7 @@ public class Tank : PlayerController
             countAtkAfterSkill = 0;
             SetAnim("skill3", false, 1.1f);
             checkLeaderUseSkill();
-            _UIGamePlay.GetComponent<UIGamePlayController>().SetNumberCoolDown(2, idHr, idPos);
+            _UIGamePlay.SetNumberCoolDown(2, idHr, idPos);
         }
     }
     public override void OnclickBlink()

@@ -147,18 +147,18 @@ public class Witch : PlayerController
             else if (entry.animation.name == "skill3")
             {
                 unit1 = Instantiate(Resources.Load("Unit/Unit1") as GameObject, transform.position, Quaternion.identity);
-                unit1.transform.SetParent(_UIGamePlay.GetComponent<UIGamePlayController>().Land);
+                unit1.transform.SetParent(_UIGamePlay.Land);
                 unit1.GetComponent<Unit1>()._Witch = gameObject;
                 Destroy(unit1, 20f);
 
                 var unit2 = Instantiate(Resources.Load("Unit/Unit2") as GameObject, transform.position, Quaternion.identity);
-                unit2.transform.SetParent(_UIGamePlay.GetComponent<UIGamePlayController>().Land);
+                unit2.transform.SetParent(_UIGamePlay.Land);
                 unit2.GetComponent<Unit2>()._Witch = gameObject;
                 Destroy(unit2, 20f);
             }
             else
             {
-                GameObject bull;
+                GameObject bolt;
                 if (isright)
                 {
                     // An AOE bolt replaces a normal one once 4 seconds have built up since the
@@ -166,30 +166,30 @@ public class Witch : PlayerController
                     if (curTimeAOE >= 4f)
                     {
                         curTimeAOE = 0f;
-                        bull = Instantiate(bulletWitchAoe, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitchAoe, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
 
                     }
                     else
                     {
-                        bull = Instantiate(bulletWitch, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitch, transform.position + new Vector3(0.4f, 0.55f, 0), Quaternion.identity);
                     }
-                    bull.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 600);
-                    bull.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                    bolt.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 600);
+                    bolt.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
                 }
                 else
                 {
                     if (curTimeAOE >= 4f)
                     {
                         curTimeAOE = 0f;
-                        bull = Instantiate(bulletWitchAoe, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitchAoe, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
                     }
                     else
                     {
-                        bull = Instantiate(bulletWitch, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
+                        bolt = Instantiate(bulletWitch, transform.position + new Vector3(-0.4f, 0.55f, 0), Quaternion.identity);
                     }
-                    bull.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 600);
+                    bolt.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 600);
                 }
-                bull.GetComponent<BulletController>()._object = gameObject;
+                bolt.GetComponent<BulletController>()._object = gameObject;
 
                 // Only the first bolt after a skill gets the talent bonus: attack plus 30% per
                 // level. For example, attack 100 at level 2 gives 160. Later bolts deal attack
@@ -197,15 +197,15 @@ public class Witch : PlayerController
                 if (countAtkAfterSkill == 0)
                 {
                     countAtkAfterSkill++;
-                    bull.GetComponent<BulletController>().damage = _StatHr.attack + ((_StatHr.attack * 30 * GameManager.levelTalentAtkFake[13]) / 100);
+                    bolt.GetComponent<BulletController>().damage = _StatHr.attack + ((_StatHr.attack * 30 * GameManager.levelTalentAtkFake[13]) / 100);
                 }
                 else
                 {
-                    bull.GetComponent<BulletController>().damage = (_StatHr.attack * HsAtk) / 2;
+                    bolt.GetComponent<BulletController>().damage = (_StatHr.attack * HsAtk) / 2;
                 }
-                bull.GetComponent<BulletController>().peneArmor = _StatHr.armorPene;
-                bull.GetComponent<BulletController>().Crittical = checkCrit(0);
-                bull.GetComponent<BulletController>().isPeneArmor = checkPene(0);
+                bolt.GetComponent<BulletController>().peneArmor = _StatHr.armorPene;
+                bolt.GetComponent<BulletController>().Crittical = checkCrit(0);
+                bolt.GetComponent<BulletController>().isPeneArmor = checkPene(0);
             }
         }
     }
@@ -318,29 +318,29 @@ public class Witch : PlayerController
     }
 
     /// <summary>
-    /// Type 0 means the target is to the right. spd and ad carry the horizontal sign.
+    /// Type 0 means the target is to the right. spd and side carry the horizontal sign.
     /// </summary>
     private void checkUpdownPLayerCom(int type)
     {
         float spd;
-        int ad;
+        int side;
         if (type == 0)
         {
             spd = BaseSpeed();
-            ad = 1;
+            side = 1;
             skeletonPlayer.skeleton.flipX = false;
         }
         else
         {
             spd = -BaseSpeed();
-            ad = -1;
+            side = -1;
             skeletonPlayer.skeleton.flipX = true;
         }
         if (transform.position.y < _target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)
         {
             if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f)
             {
-                checkConditionMove(0.6f, spd, ad);
+                checkConditionMove(0.6f, spd, side);
             }
             else
             {
@@ -351,7 +351,7 @@ public class Witch : PlayerController
         {
             if (Mathf.Abs(transform.position.y - (_target.transform.position.y - _target.GetComponent<BoxCollider2D>().size.y / 4)) > 0.2f)
             {
-                checkConditionMove(-0.6f, spd, ad);
+                checkConditionMove(-0.6f, spd, side);
             }
             else
             {
@@ -365,11 +365,11 @@ public class Witch : PlayerController
     }
 
     /// <summary>
-    /// In the 2.4–4 band only y changes. The vertical part is numberY·ad·spd. Because ad and spd
-    /// share a sign, it always follows numberY. For example, spd −3, ad −1 and numberY 0.6 give
+    /// In the 2.4–4 band only y changes. The vertical part is numberY·side·spd. Because side and spd
+    /// share a sign, it always follows numberY. For example, spd −3, side −1 and numberY 0.6 give
     /// +1.8. Closer than the band it backs away; farther, it approaches.
     /// </summary>
-    private void checkConditionMove(float numberY, float spd, int ad)
+    private void checkConditionMove(float numberY, float spd, int side)
     {
         if (distance < 4f && distance > 2.4f)
         {
@@ -377,11 +377,11 @@ public class Witch : PlayerController
         }
         else if (distance <= 2.4f)
         {
-            rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(-0.6f, numberY * side) * spd;
         }
         else
         {
-            rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
+            rigi.velocity = new Vector2(0.6f, numberY * side) * spd;
         }
     }
 
