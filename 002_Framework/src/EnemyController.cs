@@ -151,7 +151,7 @@ public class EnemyController : MonoBehaviour
 	{
 		// Spawning at or beyond x = ±6 starts in the walk-in state, and RunWhenGoOutCamera brings
 		// the enemy back toward the centre.
-		if (((Component)this).transform.position.x <= -6f || ((Component)this).transform.position.x >= 6f)
+		if (transform.position.x <= -6f || transform.position.x >= 6f)
 		{
 			isMoveStart = true;
 		}
@@ -181,13 +181,13 @@ public class EnemyController : MonoBehaviour
 		// isStop 2 removes the enemy, while isStop 1 holds it in idle.
 		if (GameManager.isStop == 2)
 		{
-			Object.Destroy(((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
 		if (!isDeath && !GameManager.isLose && GameManager.isStop != 1)
 		{
 			curTime += Time.deltaTime;
 			timeChangeTarget += Time.deltaTime;
-			((Component)this).transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
+			transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
 			if (!isMoveStart)
 			{
 				if (_target == null)
@@ -196,7 +196,7 @@ public class EnemyController : MonoBehaviour
 				}
 				else
 				{
-					distance = Mathf.Abs(((Component)this).transform.position.x - _target.transform.position.x);
+					distance = Mathf.Abs(transform.position.x - _target.transform.position.x);
 					if (!isRope)
 					{
 						Enemy();
@@ -222,11 +222,11 @@ public class EnemyController : MonoBehaviour
 			// left as it is.
 			if (!isSpecial)
 			{
-				if (!(((Component)this).transform.position.x < 6f))
+				if (!(transform.position.x < 6f))
 				{
 					isMoveStart = true;
 				}
-				else if (!(((Component)this).transform.position.x > -6f))
+				else if (!(transform.position.x > -6f))
 				{
 					isMoveStart = true;
 				}
@@ -253,12 +253,12 @@ public class EnemyController : MonoBehaviour
 	public virtual void RunWhenGoOutCamera()
 	{
 		SetAnimEnemy("run", true);
-		if (((Component)this).transform.position.x > 5.6f)
+		if (transform.position.x > 5.6f)
 		{
 			rigi.velocity = -Vector2.right * speed;
 			skeletonEnemy.skeleton.FlipX = false;
 		}
-		else if (((Component)this).transform.position.x < -5.6f)
+		else if (transform.position.x < -5.6f)
 		{
 			rigi.velocity = Vector2.right * speed;
 			skeletonEnemy.skeleton.FlipX = true;
@@ -299,16 +299,16 @@ public class EnemyController : MonoBehaviour
 
 	protected void MoveToPoint()
 	{
-		float num = Vector2.Distance(((Component)this).transform.position, pointTarget);
+		float num = Vector2.Distance(transform.position, pointTarget);
 		// On arrival a new point is chosen only while still within 1.8 of the target, so the enemy
 		// keeps circling a close target.
 		if (num > 0.1f)
 		{
 			if (!isHurt && !isSock)
 			{
-				((Component)this).transform.position = Vector3.MoveTowards(((Component)this).transform.position, pointTarget, speed * Time.deltaTime);
+				transform.position = Vector3.MoveTowards(transform.position, pointTarget, speed * Time.deltaTime);
 				AnimRun();
-				if (((Component)this).transform.position.x < pointTarget.x)
+				if (transform.position.x < pointTarget.x)
 				{
 					skeletonEnemy.skeleton.FlipX = true;
 				}
@@ -353,7 +353,7 @@ public class EnemyController : MonoBehaviour
 
 	protected void Run()
 	{
-		if (((Component)this).transform.position.x < _target.transform.position.x)
+		if (transform.position.x < _target.transform.position.x)
 		{
 			checkUpdown(0);
 		}
@@ -390,15 +390,15 @@ public class EnemyController : MonoBehaviour
 			num = 0f - speed;
 			num2 = -1;
 		}
-		if (((Component)this).transform.position.y < _target.transform.position.y)
+		if (transform.position.y < _target.transform.position.y)
 		{
-			if (Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f)
+			if (Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
 			{
 				checkConditionMove(0.55f, num, num2, type);
 				return;
 			}
 		}
-		else if (((Component)this).transform.position.y > _target.transform.position.y && Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f)
+		else if (transform.position.y > _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
 		{
 			checkConditionMove(-0.55f, num, num2, type);
 			return;
@@ -413,7 +413,7 @@ public class EnemyController : MonoBehaviour
 		// vertically. Closer than 0.8 elsewhere, it backs away and faces its walk direction;
 		// otherwise it closes in diagonally. The vertical part is always 0.55 * speed toward the
 		// target's y, since ad carries the sign of spd.
-		if ((distance < distanceAttack && distance > 0.8f) || (distance < 0.8f && (((Component)this).transform.position.x > 5f || ((Component)this).transform.position.x < -5f)))
+		if ((distance < distanceAttack && distance > 0.8f) || (distance < 0.8f && (transform.position.x > 5f || transform.position.x < -5f)))
 		{
 			rigi.velocity = new Vector2(0f, numberY * speed);
 			FlipType(_type);
@@ -436,7 +436,7 @@ public class EnemyController : MonoBehaviour
 		{
 			// Attacks need the same lane within 0.2 vertically. The facing flip is skipped
 			// mid-swing so the clip is not turned around.
-			if (Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) <= 0.2f && !isHurt && !isSock)
+			if (Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.2f && !isHurt && !isSock)
 			{
 				isattack = true;
 				rigi.velocity = Vector2.zero;
@@ -459,7 +459,7 @@ public class EnemyController : MonoBehaviour
 		}
 		// Flags are reset only when out of range and not mid-swing, so a started swing always
 		// finishes.
-		if (_target != null && (distance >= distanceAttack || Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) > 0.2f) && !isAttacking)
+		if (_target != null && (distance >= distanceAttack || Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f) && !isAttacking)
 		{
 			isattack = false;
 			isAttacking = false;
@@ -508,9 +508,9 @@ public class EnemyController : MonoBehaviour
 	{
 		// The enemy leaves the shared list before it is destroyed. The event carries the killer id
 		// stored at death.
-		GameManager.AllEnemies.Remove(((Component)this).gameObject);
+		GameManager.AllEnemies.Remove(gameObject);
 		EventManager.TriggerEvent("EnemyKiller", idHrKill, 1);
-		Object.Destroy(((Component)this).gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	private void Finish()
@@ -552,7 +552,7 @@ public class EnemyController : MonoBehaviour
 
 	public void Miss()
 	{
-		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/Miss"), ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f)), Quaternion.identity) as GameObject;
+		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/Miss"), transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f)), Quaternion.identity) as GameObject;
 		gameObject.transform.DOMoveY(gameObject.transform.position.y + 0.8f, 0.5f).SetEase(Ease.Linear);
 		Object.Destroy(gameObject, 0.5f);
 	}
@@ -650,7 +650,7 @@ public class EnemyController : MonoBehaviour
 		{
 			if (_Object != null)
 			{
-				_target = ((Component)_Object).gameObject;
+				_target = _Object.gameObject;
 			}
 			timeChangeTarget = 0f;
 		}
@@ -659,8 +659,8 @@ public class EnemyController : MonoBehaviour
 		// effect.
 		if (curHpEnemy <= 0f && !isDeath)
 		{
-			MasterAudio.FireCustomEvent("EnemyDie", ((Component)this).transform);
-			ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 2, isEff);
+			MasterAudio.FireCustomEvent("EnemyDie", transform);
+			ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 2, isEff);
 			isDeath = true;
 			if (typeEnemy < 100)
 			{
@@ -672,7 +672,7 @@ public class EnemyController : MonoBehaviour
 			}
 			checkDropWhenDie();
 			rigi.velocity = Vector2.zero;
-			((Behaviour)((Component)this).GetComponent<BoxCollider2D>()).enabled = false;
+			GetComponent<BoxCollider2D>().enabled = false;
 			// A pending bomb goes off at once on death. Its scheduled call is cancelled so it
 			// cannot explode twice, and the self-hit inside it finds isDeath already set.
 			if (isbombEx)
@@ -693,7 +693,7 @@ public class EnemyController : MonoBehaviour
 				}
 				if (_Object.idHr == 3)
 				{
-					((Component)_Object).GetComponent<Assassin>().AssassinKillEnemy();
+					_Object.GetComponent<Assassin>().AssassinKillEnemy();
 				}
 				EventManager.TriggerEvent("TimeEnemyKiller", _Object.idHr);
 				EventManager.TriggerEvent("HeroEnemyKiller", _Object.idHr);
@@ -726,11 +726,11 @@ public class EnemyController : MonoBehaviour
 		{
 			if (_Object.idHr == 1)
 			{
-				ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 1, isEff);
+				ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 1, isEff);
 			}
 			else
 			{
-				ShowClipHpAndTextBlood(num2, isCrit, ((Component)_Object).transform.position, 0, isEff);
+				ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 0, isEff);
 			}
 		}
 		// The flinch chance is 50% plus 5% per level of talent slot 6. Range(0, 100) yields 0 to
@@ -891,9 +891,9 @@ public class EnemyController : MonoBehaviour
 
 	private void ShowClipHpAndTextBlood(float _dame, bool isCr, Vector3 posP, int type, bool _isEf)
 	{
-		if (isBoss && (Object)(object)clipHpBig != null)
+		if (isBoss && clipHpBig != null)
 		{
-			((Graphic)clipHpBig).rectTransform.localScale = Vector3.one;
+			clipHpBig.rectTransform.localScale = Vector3.one;
 			// The bar drops at once while the trailing bar catches up over 0.3 s. Completing the
 			// old tween first makes repeated hits start from the latest value.
 			clipHpBig.fillAmount = curHpEnemy / hpMaxEnemy;
@@ -913,36 +913,36 @@ public class EnemyController : MonoBehaviour
 				GameObject gameObject;
 				if (type == 0)
 				{
-					gameObject = Object.Instantiate(effHit, ((Component)this).transform.position, Quaternion.identity);
+					gameObject = Object.Instantiate(effHit, transform.position, Quaternion.identity);
 				}
 				else if (type == 1)
 				{
-					gameObject = Object.Instantiate(effHit2, ((Component)this).transform.position, Quaternion.identity);
+					gameObject = Object.Instantiate(effHit2, transform.position, Quaternion.identity);
 				}
 				else
 				{
-					gameObject = Object.Instantiate(effHitFinal, ((Component)this).transform.position, Quaternion.identity);
+					gameObject = Object.Instantiate(effHitFinal, transform.position, Quaternion.identity);
 				}
 				// The hit effect is mirrored and offset toward the attacker's side.
-				if (((Component)this).transform.position.x < posP.x)
+				if (transform.position.x < posP.x)
 				{
 					gameObject.transform.localScale = new Vector3(-1f, 1f, 1f);
-					gameObject.transform.position = ((Component)this).transform.position + new Vector3(-0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+					gameObject.transform.position = transform.position + new Vector3(-0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
 				}
 				else
 				{
-					gameObject.transform.position = ((Component)this).transform.position + new Vector3(0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+					gameObject.transform.position = transform.position + new Vector3(0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
 				}
 				gameObject.SetActive(true);
 			}
 			GameObject gameObject2;
 			if (!isCr)
 			{
-				gameObject2 = Object.Instantiate(systemBlood, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+				gameObject2 = Object.Instantiate(systemBlood, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
 			}
 			else
 			{
-				gameObject2 = Object.Instantiate(bloodCrit, ((Component)this).transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+				gameObject2 = Object.Instantiate(bloodCrit, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
 			}
 			gameObject2.transform.SetParent(pointText);
 			gameObject2.SetActive(true);
@@ -1008,8 +1008,8 @@ public class EnemyController : MonoBehaviour
 		if ((float)UnityEngine.Random.Range(0, 100) < (float)(10 + 5 * (int)GameManager.key_EasyHardHelll))
 		{
 			GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialDrop")) as GameObject;
-			gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
-			gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+			gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+			gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
 			gameObject.GetComponent<MaterialDrop>().type = typeEnemy;
 		}
 	}
@@ -1017,8 +1017,8 @@ public class EnemyController : MonoBehaviour
 	private void checkDropMaterialUp(int _typeUp)
 	{
 		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialUpDrop")) as GameObject;
-		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
 		gameObject.GetComponent<MaterialDrop>().type = _typeUp;
 	}
 
@@ -1043,8 +1043,8 @@ public class EnemyController : MonoBehaviour
 	private void DropItem(int _idColor)
 	{
 		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/ItemDrop")) as GameObject;
-		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
 		gameObject.GetComponent<ItemDrop>().idColor = _idColor;
 	}
 
@@ -1068,15 +1068,15 @@ public class EnemyController : MonoBehaviour
 			}
 			gameObject.GetComponent<AllDrop>().number = num;
 		}
-		gameObject.transform.position = new Vector3(((Component)this).transform.position.x, ((Component)this).transform.position.y, ((Component)this).transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(((Component)this).transform.position);
+		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
 	}
 
 	protected void FlipEnemy()
 	{
 		if (_target != null)
 		{
-			if (((Component)this).transform.position.x < _target.transform.position.x)
+			if (transform.position.x < _target.transform.position.x)
 			{
 				isRight = true;
 				skeletonEnemy.skeleton.FlipX = true;
@@ -1123,7 +1123,7 @@ public class EnemyController : MonoBehaviour
 				// Distance is truncated before the 40 check. The pick is a random index from the
 				// whole list, so it need not be the hero that passed the checks; Update drops it
 				// if it is snowed or dead.
-				if (!((float)(int)Mathf.Abs(((Component)this).transform.position.x - GameManager.AllHeroes[i].transform.position.x) >= 40f))
+				if (!((float)(int)Mathf.Abs(transform.position.x - GameManager.AllHeroes[i].transform.position.x) >= 40f))
 				{
 					_target = GameManager.AllHeroes[UnityEngine.Random.Range(0, GameManager.AllHeroes.Count)];
 				}
@@ -1135,9 +1135,9 @@ public class EnemyController : MonoBehaviour
 	{
 		// Hits land with 0.3 extra reach and 0.4 vertical slack, and only if the enemy faces the
 		// target.
-		if (_target != null && distance < distanceAttack + 0.3f && Mathf.Abs(((Component)this).transform.position.y - _target.transform.position.y) <= 0.4f && ((_target.transform.position.x < ((Component)this).transform.position.x && !isRight) || (_target.transform.position.x >= ((Component)this).transform.position.x && isRight)))
+		if (_target != null && distance < distanceAttack + 0.3f && Mathf.Abs(transform.position.y - _target.transform.position.y) <= 0.4f && ((_target.transform.position.x < transform.position.x && !isRight) || (_target.transform.position.x >= transform.position.x && isRight)))
 		{
-			_target.GetComponent<PlayerController>().get_hit(damageEnemy, ((Component)this).gameObject, isSkill: false, 0, isCrit: false, isTarget: true, _isHurt, isEff: false);
+			_target.GetComponent<PlayerController>().get_hit(damageEnemy, gameObject, isSkill: false, 0, isCrit: false, isTarget: true, _isHurt, isEff: false);
 		}
 	}
 
@@ -1149,7 +1149,7 @@ public class EnemyController : MonoBehaviour
 		isMove = false;
 		_target = tar;
 		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffHowling")) as GameObject;
-		gameObject.transform.parent = ((Component)this).transform;
+		gameObject.transform.parent = transform;
 		gameObject.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
 		Object.Destroy(gameObject, _time);
 		StartCoroutine(EndHowling(_time));
@@ -1175,19 +1175,19 @@ public class EnemyController : MonoBehaviour
 		{
 			// Integer Range excludes its max, so this step is 3 or 4 units. x stays within ±5.4
 			// and y within -4.3 to 1.5.
-			pointx = Mathf.Clamp(((Component)this).transform.position.x + (float)UnityEngine.Random.Range(3, 5), -5.4f, 5.4f);
+			pointx = Mathf.Clamp(transform.position.x + (float)UnityEngine.Random.Range(3, 5), -5.4f, 5.4f);
 		}
 		else
 		{
-			pointx = Mathf.Clamp(((Component)this).transform.position.x + (float)UnityEngine.Random.Range(-3, -5), -5.4f, 5.4f);
+			pointx = Mathf.Clamp(transform.position.x + (float)UnityEngine.Random.Range(-3, -5), -5.4f, 5.4f);
 		}
 		if (UnityEngine.Random.value > 0.5f)
 		{
-			pointy = Mathf.Clamp(((Component)this).transform.position.y + UnityEngine.Random.Range(0.5f, 2f), -4.3f, 1.5f);
+			pointy = Mathf.Clamp(transform.position.y + UnityEngine.Random.Range(0.5f, 2f), -4.3f, 1.5f);
 		}
 		else
 		{
-			pointy = Mathf.Clamp(((Component)this).transform.position.y + UnityEngine.Random.Range(-2f, -0.5f), -4.3f, 1.5f);
+			pointy = Mathf.Clamp(transform.position.y + UnityEngine.Random.Range(-2f, -0.5f), -4.3f, 1.5f);
 		}
 	}
 
@@ -1198,7 +1198,7 @@ public class EnemyController : MonoBehaviour
 	{
 		isMark = true;
 		_mark = Object.Instantiate(Resources.Load("Mark")) as GameObject;
-		_mark.transform.parent = ((Component)this).transform;
+		_mark.transform.parent = transform;
 		_mark.transform.localPosition = new Vector3(0f, 1.3f, 0f);
 		StartCoroutine(DestroyMark());
 	}
@@ -1222,8 +1222,8 @@ public class EnemyController : MonoBehaviour
 			_objbomb = _tar;
 			_dmgBomb = _dmg;
 			isbombEx = true;
-			_bomb = Object.Instantiate(Resources.Load("EffGP/EffBombBow"), ((Component)this).transform.position, Quaternion.identity) as GameObject;
-			_bomb.transform.parent = ((Component)this).transform;
+			_bomb = Object.Instantiate(Resources.Load("EffGP/EffBombBow"), transform.position, Quaternion.identity) as GameObject;
+			_bomb.transform.parent = transform;
 			_bomb.transform.localPosition = new Vector3(0f, 0.3f, -0.5f);
 			Invoke("BombExplode", 2f);
 		}
@@ -1239,7 +1239,7 @@ public class EnemyController : MonoBehaviour
 		Slow(1.5f, 15);
 		for (int i = 0; i < GameManager.AllEnemies.Count; i++)
 		{
-			if (GameManager.AllEnemies[i] != ((Component)this).gameObject && !(Vector2.Distance(((Component)this).transform.position, GameManager.AllEnemies[i].transform.position) >= 1.8f))
+			if (GameManager.AllEnemies[i] != gameObject && !(Vector2.Distance(transform.position, GameManager.AllEnemies[i].transform.position) >= 1.8f))
 			{
 				if (GameManager.AllEnemies[i].CompareTag("Enemy"))
 				{
@@ -1265,7 +1265,7 @@ public class EnemyController : MonoBehaviour
 			speed = 0f;
 			Invoke("EndRope", _time);
 			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffRope")) as GameObject;
-			gameObject.transform.SetParent(((Component)this).transform);
+			gameObject.transform.SetParent(transform);
 			gameObject.transform.localPosition = new Vector3(0f, 0.1f, 0f);
 			Object.Destroy(gameObject, _time);
 			EventManager.TriggerEvent("DisableEnemy");
@@ -1322,7 +1322,7 @@ public class EnemyController : MonoBehaviour
 			isSock = true;
 			Idle();
 			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffSock")) as GameObject;
-			gameObject.transform.SetParent(((Component)this).transform);
+			gameObject.transform.SetParent(transform);
 			gameObject.transform.localPosition = new Vector3(0f, 1.2f, -0.3f);
 			Object.Destroy(gameObject, _time);
 			speed = 0f;
@@ -1386,7 +1386,7 @@ public class EnemyController : MonoBehaviour
 
 	public void BuffAntiMagic()
 	{
-		Debug.Log(((Object)((Component)this).gameObject).name + "Anti Magic");
+		Debug.Log(gameObject.name + "Anti Magic");
 	}
 
 	public void buffSpeedAtk()
