@@ -168,9 +168,9 @@ public class EnemyController : MonoBehaviour
 		// Stats grow linearly from the level-1 values. Health growth also gains 10 per difficulty
 		// step, while attack and armour gain 1. Example: curHP 100, iHP 20, difficulty casting to
 		// 2, level 3 gives 100 + (20 + 20) * 2 = 180.
-		hpMaxEnemy = (int)(_statEnemy.curHP + (float)((_statEnemy.iHP + 10 * (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
-		damageEnemy = (int)(_statEnemy.curAtk + (float)((_statEnemy.iAtk + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
-		armor = (int)(_statEnemy.curArmor + (float)((_statEnemy.iArmor + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1)));
+		hpMaxEnemy = (int)(_statEnemy.curHP + (_statEnemy.iHP + 10 * (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1));
+		damageEnemy = (int)(_statEnemy.curAtk + (_statEnemy.iAtk + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1));
+		armor = (int)(_statEnemy.curArmor + (_statEnemy.iArmor + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1));
 		curArmor = armor;
 		curHpEnemy = hpMaxEnemy;
 		curspeed = speed;
@@ -420,12 +420,12 @@ public class EnemyController : MonoBehaviour
 		}
 		else if (distance <= 0.8f)
 		{
-			rigi.velocity = new Vector2(-0.6f, numberY * (float)ad) * spd;
+			rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
 			FlipType2(_type);
 		}
 		else
 		{
-			rigi.velocity = new Vector2(0.6f, numberY * (float)ad) * spd;
+			rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
 			FlipType(_type);
 		}
 	}
@@ -570,7 +570,7 @@ public class EnemyController : MonoBehaviour
 	public void getHitWhiteGhost(Vector3 pos)
 	{
 		// This hit is a fixed 1% of max health, truncated and ignoring armour: 250 max gives 2.
-		int num = (int)((float)hpMaxEnemy / 100f);
+		int num = (int)(hpMaxEnemy / 100f);
 		curHpEnemy -= num;
 		ShowClipHpAndTextBlood(num, isCr: false, pos, -1, _isEf: false);
 	}
@@ -580,7 +580,7 @@ public class EnemyController : MonoBehaviour
 		float num = 0f;
 		float num2 = 0f;
 		// Every hit rolls 90% to 130% of the base damage, truncated. A base of 50 gives 45 to 64.
-		num = (int)((float)damage * UnityEngine.Random.Range(0.9f, 1.3f));
+		num = (int)(damage * UnityEngine.Random.Range(0.9f, 1.3f));
 		if (isSkill == 0)
 		{
 			if (isAfter > 0 && isSkill == 0)
@@ -592,12 +592,12 @@ public class EnemyController : MonoBehaviour
 						// This bonus applies only when the hero's isright equals this enemy's
 						// isRight. It uses integer maths: damage 50 with isAfter 30 gives 1500 /
 						// 100 = 15.
-						num += (float)(damage * isAfter / 100);
+						num += damage * isAfter / 100;
 					}
 				}
 				else if (!isRight)
 				{
-					num += (float)(damage * isAfter / 100);
+					num += damage * isAfter / 100;
 				}
 			}
 			if (_Object != null && !isEff && !isDeath)
@@ -619,13 +619,13 @@ public class EnemyController : MonoBehaviour
 			{
 				// The critical multiplier is 150% plus critDmg points, so critDmg 20 turns 100
 				// into 170.
-				num = num * (float)(150 + (int)critDmg) / 100f;
+				num = num * (150 + (int)critDmg) / 100f;
 			}
 			// The hit starts from the current armour (lowered by DesArmor while it lasts). The
 			// penetration flag halves it first. peneArmor then removes that percent of what is
 			// left, truncated to whole points.
 			float num6 = ((!isPeneArmor) ? curArmor : (curArmor - curArmor / 2f));
-			float num3 = (float)(int)(num6 * peneArmor / 100f);
+			float num3 = (int)(num6 * peneArmor / 100f);
 			// Armour scales damage by num / (num + effective armour * 0.2), so big hits lose
 			// proportionally less. Example: num 100, armour 50, no penetration gives 100 * 100 /
 			// 110 = 90.9, stored as 90.
@@ -635,7 +635,7 @@ public class EnemyController : MonoBehaviour
 		{
 			// Any non-zero isSkill skips armour, crit and the random roll. Support talent slot 10
 			// adds 5% per level in integer maths, then curAntiMagic takes off its percent.
-			num = (float)(damage + damage * GameManager.levelTalentSupportFake[10] * 5 / 100);
+			num = damage + damage * GameManager.levelTalentSupportFake[10] * 5 / 100;
 			num2 = num - num * _statEnemy.curAntiMagic / 100f;
 		}
 		// Every hit removes at least 1 health, even after full armour or anti-magic.
@@ -793,7 +793,7 @@ public class EnemyController : MonoBehaviour
 
 	public void DesArmor(int desarmor, float _time)
 	{
-		curArmor = (int)(armor - armor * (float)desarmor / 100f);
+		curArmor = (int)(armor - armor * desarmor / 100f);
 		if (curArmor < 0f)
 		{
 			curArmor = 0f;
@@ -815,11 +815,11 @@ public class EnemyController : MonoBehaviour
 			float num = UnityEngine.Random.Range(0f, 100f);
 			// Small gold drops below 15 + 5 × difficulty percent, and big gold at or above 99 −
 			// difficulty. Difficulty 2 gives 25% small and 3% big.
-			if (num < (float)(15 + 5 * (int)GameManager.key_EasyHardHelll))
+			if (num < 15 + 5 * (int)GameManager.key_EasyHardHelll)
 			{
 				checkdropGold(0);
 			}
-			else if (num >= (float)(99 - (int)GameManager.key_EasyHardHelll))
+			else if (num >= 99 - (int)GameManager.key_EasyHardHelll)
 			{
 				checkdropGold(1);
 			}
@@ -1005,7 +1005,7 @@ public class EnemyController : MonoBehaviour
 
 	private void checkDropMaterial()
 	{
-		if ((float)UnityEngine.Random.Range(0, 100) < (float)(10 + 5 * (int)GameManager.key_EasyHardHelll))
+		if (UnityEngine.Random.Range(0, 100) < 10 + 5 * (int)GameManager.key_EasyHardHelll)
 		{
 			GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialDrop")) as GameObject;
 			gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
@@ -1054,14 +1054,14 @@ public class EnemyController : MonoBehaviour
 		if (id == 1)
 		{
 			gameObject = Object.Instantiate(Resources.Load("UIGP/GoldDrop")) as GameObject;
-			gameObject.GetComponent<AllDrop>().number = Mathf.RoundToInt((float)lvEnemy * 2f);
+			gameObject.GetComponent<AllDrop>().number = Mathf.RoundToInt(lvEnemy * 2f);
 		}
 		else
 		{
 			gameObject = Object.Instantiate(Resources.Load("UIGP/goldSmallDrop")) as GameObject;
 			// Level × 1.5 is rounded, then integer-divided by 4, with a minimum of 1. Level 6
 			// gives 2, and level 2 gives 1.
-			int num = Mathf.RoundToInt((float)lvEnemy * 1.5f) / 4;
+			int num = Mathf.RoundToInt(lvEnemy * 1.5f) / 4;
 			if (num < 1)
 			{
 				num = 1;
@@ -1123,7 +1123,7 @@ public class EnemyController : MonoBehaviour
 				// Distance is truncated before the 40 check. The pick is a random index from the
 				// whole list, so it need not be the hero that passed the checks; Update drops it
 				// if it is snowed or dead.
-				if (!((float)(int)Mathf.Abs(transform.position.x - GameManager.AllHeroes[i].transform.position.x) >= 40f))
+				if (!((int)Mathf.Abs(transform.position.x - GameManager.AllHeroes[i].transform.position.x) >= 40f))
 				{
 					_target = GameManager.AllHeroes[UnityEngine.Random.Range(0, GameManager.AllHeroes.Count)];
 				}
@@ -1175,11 +1175,11 @@ public class EnemyController : MonoBehaviour
 		{
 			// Integer Range excludes its max, so this step is 3 or 4 units. x stays within ±5.4
 			// and y within -4.3 to 1.5.
-			pointx = Mathf.Clamp(transform.position.x + (float)UnityEngine.Random.Range(3, 5), -5.4f, 5.4f);
+			pointx = Mathf.Clamp(transform.position.x + UnityEngine.Random.Range(3, 5), -5.4f, 5.4f);
 		}
 		else
 		{
-			pointx = Mathf.Clamp(transform.position.x + (float)UnityEngine.Random.Range(-3, -5), -5.4f, 5.4f);
+			pointx = Mathf.Clamp(transform.position.x + UnityEngine.Random.Range(-3, -5), -5.4f, 5.4f);
 		}
 		if (UnityEngine.Random.value > 0.5f)
 		{
@@ -1293,7 +1293,7 @@ public class EnemyController : MonoBehaviour
 			isSlow = true;
 			if (!isRope)
 			{
-				speed = curspeed * (float)(100 - percent) / 100f;
+				speed = curspeed * (100 - percent) / 100f;
 			}
 			Invoke("EndSlow", _time);
 		}
@@ -1373,7 +1373,7 @@ public class EnemyController : MonoBehaviour
 		// applies.
 		countFire++;
 		get_hitPlayer(_dmgFire, _obj, 0, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: true, 0);
-		if ((float)countFire < _timeFire)
+		if (countFire < _timeFire)
 		{
 			Invoke("Firerun", 1f);
 			return;
