@@ -43,9 +43,9 @@ public class EnemyController : MonoBehaviour
 
 	private GameObject _bomb;
 
-	private PlayerController _objbomb;
+	private PlayerController _bombSource;
 
-	private PlayerController _obj;
+	private PlayerController _fireSource;
 
 	public Transform pointText;
 
@@ -299,10 +299,10 @@ public class EnemyController : MonoBehaviour
 
 	protected void MoveToPoint()
 	{
-		float num = Vector2.Distance(transform.position, pointTarget);
+		float pointDistance = Vector2.Distance(transform.position, pointTarget);
 		// On arrival a new point is chosen only while still within 1.8 of the target, so the enemy
 		// keeps circling a close target.
-		if (num > 0.1f)
+		if (pointDistance > 0.1f)
 		{
 			if (!isHurt && !isSock)
 			{
@@ -378,41 +378,41 @@ public class EnemyController : MonoBehaviour
 
 	protected void checkUpdown(int type)
 	{
-		float num;
-		int num2;
+		float spd;
+		int sign;
 		if (type == 0)
 		{
-			num = speed;
-			num2 = 1;
+			spd = speed;
+			sign = 1;
 		}
 		else
 		{
-			num = 0f - speed;
-			num2 = -1;
+			spd = 0f - speed;
+			sign = -1;
 		}
 		if (transform.position.y < _target.transform.position.y)
 		{
 			if (Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
 			{
-				checkConditionMove(0.55f, num, num2, type);
+				checkConditionMove(0.55f, spd, sign, type);
 				return;
 			}
 		}
 		else if (transform.position.y > _target.transform.position.y && Mathf.Abs(transform.position.y - _target.transform.position.y) > 0.2f)
 		{
-			checkConditionMove(-0.55f, num, num2, type);
+			checkConditionMove(-0.55f, spd, sign, type);
 			return;
 		}
-		rigi.velocity = Vector2.right * num;
+		rigi.velocity = Vector2.right * spd;
 		FlipType(type);
 	}
 
-	private void checkConditionMove(float numberY, float spd, int ad, int _type)
+	private void checkConditionMove(float numberY, float spd, int sign, int _type)
 	{
 		// In attack range but off the lane, or very close near a screen edge, the enemy moves only
 		// vertically. Closer than 0.8 elsewhere, it backs away and faces its walk direction;
 		// otherwise it closes in diagonally. The vertical part is always 0.55 * speed toward the
-		// target's y, since ad carries the sign of spd.
+		// target's y, since sign carries the sign of spd.
 		if ((distance < distanceAttack && distance > 0.8f) || (distance < 0.8f && (transform.position.x > 5f || transform.position.x < -5f)))
 		{
 			rigi.velocity = new Vector2(0f, numberY * speed);
@@ -420,12 +420,12 @@ public class EnemyController : MonoBehaviour
 		}
 		else if (distance <= 0.8f)
 		{
-			rigi.velocity = new Vector2(-0.6f, numberY * ad) * spd;
+			rigi.velocity = new Vector2(-0.6f, numberY * sign) * spd;
 			FlipType2(_type);
 		}
 		else
 		{
-			rigi.velocity = new Vector2(0.6f, numberY * ad) * spd;
+			rigi.velocity = new Vector2(0.6f, numberY * sign) * spd;
 			FlipType(_type);
 		}
 	}
@@ -552,9 +552,9 @@ public class EnemyController : MonoBehaviour
 
 	public void Miss()
 	{
-		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/Miss"), transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f)), Quaternion.identity) as GameObject;
-		gameObject.transform.DOMoveY(gameObject.transform.position.y + 0.8f, 0.5f).SetEase(Ease.Linear);
-		Object.Destroy(gameObject, 0.5f);
+		GameObject miss = Object.Instantiate(Resources.Load("EffGP/Miss"), transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f)), Quaternion.identity) as GameObject;
+		miss.transform.DOMoveY(miss.transform.position.y + 0.8f, 0.5f).SetEase(Ease.Linear);
+		Object.Destroy(miss, 0.5f);
 	}
 
 	public bool checkCrit()
@@ -570,17 +570,17 @@ public class EnemyController : MonoBehaviour
 	public void getHitWhiteGhost(Vector3 pos)
 	{
 		// This hit is a fixed 1% of max health, truncated and ignoring armour: 250 max gives 2.
-		int num = (int)(hpMaxEnemy / 100f);
-		curHpEnemy -= num;
-		ShowClipHpAndTextBlood(num, isCr: false, pos, -1, _isEf: false);
+		int damage = (int)(hpMaxEnemy / 100f);
+		curHpEnemy -= damage;
+		ShowClipHpAndTextBlood(damage, isCr: false, pos, -1, _isEf: false);
 	}
 
 	public virtual void get_hitPlayer(int damage, PlayerController _Object, int isSkill, bool isCrit, float critDmg, bool isPeneArmor, float peneArmor, bool isEff, int isAfter)
 	{
-		float num = 0f;
-		float num2 = 0f;
+		float rawDamage = 0f;
+		float damageTaken = 0f;
 		// Every hit rolls 90% to 130% of the base damage, truncated. A base of 50 gives 45 to 64.
-		num = (int)(damage * UnityEngine.Random.Range(0.9f, 1.3f));
+		rawDamage = (int)(damage * UnityEngine.Random.Range(0.9f, 1.3f));
 		if (isSkill == 0)
 		{
 			if (isAfter > 0 && isSkill == 0)
@@ -592,12 +592,12 @@ public class EnemyController : MonoBehaviour
 						// This bonus applies only when the hero's isright equals this enemy's
 						// isRight. It uses integer maths: damage 50 with isAfter 30 gives 1500 /
 						// 100 = 15.
-						num += damage * isAfter / 100;
+						rawDamage += damage * isAfter / 100;
 					}
 				}
 				else if (!isRight)
 				{
-					num += damage * isAfter / 100;
+					rawDamage += damage * isAfter / 100;
 				}
 			}
 			if (_Object != null && !isEff && !isDeath)
@@ -609,41 +609,41 @@ public class EnemyController : MonoBehaviour
 				// Talent slot 10 adds 5% per level against enemies below 30% health, and slot 11
 				// does the same against bosses. They compound, because the second multiplies the
 				// already raised value.
-				num += num * GameManager.levelTalentAtkFake[10] * 5f / 100f;
+				rawDamage += rawDamage * GameManager.levelTalentAtkFake[10] * 5f / 100f;
 			}
 			if (isBoss)
 			{
-				num += num * GameManager.levelTalentAtkFake[11] * 5f / 100f;
+				rawDamage += rawDamage * GameManager.levelTalentAtkFake[11] * 5f / 100f;
 			}
 			if (isCrit)
 			{
 				// The critical multiplier is 150% plus critDmg points, so critDmg 20 turns 100
 				// into 170.
-				num = num * (150 + (int)critDmg) / 100f;
+				rawDamage = rawDamage * (150 + (int)critDmg) / 100f;
 			}
 			// The hit starts from the current armour (lowered by DesArmor while it lasts). The
 			// penetration flag halves it first. peneArmor then removes that percent of what is
 			// left, truncated to whole points.
-			float num6 = ((!isPeneArmor) ? curArmor : (curArmor - curArmor / 2f));
-			float num3 = (int)(num6 * peneArmor / 100f);
-			// Armour scales damage by num / (num + effective armour * 0.2), so big hits lose
-			// proportionally less. Example: num 100, armour 50, no penetration gives 100 * 100 /
+			float effectiveArmor = ((!isPeneArmor) ? curArmor : (curArmor - curArmor / 2f));
+			float armorPierced = (int)(effectiveArmor * peneArmor / 100f);
+			// Armour scales damage by rawDamage / (rawDamage + effective armour * 0.2), so big hits lose
+			// proportionally less. Example: rawDamage 100, armour 50, no penetration gives 100 * 100 /
 			// 110 = 90.9, stored as 90.
-			num2 = (int)(num * (num / (num + (num6 - num3) * 0.2f)));
+			damageTaken = (int)(rawDamage * (rawDamage / (rawDamage + (effectiveArmor - armorPierced) * 0.2f)));
 		}
 		else
 		{
 			// Any non-zero isSkill skips armour, crit and the random roll. Support talent slot 10
 			// adds 5% per level in integer maths, then curAntiMagic takes off its percent.
-			num = damage + damage * GameManager.levelTalentSupportFake[10] * 5 / 100;
-			num2 = num - num * _statEnemy.curAntiMagic / 100f;
+			rawDamage = damage + damage * GameManager.levelTalentSupportFake[10] * 5 / 100;
+			damageTaken = rawDamage - rawDamage * _statEnemy.curAntiMagic / 100f;
 		}
 		// Every hit removes at least 1 health, even after full armour or anti-magic.
-		if (num2 < 1f)
+		if (damageTaken < 1f)
 		{
-			num2 = 1f;
+			damageTaken = 1f;
 		}
-		curHpEnemy -= num2;
+		curHpEnemy -= damageTaken;
 		// A hit can turn the enemy onto its attacker at most once every 4 seconds, and never while
 		// a howl fixes the target.
 		if (timeChangeTarget > 4f && !isHowling)
@@ -660,7 +660,7 @@ public class EnemyController : MonoBehaviour
 		if (curHpEnemy <= 0f && !isDeath)
 		{
 			MasterAudio.FireCustomEvent("EnemyDie", transform);
-			ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 2, isEff);
+			ShowClipHpAndTextBlood(damageTaken, isCrit, _Object.transform.position, 2, isEff);
 			isDeath = true;
 			if (typeEnemy < 100)
 			{
@@ -726,11 +726,11 @@ public class EnemyController : MonoBehaviour
 		{
 			if (_Object.idHr == 1)
 			{
-				ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 1, isEff);
+				ShowClipHpAndTextBlood(damageTaken, isCrit, _Object.transform.position, 1, isEff);
 			}
 			else
 			{
-				ShowClipHpAndTextBlood(num2, isCrit, _Object.transform.position, 0, isEff);
+				ShowClipHpAndTextBlood(damageTaken, isCrit, _Object.transform.position, 0, isEff);
 			}
 		}
 		// The flinch chance is 50% plus 5% per level of talent slot 6. Range(0, 100) yields 0 to
@@ -738,9 +738,9 @@ public class EnemyController : MonoBehaviour
 		// flinch.
 		if (!(isDeath || isAttacking || isHurt || isUltimate || isSpecial || isBoss || isEff))
 		{
-			int num4 = UnityEngine.Random.Range(0, 100);
-			int num5 = 50 + (int)GameManager.levelTalentAtkFake[6] * 5;
-			if (num4 < num5)
+			int flinchRoll = UnityEngine.Random.Range(0, 100);
+			int flinchChance = 50 + (int)GameManager.levelTalentAtkFake[6] * 5;
+			if (flinchRoll < flinchChance)
 			{
 				isHurt = true;
 				if (!isCrazy)
@@ -812,14 +812,14 @@ public class EnemyController : MonoBehaviour
 		// Children, and games whose Tutorial is None, drop no gold or materials.
 		if (!isChild && GameManager.Tutorial != GameManager.TutorialStep.None)
 		{
-			float num = UnityEngine.Random.Range(0f, 100f);
+			float goldRoll = UnityEngine.Random.Range(0f, 100f);
 			// Small gold drops below 15 + 5 × difficulty percent, and big gold at or above 99 −
 			// difficulty. Difficulty 2 gives 25% small and 3% big.
-			if (num < 15 + 5 * (int)GameManager.key_EasyHardHelll)
+			if (goldRoll < 15 + 5 * (int)GameManager.key_EasyHardHelll)
 			{
 				checkdropGold(0);
 			}
-			else if (num >= 99 - (int)GameManager.key_EasyHardHelll)
+			else if (goldRoll >= 99 - (int)GameManager.key_EasyHardHelll)
 			{
 				checkdropGold(1);
 			}
@@ -829,47 +829,47 @@ public class EnemyController : MonoBehaviour
 			}
 			if (GameManager.key_EasyHardHelll > GameManager.Difficult.normal)
 			{
-				float num2 = UnityEngine.Random.Range(0f, 100f);
+				float materialRoll = UnityEngine.Random.Range(0f, 100f);
 				// The thresholds are cumulative. On hard, types 15, 16 and 17 get 0.7%, 1% and
 				// 0.7%; hell adds 18, 19 and 20 at 0.5%, 1.2% and 0.5%.
 				if (GameManager.key_EasyHardHelll == GameManager.Difficult.hard)
 				{
-					if (num2 < 0.7f)
+					if (materialRoll < 0.7f)
 					{
 						checkDropMaterialUp(15);
 					}
-					else if (num2 < 1.7f)
+					else if (materialRoll < 1.7f)
 					{
 						checkDropMaterialUp(16);
 					}
-					else if (num2 < 2.4f)
+					else if (materialRoll < 2.4f)
 					{
 						checkDropMaterialUp(17);
 					}
 				}
 				else if (GameManager.key_EasyHardHelll == GameManager.Difficult.hell)
 				{
-					if (num2 < 0.7f)
+					if (materialRoll < 0.7f)
 					{
 						checkDropMaterialUp(15);
 					}
-					else if (num2 < 1.7f)
+					else if (materialRoll < 1.7f)
 					{
 						checkDropMaterialUp(16);
 					}
-					else if (num2 < 2.4f)
+					else if (materialRoll < 2.4f)
 					{
 						checkDropMaterialUp(17);
 					}
-					else if (num2 < 2.9f)
+					else if (materialRoll < 2.9f)
 					{
 						checkDropMaterialUp(18);
 					}
-					else if (num2 < 4.1f)
+					else if (materialRoll < 4.1f)
 					{
 						checkDropMaterialUp(19);
 					}
-					else if (num2 < 4.6f)
+					else if (materialRoll < 4.6f)
 					{
 						checkDropMaterialUp(20);
 					}
@@ -910,43 +910,43 @@ public class EnemyController : MonoBehaviour
 		{
 			if (!_isEf)
 			{
-				GameObject gameObject;
+				GameObject hitEffect;
 				if (type == 0)
 				{
-					gameObject = Object.Instantiate(effHit, transform.position, Quaternion.identity);
+					hitEffect = Object.Instantiate(effHit, transform.position, Quaternion.identity);
 				}
 				else if (type == 1)
 				{
-					gameObject = Object.Instantiate(effHit2, transform.position, Quaternion.identity);
+					hitEffect = Object.Instantiate(effHit2, transform.position, Quaternion.identity);
 				}
 				else
 				{
-					gameObject = Object.Instantiate(effHitFinal, transform.position, Quaternion.identity);
+					hitEffect = Object.Instantiate(effHitFinal, transform.position, Quaternion.identity);
 				}
 				// The hit effect is mirrored and offset toward the attacker's side.
 				if (transform.position.x < posP.x)
 				{
-					gameObject.transform.localScale = new Vector3(-1f, 1f, 1f);
-					gameObject.transform.position = transform.position + new Vector3(-0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+					hitEffect.transform.localScale = new Vector3(-1f, 1f, 1f);
+					hitEffect.transform.position = transform.position + new Vector3(-0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
 				}
 				else
 				{
-					gameObject.transform.position = transform.position + new Vector3(0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
+					hitEffect.transform.position = transform.position + new Vector3(0.25f, UnityEngine.Random.Range(0.3f, 0.5f));
 				}
-				gameObject.SetActive(true);
+				hitEffect.SetActive(true);
 			}
-			GameObject gameObject2;
+			GameObject bloodText;
 			if (!isCr)
 			{
-				gameObject2 = Object.Instantiate(systemBlood, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+				bloodText = Object.Instantiate(systemBlood, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
 			}
 			else
 			{
-				gameObject2 = Object.Instantiate(bloodCrit, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
+				bloodText = Object.Instantiate(bloodCrit, transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.7f, 1f)), Quaternion.identity);
 			}
-			gameObject2.transform.SetParent(pointText);
-			gameObject2.SetActive(true);
-			gameObject2.GetComponent<TextmeshBlood>().SetValue((int)_dame);
+			bloodText.transform.SetParent(pointText);
+			bloodText.SetActive(true);
+			bloodText.GetComponent<TextmeshBlood>().SetValue((int)_dame);
 		}
 	}
 
@@ -1007,34 +1007,34 @@ public class EnemyController : MonoBehaviour
 	{
 		if (UnityEngine.Random.Range(0, 100) < 10 + 5 * (int)GameManager.key_EasyHardHelll)
 		{
-			GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialDrop")) as GameObject;
-			gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-			gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
-			gameObject.GetComponent<MaterialDrop>().type = typeEnemy;
+			GameObject drop = Object.Instantiate(Resources.Load("UIGP/materialDrop")) as GameObject;
+			drop.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+			drop.GetComponent<AllDrop>().RunDoJump(transform.position);
+			drop.GetComponent<MaterialDrop>().type = typeEnemy;
 		}
 	}
 
 	private void checkDropMaterialUp(int _typeUp)
 	{
-		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/materialUpDrop")) as GameObject;
-		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
-		gameObject.GetComponent<MaterialDrop>().type = _typeUp;
+		GameObject drop = Object.Instantiate(Resources.Load("UIGP/materialUpDrop")) as GameObject;
+		drop.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		drop.GetComponent<AllDrop>().RunDoJump(transform.position);
+		drop.GetComponent<MaterialDrop>().type = _typeUp;
 	}
 
 	protected void checkdropItem()
 	{
-		float num = UnityEngine.Random.Range(0f, 100f);
-		float[] array = new float[3] { 0.4f, 0.6f, 1f };
-		float[] array2 = new float[3] { 0.1f, 0.2f, 0.4f };
+		float roll = UnityEngine.Random.Range(0f, 100f);
+		float[] chanceColor0 = new float[3] { 0.4f, 0.6f, 1f };
+		float[] chanceColor1 = new float[3] { 0.1f, 0.2f, 0.4f };
 		// These arrays are indexed by difficulty, so its int value must stay within 0 to 2. Colour
 		// 0 takes the low end of the roll and colour 1 the top end; the last setting gives 1% and
 		// 0.4%.
-		if (num < array[(int)GameManager.key_EasyHardHelll])
+		if (roll < chanceColor0[(int)GameManager.key_EasyHardHelll])
 		{
 			DropItem(0);
 		}
-		else if (num >= 100f - array2[(int)GameManager.key_EasyHardHelll])
+		else if (roll >= 100f - chanceColor1[(int)GameManager.key_EasyHardHelll])
 		{
 			DropItem(1);
 		}
@@ -1042,34 +1042,34 @@ public class EnemyController : MonoBehaviour
 
 	private void DropItem(int _idColor)
 	{
-		GameObject gameObject = Object.Instantiate(Resources.Load("UIGP/ItemDrop")) as GameObject;
-		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
-		gameObject.GetComponent<ItemDrop>().idColor = _idColor;
+		GameObject drop = Object.Instantiate(Resources.Load("UIGP/ItemDrop")) as GameObject;
+		drop.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		drop.GetComponent<AllDrop>().RunDoJump(transform.position);
+		drop.GetComponent<ItemDrop>().idColor = _idColor;
 	}
 
 	protected void checkdropGold(int id)
 	{
-		GameObject gameObject;
+		GameObject drop;
 		if (id == 1)
 		{
-			gameObject = Object.Instantiate(Resources.Load("UIGP/GoldDrop")) as GameObject;
-			gameObject.GetComponent<AllDrop>().number = Mathf.RoundToInt(lvEnemy * 2f);
+			drop = Object.Instantiate(Resources.Load("UIGP/GoldDrop")) as GameObject;
+			drop.GetComponent<AllDrop>().number = Mathf.RoundToInt(lvEnemy * 2f);
 		}
 		else
 		{
-			gameObject = Object.Instantiate(Resources.Load("UIGP/goldSmallDrop")) as GameObject;
+			drop = Object.Instantiate(Resources.Load("UIGP/goldSmallDrop")) as GameObject;
 			// Level × 1.5 is rounded, then integer-divided by 4, with a minimum of 1. Level 6
 			// gives 2, and level 2 gives 1.
-			int num = Mathf.RoundToInt(lvEnemy * 1.5f) / 4;
-			if (num < 1)
+			int amount = Mathf.RoundToInt(lvEnemy * 1.5f) / 4;
+			if (amount < 1)
 			{
-				num = 1;
+				amount = 1;
 			}
-			gameObject.GetComponent<AllDrop>().number = num;
+			drop.GetComponent<AllDrop>().number = amount;
 		}
-		gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-		gameObject.GetComponent<AllDrop>().RunDoJump(transform.position);
+		drop.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
+		drop.GetComponent<AllDrop>().RunDoJump(transform.position);
 	}
 
 	protected void FlipEnemy()
@@ -1148,10 +1148,10 @@ public class EnemyController : MonoBehaviour
 		isHowling = true;
 		isMove = false;
 		_target = tar;
-		GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffHowling")) as GameObject;
-		gameObject.transform.parent = transform;
-		gameObject.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
-		Object.Destroy(gameObject, _time);
+		GameObject howlEffect = Object.Instantiate(Resources.Load("EffGP/EffHowling")) as GameObject;
+		howlEffect.transform.parent = transform;
+		howlEffect.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
+		Object.Destroy(howlEffect, _time);
 		StartCoroutine(EndHowling(_time));
 		EventManager.TriggerEvent("MissionSystem", 66, 1);
 		EventManager.TriggerEvent("DuelEnemy");
@@ -1219,7 +1219,7 @@ public class EnemyController : MonoBehaviour
 		// seconds.
 		if (!isbombEx)
 		{
-			_objbomb = _tar;
+			_bombSource = _tar;
 			_dmgBomb = _dmg;
 			isbombEx = true;
 			_bomb = Object.Instantiate(Resources.Load("EffGP/EffBombBow"), transform.position, Quaternion.identity) as GameObject;
@@ -1235,7 +1235,7 @@ public class EnemyController : MonoBehaviour
 		_bomb.GetComponent<ShieldController>().Explode();
 		// isSkill 1 sends bomb damage through anti-magic instead of armour. Others within 1.8 take
 		// 80% in integer maths (37 gives 29) and a 15% slow for 2 seconds.
-		get_hitPlayer(_dmgBomb, _objbomb, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
+		get_hitPlayer(_dmgBomb, _bombSource, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
 		Slow(1.5f, 15);
 		for (int i = 0; i < GameManager.AllEnemies.Count; i++)
 		{
@@ -1243,7 +1243,7 @@ public class EnemyController : MonoBehaviour
 			{
 				if (GameManager.AllEnemies[i].CompareTag("Enemy"))
 				{
-					GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(_dmgBomb * 80 / 100, _objbomb, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
+					GameManager.AllEnemies[i].GetComponent<EnemyController>().get_hitPlayer(_dmgBomb * 80 / 100, _bombSource, 1, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: false, 0);
 					GameManager.AllEnemies[i].GetComponent<EnemyController>().Slow(2f, 15);
 				}
 				else if (GameManager.AllEnemies[i].CompareTag("Cot"))
@@ -1264,10 +1264,10 @@ public class EnemyController : MonoBehaviour
 			Idle();
 			speed = 0f;
 			Invoke("EndRope", _time);
-			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffRope")) as GameObject;
-			gameObject.transform.SetParent(transform);
-			gameObject.transform.localPosition = new Vector3(0f, 0.1f, 0f);
-			Object.Destroy(gameObject, _time);
+			GameObject ropeEffect = Object.Instantiate(Resources.Load("EffGP/EffRope")) as GameObject;
+			ropeEffect.transform.SetParent(transform);
+			ropeEffect.transform.localPosition = new Vector3(0f, 0.1f, 0f);
+			Object.Destroy(ropeEffect, _time);
 			EventManager.TriggerEvent("DisableEnemy");
 			EventManager.TriggerEvent("MissionSystem", 65, 1);
 			EventManager.TriggerEvent("RopeEnemy");
@@ -1321,10 +1321,10 @@ public class EnemyController : MonoBehaviour
 		{
 			isSock = true;
 			Idle();
-			GameObject gameObject = Object.Instantiate(Resources.Load("EffGP/EffSock")) as GameObject;
-			gameObject.transform.SetParent(transform);
-			gameObject.transform.localPosition = new Vector3(0f, 1.2f, -0.3f);
-			Object.Destroy(gameObject, _time);
+			GameObject sockEffect = Object.Instantiate(Resources.Load("EffGP/EffSock")) as GameObject;
+			sockEffect.transform.SetParent(transform);
+			sockEffect.transform.localPosition = new Vector3(0f, 1.2f, -0.3f);
+			Object.Destroy(sockEffect, _time);
 			speed = 0f;
 			Invoke("Endsock", _time);
 			EventManager.TriggerEvent("DisableEnemy");
@@ -1361,7 +1361,7 @@ public class EnemyController : MonoBehaviour
 			isFire = true;
 			_dmgFire = damageF;
 			_timeFire = _time;
-			_obj = _tar;
+			_fireSource = _tar;
 			Firerun();
 		}
 	}
@@ -1372,14 +1372,14 @@ public class EnemyController : MonoBehaviour
 		// and 2 seconds. isEff stops life steal, hit effects and flinching, but armour still
 		// applies.
 		countFire++;
-		get_hitPlayer(_dmgFire, _obj, 0, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: true, 0);
+		get_hitPlayer(_dmgFire, _fireSource, 0, isCrit: false, 0f, isPeneArmor: false, 0f, isEff: true, 0);
 		if (countFire < _timeFire)
 		{
 			Invoke("Firerun", 1f);
 			return;
 		}
 		isFire = false;
-		_obj = null;
+		_fireSource = null;
 		countFire = 0;
 		CancelInvoke("Firerun");
 	}
