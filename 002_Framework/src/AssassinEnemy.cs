@@ -24,9 +24,9 @@ public class AssassinEnemy : EnemyController
     /// false means the skill is ready. Using a skill sets it true; its timer running out sets it
     /// back to false.
     /// </summary>
-    private bool canUseSkill1;
-    private bool canUseSkill2 = true;
-    private bool canUseSkill3 = true;
+    private bool coolingSkill1;
+    private bool coolingSkill2 = true;
+    private bool coolingSkill3 = true;
 
     /// <summary>
     /// Initial delays before each skill first becomes ready: 5, 10 and 15 s.
@@ -97,15 +97,15 @@ public class AssassinEnemy : EnemyController
         countTimeSk3 -= Time.deltaTime;
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
         if (countTimeSk3 < 0)
         {
-            canUseSkill3 = false;
+            coolingSkill3 = false;
         }
     }
 
@@ -152,7 +152,7 @@ public class AssassinEnemy : EnemyController
         if (!isSkill1)
         {
             isSkill1 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             // Cooldowns after use: 25 s for skill1, 15 s for skill2, 35 s for skill3.
             countTimeSk1 = 25f;
             SetAnimEnemy("skill1", false);
@@ -163,7 +163,7 @@ public class AssassinEnemy : EnemyController
         if (!isSkill2)
         {
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countTimeSk2 = 15f;
             SetAnimEnemy("skill2", false);
         }
@@ -174,7 +174,7 @@ public class AssassinEnemy : EnemyController
         if (!isSkill3)
         {
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countTimeSk3 = 35f;
             SetAnimEnemy("skill3", false);            
         }
@@ -184,15 +184,15 @@ public class AssassinEnemy : EnemyController
     {
         // Priority when several are ready: skill1, then skill2, then skill3, else a normal combo
         // hit.
-        if (!canUseSkill1)
+        if (!coolingSkill1)
         {
             typeAtk = 1;
         }
-        else if (!canUseSkill2)
+        else if (!coolingSkill2)
         {
             typeAtk = 2;
         }
-        else if (!canUseSkill3)
+        else if (!coolingSkill3)
         {
             typeAtk = 3;
         }

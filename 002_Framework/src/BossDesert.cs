@@ -40,7 +40,7 @@ public class BossDesert : EnemyController
                 if (!this.isSkill2)
                 {
                     this.isSkill2 = true;
-                    this.canUseSkill2 = true;
+                    this.coolingSkill2 = true;
                     this.countTimeSk2 = 15f;
                     this.SetAnimEnemy("skill2", false);
                 }
@@ -52,7 +52,7 @@ public class BossDesert : EnemyController
                     this.isSkill3 = true;
                     this.isUltimate = true;
                     this.rigi.velocity = Vector2.zero;
-                    this.canUseSkill3 = true;
+                    this.coolingSkill3 = true;
                     // isUltimate stays set until "down" completes, which locks out Attack and
                     // Running for the whole sequence.
                     this.countTimeSk3 = 30f;
@@ -64,7 +64,7 @@ public class BossDesert : EnemyController
                 this.isSkill5 = true;
                 this.isAttacking = true;
                 this.rigi.velocity = Vector2.zero;
-                this.canUseSkill5 = true;
+                this.coolingSkill5 = true;
                 this.countTimeSk5 = 10f;
                 this.SetAnimEnemy("skill7", false);
             }
@@ -79,15 +79,15 @@ public class BossDesert : EnemyController
         this.countTimeSk3 -= Time.deltaTime;
         if (this.countTimeSk2 < 0f)
         {
-            this.canUseSkill2 = false;
+            this.coolingSkill2 = false;
         }
         if (this.countTimeSk3 < 0f)
         {
-            this.canUseSkill3 = false;
+            this.coolingSkill3 = false;
         }
         if (this.countTimeSk5 < 0f)
         {
-            this.canUseSkill5 = false;
+            this.coolingSkill5 = false;
         }
     }
 
@@ -404,15 +404,15 @@ public class BossDesert : EnemyController
 
     protected void CheckSkill()
     {
-        // The canUseSkill flags are set on use and only cleared by the Update countdowns. A
+        // The coolingSkill flags are set on use and only cleared by the Update countdowns. A
         // cleared flag means the skill is due. With the field defaults skill2 becomes due after 5s
         // and skill3 after 20s, then after 15s and 30s between uses.
-        if (!this.canUseSkill2)
+        if (!this.coolingSkill2)
         {
             this.typeAtk = 1;
             return;
         }
-        if (!this.canUseSkill3)
+        if (!this.coolingSkill3)
         {
             this.typeAtk = 2;
             return;
@@ -450,11 +450,11 @@ public class BossDesert : EnemyController
 
     private bool isSkill6;
 
-    private bool canUseSkill2 = true;
+    private bool coolingSkill2 = true;
 
-    private bool canUseSkill3 = true;
+    private bool coolingSkill3 = true;
 
-    private bool canUseSkill5 = true;
+    private bool coolingSkill5 = true;
 
     private bool canUseSkill6;
 

@@ -15,10 +15,10 @@ public class BossLight : EnemyController
 {
 
     /// <summary>
-    /// Only canUseSkill2 and canUseSkill4 start true; canUseSkill1 starts false, so the first
+    /// Only coolingSkill2 and coolingSkill4 start true; coolingSkill1 starts false, so the first
     /// CheckSkill picks skill 1.
     /// </summary>
-    private bool isSkill1, isSkill2, canUseSkill1, canUseSkill2 = true, isSkill3, isShield, isSkill4, isbomb, canUseSkill4 = true;
+    private bool isSkill1, isSkill2, coolingSkill1, coolingSkill2 = true, isSkill3, isShield, isSkill4, isbomb, coolingSkill4 = true;
 
     private int countAtkBoss = 1;
 
@@ -79,8 +79,8 @@ public class BossLight : EnemyController
                     if (!isSkill1)
                     {
                         isSkill1 = true;
-                        canUseSkill1 = true;
-                        // Resetting the timer keeps canUseSkill1 true for 10 seconds, so
+                        coolingSkill1 = true;
+                        // Resetting the timer keeps coolingSkill1 true for 10 seconds, so
                         // CheckSkill skips this skill until it runs out.
                         countTimeSk1 = 10f;
                         SetAnimEnemy("skill1");
@@ -94,7 +94,7 @@ public class BossLight : EnemyController
                         isSkill2 = true;
                         FlipEnemy();
                         rigi.velocity = Vector2.zero;
-                        canUseSkill2 = true;
+                        coolingSkill2 = true;
                         countTimeSk2 = 20f;
                         SetAnimEnemy("skill4_1");
 
@@ -110,7 +110,7 @@ public class BossLight : EnemyController
                         // turning into the bomb.
                         countSkill = 4;
 
-                        canUseSkill4 = true;
+                        coolingSkill4 = true;
                         countTimeSk4 = 35f;
                         SetAnimEnemy("skill4_2");
 
@@ -135,15 +135,15 @@ public class BossLight : EnemyController
         countTimeSk4 -= Time.deltaTime;
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
         if (countTimeSk4 < 0)
         {
-            canUseSkill4 = false;
+            coolingSkill4 = false;
         }
     }
 
@@ -478,16 +478,16 @@ public class BossLight : EnemyController
     /// </summary>
     protected void CheckSkill()
     {
-        if (!canUseSkill1)
+        if (!coolingSkill1)
         {
             typeAtk = 1;
         }
-        else if (!canUseSkill2)
+        else if (!coolingSkill2)
         {
             typeAtk = 2;
 
         }
-        else if (!canUseSkill4)
+        else if (!coolingSkill4)
         {
             typeAtk = 4;
 

@@ -16,8 +16,8 @@ public class BossSwamp : EnemyController {
     private bool isShield = false;
     public bool isAura = true;
 
-    private bool canUseSkill1 = true;
-    private bool canUseSkill2 = true;
+    private bool coolingSkill1 = true;
+    private bool coolingSkill2 = true;
 
     private float countTimeSk1 = 8f;
     private float countTimeSk2 = 20f;
@@ -55,13 +55,13 @@ public class BossSwamp : EnemyController {
         countTimeSk2 -= Time.deltaTime;
 
         if(countTimeSk1 < 0f) {
-            // When the timer runs out the flag is cleared, and that is what starts a dash. The
-            // name reads the other way round. CheckSkill turns it into typeAtk 1.
-            canUseSkill1 = false;
+            // When the timer runs out the flag is cleared, and that is what starts a dash.
+            // CheckSkill turns it into typeAtk 1.
+            coolingSkill1 = false;
         }
 
         if(countTimeSk2 < 0f) {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
 
     }
@@ -89,7 +89,7 @@ public class BossSwamp : EnemyController {
                     isRight = false;
                     skeletonEnemy.skeleton.flipX = false;
                 }
-                canUseSkill1 = true;
+                coolingSkill1 = true;
                 // The timer is reset here so the next dash needs another 8 seconds.
                 countTimeSk1 = 8f; //reset lai thoi gian
                 SetAnimEnemy("attack2", false);
@@ -127,7 +127,7 @@ public class BossSwamp : EnemyController {
     }
 
     protected void CheckSkill() {
-        if(!canUseSkill1) {
+        if(!coolingSkill1) {
             typeAtk = 1;
         }
         else {

@@ -14,11 +14,11 @@ using Spine.Unity.Modules;
 public class BossTree : EnemyController
 {
     bool isSkill1, isSkill2, isTeleport, isShield;
-    private bool canUseSkill1 = true;
-    private bool canUseSkill2 = true;
+    private bool coolingSkill1 = true;
+    private bool coolingSkill2 = true;
     int typeAtk;
     /// <summary>
-    /// Skill cooldowns count down in Update; once one goes below zero, the matching canUseSkill
+    /// Skill cooldowns count down in Update; once one goes below zero, the matching coolingSkill
     /// flag turns false, and CheckSkill reads false as "skill ready".
     /// </summary>
     float countTimeSk1 = 15;
@@ -76,7 +76,7 @@ public class BossTree : EnemyController
                 if (isSkill1 == false)
                 {
                     isSkill1 = true;
-                    canUseSkill1 = true;
+                    coolingSkill1 = true;
                     countTimeSk1 = 15;
                     if (isCrazy == false)
                     {
@@ -93,7 +93,7 @@ public class BossTree : EnemyController
                 if (isSkill2 == false)
                 {
                     isSkill2 = true;
-                    canUseSkill2 = true;
+                    coolingSkill2 = true;
                     // This reset is 30 seconds, while the first use only waits 20.
                     countTimeSk2 = 30;
                     if (isCrazy == false)
@@ -118,11 +118,11 @@ public class BossTree : EnemyController
         // resets them.
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
     }
     public override void Running()
@@ -384,13 +384,13 @@ public class BossTree : EnemyController
     /// </summary>
     protected void CheckSkill()
     {
-        if (canUseSkill1 == false)
+        if (coolingSkill1 == false)
         {
             typeAtk = 1;
         }
         else
         {
-            if (canUseSkill2 == false)
+            if (coolingSkill2 == false)
             {
                 typeAtk = 2;
             }

@@ -21,15 +21,15 @@ public class BowEnemy : EnemyController
     private int countAtkA;
     int typeMove;
     /// <summary>
-    /// For each skill, isSkillN blocks a second start while its animation plays, and canUseSkillN
+    /// For each skill, isSkillN blocks a second start while its animation plays, and coolingSkillN
     /// false means the cooldown has run out and the skill is ready.
     /// </summary>
     bool isSkill1;
-    bool canUseSkill1;
+    bool coolingSkill1;
     bool isSkill2 = true;
     bool isSkill3 = true;
-    bool canUseSkill2 = true;
-    bool canUseSkill3 = true;
+    bool coolingSkill2 = true;
+    bool coolingSkill3 = true;
     /// <summary>
     /// Seconds until each skill first becomes ready; skill 1 is ready at once, skills 2 and 3 after
     /// 10 and 15 seconds.
@@ -298,15 +298,15 @@ public class BowEnemy : EnemyController
         countTimeSk3 -= Time.deltaTime;
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
         if (countTimeSk3 < 0)
         {
-            canUseSkill3 = false;
+            coolingSkill3 = false;
         }
     }
 
@@ -315,15 +315,15 @@ public class BowEnemy : EnemyController
     /// </summary>
     private void CheckSkill()
     {
-        if (!canUseSkill1)
+        if (!coolingSkill1)
         {
             typeAtk = 1;
         }
-        else if (!canUseSkill2)
+        else if (!coolingSkill2)
         {
             typeAtk = 2;
         }
-        else if (!canUseSkill3)
+        else if (!coolingSkill3)
         {
             typeAtk = 3;
         }
@@ -366,7 +366,7 @@ public class BowEnemy : EnemyController
         if (!isSkill1)
         {
             isSkill1 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             // Restarting the cooldown: 25 s here, 15 s for skill 2 and 35 s for skill 3.
             countTimeSk1 = 25;
             SetAnimEnemy("skill1", false);
@@ -378,7 +378,7 @@ public class BowEnemy : EnemyController
         if (!isSkill2)
         {
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countTimeSk2 = 15;
             SetAnimEnemy("skill2", false);
         }
@@ -389,7 +389,7 @@ public class BowEnemy : EnemyController
         if (!isSkill3)
         {
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countTimeSk3 = 35;
             SetAnimEnemy("skill3", false);
         }

@@ -17,15 +17,15 @@ public class TankEnemy : EnemyController
     /// <summary>
     /// Starts set, so skill 1 waits for its first 5 s countdown.
     /// </summary>
-    bool canUseSkill1 = true;
+    bool coolingSkill1 = true;
     /// <summary>
     /// Left at 0, so skill 2 is ready after the first frame.
     /// </summary>
     float countTimeSk2;
     bool isSkill2 = true;
     bool isSkill3 = true;
-    bool canUseSkill2 = true;
-    bool canUseSkill3 = true;
+    bool coolingSkill2 = true;
+    bool coolingSkill3 = true;
     float countTimeSk1 = 5;
     float countTimeSk3 = 15;
     public override void Attack()
@@ -62,15 +62,15 @@ public class TankEnemy : EnemyController
         countTimeSk3 -= Time.deltaTime;
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
         if (countTimeSk3 < 0)
         {
-            canUseSkill3 = false;
+            coolingSkill3 = false;
         }
     }
 
@@ -79,7 +79,7 @@ public class TankEnemy : EnemyController
         if (!isSkill1)
         {
             isSkill1 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             countTimeSk1 = 25;
             if (!isCrazy)
             {
@@ -96,7 +96,7 @@ public class TankEnemy : EnemyController
         if (!isSkill2)
         {
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countTimeSk2 = 15;
             if (!isCrazy)
             {
@@ -113,7 +113,7 @@ public class TankEnemy : EnemyController
         if (!isSkill3)
         {
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countTimeSk3 = 35;
             SetAnimEnemy("skill3", false);
         }
@@ -152,15 +152,15 @@ public class TankEnemy : EnemyController
 
     private void CheckSkill()
     {
-        if (!canUseSkill1)
+        if (!coolingSkill1)
         {
             typeAtk = 1;
         }
-        else if (!canUseSkill2)
+        else if (!coolingSkill2)
         {
             typeAtk = 2;
         }
-        else if (!canUseSkill3)
+        else if (!coolingSkill3)
         {
             typeAtk = 3;
         }
