@@ -38,7 +38,7 @@ public class AssassinEnemy : EnemyController
     private GameObject tarAssassin;
 
     private List<GameObject> listTam = new List<GameObject>();
-    private List<int> listFake = new List<int>();
+    private List<int> listVisited = new List<int>();
     public override void Attack()
     {
         // typeAtk 1 (speed boost) fires anywhere, with no distance or row checks.
@@ -251,7 +251,7 @@ public class AssassinEnemy : EnemyController
                     // First footstep gathers up to three heroes not snowed and blinks onto the
                     // first; later footsteps move to an unvisited one.
                     listTam.Clear();
-                    listFake.Clear();
+                    listVisited.Clear();
                     maxEnemyAssassin = 0;
                     for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                     {
@@ -273,7 +273,7 @@ public class AssassinEnemy : EnemyController
                         idEnemy = 0;
                         tarAssassin = listTam[idEnemy];
                         transform.position = tarAssassin.transform.position;
-                        listFake.Add(idEnemy);
+                        listVisited.Add(idEnemy);
                     }               
                 }
                 else
@@ -290,21 +290,21 @@ public class AssassinEnemy : EnemyController
     }
 
     /// <summary>
-    /// Returns true on the first index not yet visited; the inner loop never runs when listFake is
+    /// Returns true on the first index not yet visited; the inner loop never runs when listVisited is
     /// empty.
     /// </summary>
-    private bool CheckListFake(int i)
+    private bool CheckListVisited(int i)
     {
-        for (int j = 0; j < listFake.Count; j++)
+        for (int j = 0; j < listVisited.Count; j++)
         {
-            if (!listFake.Contains(i))
+            if (!listVisited.Contains(i))
             {
                 idEnemy = i;
                 if(listTam[idEnemy] != null)
                 {
                     tarAssassin = listTam[idEnemy];
                     transform.position = tarAssassin.transform.position;
-                    listFake.Add(idEnemy);
+                    listVisited.Add(idEnemy);
                 }
                 return true;
             }
@@ -316,7 +316,7 @@ public class AssassinEnemy : EnemyController
     {
         for(int i=0;i < listTam.Count; i++)
         {
-            if (CheckListFake(i))
+            if (CheckListVisited(i))
             {
                 break;
             }

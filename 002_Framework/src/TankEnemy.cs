@@ -11,8 +11,8 @@ public class TankEnemy : EnemyController
 {
     private int countAttack;
     private int typeAtk;
-    private int curAtkTank;
-    private float curArmorTank;
+    private int atkBeforeCrazy;
+    private float armorBeforeTaunt;
     bool isSkill1;
     /// <summary>
     /// Starts set, so skill 1 waits for its first 5 s countdown.
@@ -188,8 +188,8 @@ public class TankEnemy : EnemyController
                 // Taunt: makes every Player-tagged hero within 4 units target this tank.
                 for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                 {
-                    float distance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
-                    if(distance < 4 && GameManager.AllHeroes[i].CompareTag("Player"))
+                    float heroDistance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
+                    if(heroDistance < 4 && GameManager.AllHeroes[i].CompareTag("Player"))
                     {
                         GameManager.AllHeroes[i].GetComponent<PlayerController>().ChangeTarget(gameObject);
                     }
@@ -201,7 +201,7 @@ public class TankEnemy : EnemyController
                 isCrazy = true;
                 speed = speed * 1.2f;
                 skeletonEnemy.timeScale = 1.6f;
-                curAtkTank = damageEnemy;
+                atkBeforeCrazy = damageEnemy;
                 // The bonus grows as hp falls. Example: max 1000 and current 250 gives 20 + 60 =
                 // 80 extra damage. If curHpEnemy is 0, the division will throw.
                 damageEnemy += 20 + (int)(15 * hpMaxEnemy / curHpEnemy);
@@ -216,14 +216,14 @@ public class TankEnemy : EnemyController
     /// </summary>
     private void IncreaseArmorA()
     {     
-            curArmorTank = curArmor;
+            armorBeforeTaunt = curArmor;
             curArmor = curArmor * 2;       
             StartCoroutine(EndIncreaseArmor());        
     }
     IEnumerator EndIncreaseArmor()
     {
         yield return new WaitForSeconds(3f);
-        curArmor = curArmorTank;        
+        curArmor = armorBeforeTaunt;        
     }
     private void SlowHeroes()
     {
@@ -256,7 +256,7 @@ public class TankEnemy : EnemyController
         yield return new WaitForSeconds(10f);
         isCrazy = false;
         skeletonEnemy.timeScale = 1.2f;
-        damageEnemy = curAtkTank;
+        damageEnemy = atkBeforeCrazy;
         speed = curspeed;        
     }
     private void SetTankComAttack()
