@@ -14,7 +14,7 @@ public class BossDesert : EnemyController
         this.curTime = 10f;
         // One fifth of max HP, truncated to int. For example, 1000 max HP gives 200 and 1003 gives
         // 200.
-        this.hpNeverDie = (int)((float)this.hpMaxEnemy / 5f);
+        this.hpNeverDie = (int)(this.hpMaxEnemy / 5f);
         this.hpCur = this.curHpEnemy;
     }
 
@@ -116,7 +116,7 @@ public class BossDesert : EnemyController
             // Resync after every counted hit so the next delta covers only that hit and damage is
             // not counted twice.
             this.hpCur = this.curHpEnemy;
-            if ((float)this.damageCongDon >= this.hpNeverDie)
+            if (this.damageCongDon >= this.hpNeverDie)
             {
                 this.damageCongDon = 0;
                 this.StatusFlicker();
@@ -305,41 +305,41 @@ public class BossDesert : EnemyController
                     // Random.Range with ints excludes the max, so each bag lands 2 or 3 units
                     // toward the facing side. X is clamped to the arena, and y is a float in
                     // [-4.2, 1].
-                    Vector2 a = new Vector2(Mathf.Clamp(base.transform.position.x - (float)UnityEngine.Random.Range(2, 4), -5f, 4.5f), (float)UnityEngine.Random.Range(-4.2f, 1f));
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(0.55f, 1.5f, 0f), Quaternion.identity);
-                    Vector2 b = new Vector2(Mathf.Clamp(base.transform.position.x - (float)UnityEngine.Random.Range(2, 4), -5f, 4.5f), (float)UnityEngine.Random.Range(-4.2f, 1f));
-                    GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(0.55f, 1.5f, 0f), Quaternion.identity);
-                    gameObject.GetComponent<TrapController>().RunDoJump(a, this.isRight);
-                    gameObject2.GetComponent<TrapController>().RunDoJump(b, this.isRight);
+                    Vector2 leftTarget1 = new Vector2(Mathf.Clamp(base.transform.position.x - UnityEngine.Random.Range(2, 4), -5f, 4.5f), UnityEngine.Random.Range(-4.2f, 1f));
+                    GameObject leftBag1 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(0.55f, 1.5f, 0f), Quaternion.identity);
+                    Vector2 leftTarget2 = new Vector2(Mathf.Clamp(base.transform.position.x - UnityEngine.Random.Range(2, 4), -5f, 4.5f), UnityEngine.Random.Range(-4.2f, 1f));
+                    GameObject leftBag2 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(0.55f, 1.5f, 0f), Quaternion.identity);
+                    leftBag1.GetComponent<TrapController>().RunDoJump(leftTarget1, this.isRight);
+                    leftBag2.GetComponent<TrapController>().RunDoJump(leftTarget2, this.isRight);
                     return;
                 }
-                Vector2 a2 = new Vector2(Mathf.Clamp(base.transform.position.x + (float)UnityEngine.Random.Range(2, 4), -4.5f, 5f), (float)UnityEngine.Random.Range(-4.2f, 1f));
-                GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(-0.55f, 1.5f, 0f), Quaternion.identity);
-                Vector2 b2 = new Vector2(Mathf.Clamp(base.transform.position.x + (float)UnityEngine.Random.Range(2, 4), -4.5f, 5f), (float)UnityEngine.Random.Range(-4.2f, 1f));
-                GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(-0.55f, 1.5f, 0f), Quaternion.identity);
-                gameObject3.GetComponent<TrapController>().RunDoJump(a2, this.isRight);
-                gameObject4.GetComponent<TrapController>().RunDoJump(b2, this.isRight);
+                Vector2 rightTarget1 = new Vector2(Mathf.Clamp(base.transform.position.x + UnityEngine.Random.Range(2, 4), -4.5f, 5f), UnityEngine.Random.Range(-4.2f, 1f));
+                GameObject rightBag1 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(-0.55f, 1.5f, 0f), Quaternion.identity);
+                Vector2 rightTarget2 = new Vector2(Mathf.Clamp(base.transform.position.x + UnityEngine.Random.Range(2, 4), -4.5f, 5f), UnityEngine.Random.Range(-4.2f, 1f));
+                GameObject rightBag2 = UnityEngine.Object.Instantiate<GameObject>(this.bag1, base.transform.position + new Vector3(-0.55f, 1.5f, 0f), Quaternion.identity);
+                rightBag1.GetComponent<TrapController>().RunDoJump(rightTarget1, this.isRight);
+                rightBag2.GetComponent<TrapController>().RunDoJump(rightTarget2, this.isRight);
                 return;
             }
             else
             {
                 if (entry.animation.name == "skill2")
                 {
-                    GameObject gameObject5;
+                    GameObject bag;
                     if (!this.isRight)
                     {
-                        gameObject5 = UnityEngine.Object.Instantiate<GameObject>(this.bag2, base.transform.position + new Vector3(-0.55f, 1.2f, 0f), Quaternion.identity);
+                        bag = UnityEngine.Object.Instantiate<GameObject>(this.bag2, base.transform.position + new Vector3(-0.55f, 1.2f, 0f), Quaternion.identity);
                     }
                     else
                     {
-                        gameObject5 = UnityEngine.Object.Instantiate<GameObject>(this.bag2, base.transform.position + new Vector3(0.55f, 1.2f, 0f), Quaternion.identity);
-                        gameObject5.transform.localScale = new Vector3(-1f, 1f, 1f);
+                        bag = UnityEngine.Object.Instantiate<GameObject>(this.bag2, base.transform.position + new Vector3(0.55f, 1.2f, 0f), Quaternion.identity);
+                        bag.transform.localScale = new Vector3(-1f, 1f, 1f);
                     }
                     // Bag2 receives the bag1 and bag3 prefabs to spawn on its own. It aims at the
                     // target's position when the event fires.
-                    gameObject5.GetComponent<Bag2>().Bag = this.bag1;
-                    gameObject5.GetComponent<Bag2>().Bag3 = this.bag3;
-                    gameObject5.GetComponent<Bag2>().RunDoJump(this._target.transform.position);
+                    bag.GetComponent<Bag2>().Bag = this.bag1;
+                    bag.GetComponent<Bag2>().Bag3 = this.bag3;
+                    bag.GetComponent<Bag2>().RunDoJump(this._target.transform.position);
                     return;
                 }
                 if (entry.animation.name == "skill3")
@@ -348,21 +348,21 @@ public class BossDesert : EnemyController
                     // Range gives x from -5 to 4.
                     UnityEngine.Object.Instantiate<GameObject>(this.bag3, base.transform.position, Quaternion.identity);
                     UnityEngine.Object.Instantiate<GameObject>(this.bag3, base.transform.position, Quaternion.identity);
-                    Vector2 a3 = new Vector2((float)UnityEngine.Random.Range(-5, 5), (float)UnityEngine.Random.Range(-4.2f, 1.5f));
-                    base.transform.position = a3;
+                    Vector2 jumpTo = new Vector2(UnityEngine.Random.Range(-5, 5), UnityEngine.Random.Range(-4.2f, 1.5f));
+                    base.transform.position = jumpTo;
                     return;
                 }
                 if (entry.animation.name == "skill5")
                 {
                     for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                     {
-                        Vector3 a4 = GameManager.AllHeroes[i].transform.position - base.transform.position;
-                        float num = Vector2.Distance(GameManager.AllHeroes[i].transform.position, base.transform.position);
+                        Vector3 away = GameManager.AllHeroes[i].transform.position - base.transform.position;
+                        float heroDistance = Vector2.Distance(GameManager.AllHeroes[i].transform.position, base.transform.position);
                         // Each hero is pushed 4 units straight away from the boss. For example, a
                         // hero at (1,0) with the boss at (0,0) goes to (5,0), and one at (3,0)
                         // would reach (7,0) but is clamped to 5.5.
-                        Vector2 vector = GameManager.AllHeroes[i].transform.position + a4 / num * 4f;
-                        GameManager.AllHeroes[i].transform.DOMove(new Vector3(Mathf.Clamp(vector.x, -5.5f, 5.5f), Mathf.Clamp(vector.y, -4.5f, 1.5f), 0f), 0.5f, false).SetEase(Ease.Linear);
+                        Vector2 pushedTo = GameManager.AllHeroes[i].transform.position + away / heroDistance * 4f;
+                        GameManager.AllHeroes[i].transform.DOMove(new Vector3(Mathf.Clamp(pushedTo.x, -5.5f, 5.5f), Mathf.Clamp(pushedTo.y, -4.5f, 1.5f), 0f), 0.5f, false).SetEase(Ease.Linear);
                     }
                     return;
                 }
@@ -370,10 +370,10 @@ public class BossDesert : EnemyController
                 {
                     for (int j = 0; j < GameManager.AllHeroes.Count; j++)
                     {
-                        Vector3 a5 = GameManager.AllHeroes[j].transform.position - base.transform.position;
-                        float num2 = Vector2.Distance(GameManager.AllHeroes[j].transform.position, base.transform.position);
-                        Vector2 vector2 = GameManager.AllHeroes[j].transform.position + a5 / num2 * 4f;
-                        GameManager.AllHeroes[j].transform.DOMove(new Vector3(Mathf.Clamp(vector2.x, -5.5f, 5.5f), Mathf.Clamp(vector2.y, -4.5f, 1.5f), 0f), 0.5f, false).SetEase(Ease.Linear);
+                        Vector3 away = GameManager.AllHeroes[j].transform.position - base.transform.position;
+                        float heroDistance = Vector2.Distance(GameManager.AllHeroes[j].transform.position, base.transform.position);
+                        Vector2 pushedTo = GameManager.AllHeroes[j].transform.position + away / heroDistance * 4f;
+                        GameManager.AllHeroes[j].transform.DOMove(new Vector3(Mathf.Clamp(pushedTo.x, -5.5f, 5.5f), Mathf.Clamp(pushedTo.y, -4.5f, 1.5f), 0f), 0.5f, false).SetEase(Ease.Linear);
                         // skill7 also hits every hero for 5000, on top of the same push as skill5.
                         GameManager.AllHeroes[j].GetComponent<PlayerController>().get_hit(5000, base.gameObject, false, 1, true, false, true, false);
                     }
@@ -381,22 +381,22 @@ public class BossDesert : EnemyController
                 }
                 if (entry.animation.name == "skill6")
                 {
-                    GameObject gameObject6;
+                    GameObject bag;
                     if (!this.isRight)
                     {
-                        gameObject6 = UnityEngine.Object.Instantiate<GameObject>(this.bag4, base.transform.position + new Vector3(-0.5f, 0f, 0f), Quaternion.identity);
+                        bag = UnityEngine.Object.Instantiate<GameObject>(this.bag4, base.transform.position + new Vector3(-0.5f, 0f, 0f), Quaternion.identity);
                         // The horizontal force depends on facing, and the right-facing copy is
                         // mirrored through its scale.
-                        gameObject6.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 1600f);
+                        bag.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 1600f);
                     }
                     else
                     {
-                        gameObject6 = UnityEngine.Object.Instantiate<GameObject>(this.bag4, base.transform.position + new Vector3(0.5f, 0f, 0f), Quaternion.identity);
-                        gameObject6.transform.localScale = new Vector3(-1f, 1f, 1f);
-                        gameObject6.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 1600f);
+                        bag = UnityEngine.Object.Instantiate<GameObject>(this.bag4, base.transform.position + new Vector3(0.5f, 0f, 0f), Quaternion.identity);
+                        bag.transform.localScale = new Vector3(-1f, 1f, 1f);
+                        bag.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 1600f);
                     }
                     // Bag5 is given a reference back to this boss.
-                    gameObject6.GetComponent<Bag5>()._Boss5 = base.gameObject;
+                    bag.GetComponent<Bag5>()._Boss5 = base.gameObject;
                 }
             }
         }
