@@ -11,21 +11,21 @@ public class TankEnemy : EnemyController
 {
     private int countAttack;
     private int typeAtk;
-    private int curAtkTank;
-    private float curArmorTank;
+    private int atkBeforeCrazy;
+    private float armorBeforeTaunt;
     bool isSkill1;
     /// <summary>
     /// Starts set, so skill 1 waits for its first 5 s countdown.
     /// </summary>
-    bool canUseSkill1 = true;
+    bool coolingSkill1 = true;
     /// <summary>
     /// Left at 0, so skill 2 is ready after the first frame.
     /// </summary>
     float countTimeSk2;
     bool isSkill2 = true;
     bool isSkill3 = true;
-    bool canUseSkill2 = true;
-    bool canUseSkill3 = true;
+    bool coolingSkill2 = true;
+    bool coolingSkill3 = true;
     float countTimeSk1 = 5;
     float countTimeSk3 = 15;
     public override void Attack()
@@ -62,15 +62,15 @@ public class TankEnemy : EnemyController
         countTimeSk3 -= Time.deltaTime;
         if (countTimeSk1 < 0)
         {
-            canUseSkill1 = false;
+            coolingSkill1 = false;
         }
         if (countTimeSk2 < 0)
         {
-            canUseSkill2 = false;
+            coolingSkill2 = false;
         }
         if (countTimeSk3 < 0)
         {
-            canUseSkill3 = false;
+            coolingSkill3 = false;
         }
     }
 
@@ -79,7 +79,7 @@ public class TankEnemy : EnemyController
         if (!isSkill1)
         {
             isSkill1 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             countTimeSk1 = 25;
             if (!isCrazy)
             {
@@ -96,7 +96,7 @@ public class TankEnemy : EnemyController
         if (!isSkill2)
         {
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countTimeSk2 = 15;
             if (!isCrazy)
             {
@@ -113,7 +113,7 @@ public class TankEnemy : EnemyController
         if (!isSkill3)
         {
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countTimeSk3 = 35;
             SetAnimEnemy("skill3", false);
         }
@@ -152,15 +152,15 @@ public class TankEnemy : EnemyController
 
     private void CheckSkill()
     {
-        if (!canUseSkill1)
+        if (!coolingSkill1)
         {
             typeAtk = 1;
         }
-        else if (!canUseSkill2)
+        else if (!coolingSkill2)
         {
             typeAtk = 2;
         }
-        else if (!canUseSkill3)
+        else if (!coolingSkill3)
         {
             typeAtk = 3;
         }
@@ -188,8 +188,8 @@ public class TankEnemy : EnemyController
                 // Taunt: makes every Player-tagged hero within 4 units target this tank.
                 for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                 {
-                    float distance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
-                    if(distance < 4 && GameManager.AllHeroes[i].CompareTag("Player"))
+                    float heroDistance = Vector2.Distance(transform.position, GameManager.AllHeroes[i].transform.position);
+                    if(heroDistance < 4 && GameManager.AllHeroes[i].CompareTag("Player"))
                     {
                         GameManager.AllHeroes[i].GetComponent<PlayerController>().ChangeTarget(gameObject);
                     }
@@ -201,7 +201,7 @@ public class TankEnemy : EnemyController
                 isCrazy = true;
                 speed = speed * 1.2f;
                 skeletonEnemy.timeScale = 1.6f;
-                curAtkTank = damageEnemy;
+                atkBeforeCrazy = damageEnemy;
                 // The bonus grows as hp falls. Example: max 1000 and current 250 gives 20 + 60 =
                 // 80 extra damage. If curHpEnemy is 0, the division will throw.
                 damageEnemy += 20 + (int)(15 * hpMaxEnemy / curHpEnemy);
@@ -216,14 +216,14 @@ public class TankEnemy : EnemyController
     /// </summary>
     private void IncreaseArmorA()
     {     
-            curArmorTank = curArmor;
+            armorBeforeTaunt = curArmor;
             curArmor = curArmor * 2;       
             StartCoroutine(EndIncreaseArmor());        
     }
     IEnumerator EndIncreaseArmor()
     {
         yield return new WaitForSeconds(3f);
-        curArmor = curArmorTank;        
+        curArmor = armorBeforeTaunt;        
     }
     private void SlowHeroes()
     {
@@ -256,7 +256,7 @@ public class TankEnemy : EnemyController
         yield return new WaitForSeconds(10f);
         isCrazy = false;
         skeletonEnemy.timeScale = 1.2f;
-        damageEnemy = curAtkTank;
+        damageEnemy = atkBeforeCrazy;
         speed = curspeed;        
     }
     private void SetTankComAttack()
