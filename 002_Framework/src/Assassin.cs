@@ -357,10 +357,10 @@ public class Assassin : PlayerController {
     }
 
     public override void UseSkill2() {
-        if (isSkill1 == false && isSkill3 == false && canUseSkill2 == false && isSilent == false && isRope == false && isSock == false && isIce == false && isBlink == false && isHurt == false) {
+        if (isSkill1 == false && isSkill3 == false && coolingSkill2 == false && isSilent == false && isRope == false && isSock == false && isIce == false && isBlink == false && isHurt == false) {
             rigi.velocity = Vector2.zero;
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill2", false, _StatHr.atkSpeed);
             checkLeaderUseSkill();
@@ -372,10 +372,10 @@ public class Assassin : PlayerController {
         // skill3 needs a target: an enemy alive on screen, or a computer-controlled hero with a
         // target.
         if (countEnemyInList() > 0 || (isPlayerCom && _target != null)) {
-            if (isSkill1 == false && isSkill2 == false && canUseSkill3 == false && isSilent == false && isRope == false && isSock == false && isIce == false && isBlink == false && isHurt == false) {
+            if (isSkill1 == false && isSkill2 == false && coolingSkill3 == false && isSilent == false && isRope == false && isSock == false && isIce == false && isBlink == false && isHurt == false) {
                 rigi.velocity = Vector2.zero;
                 isSkill3 = true;
-                canUseSkill3 = true;
+                coolingSkill3 = true;
                 countAtkAfterSkill = 0;
                 SetAnim("skill3", false, _StatHr.atkSpeed);
                 checkLeaderUseSkill();

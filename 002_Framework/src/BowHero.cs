@@ -345,13 +345,13 @@ public class BowHero : PlayerController
 
     public override void UseSkill1()
     {
-        // Skills exclude each other and any crowd-control state; canUseSkill set true marks the
+        // Skills exclude each other and any crowd-control state; coolingSkill set true marks the
         // skill as on cooldown.
-        if (!isSkill2 && !isSkill3 && !canUseSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling) {
+        if (!isSkill2 && !isSkill3 && !coolingSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling) {
             rigi.velocity = Vector2.zero;
             isSkill1 = true;
             isSkill11 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill1", false, 1f);
             MasterAudio.FireCustomEvent("Archer_Skill1", transform);
@@ -361,10 +361,10 @@ public class BowHero : PlayerController
     }
     public override void UseSkill2()
     {
-        if (!isSkill1 && !isSkill3 && !canUseSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling) {
+        if (!isSkill1 && !isSkill3 && !coolingSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling) {
             rigi.velocity = Vector2.zero;
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill2", false, 1.1f);
             checkLeaderUseSkill();
@@ -373,10 +373,10 @@ public class BowHero : PlayerController
     }
     public override void UseSkill3()
     {
-        if (!isSkill1 && !isSkill2 && !canUseSkill3 && !isSock && !isSilent && !isIce && !isControl && !isBlink && !isHurt && !isHowling) {
+        if (!isSkill1 && !isSkill2 && !coolingSkill3 && !isSock && !isSilent && !isIce && !isControl && !isBlink && !isHurt && !isHowling) {
             rigi.velocity = Vector2.zero;
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill3", false, 1.1f);
             checkLeaderUseSkill();

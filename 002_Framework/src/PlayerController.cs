@@ -73,7 +73,7 @@ public class PlayerController : MonoBehaviour
     public bool isSkill1, isSkill2, isSkill3, isSkill11;
 
     /// <summary>True while the skill cools down.</summary>
-    public bool canUseSkill1, canUseSkill2, canUseSkill3;
+    public bool coolingSkill1, coolingSkill2, coolingSkill3;
 
     public bool isSilent, isSock, isIce, isRope, isControl, isHowling, isCrazy, isGhost, isShield, isChallengeSkillPassive;
 
@@ -321,7 +321,7 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        bool[] cooling = { canUseSkill1, canUseSkill2, canUseSkill3 };
+        bool[] cooling = { coolingSkill1, coolingSkill2, coolingSkill3 };
         List<int> ready = new List<int>();
         for (int i = 0; i < 3; i++)
         {
@@ -591,31 +591,31 @@ public class PlayerController : MonoBehaviour
 
     public virtual void UseSkill1()
     {
-        if (!isSkill2 && !isSkill3 && !canUseSkill1 && CanCast())
+        if (!isSkill2 && !isSkill3 && !coolingSkill1 && CanCast())
         {
             CastSkill(0);
             isSkill1 = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
         }
     }
 
     public virtual void UseSkill2()
     {
-        if (!isSkill1 && !isSkill3 && !canUseSkill2 && CanCast())
+        if (!isSkill1 && !isSkill3 && !coolingSkill2 && CanCast())
         {
             CastSkill(1);
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
         }
     }
 
     public virtual void UseSkill3()
     {
-        if (!isSkill1 && !isSkill2 && !canUseSkill3 && CanCast())
+        if (!isSkill1 && !isSkill2 && !coolingSkill3 && CanCast())
         {
             CastSkill(2);
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
         }
     }
 

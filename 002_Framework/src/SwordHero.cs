@@ -334,15 +334,15 @@ public class SwordHero : PlayerController
     }
     public override void UseSkill1()
     {
-        // Each skill is blocked while another skill runs, while its own canUse flag is set, or
+        // Each skill is blocked while another skill runs, while its own cooling flag is set, or
         // under any crowd control or hurt state.
-        if (!isSkill2 && !isSkill3 && !canUseSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
+        if (!isSkill2 && !isSkill3 && !coolingSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Knight_Skill1");
             rigi.velocity = Vector2.zero;
             isSkill1 = true;
             isSpinning = true;
-            canUseSkill1 = true;
+            coolingSkill1 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill1", false, 1.1f);
             // Every skill cast also triggers the stun passive.
@@ -353,13 +353,13 @@ public class SwordHero : PlayerController
     }
     public override void UseSkill2()
     {
-        if (!isSkill1 && !isSkill3 && !canUseSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
+        if (!isSkill1 && !isSkill3 && !coolingSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Knight_Skill2");
             rigi.velocity = Vector2.zero;
             isSkill2 = true;
             countAtkAfterSkill = 0;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             SetAnim("skill2", false, 1.1f);
             checkAfterSock();
             checkLeaderUseSkill();
@@ -368,12 +368,12 @@ public class SwordHero : PlayerController
     }
     public override void UseSkill3()
     {
-        if (!isSkill1 && !isSkill2 && !canUseSkill3 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
+        if (!isSkill1 && !isSkill2 && !coolingSkill3 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Knight_Skill3");
             rigi.velocity = Vector2.zero;
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countAtkAfterSkill = 0;
 
             SetAnim("skill3", false, 1.1f);

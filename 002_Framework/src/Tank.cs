@@ -350,13 +350,13 @@ public class Tank : PlayerController
     {
         // Howling also blocks the tank's skills, on top of the usual skill and crowd-control
         // checks.
-        if (!isSkill2 && !isSkill3 && !canUseSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling)
+        if (!isSkill2 && !isSkill3 && !coolingSkill1 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Tank_Skill1");
             rigi.velocity = Vector2.zero;
             isSkill1 = true;
             isSkill11 = true;
-            canUseSkill1= true;
+            coolingSkill1= true;
             countAtkAfterSkill = 0;
             if (!isCrazy)
                 SetAnim("skill1", false, 1.1f);
@@ -367,12 +367,12 @@ public class Tank : PlayerController
     }
     public override void UseSkill2()
     {
-        if (!isSkill1 && !isSkill3 && !canUseSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling)
+        if (!isSkill1 && !isSkill3 && !coolingSkill2 && !isSock && !isIce && !isSilent && !isControl && !isBlink && !isHurt && !isHowling)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Tank_Skill2");
             rigi.velocity = Vector2.zero;
             isSkill2 = true;
-            canUseSkill2 = true;
+            coolingSkill2 = true;
             countAtkAfterSkill = 0;
             if (!isCrazy)
                 SetAnim("skill2", false, 1.1f);
@@ -383,12 +383,12 @@ public class Tank : PlayerController
     }
     public override void UseSkill3()
     {
-        if (!isSkill1 && !isSkill2 && !canUseSkill3 && !isSock && !isSilent && !isIce && !isControl && !isBlink && !isHurt && !isHowling)
+        if (!isSkill1 && !isSkill2 && !coolingSkill3 && !isSock && !isSilent && !isIce && !isControl && !isBlink && !isHurt && !isHowling)
         {
             MasterAudio.PlaySound("CharacterSound", 1f, null, 0f, "Tank_Skill3");
             rigi.velocity = Vector2.zero;
             isSkill3 = true;
-            canUseSkill3 = true;
+            coolingSkill3 = true;
             countAtkAfterSkill = 0;
             SetAnim("skill3", false, 1.1f);
             checkLeaderUseSkill();

@@ -921,7 +921,7 @@ public class UIGamePlayController : MonoBehaviour
                     numbercoolDown[j][i] -= Time.deltaTime;
                     if (numbercoolDown[j][0] <= 0)
                     {
-                        _allheroes[j].GetComponent<PlayerController>().canUseSkill1 = false;
+                        _allheroes[j].GetComponent<PlayerController>().coolingSkill1 = false;
                     }
                     if (numbercoolDown[j][1] <= 0)
                     {
@@ -929,7 +929,7 @@ public class UIGamePlayController : MonoBehaviour
                         // the real cooldown is loaded in its place.
                         if (!isSkill2Assassin || _allheroes[j].GetComponent<PlayerController>().idHr != 3)
                         {
-                            _allheroes[j].GetComponent<PlayerController>().canUseSkill2 = false;
+                            _allheroes[j].GetComponent<PlayerController>().coolingSkill2 = false;
                         }
                         else
                         {
@@ -939,7 +939,7 @@ public class UIGamePlayController : MonoBehaviour
                     }
                     if (numbercoolDown[j][2] <= 0)
                     {
-                        _allheroes[j].GetComponent<PlayerController>().canUseSkill3 = false;
+                        _allheroes[j].GetComponent<PlayerController>().coolingSkill3 = false;
                     }
                 }
             }

@@ -33,7 +33,7 @@ namespace Tests.Battle
             Run(5f);
             sword.UseSkill1();
             Assert.Single(Events);
-            Assert.True(sword.canUseSkill1);
+            Assert.True(sword.coolingSkill1);
         }
     }
 }

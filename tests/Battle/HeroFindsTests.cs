@@ -124,7 +124,7 @@ namespace Tests.Battle
             assassin.UseSkill2();
             Assert.True(assassin.isSkill2);
             EngineLoop.Step(2, 0.02f);
-            Assert.False(Heroes[0].canUseSkill2);
+            Assert.False(Heroes[0].coolingSkill2);
             Assert.True(Hud.iconSkills[1].GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.False(Hud.clipCoolDown[1].gameObject.activeSelf);
         }
@@ -146,14 +146,14 @@ namespace Tests.Battle
             RunUntil(() => false, 0.5f);
             GameManager.AllEnemies[0].GetComponent<EnemyController>().get_hitPlayer(5000, assassin, 0, false, 0f, false, 0f, false, 0);
             RunUntil(() => false, 0.1f);
-            Assert.False(assassin.canUseSkill2);
+            Assert.False(assassin.coolingSkill2);
 
             Hud.UseSkill(1);
             Assert.True(assassin.isSkill2);
             RunUntil(() => false, 6.5f);
-            Assert.True(assassin.canUseSkill2);
+            Assert.True(assassin.coolingSkill2);
             RunUntil(() => false, 1f);
-            Assert.False(assassin.canUseSkill2);
+            Assert.False(assassin.coolingSkill2);
         }
 
         /// <summary>Stage 1 on hard with challenge 9: the heroes fight without their talents.</summary>
@@ -198,7 +198,7 @@ namespace Tests.Battle
             RunUntil(() => Auras(unit).Length > 0, 2);
             Transform firstAura = Auras(unit)[0];
             RunUntil(() => false, 1f);
-            Assert.False(Heroes[0].canUseSkill2);
+            Assert.False(Heroes[0].coolingSkill2);
             Hud.UseSkill(1);
             RunUntil(() => false, 0.8f);
             Assert.Single(Auras(unit));
