@@ -57,7 +57,7 @@ public class EnemyController : MonoBehaviour
 
 	protected float curArmor;
 
-	protected float curspeed;
+	protected float baseSpeed;
 
 	protected float curTime = 6f;
 
@@ -173,7 +173,7 @@ public class EnemyController : MonoBehaviour
 		armor = (int)(_statEnemy.curArmor + (_statEnemy.iArmor + (int)GameManager.key_EasyHardHelll) * (lvEnemy - 1));
 		curArmor = armor;
 		curHpEnemy = hpMaxEnemy;
-		curspeed = speed;
+		baseSpeed = speed;
 	}
 
 	public virtual void Update()
@@ -1280,7 +1280,7 @@ public class EnemyController : MonoBehaviour
 		isRope = false;
 		if (!isSlow && !isSock)
 		{
-			speed = curspeed;
+			speed = baseSpeed;
 		}
 	}
 
@@ -1293,7 +1293,7 @@ public class EnemyController : MonoBehaviour
 			isSlow = true;
 			if (!isRope)
 			{
-				speed = curspeed * (100 - percent) / 100f;
+				speed = baseSpeed * (100 - percent) / 100f;
 			}
 			Invoke("EndSlow", _time);
 		}
@@ -1337,11 +1337,11 @@ public class EnemyController : MonoBehaviour
 		isSock = false;
 		if (!isSlow && !isRope)
 		{
-			speed = curspeed;
+			speed = baseSpeed;
 		}
 		else if (isSlow)
 		{
-			speed = curspeed / 2f;
+			speed = baseSpeed / 2f;
 		}
 	}
 
@@ -1350,7 +1350,7 @@ public class EnemyController : MonoBehaviour
 		isSlow = false;
 		if (!isRope)
 		{
-			speed = curspeed;
+			speed = baseSpeed;
 		}
 	}
 

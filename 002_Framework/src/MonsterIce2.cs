@@ -22,7 +22,7 @@ public class MonsterIce2 : EnemyController
             // After an attack it wanders to a random point and returns to its base speed.
             randomPoint();
             isMove = true;
-            speed = curspeed;
+            speed = baseSpeed;
             curTime = 0;
         }
         else if(entry.animation.name == "die1" || entry.animation.name == "die2")

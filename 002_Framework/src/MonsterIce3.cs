@@ -70,11 +70,11 @@ public class MonsterIce3 : EnemyController
                 SetAnimEnemy("run2", true);
                 // The charge runs at three times base speed; the attack clip's completion restores
                 // base speed.
-                speed = curspeed * 3f;
+                speed = baseSpeed * 3f;
             }
             else
             {
-                speed = curspeed;
+                speed = baseSpeed;
                 isMove = true;
                 randomPoint();
             }
@@ -95,7 +95,7 @@ public class MonsterIce3 : EnemyController
         {
             randomPoint();
             isMove = true;
-            speed = curspeed;
+            speed = baseSpeed;
             curTime = 0;
         }
         else if(entry.animation.name == "die1")

@@ -78,8 +78,8 @@ public class MonsterTree1 : EnemyController
         if (curHpEnemy < hpMaxEnemy / 2f)
         {
             isCrazy = true;
-            // Scaled from curspeed, not speed, so repeated hits do not stack the boost.
-            speed =  curspeed * 1.2f;
+            // Scaled from baseSpeed, not speed, so repeated hits do not stack the boost.
+            speed =  baseSpeed * 1.2f;
         }
     }
     public override void ActiveSkill(TrackEntry entry, Event e)

@@ -74,8 +74,8 @@ public class MonsterTree2 : EnemyController
         if (curHpEnemy < hpMaxEnemy / 2f)
         {
             isCrazy = true;
-            // Double base speed, from curspeed so it does not stack on repeated hits.
-            speed = curspeed * 2;
+            // Double base speed, from baseSpeed so it does not stack on repeated hits.
+            speed = baseSpeed * 2;
         }
     }
     public override void ActiveSkill(TrackEntry entry, Event e)

@@ -248,7 +248,7 @@ public class TankEnemy : EnemyController
     }
 
     /// <summary>
-    /// After 10 s it restores the saved damage and curspeed, and sets the animation speed to 1.2
+    /// After 10 s it restores the saved damage and baseSpeed, and sets the animation speed to 1.2
     /// rather than the value it had before.
     /// </summary>
     IEnumerator EndCrazy()
@@ -257,7 +257,7 @@ public class TankEnemy : EnemyController
         isCrazy = false;
         skeletonEnemy.timeScale = 1.2f;
         damageEnemy = atkBeforeCrazy;
-        speed = curspeed;        
+        speed = baseSpeed;        
     }
     private void SetTankComAttack()
     {
