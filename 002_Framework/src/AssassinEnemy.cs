@@ -37,8 +37,8 @@ public class AssassinEnemy : EnemyController
 
     private GameObject tarAssassin;
 
-    private List<GameObject> listTam = new List<GameObject>();
-    private List<int> listVisited = new List<int>();
+    private List<GameObject> chainTargets = new List<GameObject>();
+    private List<int> visited = new List<int>();
     public override void Attack()
     {
         // typeAtk 1 (speed boost) fires anywhere, with no distance or row checks.
@@ -250,8 +250,8 @@ public class AssassinEnemy : EnemyController
                 {
                     // First footstep gathers up to three heroes not snowed and blinks onto the
                     // first; later footsteps move to an unvisited one.
-                    listTam.Clear();
-                    listVisited.Clear();
+                    chainTargets.Clear();
+                    visited.Clear();
                     maxEnemyAssassin = 0;
                     for (int i = 0; i < GameManager.AllHeroes.Count; i++)
                     {
@@ -259,7 +259,7 @@ public class AssassinEnemy : EnemyController
                         {
                             if (!GameManager.AllHeroes[i].GetComponent<PlayerController>().isSnow)
                             {
-                                listTam.Add(GameManager.AllHeroes[i]);
+                                chainTargets.Add(GameManager.AllHeroes[i]);
                                 maxEnemyAssassin++;
                             }
                         }
@@ -268,12 +268,12 @@ public class AssassinEnemy : EnemyController
                     {
                         maxEnemyAssassin = 3;
                     }
-                    if (listTam.Count > 0)
+                    if (chainTargets.Count > 0)
                     {
                         idEnemy = 0;
-                        tarAssassin = listTam[idEnemy];
+                        tarAssassin = chainTargets[idEnemy];
                         transform.position = tarAssassin.transform.position;
-                        listVisited.Add(idEnemy);
+                        visited.Add(idEnemy);
                     }               
                 }
                 else
@@ -290,21 +290,21 @@ public class AssassinEnemy : EnemyController
     }
 
     /// <summary>
-    /// Returns true on the first index not yet visited; the inner loop never runs when listVisited is
+    /// Returns true on the first index not yet visited; the inner loop never runs when visited is
     /// empty.
     /// </summary>
-    private bool CheckListVisited(int i)
+    private bool JumpIfNotVisited(int i)
     {
-        for (int j = 0; j < listVisited.Count; j++)
+        for (int j = 0; j < visited.Count; j++)
         {
-            if (!listVisited.Contains(i))
+            if (!visited.Contains(i))
             {
                 idEnemy = i;
-                if(listTam[idEnemy] != null)
+                if(chainTargets[idEnemy] != null)
                 {
-                    tarAssassin = listTam[idEnemy];
+                    tarAssassin = chainTargets[idEnemy];
                     transform.position = tarAssassin.transform.position;
-                    listVisited.Add(idEnemy);
+                    visited.Add(idEnemy);
                 }
                 return true;
             }
@@ -314,9 +314,9 @@ public class AssassinEnemy : EnemyController
 
     private void CheckMoveToEnemy()
     {
-        for(int i=0;i < listTam.Count; i++)
+        for(int i=0;i < chainTargets.Count; i++)
         {
-            if (CheckListVisited(i))
+            if (JumpIfNotVisited(i))
             {
                 break;
             }
