@@ -318,12 +318,12 @@ public class BossTree : EnemyController
     {
         for (int i = 0; i < 5; i++)
         {
-            GameObject sk = Instantiate(cot, posCotUltimate[i], Quaternion.identity);
-            sk.GetComponent<CotController>().isUltimate = true;
-            sk.GetComponent<CotController>().Boss2 = this.gameObject;
+            GameObject pillar = Instantiate(cot, posCotUltimate[i], Quaternion.identity);
+            pillar.GetComponent<CotController>().isUltimate = true;
+            pillar.GetComponent<CotController>().Boss2 = this.gameObject;
             // Pillar damage grows by 300 per difficulty step: 300, 600, 900.
-            sk.GetComponent<CotController>().damage = 300 + 300 * (int)GameManager.key_EasyHardHelll;
-            GameManager.AllEnemies.Add(sk);
+            pillar.GetComponent<CotController>().damage = 300 + 300 * (int)GameManager.key_EasyHardHelll;
+            GameManager.AllEnemies.Add(pillar);
         }
     }
     /// <summary>
@@ -354,10 +354,10 @@ public class BossTree : EnemyController
     }
     void InstanceCot()
     {
-        GameObject sk = Instantiate(cot, posInstace, Quaternion.identity) as GameObject;
-        sk.GetComponent<CotController>().Boss2 = this.gameObject;
-        sk.GetComponent<CotController>().damage = 300 + 300 * (int)GameManager.key_EasyHardHelll;
-        GameManager.AllEnemies.Add(sk);
+        GameObject pillar = Instantiate(cot, posInstace, Quaternion.identity);
+        pillar.GetComponent<CotController>().Boss2 = this.gameObject;
+        pillar.GetComponent<CotController>().damage = 300 + 300 * (int)GameManager.key_EasyHardHelll;
+        GameManager.AllEnemies.Add(pillar);
     }
     /// <summary>
     /// Opens the boss to damage and points every hero at it. Re-invoking restarts the 15 s window
@@ -468,20 +468,20 @@ public class BossTree : EnemyController
             }
             else if (entry.animation.name == "attack2" || entry.animation.name == "attack2agry")
             {
-                GameObject b;
+                GameObject warning;
                 // Always ten warnings: one on each hero, up to ten, then the rest at random arena
                 // points.
                 for (int i = 0; i < 10; i++)
                 {
                     if (i < GameManager.AllHeroes.Count)
                     {
-                        b = Instantiate(Resources.Load("UIGP/Warning"), GameManager.AllHeroes[i].transform.position, Quaternion.identity) as GameObject;
+                        warning = Instantiate(Resources.Load("UIGP/Warning"), GameManager.AllHeroes[i].transform.position, Quaternion.identity) as GameObject;
                     }
                     else
                     {
-                        b = Instantiate(Resources.Load("UIGP/Warning"), new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-4f, 1.4f), 0), Quaternion.identity) as GameObject;
+                        warning = Instantiate(Resources.Load("UIGP/Warning"), new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-4f, 1.4f), 0), Quaternion.identity) as GameObject;
                     }
-                    b.GetComponent<WarningBoss2>().obj = this.gameObject;
+                    warning.GetComponent<WarningBoss2>().obj = this.gameObject;
                 }
             }
             else if (entry.animation.name == "skill3")
