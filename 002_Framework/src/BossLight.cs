@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using Spine.Unity;
-using DG.Tweening;
 using Spine;
-using Spine.Unity;
-using DG.Tweening;
 /// <summary>
 /// Boss that picks its next move from skill cooldown flags after each non-loop animation ends;
 /// Attack dispatches on typeAtk, Update counts the cooldowns down.
